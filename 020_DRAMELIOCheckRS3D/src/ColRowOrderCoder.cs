@@ -1,0 +1,53 @@
+namespace DRAMELIO.Check.RS3D
+{
+    /// <summary>
+    /// 列号行号编码模式
+    /// </summary>
+    public class ColRowOrderCoder : GridCoder
+    {
+        /// <summary>
+        /// 行号编码生成器
+        /// </summary>
+        public ICodeGenerator RowCodeGenerator { get; private set; }
+        /// <summary>
+        /// 列号编码生成器
+        /// </summary>
+        public ICodeGenerator ColCodeGenerator { get; private set; }
+
+        /// <summary>
+        /// 列号行号编码模式
+        /// </summary>
+        /// <param name="colCodeGenerator"></param>
+        /// <param name="rowCodeGenerator"></param>
+        /// <param name="fillCode"></param>
+        public ColRowOrderCoder(ICodeGenerator colCodeGenerator, ICodeGenerator rowCodeGenerator, char fillCode)
+            :base(fillCode)
+        {
+            RowCodeGenerator = rowCodeGenerator;
+            ColCodeGenerator = colCodeGenerator;
+            // The total code length is the sum of both parts, which callers use to build 'X'
+            // placeholders of the same width.
+            CodeLength = colCodeGenerator.Length + rowCodeGenerator.Length;
+        }
+
+        #region 方法
+        /// <summary>
+        /// 编码
+        /// </summary>
+        /// <param name="row">行号</param>
+        /// <param name="col">列号</param>
+        /// <param name="numRow">总行数</param>
+        /// <param name="numCol">总列数</param>
+        /// <returns></returns>
+        public override string Code(long row,long col,long numRow,long numCol)
+        {
+            // Both parts are generated first, but the column code is placed before the row code in
+            // the result.
+            string rowCode = RowCodeGenerator.Generate(row, FillCode);
+            string colCode = ColCodeGenerator.Generate(col, FillCode);
+            // Column then row, e.g. column code "05" and row code "C" give "05C".
+            return colCode + rowCode;
+        } 
+        #endregion
+    }
+}

@@ -1,0 +1,11 @@
+namespace DRAMELIO.Frame.Base.Exception {
+    /// <summary>
+    /// Marker contract exposing a string error code for the tool's own exceptions.
+    /// </summary>
+    public interface DRAMELIOException {
+        string Code {
+            get;
+        }
+
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Reflection;
+
+namespace DRAMELIO.Frame.Utility.Base
+{
+    public static class Other
+    {
+        //深拷贝拷贝
+        public static T DeepCopy<T>(T obj)
+        {
+            //如果是字符串或值类型则直接返回
+            if (obj is string || obj == null || obj.GetType().IsValueType) return obj;
+
+            var target = Activator.CreateInstance(obj.GetType());
+            var fields = obj.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static);
+            foreach (var field in fields)
+            {
+                try
+                {
+                    field.SetValue(target, DeepCopy(field.GetValue(obj)));
+                }
+                catch { }
+            }
+            return (T)target;
+        }
+
+        /// <summary>
+        /// 获取秒级时间戳
+        /// </summary>
+        /// <returns></returns>
+        public static string GetTimeStamp()
+        {
+            var ts = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0);
+            return ((int)ts.TotalSeconds).ToString();
+        }
+        /// <summary>
+        /// 秒级时间戳转DateTime
+        /// </summary>
+        /// <param name="timeStamp"></param>
+        /// <returns></returns>
+        public static DateTime ConvertStringToDateTime(string timeStamp)
+        {
+            double.TryParse(timeStamp, out var timestamp);
+            return new DateTime(1970, 1, 1, 8, 0, 0).AddSeconds(timestamp);
+        }
+
+        /// <summary>
+        /// 强制垃圾回收
+        /// </summary>
+        public static void GCCollect()
+        {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using Osg;
+using System.Collections.Generic;
+
+namespace DRAMELIO.RT.OsgData.Entity
+{
+    /// <summary>
+    /// Layer for a .tif raster, drawn as a textured unit quad built by createSceneGraph.
+    /// </summary>
+    public class RasterLayer : IOsgLayer
+    {
+        public string Name { get; set; }
+        public bool Visible { get; set; }
+        public string FilePath { get; set; }   /* 文件路径 */
+        public Switch CurrentNode { get; set; }
+        public List<string> WaitLoadNodesName { get; set; }
+        public bool ShowLine { get; set; }/* 显示线框 */
+        public bool HideTexture { get; set; }/* 隐藏纹理 */
+
+        /// <summary>
+        /// Visible, ShowLine and HideTexture start false; the caller sets them.
+        /// </summary>
+        public RasterLayer(string name, string path, Switch nodeInfo, List<string> waitLoadedNodeName = null)
+        {
+            Name = name;
+            FilePath = path;
+            CurrentNode = nodeInfo;
+            WaitLoadNodesName = waitLoadedNodeName;
+        }
+    }
+}

@@ -1,0 +1,1 @@
+using ESRI.ArcGIS.Geometry; using System; using System.Collections.Generic; using System.Linq; namespace DRAMELIO.Vector.PointElevationException { public class ResultInfo { public IPoint point { set; get; } public string info { set; get; } } }
