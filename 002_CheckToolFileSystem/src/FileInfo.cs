@@ -146,7 +146,7 @@ namespace Check.Tool.FileSystem
         {
             // The kind must agree first: a Folder rule never matches a file and a File rule never
             // matches a directory.
-            bool isValid = (DirOrFile == DirOrFileEnum.Folder && fileSystemInfo is DirectoryInfo) || (DirOrFile == DirOrFileEnum.File && fileSystemInfo is System.IO.FileInfo);
+            bool isValid = (DirOrFile == DirOrFileEnum.Dir && fileSystemInfo is DirectoryInfo) || (DirOrFile == DirOrFileEnum.File && fileSystemInfo is System.IO.FileInfo);
             if(!isValid) return false;
             // The extension is compared case-insensitively and includes everything after the first
             // dot, e.g. "a.tar.gz" gives ".tar.gz".
