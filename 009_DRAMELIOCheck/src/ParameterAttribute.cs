@@ -44,7 +44,7 @@ namespace DRAMELIO.Check
         /// Name is the fallback key used when the rule has no parameter named after the property
         /// itself; ValueType decides string versus converted assignment.
         /// </summary>
-        public ParameterAttribute(string name, Type valueType, string category, string description,enumParameterType parameterType)
+        public ParameterAttribute(string name, Type valueType, string category, string description,enumParameterType parameterType = enumParameterType.NormalValue)
         {
             this.Name = name;
             this.ValueType = valueType;

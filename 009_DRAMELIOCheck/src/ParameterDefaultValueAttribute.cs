@@ -11,7 +11,7 @@ namespace DRAMELIO.Check
         public bool AllowMulti { get; private set; }
         public bool AllowFilter { get; private set; }
         public enumDatasetType DatasetType { get; private set; }
-        public GeoObjectDefaultValueAttribute(bool alllowMulti, bool allowFilter, enumDatasetType datasetType) :
+        public GeoObjectDefaultValueAttribute(bool alllowMulti, bool allowFilter, enumDatasetType datasetType = enumDatasetType.ALL) :
             base(new GeoObjectValue(alllowMulti, allowFilter, datasetType))
         {
             this.AllowMulti = alllowMulti;
