@@ -60,6 +60,43 @@ namespace DRAMELIO.Frame.Base.Enum {
         KeyValues = 14,
 
         [Display(Name = "可编辑下拉单选", Description = "可编辑下拉单选", GroupName = "控件类型")]
-        ComboxEdit = 15
+        ComboxEdit = 15,
+
+        [Display(Name = "下拉单选(文本值)", Description = "下拉单选，值保存为枚举名称", GroupName = "控件类型")]
+        ComboxStringValues = 16,
+
+        #region 别名（算子读取器的写法）
+
+        [Display(Name = "文本", Description = "文本字符串", GroupName = "控件类型")]
+        SingleValue = Text,
+
+        [Display(Name = "布尔", Description = "复选框", GroupName = "控件类型")]
+        Boolean = Bool,
+
+        [Display(Name = "整数", Description = "整数", GroupName = "控件类型")]
+        IntValue = Integer,
+
+        [Display(Name = "单个图层", Description = "单个图层", GroupName = "控件类型")]
+        CheckObject = Layer,
+
+        [Display(Name = "图层列表", Description = "图层列表", GroupName = "控件类型")]
+        CheckObjects = LayerList,
+
+        [Display(Name = "下拉单选", Description = "下拉单选", GroupName = "控件类型")]
+        ComboxValues = ComboBox,
+
+        [Display(Name = "参数文件", Description = "参数文件（绝对路径）", GroupName = "控件类型")]
+        OpenFile = ConfigFile,
+
+        [Display(Name = "参数文件夹", Description = "参数文件夹（绝对路径）", GroupName = "控件类型")]
+        OpenFolder = ConfigFolder,
+
+        [Display(Name = "专题图层", Description = "专题图层", GroupName = "控件类型")]
+        SpecialObject = SpecialLayer,
+
+        [Display(Name = "键值对", Description = "键值对", GroupName = "控件类型")]
+        FieldNameDictionaryValue = KeyValues
+
+        #endregion
     }
 }

@@ -15,6 +15,18 @@ namespace DRAMELIO.Frame.Base.Enum {
         Point = 1 << 1,
 
         [Display(Name = "全导出为记录", Description = "点、线、面以记录形式导出", GroupName = "导出几何类型")]
-        Record = 1 << 2
+        Record = 1 << 2,
+
+        /// <summary>
+        /// 别名：不输出定位（全导出为记录）
+        /// </summary>
+        [Display(Name = "全导出为记录", Description = "点、线、面以记录形式导出", GroupName = "导出几何类型")]
+        None = Record,
+
+        /// <summary>
+        /// 别名：系统设置界面第三项（全导出为记录）
+        /// </summary>
+        [Display(Name = "全导出为记录", Description = "点、线、面以记录形式导出", GroupName = "导出几何类型")]
+        Line = Record
     }
 }

@@ -2,7 +2,7 @@ using System.ComponentModel.DataAnnotations;
 
 namespace DRAMELIO.Frame.Base.Enum {
     [System.Flags]
-    public enum EnumFileFormat {
+    public enum EnumFileFormat : long {
         /// <summary>
         /// Every format, Undefined included, is a distinct bit, so a filter mask combines formats
         /// with |. Undefined is 1, not 0.
@@ -145,7 +145,16 @@ namespace DRAMELIO.Frame.Base.Enum {
         /// bit 31, which is negative, or a wider underlying type.
         /// </summary>
         [Display(Name = "*.grd", Description = "grd数据(grd)", GroupName = "数据格式")]
-        Grd = 1 << 30
+        Grd = 1 << 30,
+
+        /// <summary>
+        /// 检查器按工作空间打开的格式；位数超过int，故枚举基础类型为long
+        /// </summary>
+        [Display(Name = "*.gdb", Description = "文件地理数据库", GroupName = "数据格式")]
+        FileGDB = 1L << 31,
+
+        [Display(Name = "*.gpkg", Description = "GeoPackage数据库", GroupName = "数据格式")]
+        Gpkg = 1L << 32
     }
 
     #endregion

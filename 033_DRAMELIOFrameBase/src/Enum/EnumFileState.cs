@@ -18,6 +18,28 @@ namespace DRAMELIO.Frame.Base.Enum {
         Invalid = 3,
 
         [Display(Name = "禁用", Description = "禁用", GroupName = "文件状态", ShortName = "")]
-        Disable = 4
+        Disable = 4,
+
+        #region 别名
+
+        [Display(Name = "正常", Description = "正常", GroupName = "文件状态", ShortName = "")]
+        Exist = Normal,
+
+        [Display(Name = "不存在", Description = "不存在", GroupName = "文件状态", ShortName = "")]
+        NoExist = NotExist,
+
+        [Display(Name = "正常", Description = "正常", GroupName = "文件状态", ShortName = "")]
+        Yes = Normal,
+
+        [Display(Name = "不存在", Description = "不存在", GroupName = "文件状态", ShortName = "")]
+        No = NotExist,
+
+        [Display(Name = "正常", Description = "正常", GroupName = "文件状态", ShortName = "")]
+        文件正常 = Normal,
+
+        [Display(Name = "不存在", Description = "不存在", GroupName = "文件状态", ShortName = "")]
+        文件不存在 = NotExist
+
+        #endregion
     }
 }

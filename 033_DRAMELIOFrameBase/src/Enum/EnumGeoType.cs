@@ -33,6 +33,43 @@ namespace DRAMELIO.Frame.Base.Enum {
         /// its own.
         /// </summary>
         [Display(Name = "要素数据集", Description = "要素数据集", GroupName = "地理数据类型")]
-        Dataset = 1 << 7
+        Dataset = 1 << 7,
+
+        [Display(Name = "镶嵌数据集", Description = "镶嵌数据集", GroupName = "地理数据类型")]
+        GeoMosaicDataset = 1 << 8,
+
+        #region 别名（图层选择器的写法）
+
+        [Display(Name = "点", Description = "点", GroupName = "地理数据类型")]
+        GeoFeatureClassPoint = Point,
+
+        [Display(Name = "线", Description = "线", GroupName = "地理数据类型")]
+        GeoFeatureClassLine = Polyline,
+
+        [Display(Name = "面", Description = "面", GroupName = "地理数据类型")]
+        GeoFeatureClassRegion = Polygon,
+
+        [Display(Name = "注记", Description = "注记", GroupName = "地理数据类型")]
+        GeoFeatureClassText = Annotation,
+
+        [Display(Name = "栅格", Description = "栅格", GroupName = "地理数据类型")]
+        GeoFileClassImage = Raster,
+
+        [Display(Name = "栅格", Description = "栅格", GroupName = "地理数据类型")]
+        RasterDataset = Raster,
+
+        [Display(Name = "表", Description = "表", GroupName = "地理数据类型")]
+        GeoTable = Table,
+
+        [Display(Name = "要素数据集", Description = "要素数据集", GroupName = "地理数据类型")]
+        GeoDataSet = Dataset,
+
+        #endregion
+
+        /// <summary>
+        /// 全部地理数据类型（None除外）
+        /// </summary>
+        [Display(Name = "全部", Description = "全部地理数据类型", GroupName = "地理数据类型")]
+        AllGeoType = Point | Polyline | Polygon | Annotation | Raster | Table | Dataset | GeoMosaicDataset
     }
 }

@@ -22,6 +22,9 @@ namespace DRAMELIO.Frame.Base.Enum {
         Dog = 1 << 4,
 
         [Display(Name = "ONLY_DRAMELIO_SUPERTIME", Description = "超级模式")]
-        SuperTime = 1 << 5
+        SuperTime = 1 << 5,
+
+        [Display(Name = "ONLY_DRAMELIO", Description = "仅产品授权")]
+        OnlyDramelioLicense = 1 << 6
     }
 }

@@ -35,6 +35,15 @@ namespace DRAMELIO.Frame.Base.Enum {
         RC=1<<7,
 
         [Display(Name = "水系资源调查", Description = "W5")]
-        RS = 1 << 8
+        RS = 1 << 8,
+
+        [Display(Name = "Base", Description = "Base")]
+        Base = 1 << 9,
+
+        [Display(Name = "CZHH", Description = "CZHH")]
+        CZHH = 1 << 10,
+
+        [Display(Name = "HyperElasticWire", Description = "HyperElasticWire")]
+        HyperElasticWire = 1 << 11
     }
 }

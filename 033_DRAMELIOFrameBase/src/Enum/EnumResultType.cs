@@ -30,6 +30,36 @@ namespace DRAMELIO.Frame.Base.Enum {
         [Display(Name = "操作")]
         Operate = 1 << 5,
         [Display(Name = "调试", Description = "普通日志消息", GroupName = "日志类型")]
-        Debug = 1 << 6
+        Debug = 1 << 6,
+
+        /// <summary>
+        /// 以下为别名（检查器、结果列表的写法），与同义成员取值相同
+        /// </summary>
+        [Display(Name = "消息", Description = "普通日志消息", GroupName = "日志类型")]
+        Info = Message,
+
+        [Display(Name = "警告", Description = "警告", GroupName = "日志类型")]
+        Warning = Warming,
+
+        [Display(Name = "错误", Description = "错误", GroupName = "日志类型")]
+        Fault = Error,
+
+        [Display(Name = "异常", Description = "异常", GroupName = "日志类型")]
+        Failure = Fatal,
+
+        [Display(Name = "消息", Description = "普通日志消息", GroupName = "日志类型")]
+        Success = Message,
+
+        [Display(Name = "计时", Description = "性能计时", GroupName = "日志类型")]
+        Timer = 1 << 7,
+
+        [Display(Name = "检查对象", Description = "检查对象记录", GroupName = "日志类型")]
+        CheckObject = 1 << 8,
+
+        [Display(Name = "白名单", Description = "白名单记录", GroupName = "日志类型")]
+        WhiteRoster = 1 << 9,
+
+        [Display(Name = "错误", Description = "错误", GroupName = "日志类型")]
+        错漏 = Error
 
 } }

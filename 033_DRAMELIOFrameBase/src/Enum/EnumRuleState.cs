@@ -29,5 +29,29 @@ namespace DRAMELIO.Frame.Base.Enum {
 
         [Display(Name = "检查异常")]
         CheckFailed,
+
+        [Display(Name = "检查有错误")]
+        Error,
+
+        [Display(Name = "检查有警告")]
+        Warning,
+
+        /// <summary>
+        /// 以下为别名（检查器推送的写法），与同义成员取值相同
+        /// </summary>
+        [Display(Name = "未检查")]
+        None = Unchecked,
+
+        [Display(Name = "检查中")]
+        Checking = Running,
+
+        [Display(Name = "检查完成")]
+        Finished = Finish,
+
+        [Display(Name = "检查异常")]
+        Failed = CheckFailed,
+
+        [Display(Name = "检查异常")]
+        EngineError = CheckFailed,
     }
 }

@@ -32,5 +32,29 @@ namespace DRAMELIO.Frame.Base.Enum {
 
         [Display(Name = "异常结束")]
         Fail = 8,
+
+        /// <summary>
+        /// 以下为别名（检查器与任务界面的写法），与同义成员取值相同
+        /// </summary>
+        [Display(Name = "启动预检")]
+        PreWaitCheck = StartPreCheck,
+
+        [Display(Name = "启动检查")]
+        WaitCheck = StartCheck,
+
+        [Display(Name = "停止检查")]
+        Stop = StopCheck,
+
+        [Display(Name = "结束检查")]
+        Finished = EndCheck,
+
+        [Display(Name = "结束检查")]
+        CompleteCheck = EndCheck,
+
+        [Display(Name = "异常结束")]
+        Error = Fail,
+
+        [Display(Name = "异常结束")]
+        FailCheck = Fail,
     }
 }

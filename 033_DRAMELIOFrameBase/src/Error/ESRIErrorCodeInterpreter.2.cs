@@ -7,9 +7,7 @@ namespace DRAMELIO.Frame.Base.Error {
         /// Error tables keyed first by exception source, then by COM error code; lookups go through
         /// SourceMap first.
         /// </summary>
-        private static readonly Dictionary<string, Dictionary<int, EsriError>> ErrorMessages;
 
-        private static readonly Dictionary<string, string> SourceMap;
 
         /// <summary>
         /// Unmapped sources are returned unchanged, so they must match an ErrorMessages key

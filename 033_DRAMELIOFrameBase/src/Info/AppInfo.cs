@@ -407,7 +407,7 @@ namespace DRAMELIO.Frame.Base.Info
                 version = "V" + version.Replace("V", "").Replace("v", "").Replace(" ", "").Trim('.');
                 return version;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // The failure is only written to the console and is not rethrown.
                 Console.WriteLine("获取版本异常:" + ex.Message);

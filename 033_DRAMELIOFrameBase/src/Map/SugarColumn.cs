@@ -37,5 +37,20 @@ namespace DRAMELIO.Frame.Base.Map
         /// 是否忽略（不映射到表）
         /// </summary>
         public bool IsIgnore { get; set; }
+
+        /// <summary>
+        /// 是否自增
+        /// </summary>
+        public bool IsIdentity { get; set; }
+
+        /// <summary>
+        /// 字段描述
+        /// </summary>
+        public string ColumnDescription { get; set; }
+
+        /// <summary>
+        /// 小数位数
+        /// </summary>
+        public int DecimalDigits { get; set; }
     }
 }

@@ -7,6 +7,10 @@ namespace DRAMELIO.Frame.Base.Run {
         RuleState,
         Log,
         Message,
-        Record
+        Record,
+        /// <summary>
+        /// 别名：检查器推送的任务状态，与CheckState取值相同
+        /// </summary>
+        TaskState = CheckState
     }
 }
