@@ -8,60 +8,6 @@ using DRAMELIO.Check.Service;
 namespace DRAMELIO.Check.TestLib
 {
     /// <summary>
-    /// 配置对象的接口
-    /// </summary>
-    public interface IConfig
-    {
-        /// <summary>
-        /// 添加配置对象
-        /// </summary>
-        /// <param name="values">要添加的内容(已按照顺序)</param>
-        void Add(params string[] values);
-
-        /// <summary>
-        /// 获取配置对象中所有的名称集合
-        /// </summary>
-        string[] Names { get; }
-
-        /// <summary>
-        /// 默认配置文件名
-        /// </summary>
-        string DefaultConfigFileFullName { get; set; }
-
-        /// <summary>
-        /// 名称为name的配置记录,不存在则返回空
-        /// </summary>
-        /// <param name="name">配置记录名称</param>
-        /// <returns>配置记录</returns>
-        ConfigRecord this[string name] { get; }
-
-        /// <summary>
-        /// 是否包含存在指定名称的配置记录
-        /// </summary>
-        /// <param name="name">配置记录名称</param>
-        /// <returns>存在则返回True,否则返回False</returns>
-        bool Contains(string name);
-
-        /// <summary>
-        /// 从指定的配置文件读取配置记录
-        /// </summary>
-        /// <param name="configFile">配置文件</param>
-        void Read(string configFile);
-
-        /// <summary>
-        /// 写配置记录到指定的配置文件
-        /// </summary>
-        /// <param name="configFile">配置文件</param>
-        void Write(string configFile);
-
-        /// <summary>
-        /// 添加一条配置记录
-        /// </summary>
-        /// <param name="configRecord">待添加的配置记录</param>
-        void Add(ConfigRecord configRecord);
-    }
-
-    /// <summary>
     /// 配置记录集合抽象类
     /// </summary>
     /// <typeparam name="T">配置记录类型</typeparam>

@@ -34,6 +34,15 @@ namespace DRAMELIO.Check.TestLib
     public class ConfigValueParseTool : IConfigValueParseTool
     {
         /// <summary>
+        /// 更新当前检查数据源
+        /// </summary>
+        /// <param name="currentCheckDataSource">当前数据源</param>
+        public void UpdateCurrentCheckDataSource(ICheckDataSource currentCheckDataSource)
+        {
+            // No state is kept: values come from the global parameter config alone.
+        }
+
+        /// <summary>
         /// 解析参数值
         /// </summary>
         /// <param name="configName"></param>

@@ -1,5 +1,3 @@
-using DRAMELIO.Check.Checken.IO.Infrastructure;
-using DRAMELIO.Check.Core.Rule.DTO.Config;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -14,6 +12,15 @@ namespace DRAMELIO.Check.TestLib
     /// </summary>
     public class OutterDataParseTool : IOutterDataParseTool
     {
+        /// <summary>
+        /// 更新当前检查数据源
+        /// </summary>
+        /// <param name="currentCheckDataSource">当前数据源</param>
+        public void UpdateCurrentCheckDataSource(ICheckDataSource currentCheckDataSource)
+        {
+            // No state is kept: searches are given their root folder.
+        }
+
         /// <summary>
         /// 读取外源数据
         /// </summary>
