@@ -59,6 +59,16 @@ namespace DRAMELIO.Data.ArcGIS
             GC.Collect();
         }
 
+        /// <summary>
+        /// 返回要素类中的全部要素
+        /// </summary>
+        /// <param name="featureClass">要素类</param>
+        /// <returns>要素集合</returns>
+        public static IEnumerable<IFeature> QueryFeature(this IFeatureClass featureClass)
+        {
+            return QueryFeature(featureClass, null, false);
+        }
+
 
         /// <summary>
         /// 根据查询条件查询目标字段的值的集合
@@ -556,10 +566,10 @@ namespace DRAMELIO.Data.ArcGIS
             // The cursor and the extent envelope are released only after indexing has finished,
             // since Index reads both of them.
             if (cursor != null)
-                Marshal.FinalReleaseComObject(cursor);
+                ComReleaser.ReleaseCOMObject(cursor);
 
             if (featClassEP != null)
-                Marshal.FinalReleaseComObject(featClassEP);
+                ComReleaser.ReleaseCOMObject(featClassEP);
 
             GC.Collect();
 

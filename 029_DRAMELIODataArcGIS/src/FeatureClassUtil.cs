@@ -545,13 +545,13 @@ namespace DRAMELIO.Data.ArcGIS
             finally
             {
                 if(featureWorkspace != null)
-                    Marshal.FinalReleaseComObject(featureWorkspace);
+                    ComReleaser.ReleaseCOMObject(featureWorkspace);
                 if (pFact != null)
                 {
                     // The factory is unlocked before it is released so the data on disk is not
                     // left locked.
                     WorkspaceFactoryExt.UnLock(pFact);
-                    Marshal.FinalReleaseComObject(pFact);
+                    ComReleaser.ReleaseCOMObject(pFact);
                 }
             }
         }

@@ -247,7 +247,7 @@ namespace DRAMELIO.Data.ArcGIS
                 // they belong to the caller.
                 geometryBag.SetEmpty();
                 if (geometryBag != null)
-                    Marshal.FinalReleaseComObject(geometryBag);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(geometryBag);
                 GC.Collect();
             }
         }

@@ -101,7 +101,7 @@ namespace DRAMELIO.Data.ArcGIS
             if (String.IsNullOrWhiteSpace(progID)) return null;
             // GetTypeFromProgID returns null for an unregistered ProgID, and CreateInstance then
             // throws.
-            Type factoryType = Type.GetTypeFromProgID(progID);
+            Type factoryType = Array.Find(typeof(IWorkspaceFactory).Assembly.GetTypes(), t => Attribute.GetCustomAttribute(t, typeof(System.Runtime.InteropServices.ProgIdAttribute)) is System.Runtime.InteropServices.ProgIdAttribute p && p.Value == progID);
             return (IWorkspaceFactory)Activator.CreateInstance(factoryType);
         }
 

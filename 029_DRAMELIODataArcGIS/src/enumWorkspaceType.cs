@@ -41,6 +41,16 @@ namespace DRAMELIO.Data.ArcGIS
         /// 电子表格
         /// </summary>
         [Display(Name = "EXCEL数据文件")]
-        EXCEL = 64
+        EXCEL = 64,
+        /// <summary>
+        /// 文件格式数据库(同FGDB)
+        /// </summary>
+        [Display(Name = "文件地理数据库")]
+        FileGeodatabase = FGDB,
+        /// <summary>
+        /// 个人数据库(同PGDB)
+        /// </summary>
+        [Display(Name = "个人地理数据库")]
+        PersonalGeodatabase = PGDB
     }
 }

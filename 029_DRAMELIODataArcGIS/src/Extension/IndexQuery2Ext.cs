@@ -45,7 +45,7 @@ namespace DRAMELIO.Data.ArcGIS.Extension
                     geomList.Add(f.ShapeCopy);
                     // Releases each fetched feature at once instead of leaving it to the
                     // collector.
-                    Marshal.FinalReleaseComObject(f);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(f);
                 }
                 //几何联合成几何
                 IGeometry unionedGeometry = GeometryUtil.UnionGeometry(geomList);
