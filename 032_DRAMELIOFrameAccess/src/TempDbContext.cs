@@ -41,6 +41,15 @@ namespace DRAMELIO.Frame.Access
         }
 
         /// <summary>
+        /// 连接到指定的SQLite数据库（完整连接字符串）
+        /// </summary>
+        /// <param name="connectionString">连接字符串</param>
+        public TempDbContext(string connectionString) : this()
+        {
+            Db.CurrentConnectionConfig.ConnectionString = connectionString;
+        }
+
+        /// <summary>
         /// Builds a new wrapper around the shared Db on every access, so all calls use the same
         /// connection settings and logging.
         /// </summary>
