@@ -179,7 +179,7 @@ namespace DRAMELIO.Check
         /// Raises the event under the shared lock with explicitly given data source and rule, for
         /// callers whose rule is not yet CurrentCheckRule.
         /// </summary>
-        protected void Log(ICheckDataSource currentCheckDataSource, ICheckRule currentCheckRule, enumOperatorState operatorState, enumMessageType msgType, String msg, Int32 progress)
+        protected void Log(ICheckDataSource currentCheckDataSource, ICheckRule currentCheckRule, enumOperatorState operatorState, enumMessageType msgType, String msg, Int32 progress = 0)
         {
             lock (_mLockObj)
             {
@@ -201,7 +201,7 @@ namespace DRAMELIO.Check
         /// <summary>
         /// Same as above but takes data source and rule from the current properties.
         /// </summary>
-        protected void Log(enumOperatorState operatorState, enumMessageType msgType, String msg, Int32 progress)
+        protected void Log(enumOperatorState operatorState, enumMessageType msgType, String msg, Int32 progress = 0)
         {
             lock (_mLockObj)
             {
