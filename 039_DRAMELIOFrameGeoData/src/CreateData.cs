@@ -178,7 +178,7 @@ namespace DRAMELIO.Frame.GeoData
         /// <param name="geometryType">几何图形类型</param>
         /// <param name="spatialReference">地理坐标系统</param>
         /// <returns>IFeatureClass</returns>
-        public static IFeatureClass CreateFeatureClassMdb(IWorkspace workspace, string name, IFields fields, esriGeometryType geometryType, ISpatialReference spatialReference)
+        public static IFeatureClass CreateFeatureClassMdb(IWorkspace workspace, string name, IFields fields, esriGeometryType geometryType, ISpatialReference spatialReference = null)
         {
             IWorkspaceEdit workspaceEdit = (IWorkspaceEdit)workspace;
             // The edit session opens before the fields are built, so an exception on the way
@@ -234,7 +234,7 @@ namespace DRAMELIO.Frame.GeoData
         /// <param name="geometryType">几何图形类型</param>
         /// <param name="spatialReference">地理坐标系统</param>
         /// <returns>IFeatureClass</returns>
-        public static IFeatureClass CreateFeatureClass2(IWorkspace workspace, List<EsriFieldInfo> fieldInfos, string name, esriGeometryType geometryType, ISpatialReference spatialReference)
+        public static IFeatureClass CreateFeatureClass2(IWorkspace workspace, List<EsriFieldInfo> fieldInfos, string name, esriGeometryType geometryType, ISpatialReference spatialReference = null)
         {
             IFeatureClassDescription featureClassDescription = new FeatureClassDescriptionClass();
             IObjectClassDescription objectClassDescription = (IObjectClassDescription)featureClassDescription;

@@ -24,7 +24,7 @@ namespace DRAMELIO.Frame.GeoData
                 return envelope;
             // Loads every feature to union extents; GetLayerExtend reaches the same result in one
             // call.
-            var features = QueryData.GetFeatures(featureLayer.FeatureClass, null);
+            var features = QueryData.GetFeatures(featureLayer.FeatureClass, (IQueryFilter)null);
             foreach (var feature in features)
             {
                 if (envelope == null)

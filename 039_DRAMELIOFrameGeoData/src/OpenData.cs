@@ -34,27 +34,27 @@ namespace DRAMELIO.Frame.GeoData
             // opens the folder that holds the file.
             if (path.ToLower().EndsWith(".gdb"))
             {
-                Type type = Type.GetTypeFromProgID("esriDataSourcesGDB.FileGDBWorkspaceFactory");
+                Type type = GetTypeFromProgID("esriDataSourcesGDB.FileGDBWorkspaceFactory");
                 workspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
             }
             else if (path.ToLower().EndsWith(".mdb"))
             {
-                Type type = Type.GetTypeFromProgID("esriDataSourcesGDB.AccessWorkspaceFactory");
+                Type type = GetTypeFromProgID("esriDataSourcesGDB.AccessWorkspaceFactory");
                 workspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
             }
             else if (path.ToLower().EndsWith(".sde"))
             {
-                Type type = Type.GetTypeFromProgID("esriDataSourcesGDB.SdeWorkspaceFactory");
+                Type type = GetTypeFromProgID("esriDataSourcesGDB.SdeWorkspaceFactory");
                 workspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
             }
             else if (path.ToLower().EndsWith(".dwg"))
             {
-                Type type = Type.GetTypeFromProgID("esriDataSourcesFile.CadWorkspaceFactory");
+                Type type = GetTypeFromProgID("esriDataSourcesFile.CadWorkspaceFactory");
                 workspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
             }
             else if (path.ToLower().EndsWith(".shp"))
             {
-                Type type = Type.GetTypeFromProgID("esriDataSourcesFile.ShapefileWorkspaceFactory");
+                Type type = GetTypeFromProgID("esriDataSourcesFile.ShapefileWorkspaceFactory");
                 workspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
                 // A shapefile workspace is a directory, so the file name is removed.
                 path = Path.GetDirectoryName(path);
@@ -63,12 +63,12 @@ namespace DRAMELIO.Frame.GeoData
             {
                 if (isRasterWorkspace)
                 {
-                    Type type = Type.GetTypeFromProgID("esriDataSourcesRaster.RasterWorkspaceFactory");
+                    Type type = GetTypeFromProgID("esriDataSourcesRaster.RasterWorkspaceFactory");
                     workspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
                 }
                 else
                 {
-                    Type type = Type.GetTypeFromProgID("esriDataSourcesFile.ShapefileWorkspaceFactory");
+                    Type type = GetTypeFromProgID("esriDataSourcesFile.ShapefileWorkspaceFactory");
                     workspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
                 }
             }
@@ -93,39 +93,39 @@ namespace DRAMELIO.Frame.GeoData
             IWorkspaceFactory workspaceFactory;
             if (path.ToLower().EndsWith(".gdb"))
             {
-                Type type = Type.GetTypeFromProgID("esriDataSourcesGDB.FileGDBWorkspaceFactory");
+                Type type = GetTypeFromProgID("esriDataSourcesGDB.FileGDBWorkspaceFactory");
                 workspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
             }
             else if (path.ToLower().EndsWith(".mdb"))
             {
-                Type type = Type.GetTypeFromProgID("esriDataSourcesGDB.AccessWorkspaceFactory");
+                Type type = GetTypeFromProgID("esriDataSourcesGDB.AccessWorkspaceFactory");
                 workspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
             }
             else if (path.ToLower().EndsWith(".sde"))
             {
-                Type type = Type.GetTypeFromProgID("esriDataSourcesGDB.SdeWorkspaceFactory");
+                Type type = GetTypeFromProgID("esriDataSourcesGDB.SdeWorkspaceFactory");
                 workspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
             }
             else if (path.ToLower().EndsWith(".dwg"))
             {
-                Type type = Type.GetTypeFromProgID("esriDataSourcesFile.CadWorkspaceFactory");
+                Type type = GetTypeFromProgID("esriDataSourcesFile.CadWorkspaceFactory");
                 workspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
             }
             else if (path.ToLower().EndsWith(".shp"))
             {
-                Type type = Type.GetTypeFromProgID("esriDataSourcesFile.ShapefileWorkspaceFactory");
+                Type type = GetTypeFromProgID("esriDataSourcesFile.ShapefileWorkspaceFactory");
                 workspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
             }
             else if (Directory.Exists(path))
             {
                 if (isRasterWorkspace)
                 {
-                    Type type = Type.GetTypeFromProgID("esriDataSourcesRaster.RasterWorkspaceFactory");
+                    Type type = GetTypeFromProgID("esriDataSourcesRaster.RasterWorkspaceFactory");
                     workspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
                 }
                 else
                 {
-                    Type type = Type.GetTypeFromProgID("esriDataSourcesFile.ShapefileWorkspaceFactory");
+                    Type type = GetTypeFromProgID("esriDataSourcesFile.ShapefileWorkspaceFactory");
                     workspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
                 }
             }
@@ -303,6 +303,15 @@ namespace DRAMELIO.Frame.GeoData
                 IRasterWorkspaceEx rectorWs = OpenWorkspace(pDataPath.WorkspacePath, true) as IRasterWorkspaceEx;
                 return rectorWs.OpenRasterDataset(pDataPath.DataName);
             }
+        }
+        /// <summary>
+        /// 按ProgID查找工厂类(Mono无COM注册表，按类上的[ProgId]查找)
+        /// </summary>
+        /// <param name="progID">ProgID</param>
+        /// <returns>类型，找不到返回null</returns>
+        internal static Type GetTypeFromProgID(string progID)
+        {
+            return Array.Find(typeof(IWorkspaceFactory).Assembly.GetTypes(), t => Attribute.GetCustomAttribute(t, typeof(System.Runtime.InteropServices.ProgIdAttribute)) is System.Runtime.InteropServices.ProgIdAttribute p && p.Value == progID);
         }
     }
 }

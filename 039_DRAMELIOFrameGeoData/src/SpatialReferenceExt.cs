@@ -236,7 +236,7 @@ namespace DRAMELIO.Frame.GeoData
                     // Creates the factory by ProgID rather than the interop class used elsewhere.
                     // Only the factory is released here; the returned reference stays alive for
                     // the caller.
-                    Type type = Type.GetTypeFromProgID("esriGeometry.SpatialReferenceEnvironment");
+                    Type type = OpenData.GetTypeFromProgID("esriGeometry.SpatialReferenceEnvironment");
                     object t = Activator.CreateInstance(type);
                     ISpatialReferenceFactory factory = t as ISpatialReferenceFactory;
                     if (factory != null)

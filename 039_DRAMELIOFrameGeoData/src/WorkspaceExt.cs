@@ -16,7 +16,11 @@ namespace DRAMELIO.Frame.GeoData
         Gdb,
         Mdb,
         Sde,
-        Unknown
+        Unknown,
+        /// <summary>
+        /// 未知(同Unknown)
+        /// </summary>
+        UNKNOWN = Unknown
     }
 
     /// <summary>
