@@ -22,7 +22,7 @@ namespace DRAMELIO.Frame.Check.Tool
         public bool Write(ICheckRecord checkRecord)
         {
 
-            (new ResultManager()).Insert<CheckResult>(CreateCheckResult(checkRecord));
+            (new ResultManager()).Insert(CreateCheckResult(checkRecord));
             return true;
         }
 
