@@ -15,7 +15,7 @@ namespace DRAMELIO.Data.ArcGIS
             // first calls may each create one.
             if (_SpatialReferenceFactory != null) return true;
 
-            Type type = Array.Find(typeof(ISpatialReferenceFactory3).Assembly.GetTypes(), t => Attribute.GetCustomAttribute(t, typeof(System.Runtime.InteropServices.ProgIdAttribute)) is System.Runtime.InteropServices.ProgIdAttribute p && p.Value == "esriGeometry.SpatialReferenceEnvironment");
+            Type type = WorkspaceFactoryUtil.GetTypeFromProgID("esriGeometry.SpatialReferenceEnvironment");
             if (type == null) return false;
             Object obj = Activator.CreateInstance(type);
             if (obj == null) return false;

@@ -101,8 +101,18 @@ namespace DRAMELIO.Data.ArcGIS
             if (String.IsNullOrWhiteSpace(progID)) return null;
             // GetTypeFromProgID returns null for an unregistered ProgID, and CreateInstance then
             // throws.
-            Type factoryType = Array.Find(typeof(IWorkspaceFactory).Assembly.GetTypes(), t => Attribute.GetCustomAttribute(t, typeof(System.Runtime.InteropServices.ProgIdAttribute)) is System.Runtime.InteropServices.ProgIdAttribute p && p.Value == progID);
+            Type factoryType = GetTypeFromProgID(progID);
             return (IWorkspaceFactory)Activator.CreateInstance(factoryType);
+        }
+
+        /// <summary>
+        /// 按ProgId查找引擎类型（Mono下没有COM注册表，按类的ProgId特性查找）
+        /// </summary>
+        /// <param name="progID">ProgId</param>
+        /// <returns>类型，未找到时为null</returns>
+        public static Type GetTypeFromProgID(string progID)
+        {
+            return Array.Find(typeof(IWorkspaceFactory).Assembly.GetTypes(), t => Attribute.GetCustomAttribute(t, typeof(System.Runtime.InteropServices.ProgIdAttribute)) is System.Runtime.InteropServices.ProgIdAttribute p && p.Value == progID);
         }
 
         /// <summary>

@@ -311,7 +311,7 @@ namespace DRAMELIO.Frame.GeoData
         /// <returns>类型，找不到返回null</returns>
         internal static Type GetTypeFromProgID(string progID)
         {
-            return Array.Find(typeof(IWorkspaceFactory).Assembly.GetTypes(), t => Attribute.GetCustomAttribute(t, typeof(System.Runtime.InteropServices.ProgIdAttribute)) is System.Runtime.InteropServices.ProgIdAttribute p && p.Value == progID);
+            return DRAMELIO.Data.ArcGIS.WorkspaceFactoryUtil.GetTypeFromProgID(progID);
         }
     }
 }

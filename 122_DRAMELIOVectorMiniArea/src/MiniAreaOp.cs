@@ -382,7 +382,7 @@ namespace DRAMELIO.Vector.MiniArea
                         //这儿我只做的高斯渡边的三度带
                         int j = 4534 + i - 25;
 
-                        Type type = Type.GetTypeFromProgID("esriGeometry.SpatialReferenceEnvironment");
+                        Type type = WorkspaceFactoryUtil.GetTypeFromProgID("esriGeometry.SpatialReferenceEnvironment");
                         object obj = Activator.CreateInstance(type);
                         ISpatialReferenceFactory spatialReferenceFactory = obj as ISpatialReferenceFactory;
                         if (spatialReferenceFactory != null)
@@ -445,7 +445,7 @@ namespace DRAMELIO.Vector.MiniArea
         private void OutPutErrorInfo(string message, int process = 0, IGeometry geometry = null, enumRecordType recordType = enumRecordType.Fault, bool outPutLog = true)
         {
             if (outPutLog) this.Log(enumOperatorState.Failure, enumMessageType.Failure, message, process);
-            this.RecordCollection.Add(CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, recordType, enumFaultType.DataCheck, message, geom: geometry));
+            this.RecordCollection.Add(CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, recordType, enumFaultType.DataCheck, message, geometry: geometry));
         }
 
         private IPoint GetGeometryCenter(IGeometry geometry)
