@@ -243,7 +243,7 @@ namespace DRAMELIO.Check.BoundaryApplyCheckOperator
                     ((IGeometryCollection)boundaryGeometryBag).AddGeometry(feature.Shape);
                     // Each feature is released on every pass of the loop. A non-recycling cursor
                     // creates a new COM object for each row.
-                    Marshal.ReleaseComObject(feature);
+                    ComReleaser.ReleaseCOMObject(feature);
                 }
             }
             catch (Exception e)
@@ -252,16 +252,16 @@ namespace DRAMELIO.Check.BoundaryApplyCheckOperator
             }
             finally
             {
-                if (cursor != null) Marshal.FinalReleaseComObject(cursor);
-                if (queryFilter != null) Marshal.FinalReleaseComObject(queryFilter);
-                if (boundFeatureClass != null) Marshal.FinalReleaseComObject(boundFeatureClass);
-                if (boundDataset != null) Marshal.FinalReleaseComObject(boundDataset);
+                if (cursor != null) ComReleaser.ReleaseCOMObject(cursor);
+                if (queryFilter != null) ComReleaser.ReleaseCOMObject(queryFilter);
+                if (boundFeatureClass != null) ComReleaser.ReleaseCOMObject(boundFeatureClass);
+                if (boundDataset != null) ComReleaser.ReleaseCOMObject(boundDataset);
                 if (boundWorkspaceFactory != null)
                 {
                     // Unlocking before the release frees the file lock on the boundary data, such
                     // as a shapefile or an mdb, for later checks in the same run.
                     boundWorkspaceFactory.UnLock();
-                    Marshal.FinalReleaseComObject(boundWorkspaceFactory);
+                    ComReleaser.ReleaseCOMObject(boundWorkspaceFactory);
                 }
                 // The collection pushes the release of any remaining runtime wrappers, so the data
                 // source can be reopened or changed right away.
@@ -323,14 +323,14 @@ namespace DRAMELIO.Check.BoundaryApplyCheckOperator
             }
             finally
             {
-                if (enumgeo != null) Marshal.FinalReleaseComObject(enumgeo);
-                if (queryFilter != null) Marshal.FinalReleaseComObject(queryFilter);
-                if (boundFeatureClass != null) Marshal.FinalReleaseComObject(boundFeatureClass);
-                if (boundDataset != null) Marshal.FinalReleaseComObject(boundDataset);
+                if (enumgeo != null) ComReleaser.ReleaseCOMObject(enumgeo);
+                if (queryFilter != null) ComReleaser.ReleaseCOMObject(queryFilter);
+                if (boundFeatureClass != null) ComReleaser.ReleaseCOMObject(boundFeatureClass);
+                if (boundDataset != null) ComReleaser.ReleaseCOMObject(boundDataset);
                 if (boundWorkspaceFactory != null)
                 {
                     boundWorkspaceFactory.UnLock();
-                    Marshal.FinalReleaseComObject(boundWorkspaceFactory);
+                    ComReleaser.ReleaseCOMObject(boundWorkspaceFactory);
                 }
                 GC.Collect();
             }
@@ -353,7 +353,7 @@ namespace DRAMELIO.Check.BoundaryApplyCheckOperator
                         // Boundary returns a new polyline, so the spatial reference is copied onto
                         // it before the source polygon is released.
                         lineFromPoly.SpatialReference = (ISpatialReference)((IClone)geo.SpatialReference).Clone();
-                        Marshal.FinalReleaseComObject(geo);
+                        ComReleaser.ReleaseCOMObject(geo);
                         return lineFromPoly;
 
                     case esriGeometryType.esriGeometryPolyline:
@@ -386,7 +386,7 @@ namespace DRAMELIO.Check.BoundaryApplyCheckOperator
 
                     case esriGeometryType.esriGeometryPolyline:
                         var polyFromLine = (geo as IPolyline).ToPolygon();
-                        Marshal.FinalReleaseComObject(geo);
+                        ComReleaser.ReleaseCOMObject(geo);
                         return polyFromLine;
 
                     default:
@@ -465,9 +465,9 @@ namespace DRAMELIO.Check.BoundaryApplyCheckOperator
                     boundaryLine.SpatialReference = (ISpatialReference)((IClone)_unionGeometry.SpatialReference).Clone();
                     boundaryGeometryBag.SpatialReference = (ISpatialReference)((IClone)_unionGeometry.SpatialReference).Clone();
                     ((IGeometryCollection)boundaryGeometryBag).AddGeometry(boundaryLine);
-                    Marshal.FinalReleaseComObject(queryFilter);
-                    Marshal.FinalReleaseComObject(boundarySelectionSet);
-                    Marshal.FinalReleaseComObject(enumgeoBind);
+                    ComReleaser.ReleaseCOMObject(queryFilter);
+                    ComReleaser.ReleaseCOMObject(boundarySelectionSet);
+                    ComReleaser.ReleaseCOMObject(enumgeoBind);
                 }
                 // The flag is set only after every district has been unioned. A failure inside the
                 // loop leaves it false through the catch below.
@@ -516,14 +516,14 @@ namespace DRAMELIO.Check.BoundaryApplyCheckOperator
             }
             finally
             {
-                if (enumgeo != null) Marshal.FinalReleaseComObject(enumgeo);
-                if (queryFilter != null) Marshal.FinalReleaseComObject(queryFilter);
-                if (boundFeatureClass != null) Marshal.FinalReleaseComObject(boundFeatureClass);
-                if (boundDataset != null) Marshal.FinalReleaseComObject(boundDataset);
+                if (enumgeo != null) ComReleaser.ReleaseCOMObject(enumgeo);
+                if (queryFilter != null) ComReleaser.ReleaseCOMObject(queryFilter);
+                if (boundFeatureClass != null) ComReleaser.ReleaseCOMObject(boundFeatureClass);
+                if (boundDataset != null) ComReleaser.ReleaseCOMObject(boundDataset);
                 if (boundWorkspaceFactory != null)
                 {
                     boundWorkspaceFactory.UnLock();
-                    Marshal.FinalReleaseComObject(boundWorkspaceFactory);
+                    ComReleaser.ReleaseCOMObject(boundWorkspaceFactory);
                 }
                 GC.Collect();
             }
@@ -587,14 +587,14 @@ namespace DRAMELIO.Check.BoundaryApplyCheckOperator
             }
             finally
             {
-                if (enumgeo != null) Marshal.FinalReleaseComObject(enumgeo);
-                if (queryFilter != null) Marshal.FinalReleaseComObject(queryFilter);
-                if (boundFeatureClass != null) Marshal.FinalReleaseComObject(boundFeatureClass);
-                if (boundDataset != null) Marshal.FinalReleaseComObject(boundDataset);
+                if (enumgeo != null) ComReleaser.ReleaseCOMObject(enumgeo);
+                if (queryFilter != null) ComReleaser.ReleaseCOMObject(queryFilter);
+                if (boundFeatureClass != null) ComReleaser.ReleaseCOMObject(boundFeatureClass);
+                if (boundDataset != null) ComReleaser.ReleaseCOMObject(boundDataset);
                 if (boundWorkspaceFactory != null)
                 {
                     boundWorkspaceFactory.UnLock();
-                    Marshal.FinalReleaseComObject(boundWorkspaceFactory);
+                    ComReleaser.ReleaseCOMObject(boundWorkspaceFactory);
                 }
                 GC.Collect();
             }

@@ -28,7 +28,15 @@ namespace DRAMELIO.Check.GeometryFilter
         /// 两者都
         /// </summary>
         [Display(Name = "同时过滤")]
-        Both = 8
+        Both = 8,
+
+        // 算子中的其他写法
+        [Display(Name = "同时过滤")]
+        General = Both,
+        [Display(Name = "仅最小面积")]
+        Bigger = MinArea,
+        [Display(Name = "仅最大面积")]
+        Smaller = MaxArea
     }
 
     [Flags]
@@ -53,7 +61,21 @@ namespace DRAMELIO.Check.GeometryFilter
         /// 两者都
         /// </summary>
         [Display(Name = "同时过滤")]
-        Both = 8
+        Both = 8,
+
+        // 算子中的其他写法
+        [Display(Name = "同时过滤")]
+        General = Both,
+        [Display(Name = "同时过滤")]
+        WidthBetweenMinWidthAndMaxWidth = Both,
+        [Display(Name = "仅最小宽度")]
+        Bigger = MinWidth,
+        [Display(Name = "仅最小宽度")]
+        WidthLargerThanMinWidth = MinWidth,
+        [Display(Name = "仅最大宽度")]
+        Smaller = MaxWidth,
+        [Display(Name = "仅最大宽度")]
+        WidthSmallerThanMaxWidth = MaxWidth
     }
 
     [Flags]
@@ -78,7 +100,15 @@ namespace DRAMELIO.Check.GeometryFilter
         /// 两者都
         /// </summary>
         [Display(Name = "同时过滤")]
-        Both = 8
+        Both = 8,
+
+        // 算子中的其他写法
+        [Display(Name = "仅最小长度")]
+        GreaterThanMin = MinLength,
+        [Display(Name = "仅最大长度")]
+        LessThanMax = MaxLength,
+        [Display(Name = "同时过滤")]
+        MinToMax = Both
     }
 
     /// <summary>

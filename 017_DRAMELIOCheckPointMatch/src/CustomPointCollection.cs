@@ -59,7 +59,7 @@ namespace DRAMELIO.Check.PointMatch {
         public void Release() {
             this._customPointColl.Clear();
             this.checkedPairs.Clear();
-            System.Runtime.InteropServices.Marshal.FinalReleaseComObject(SpatialReference);
+            ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(SpatialReference);
         }
 
         #region Create && Add
