@@ -12,7 +12,6 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geoprocessor;
 using ESRI.ArcGIS.Geoprocessing;
 using ESRI.ArcGIS.esriSystem;
-using DRAMELIO.Check.GP.Helper;
 using Microsoft.Win32;
 using ESRI.ArcGIS.AnalysisTools;
 using System.IO;
@@ -165,7 +164,7 @@ namespace DRAMELIO.Check.GP
         {
             string progId = "esriDataSourcesGDB.FileGDBWorkspaceFactory";
             if (string.IsNullOrWhiteSpace(progId)) return null;
-            Type driverType = Type.GetTypeFromProgID(progId);
+            Type driverType = Array.Find(typeof(IWorkspaceFactory).Assembly.GetTypes(), t => Attribute.GetCustomAttribute(t, typeof(ProgIdAttribute)) is ProgIdAttribute p && p.Value == progId);
             return (IWorkspaceFactory)Activator.CreateInstance(driverType);
         }
 

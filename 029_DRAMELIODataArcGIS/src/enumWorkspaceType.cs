@@ -51,6 +51,16 @@ namespace DRAMELIO.Data.ArcGIS
         /// 个人数据库(同PGDB)
         /// </summary>
         [Display(Name = "个人地理数据库")]
-        PersonalGeodatabase = PGDB
+        PersonalGeodatabase = PGDB,
+        [Display(Name = "文件地理数据库")]
+        FILEGDB = FGDB, FileGDB = FGDB, FileGdb = FGDB, GDB = FGDB, Gdb = FGDB, gdb = FGDB, GeoDataBase = FGDB,
+        [Display(Name = "文件地理数据库")]
+        FileSystemFileGeodatabase = FGDB, Local = FGDB, File = FGDB,
+        [Display(Name = "个人地理数据库")]
+        PersonalGDB = PGDB, igcAccessWKS = PGDB, LocalGdb = PGDB,
+        [Display(Name = "ShapeFile文件")]
+        Shapefile = SHP,
+        [Display(Name = "栅格文件")]
+        FileRaster = Raster
     }
 }

@@ -24,6 +24,12 @@ namespace DRAMELIO.Check.GP.Enum
         /// PYTHON_9.3
         /// </summary>
         [Display(Name = "PYTHON_9.3")]
-        PYTHON_9_3 = 4
+        PYTHON_9_3 = 4,
+
+        /// <summary>
+        /// PYTHON（同PYTHON，调用处的写法）
+        /// </summary>
+        [Display(Name = "PYTHON")]
+        Python = 8
     }
 }

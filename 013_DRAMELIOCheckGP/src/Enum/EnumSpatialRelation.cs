@@ -113,6 +113,66 @@ namespace DRAMELIO.Check.GP.Enum
         /// 相接
         /// </summary>
         [Display(Name = "Touch", Description = "相接")]
-        Touch=65536
+        Touch=65536,
+
+        /// <summary>
+        /// 相交（同InterSect，调用处的写法）
+        /// </summary>
+        [Display(Name = "INTERSECT", Description = "相交")]
+        Intersect = 131072,
+
+        /// <summary>
+        /// 相交（同InterSect，调用处的写法）
+        /// </summary>
+        [Display(Name = "INTERSECT", Description = "相交")]
+        INTERSECT = 262144,
+
+        /// <summary>
+        /// 被包含（同Within）
+        /// </summary>
+        [Display(Name = "WITHIN", Description = "被包含")]
+        BeContain = 524288,
+
+        /// <summary>
+        /// 被包含（同Within）
+        /// </summary>
+        [Display(Name = "WITHIN", Description = "被包含")]
+        BeContains = 1048576,
+
+        /// <summary>
+        /// 被完全包含（同CompletelyWithin）
+        /// </summary>
+        [Display(Name = "COMPLETELY_WITHIN", Description = "被完全包含")]
+        BeWholeContain = 2097152,
+
+        /// <summary>
+        /// 被完全包含（同CompletelyWithin）
+        /// </summary>
+        [Display(Name = "COMPLETELY_WITHIN", Description = "被完全包含")]
+        BeWholeContains = 4194304,
+
+        /// <summary>
+        /// 穿越且不重叠（与面的边界线相交）
+        /// </summary>
+        [Display(Name = "CROSSED_BY_THE_OUTLINE_OF", Description = "穿越")]
+        CrossWithoutOverlap = 8388608,
+
+        /// <summary>
+        /// 边界相接（同BoundaryTouches）
+        /// </summary>
+        [Display(Name = "BOUNDARY_TOUCHES", Description = "边界相接")]
+        Touches = 16777216,
+
+        /// <summary>
+        /// 相同（同Equal）
+        /// </summary>
+        [Display(Name = "ARE_IDENTICAL_TO", Description = "相同")]
+        Equals = 33554432,
+
+        /// <summary>
+        /// 不相接（含不相交），不是GP的选择关系，由相接选择取反得到
+        /// </summary>
+        [Display(Name = "NOT_TOUCH_INCLUDE_NO_INTERSECT", Description = "不相接（含不相交）")]
+        NotTouchIncludeNoIntersect = 67108864
     }
 }

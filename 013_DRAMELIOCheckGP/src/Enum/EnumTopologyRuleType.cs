@@ -205,6 +205,12 @@ namespace DRAMELIO.Check.GP.Enum
         /// 每个面必须包含一个点要素，并且每个点要素必须位于单个面内
         /// </summary>
         [Display(Name = "Contains One Point (Area-Point)", Description = "每个面必须包含一个点要素，并且每个点要素必须位于单个面内")]
-        ContainsOnePointByAreaPoint = 31
+        ContainsOnePointByAreaPoint = 31,
+
+        /// <summary>
+        /// 面的内部不得重叠（同MustNotOverlapByArea，调用处的写法）
+        /// </summary>
+        [Display(Name = "Must Not Overlap (Area)", Description = "面的内部不得重叠")]
+        MUST_NOT_OVERLAP = 32
     }
 }

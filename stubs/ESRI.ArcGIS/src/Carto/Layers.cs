@@ -13,9 +13,18 @@ namespace ESRI.ArcGIS.Carto
 
     public enum esriLayerSelectionMethod
     {
-        esriLayerSelectIntersect = 0, esriLayerSelectWithinADistance = 1, esriLayerSelectHaveTheirCenterIn = 6,
+        esriLayerSelectIntersect = 0, esriLayerSelectWithinADistance = 1, esriLayerSelectCompletelyContains = 2, esriLayerSelectContains = 3,
+        esriLayerSelectCompletelyWithin = 4, esriLayerSelectContainedBy = 5, esriLayerSelectHaveTheirCenterIn = 6, esriLayerSelectBoundaryTouches = 7,
         esriLayerSelectShareASegment = 8, esriLayerSelectAreCrossedByTheOutlineOf = 9, esriLayerSelectAreIdenticalTo = 10,
-        esriLayerSelectCrossedByOutline = esriLayerSelectAreCrossedByTheOutlineOf, esriLayerSelectCrossedByTheOutline = esriLayerSelectAreCrossedByTheOutlineOf
+        esriLayerSelectCrossedByOutline = esriLayerSelectAreCrossedByTheOutlineOf, esriLayerSelectCrossedByTheOutline = esriLayerSelectAreCrossedByTheOutlineOf,
+        // Other spellings the code uses.
+        INTERSECT = esriLayerSelectIntersect, CONTAINS = esriLayerSelectContains, COMPLETELY_CONTAINS = esriLayerSelectCompletelyContains,
+        COMPLETELY_CONTAINED_BY = esriLayerSelectCompletelyWithin, ARE_IDENTICAL = esriLayerSelectAreIdenticalTo, SHARE_A_LINE_SEGMENT_WITH = esriLayerSelectShareASegment,
+        esriLayerSelectionMethodIntersect = esriLayerSelectIntersect, esriLayerSelectionMethodNew = esriLayerSelectIntersect,
+        esriLayerSelectionMethodNewSet = esriLayerSelectIntersect, esriLayerSelectionMethodNewSelection = esriLayerSelectIntersect,
+        esriLayerSelectionMethodAdaptive = esriLayerSelectIntersect, esriLayerSelectionMethodIdentical = esriLayerSelectAreIdenticalTo,
+        esriLayerSelectionMethodBoundary = esriLayerSelectBoundaryTouches, esriLayerSelectionMethodBoundaryTouches = esriLayerSelectBoundaryTouches,
+        esriLayerSelectionMethodTouches = esriLayerSelectBoundaryTouches, esriLayerSelectionMethodWithin = esriLayerSelectContainedBy
     }
 
     public interface ILayer
@@ -101,7 +110,7 @@ namespace ESRI.ArcGIS.Carto
         ISelectionSet Select();
     }
 
-    public class FeatureLayerClass : IFeatureLayer, IFeatureSelection, IFeatureLayerDefinition, IGeoDataset, ITable
+    public class FeatureLayerClass : IFeatureLayer2, IFeatureSelection, IFeatureLayerDefinition, IGeoDataset, ITable, IDataLayer2
     {
         #region ITable (the layer's features, its definition applied)
         private ITable Table { get { return (ITable)_fc; } }
@@ -141,6 +150,10 @@ namespace ESRI.ArcGIS.Carto
         public ISpatialReference SpatialReference { get { return _fc == null ? null : ((IGeoDataset)_fc).SpatialReference; } set { } }
         public IEnvelope Extent { get { return AreaOfInterest; } }
         public bool Selectable { get; set; }
+        public esriGeometryType ShapeType { get { return _fc == null ? esriGeometryType.esriGeometryNull : _fc.ShapeType; } }
+        private ESRI.ArcGIS.esriSystem.IName _dataSource;
+        /// <summary>Name of the layer's data: set explicitly, else the feature class's name.</summary>
+        public ESRI.ArcGIS.esriSystem.IName DataSourceName { get { return _dataSource ?? (_fc == null ? null : ((IDataset)_fc).FullName); } set { _dataSource = value; } }
         public string DefinitionExpression { get; set; }
         public double BufferDistance { get; set; }
         public esriSelectionResultEnum CombinationMethod { get; set; }
@@ -283,6 +296,11 @@ namespace ESRI.ArcGIS.Carto
                 case esriLayerSelectionMethod.esriLayerSelectShareASegment: return Outline(f).Intersection(Outline(b)).Length > 0;
                 case esriLayerSelectionMethod.esriLayerSelectAreCrossedByTheOutlineOf: return Outline(b).Crosses(f);
                 case esriLayerSelectionMethod.esriLayerSelectAreIdenticalTo: return f.EqualsTopologically(b);
+                case esriLayerSelectionMethod.esriLayerSelectContains: return f.Covers(b);
+                case esriLayerSelectionMethod.esriLayerSelectCompletelyContains: return f.Contains(b) && !Outline(f).Intersects(b);
+                case esriLayerSelectionMethod.esriLayerSelectContainedBy: return b.Covers(f);
+                case esriLayerSelectionMethod.esriLayerSelectCompletelyWithin: return f.Within(b) && !Outline(b).Intersects(f);
+                case esriLayerSelectionMethod.esriLayerSelectBoundaryTouches: return Outline(f).Intersects(Outline(b));
                 default: return f.Intersects(b);
             }
         }

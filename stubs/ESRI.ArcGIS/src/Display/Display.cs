@@ -2,6 +2,7 @@
 // is left to the map control that shows them).
 using System.Collections.Generic;
 using ESRI.ArcGIS.Geometry;
+using ESRI.ArcGIS.Carto;
 
 namespace ESRI.ArcGIS.Display
 {
@@ -32,6 +33,9 @@ namespace ESRI.ArcGIS.Display
     public class SimpleMarkerSymbolClass : ISimpleMarkerSymbol
     {
         public SimpleMarkerSymbolClass() { Size = 8; }
+        public bool Outline { get; set; }
+        public IColor OutlineColor { get; set; }
+        public double OutlineSize { get; set; }
         public double Size { get; set; }
         public double Angle { get; set; }
         public IColor Color { get; set; }
@@ -44,6 +48,28 @@ namespace ESRI.ArcGIS.Display
         public double Width { get; set; }
         public IColor Color { get; set; }
         public esriSimpleLineStyle Style { get; set; }
+    }
+
+    public enum esriTextHorizontalAlignment { esriTHALeft = 0, esriTHACenter = 1, esriTHARight = 2 }
+    public enum esriTextVerticalAlignment { esriTVATop = 0, esriTVACenter = 1, esriTVABaseline = 2, esriTVABottom = 3 }
+
+    public interface ITextSymbol : ISymbol
+    {
+        IColor Color { get; set; }
+        double Size { get; set; }
+        esriTextHorizontalAlignment HorizontalAlignment { get; set; }
+        esriTextVerticalAlignment VerticalAlignment { get; set; }
+    }
+    public interface IFormattedTextSymbol : ITextSymbol { }
+    public interface TextSymbol : IFormattedTextSymbol { }
+
+    public class TextSymbolClass : TextSymbol
+    {
+        public TextSymbolClass() { Size = 10; Color = new RgbColorClass(); }
+        public IColor Color { get; set; }
+        public double Size { get; set; }
+        public esriTextHorizontalAlignment HorizontalAlignment { get; set; }
+        public esriTextVerticalAlignment VerticalAlignment { get; set; }
     }
 
     public class SimpleFillSymbolClass : ISimpleFillSymbol
@@ -77,6 +103,14 @@ namespace ESRI.ArcGIS.Carto
     public class CircleElementClass : ElementBase, IFillShapeElement { public IFillSymbol Symbol { get; set; } }
     public class LineElementClass : ElementBase, ILineElement { public ILineSymbol Symbol { get; set; } }
     public class MarkerElementClass : ElementBase, IMarkerElement { public IMarkerSymbol Symbol { get; set; } }
+    public class TextElementClass : ElementBase
+    {
+        public ITextSymbol Symbol { get; set; }
+        public string Text { get; set; }
+        public bool ScaleText { get; set; }
+        public double XOffset { get; set; }
+        public double YOffset { get; set; }
+    }
 
     public interface IGraphicsContainer
     {
@@ -88,8 +122,45 @@ namespace ESRI.ArcGIS.Carto
     public interface IActiveView
     {
         IGraphicsContainer GraphicsContainer { get; }
+        IScreenDisplay ScreenDisplay { get; }
+        IMap FocusMap { get; }
         IEnvelope Extent { get; set; }
+        IEnvelope FullExtent { get; }
         void Refresh();
         void PartialRefresh(esriViewDrawPhase phase, object data, IEnvelope envelope);
+    }
+}
+
+namespace ESRI.ArcGIS.DisplayUI
+{
+    using ESRI.ArcGIS.Display;
+
+    public interface ISymbolSelector
+    {
+        bool AddSymbol(ISymbol symbol);
+        bool SelectSymbol(int hWnd);
+        ISymbol GetSymbolAt(int index);
+    }
+
+    /// <summary>Lets the user pick the colour of the symbols added to it (a colour dialog).</summary>
+    public class SymbolSelectorClass : ISymbolSelector
+    {
+        private readonly List<ISymbol> _symbols = new List<ISymbol>();
+        public bool AddSymbol(ISymbol symbol) { _symbols.Add(symbol); return true; }
+        public ISymbol GetSymbolAt(int index) { return _symbols[index]; }
+        public bool SelectSymbol(int hWnd)
+        {
+            using (var dialog = new System.Windows.Forms.ColorDialog())
+            {
+                if (dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK) return false;
+                foreach (var s in _symbols)
+                {
+                    var color = new RgbColorClass { Red = dialog.Color.R, Green = dialog.Color.G, Blue = dialog.Color.B };
+                    var p = s == null ? null : s.GetType().GetProperty("Color");
+                    if (p != null && p.CanWrite) p.SetValue(s, color, null);
+                }
+                return true;
+            }
+        }
     }
 }

@@ -13,7 +13,7 @@ using NG = NetTopologySuite.Geometries;
 
 namespace ESRI.ArcGIS.Geodatabase
 {
-    public class QueryFilterClass : IQueryFilter, IQueryFilterDefinition
+    public class QueryFilterClass : IQueryFilter, IQueryFilterDefinition2
     {
         private string _subFields = "*";
         private readonly Dictionary<string, ISpatialReference> _outSr = new Dictionary<string, ISpatialReference>(StringComparer.OrdinalIgnoreCase);
@@ -47,9 +47,17 @@ namespace ESRI.ArcGIS.Geodatabase
             var sf = filter as ISpatialFilter;
             if (sf != null && sf.Geometry != null && t is FeatureClassImpl) ids = Spatial((FeatureClassImpl)t, sf);
             var list = ids.ToList();
-            if (filter != null && !string.IsNullOrWhiteSpace(filter.WhereClause)) list = Where(t, list, filter.WhereClause);
             var def = filter as IQueryFilterDefinition;
-            if (def != null && !string.IsNullOrWhiteSpace(def.PostfixClause)) list = OrderBy(t, list, def.PostfixClause);
+            var where = filter == null ? null : filter.WhereClause;
+            var postfix = def == null ? null : def.PostfixClause;
+            // A postfix that is not an ORDER BY (e.g. "AND (...)") continues the where clause, as it does in SQL.
+            if (!string.IsNullOrWhiteSpace(postfix) && !Regex.IsMatch(postfix, @"^\s*ORDER\s+BY\b", RegexOptions.IgnoreCase))
+            {
+                where = (string.IsNullOrWhiteSpace(where) ? "1=1" : "(" + where + ")") + " " + postfix;
+                postfix = null;
+            }
+            if (!string.IsNullOrWhiteSpace(where)) list = Where(t, list, where);
+            if (!string.IsNullOrWhiteSpace(postfix)) list = OrderBy(t, list, postfix);
             return list;
         }
 

@@ -183,12 +183,25 @@ namespace ESRI.ArcGIS.Geodatabase
         void set_GridSize(int index, double size);
     }
 
+    public enum esriDomainType { esriDTCodedValue = 1, esriDTRange = 2 }
+
     public interface IDomain
     {
+        esriDomainType Type { get; }
         string Name { get; set; }
         string Description { get; set; }
         esriFieldType FieldType { get; set; }
     }
+
+    public interface ICodedValueDomain : IDomain
+    {
+        int CodeCount { get; }
+        object get_Value(int index);
+        string get_Name(int index);
+    }
+
+    public interface IRelationshipClass { IFeatureDataset FeatureDataset { get; } }
+    public interface IGeometricNetwork { IFeatureDataset FeatureDataset { get; } }
 
     public interface IEnumDomain { IDomain Next(); void Reset(); }
 
@@ -338,6 +351,7 @@ namespace ESRI.ArcGIS.Geodatabase
     }
 
     public interface IQueryFilterDefinition { string PostfixClause { get; set; } }
+    public interface IQueryFilterDefinition2 : IQueryFilterDefinition { }
 
     public interface ISpatialFilter : IQueryFilter
     {
@@ -373,12 +387,17 @@ namespace ESRI.ArcGIS.Geodatabase
         IPropertySet ConnectionProperties { get; }
         IEnumDataset get_Datasets(esriDatasetType datasetType);
         IEnumDatasetName get_DatasetNames(esriDatasetType datasetType);
+        IndexedProperty<esriDatasetType, IEnumDataset> Datasets { get; }
         bool Exists();
         bool IsDirectory();
         void ExecuteSQL(string sqlStmt);
     }
 
-    public interface IWorkspace2 { bool get_NameExists(esriDatasetType type, string name); }
+    public interface IWorkspace2
+    {
+        bool get_NameExists(esriDatasetType type, string name);
+        IndexedProperty<esriDatasetType, string, bool> NameExists { get; }
+    }
 
     public interface IFeatureWorkspace
     {
@@ -388,6 +407,27 @@ namespace ESRI.ArcGIS.Geodatabase
         IFeatureClass CreateFeatureClass(string name, IFields fields, UID clsid, UID extclsid, esriFeatureType featureType, string shapeFieldName, string configKeyword);
         ITable CreateTable(string name, IFields fields, UID clsid, UID extclsid, string configKeyword);
         IFeatureDataset CreateFeatureDataset(string name, ISpatialReference spatialReference);
+        IQueryDef CreateQueryDef();
+    }
+
+    public interface IQueryDef
+    {
+        string Tables { get; set; }
+        string SubFields { get; set; }
+        string WhereClause { get; set; }
+        ICursor Evaluate();
+    }
+
+    public interface IQueryDef2 : IQueryDef
+    {
+        string PrefixClause { get; set; }
+        string PostfixClause { get; set; }
+    }
+
+    public interface IQueryName2
+    {
+        IQueryDef QueryDef { get; set; }
+        string PrimaryKey { get; set; }
     }
 
     public interface IFeatureWorkspaceManage { void DeleteByName(IDatasetName name); }
@@ -473,6 +513,12 @@ namespace ESRI.ArcGIS.Geodatabase
     public interface IIndexQuery2 : IIndexQuery
     {
         void WithinDistance(IGeometry geometry, double distance, out object fids);
+        int WithinFeature(IPoint location);
+    }
+
+    public interface IGeoDatabaseBridge
+    {
+        IFeatureCursor GetFeatures(IFeatureClass featureClass, ref int[] fids, bool recycling);
     }
 
     public interface IEnumGeometryBind { void BindGeometrySource(IQueryFilter outputFilter, object source); }

@@ -174,6 +174,13 @@ namespace ESRI.ArcGIS.Geodatabase
             fids = Tree.Query(env).Where(t => t.Item2.IsWithinDistance(q, distance)).Select(t => t.Item1).Distinct().OrderBy(i => i).ToArray();
         }
 
+        /// <summary>Id of the first feature (lowest id) covering the point, or -1.</summary>
+        public int WithinFeature(IPoint location)
+        {
+            var q = ((GeometryBase)location).ToNts();
+            return Tree.Query(q.EnvelopeInternal).Where(t => t.Item2.Covers(q)).Select(t => t.Item1).DefaultIfEmpty(-1).Min();
+        }
+
         public void NearestFeature(IPoint location, out int fid, out double distance)
         {
             var q = ((GeometryBase)location).ToNts();
@@ -183,6 +190,17 @@ namespace ESRI.ArcGIS.Geodatabase
                 var d = item.Item2.Distance(q);
                 if (d < distance) { distance = d; fid = item.Item1; }
             }
+        }
+    }
+
+    /// <summary>Fetches features by their ids.</summary>
+    public class GeoDatabaseHelperClass : IGeoDatabaseBridge
+    {
+        public IFeatureCursor GetFeatures(IFeatureClass featureClass, ref int[] fids, bool recycling)
+        {
+            var t = featureClass as FeatureClassImpl;
+            if (t == null) throw new ArgumentException("the feature class is not a stand-in feature class");
+            return new CursorImpl(t, fids.Where(t.Rows.ContainsKey).ToList(), CursorMode.Search);
         }
     }
 

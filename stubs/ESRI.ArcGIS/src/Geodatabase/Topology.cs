@@ -15,7 +15,12 @@ namespace ESRI.ArcGIS.Geodatabase
         esriTRTAreaCoveredByAreaClass = 4, esriTRTAreaCoveredByArea = 6, esriTRTAreaNoOverlapArea = 7,
         esriTRTLineCoveredByAreaBoundary = 8, esriTRTLineNoOverlap = 19, esriTRTLineNoDangles = 21, esriTRTLineCoveredByLineClass = 26, esriTRTLineNoSelfIntersect = 31,
         esriTRTLineNoIntersectOrInteriorTouch = 32, esriTRTLineNoIntersectLine = 40, esriTRTLineNoIntersectOrInteriorTouchLine = 41,
-        esriTRTLineNoCrossArea = 42, esriTRTAllVertexCoveredByAreaPartsOrLineOrPointPart = 43
+        esriTRTLineNoCrossArea = 42, esriTRTAllVertexCoveredByAreaPartsOrLineOrPointPart = 43,
+        esriTRTAreaNoGaps = 2, esriTRTAreaAreaCoverEachOther = 5, esriTRTPointCoveredByAreaBoundary = 9, esriTRTPointProperlyInsideArea = 10,
+        esriTRTAreaBoundaryCoveredByLine = 11, esriTRTAreaBoundaryCoveredByAreaBoundary = 12, esriTRTLineNoIntersection = 20, esriTRTLineNoPseudos = 22,
+        esriTRTLineNoOverlapLine = 27, esriTRTPointCoveredByLine = 28, esriTRTPointCoveredByLineEndpoint = 29, esriTRTLineNoSelfOverlap = 30,
+        esriTRTLineEndpointCoveredByPoint = 33, esriTRTAreaContainPoint = 34, esriTRTLineNoMultipart = 35, esriTRTPointCoincidePoint = 36,
+        esriTRTPointDisjoint = 37, esriTRTLineInsideArea = 44, esriTRTAreaContainOnePoint = 45
     }
 
     public interface IRule { int OriginClassID { get; set; } }
@@ -54,6 +59,8 @@ namespace ESRI.ArcGIS.Geodatabase
     public interface ITopologyContainer
     {
         double DefaultClusterTolerance { get; }
+        int TopologyCount { get; }
+        ITopology get_Topology(int index);
         ITopology CreateTopology(string name, double clusterTolerance, int maxGeneratedErrorCount, string configurationKeyword);
         ITopology get_TopologyByName(string name);
     }
@@ -183,23 +190,9 @@ namespace ESRI.ArcGIS.Geodatabase
             return (IEnvelope)((GeometryBase)areaToValidate).CopyShape();
         }
 
-        private static bool TwoClassRule(esriTopologyRuleType t)
-        {
-            switch (t)
-            {
-                case esriTopologyRuleType.esriTRTAreaCoveredByAreaClass:
-                case esriTopologyRuleType.esriTRTAreaCoveredByArea:
-                case esriTopologyRuleType.esriTRTAreaNoOverlapArea:
-                case esriTopologyRuleType.esriTRTLineCoveredByAreaBoundary:
-                case esriTopologyRuleType.esriTRTLineCoveredByLineClass:
-                case esriTopologyRuleType.esriTRTLineNoIntersectLine:
-                case esriTopologyRuleType.esriTRTLineNoIntersectOrInteriorTouchLine:
-                case esriTopologyRuleType.esriTRTLineNoCrossArea: return true;
-                default: return false;
-            }
-        }
+        private static bool TwoClassRule(esriTopologyRuleType t) { return TopologyRules.TwoClass(t); }
 
-        private IEnumerable<Tuple<int, NG.Geometry>> Features(int classId)
+        internal IEnumerable<Tuple<int, NG.Geometry>> Features(int classId)
         {
             var fc = _classes.First(c => c.ClassId == classId);
             foreach (var kv in fc.Rows)
@@ -248,7 +241,9 @@ namespace ESRI.ArcGIS.Geodatabase
                     foreach (var f in origin) if (!f.Item2.IsSimple) result.Add(error(f.Item2.Centroid, f.Item1, 0));
                     break;
                 default:
-                    throw new NotSupportedException("topology rule " + rule.TopologyRuleType + " is not validated by this stand-in");
+                    var dest = TwoClassRule(rule.TopologyRuleType) ? Features(rule.DestinationClassID).ToList() : origin;
+                    foreach (var e in TopologyRules.Validate(rule.TopologyRuleType, origin, dest, ClusterTolerance)) result.Add(error(e.Item1, e.Item2, e.Item3));
+                    break;
             }
             return result;
         }

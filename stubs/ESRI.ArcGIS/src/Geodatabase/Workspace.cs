@@ -141,7 +141,7 @@ namespace ESRI.ArcGIS.Geodatabase
         internal FeatureDatasetImpl Dataset(string name)
         {
             FeatureDatasetImpl ds;
-            if (_datasets.TryGetValue(name, out ds)) return ds;
+            if (_datasets.TryGetValue(name, out ds) && (!OnDisk || Directory.Exists(ds.Folder))) return ds;
             if (!Gdb) return null;
             var dir = Directory.Exists(Root) ? Directory.GetDirectories(Root).FirstOrDefault(d => Path.GetFileName(d).Equals(name, StringComparison.OrdinalIgnoreCase)) : null;
             if (dir == null) return null;
@@ -262,6 +262,9 @@ namespace ESRI.ArcGIS.Geodatabase
             return new EnumDatasetNameImpl(names);
         }
 
+        public IndexedProperty<esriDatasetType, IEnumDataset> Datasets { get { return new IndexedProperty<esriDatasetType, IEnumDataset>(get_Datasets); } }
+        public IndexedProperty<esriDatasetType, string, bool> NameExists { get { return new IndexedProperty<esriDatasetType, string, bool>(get_NameExists); } }
+        public IQueryDef CreateQueryDef() { return new QueryDefImpl(this); }
         public bool Exists() { return !OnDisk || Directory.Exists(Root); }
         public bool IsDirectory() { return Kind == WorkspaceKind.Shapefile; }
         public void ExecuteSQL(string sqlStmt) { throw new NotSupportedException("ExecuteSQL is not supported by this stand-in"); }
@@ -457,6 +460,8 @@ namespace ESRI.ArcGIS.Geodatabase
             Topologies.Add(t);
             return t;
         }
+        public int TopologyCount { get { return Topologies.Count; } }
+        public ITopology get_Topology(int index) { return (ITopology)Topologies[index]; }
         public ITopology get_TopologyByName(string name) { return Topologies.OfType<TopologyImpl>().FirstOrDefault(t => t.Name.Equals(name, StringComparison.OrdinalIgnoreCase)); }
 
         public bool CanAlterSpatialReference { get { return true; } }

@@ -121,6 +121,13 @@ namespace ESRI.ArcGIS.Geometry
             else Parts.Add(new List<Vtx> { from, to });
             Changed();
         }
+        public void SetSegmentCollection(ISegmentCollection newSegments) { Parts.Clear(); Changed(); AddSegmentCollection(newSegments); }
+        public void AddSegmentCollection(ISegmentCollection newSegments)
+        {
+            var v = newSegments as VertexGeometry;
+            if (v != null) { foreach (var p in v.Parts) Parts.Add(new List<Vtx>(p)); if (_sr == null) _sr = v._sr; Changed(); return; }
+            for (int i = 0; i < newSegments.SegmentCount; i++) AddSegment(newSegments.get_Segment(i));
+        }
         public void SetRectangle(IEnvelope inEnvelope)
         {
             Parts.Clear();
@@ -160,6 +167,23 @@ namespace ESRI.ArcGIS.Geometry
             var c = new NetTopologySuite.LinearReferencing.LengthIndexedLine(line).ExtractPoint(d);
             outPoint.PutCoords(c.X, c.Y);
             outPoint.SpatialReference = _sr;
+        }
+
+        /// <summary>Nearest point of the curve to a point, its distance along the curve and from it, and the side.</summary>
+        public void QueryPointAndDistance(esriSegmentExtension extension, IPoint inPoint, bool asRatio, IPoint outPoint, ref double distanceAlongCurve, ref double distanceFromCurve, ref bool bRightSide)
+        {
+            var line = LinealNts();
+            var q = new NG.Coordinate(inPoint.X, inPoint.Y);
+            var index = new NetTopologySuite.LinearReferencing.LengthIndexedLine(line);
+            double along = index.Project(q);
+            var c = index.ExtractPoint(along);
+            outPoint.PutCoords(c.X, c.Y);
+            outPoint.SpatialReference = _sr;
+            distanceFromCurve = c.Distance(q);
+            distanceAlongCurve = asRatio && line.Length > 0 ? along / line.Length : along;
+            var before = index.ExtractPoint(Math.Max(0, along - 1e-9 * Math.Max(1, line.Length)));
+            var after = index.ExtractPoint(Math.Min(line.Length, along + 1e-9 * Math.Max(1, line.Length)));
+            bRightSide = NetTopologySuite.Algorithm.Orientation.Index(before, after, q) == NetTopologySuite.Algorithm.OrientationIndex.Clockwise;
         }
 
         public void ReverseOrientation() { foreach (var p in Parts) p.Reverse(); Changed(); }
@@ -266,8 +290,14 @@ namespace ESRI.ArcGIS.Geometry
     }
 
     /// <summary>Multi-part curve: its parts are reachable through IGeometryCollection.</summary>
-    public abstract class PolycurveBase : VertexGeometry, IPolycurve, IGeometryCollection
+    public abstract class PolycurveBase : VertexGeometry, IPolycurve, IGeometryCollection, IPolycurveGeodetic
     {
+        /// <summary>Length along great circles, in <paramref name="linearUnit"/> (metres when null).</summary>
+        public double get_LengthGeodetic(esriGeodeticType geodeticType, ILinearUnit linearUnit)
+        {
+            return SpatialReferences.GeodesicLength(this) / (linearUnit == null ? 1.0 : linearUnit.MetersPerUnit);
+        }
+
         internal abstract VertexGeometry NewPart();
 
         public int GeometryCount { get { return Parts.Count; } }
@@ -320,7 +350,7 @@ namespace ESRI.ArcGIS.Geometry
         }
     }
 
-    public class PolylineClass : PolycurveBase, IPolyline
+    public class Polyline : PolycurveBase, IPolyline
     {
         public override esriGeometryType GeometryType { get { return esriGeometryType.esriGeometryPolyline; } }
         public override esriGeometryDimension Dimension { get { return esriGeometryDimension.esriGeometry1Dimension; } }
@@ -352,7 +382,7 @@ namespace ESRI.ArcGIS.Geometry
         public void SimplifyNetwork() { Simplify(); }
     }
 
-    public class PolygonClass : PolycurveBase, IPolygon4, IArea, IAreaGeodetic
+    public class Polygon : PolycurveBase, IPolygon4, IArea, IAreaGeodetic
     {
         public override esriGeometryType GeometryType { get { return esriGeometryType.esriGeometryPolygon; } }
         public override esriGeometryDimension Dimension { get { return esriGeometryDimension.esriGeometry2Dimension; } }
@@ -409,6 +439,7 @@ namespace ESRI.ArcGIS.Geometry
         public override void Simplify() { SetFromNts(Nts.Fix(ToNts())); }
         public void SimplifyPreserveFromTo() { Simplify(); }
         public int ExteriorRingCount { get { return ToNts().NumGeometries; } }
+        public int get_InteriorRingCount(IRing exteriorRing) { return ((GeometryBagClass)get_InteriorRingBag(exteriorRing)).Count; }
 
         public IGeometryBag ExteriorRingBag
         {

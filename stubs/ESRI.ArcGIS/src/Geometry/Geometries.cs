@@ -7,7 +7,7 @@ using NG = NetTopologySuite.Geometries;
 
 namespace ESRI.ArcGIS.Geometry
 {
-    public class PointClass : GeometryBase, IPoint
+    public class Point : GeometryBase, IPoint
     {
         private double _x = double.NaN, _y = double.NaN, _z = double.NaN, _m = double.NaN;
 
@@ -147,7 +147,7 @@ namespace ESRI.ArcGIS.Geometry
         }
     }
 
-    public class MultipointClass : GeometryBase, IMultipoint, IPointCollection
+    public class Multipoint : GeometryBase, IMultipoint, IPointCollection
     {
         internal readonly List<Vtx> Pts = new List<Vtx>();
 
@@ -227,4 +227,31 @@ namespace ESRI.ArcGIS.Geometry
         }
         protected override esriGeometryType? ResultType { get { return null; } }
     }
+
+    // The classes behind the coclass names (new PointClass() as well as new Point()).
+    public class PointClass : Point { }
+    public class MultipointClass : Multipoint { }
+    public class PolylineClass : Polyline { }
+    public class PolygonClass : Polygon { }
+
+    /// <summary>Converts between metres and decimal degrees (one degree of a great circle on the WGS 84 semi-major axis).</summary>
+    public class UnitConverterClass : IUnitConverter
+    {
+        private const double MetersPerDegree = 6378137.0 * Math.PI / 180;
+        public double ConvertUnits(double dValue, esriUnits inUnits, esriUnits outUnits)
+        {
+            return dValue * Meters(inUnits) / Meters(outUnits);
+        }
+        private static double Meters(esriUnits u)
+        {
+            switch (u)
+            {
+                case esriUnits.esriMeters: return 1;
+                case esriUnits.esriDecimalDegrees: return MetersPerDegree;
+                default: throw new NotSupportedException("unit " + u + " is not converted by this stand-in");
+            }
+        }
+    }
+
+    public class UnitConverter : UnitConverterClass { }
 }

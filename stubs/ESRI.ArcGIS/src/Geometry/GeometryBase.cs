@@ -9,7 +9,7 @@ using NG = NetTopologySuite.Geometries;
 
 namespace ESRI.ArcGIS.Geometry
 {
-    public abstract class GeometryBase : IGeometry, IGeometry2, IClone, ITopologicalOperator2, IRelationalOperator, IProximityOperator
+    public abstract class GeometryBase : IGeometry, IGeometry2, IClone, ITopologicalOperator4, IRelationalOperator2, IProximityOperator, IZAware, IGeometry5
     {
         protected ISpatialReference _sr;
         private bool _knownSimple;
@@ -85,6 +85,28 @@ namespace ESRI.ArcGIS.Geometry
 
         public bool IsKnownSimple { get { return _knownSimple; } }
         public bool IsKnownSimple_2 { set { _knownSimple = value; } }
+        bool ITopologicalOperator3.IsKnownSimple { get { return _knownSimple; } set { _knownSimple = value; } }
+        public bool ZAware { get; set; }
+        /// <summary>Centroid of the geometry (its point for a point).</summary>
+        public IPoint CentroidEx { get { return (IPoint)Nts.ToEsri(IsEmpty ? Nts.Factory.CreatePoint() : ToNts().Centroid, _sr, esriGeometryType.esriGeometryPoint); } }
+
+        /// <summary>Whether the shape is simple, and if not, the first reason found.</summary>
+        public bool get_IsSimpleEx(out esriNonSimpleReasonEnum reason)
+        {
+            reason = esriNonSimpleReasonEnum.esriNonSimpleOK;
+            var v = this as VertexGeometry;
+            if (v != null)
+            {
+                int min = this is Polygon ? 3 : 2;
+                if (v.Parts.Any(p => p.Count < min)) reason = esriNonSimpleReasonEnum.esriNonSimpleEmptyPart;
+                else if (v.Parts.Any(p => Enumerable.Range(1, p.Count - 1).Any(i => p[i].SameXY(p[i - 1])))) reason = esriNonSimpleReasonEnum.esriNonSimpleDuplicateVertex;
+                else if (this is Polygon && v.Parts.Any(p => !p[0].SameXY(p[p.Count - 1]))) reason = esriNonSimpleReasonEnum.esriNonSimpleUnclosedRing;
+                else if (this is Polygon && !ToNts().IsValid) reason = esriNonSimpleReasonEnum.esriNonSimpleSelfIntersections;
+                else if (this is Polyline && !ToNts().IsSimple) reason = esriNonSimpleReasonEnum.esriNonSimpleSelfIntersections;
+            }
+            else if (!IsEmpty && !ToNts().IsValid) reason = esriNonSimpleReasonEnum.esriNonSimpleSelfIntersections;
+            return reason == esriNonSimpleReasonEnum.esriNonSimpleOK;
+        }
         public virtual bool IsSimple { get { return IsEmpty || ToNts().IsValid; } }
 
         public IGeometry Buffer(double distance)

@@ -23,7 +23,7 @@ namespace ESRI.ArcGIS.Geometry
                     result.SpatialReference = g.SpatialReference;
                 }
                 if (result is PolycurveBase) ((PolycurveBase)result).AddGeometry(g);
-                else if (result is MultipointClass) ((MultipointClass)result).AddPointCollection(g as IPointCollection ?? Single(g));
+                else if (result is Multipoint) ((Multipoint)result).AddPointCollection(g as IPointCollection ?? Single(g));
                 else if (result is GeometryBagClass) ((GeometryBagClass)result).AddGeometry(g);
                 else throw new NotSupportedException("cannot combine geometries of type " + g.GeometryType);
             }

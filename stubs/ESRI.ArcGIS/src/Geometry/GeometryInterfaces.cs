@@ -8,12 +8,14 @@ namespace ESRI.ArcGIS.Geometry
         esriGeometryNull = 0, esriGeometryPoint = 1, esriGeometryMultipoint = 2, esriGeometryPolyline = 3, esriGeometryPolygon = 4,
         esriGeometryEnvelope = 5, esriGeometryPath = 6, esriGeometryAny = 7, esriGeometryMultiPatch = 9, esriGeometryRing = 11,
         esriGeometryLine = 13, esriGeometryCircularArc = 14, esriGeometryBezier3Curve = 15, esriGeometryEllipticArc = 16,
-        esriGeometryBag = 17
+        esriGeometryBag = 17, esriGeometryTriangleStrip = 18, esriGeometryTriangleFan = 19, esriGeometryRay = 20, esriGeometrySphere = 21,
+        esriGeometryTriangles = 22
     }
 
     public enum esriGeometryDimension
     {
-        esriGeometryNoDimension = 0, esriGeometry0Dimension = 1, esriGeometry1Dimension = 2, esriGeometry2Dimension = 4 }
+        esriGeometryNoDimension = 0, esriGeometry0Dimension = 1, esriGeometry1Dimension = 2, esriGeometry2Dimension = 4,
+        esriGeometryDimension1Dimension = esriGeometry1Dimension }
 
     public enum esriSegmentExtension { esriNoExtension = 0 }
 
@@ -44,6 +46,10 @@ namespace ESRI.ArcGIS.Geometry
         void SnapToSpatialReference();
         void GeoNormalize();
     }
+
+    public interface IGeometry5 : IGeometry { IPoint CentroidEx { get; } }
+
+    public struct WKSPointZ { public double X; public double Y; public double Z; }
 
     public interface IGeometry2 : IGeometry
     {
@@ -94,6 +100,7 @@ namespace ESRI.ArcGIS.Geometry
         void QueryFromPoint(IPoint from);
         void QueryToPoint(IPoint to);
         void QueryPoint(esriSegmentExtension extension, double distanceAlongCurve, bool asRatio, IPoint outPoint);
+        void QueryPointAndDistance(esriSegmentExtension extension, IPoint inPoint, bool asRatio, IPoint outPoint, ref double distanceAlongCurve, ref double distanceFromCurve, ref bool bRightSide);
         void ReverseOrientation();
     }
 
@@ -113,6 +120,7 @@ namespace ESRI.ArcGIS.Geometry
         void Close();
         void SimplifyPreserveFromTo();
         int ExteriorRingCount { get; }
+        int get_InteriorRingCount(IRing exteriorRing);
     }
 
     public interface IPolygon4 : IPolygon
@@ -178,6 +186,8 @@ namespace ESRI.ArcGIS.Geometry
         void AddSegment(ISegment inSegment, ref object before, ref object after);
         void AddSegment(ISegment inSegment, object before = null, object after = null);
         void SetRectangle(IEnvelope inEnvelope);
+        void SetSegmentCollection(ISegmentCollection newSegments);
+        void AddSegmentCollection(ISegmentCollection newSegments);
     }
 
     public interface IGeometryCollection
@@ -230,6 +240,31 @@ namespace ESRI.ArcGIS.Geometry
         bool IsKnownSimple_2 { set; }
     }
 
+    public enum esriNonSimpleReasonEnum
+    {
+        esriNonSimpleOK = 0, esriNonSimpleRingOrientation = 1, esriNonSimpleSegmentOrientation = 2, esriNonSimpleShortSegments = 3,
+        esriNonSimpleSelfIntersections = 4, esriNonSimpleUnclosedRing = 5, esriNonSimpleEmptyPart = 6, esriNonSimpleMismatchedAttributes = 7,
+        esriNonSimpleDiscontinuousParts = 8, esriNonSimpleEmptyZValues = 9, esriNonSimpleDuplicateVertex = 10
+    }
+
+    public interface ITopologicalOperator3 : ITopologicalOperator2
+    {
+        new bool IsKnownSimple { get; set; }
+        bool get_IsSimpleEx(out esriNonSimpleReasonEnum reason);
+    }
+
+    public interface ITopologicalOperator4 : ITopologicalOperator3 { }
+
+    public interface IRelationalOperator2 : IRelationalOperator { }
+
+    public interface IZAware { bool ZAware { get; set; } }
+
+    public interface IPolycurveGeodetic { double get_LengthGeodetic(esriGeodeticType geodeticType, ILinearUnit linearUnit); }
+
+    public enum esriUnits { esriUnknownUnits = 0, esriMeters = 9, esriDecimalDegrees = 10 }
+
+    public interface IUnitConverter { double ConvertUnits(double dValue, esriUnits inUnits, esriUnits outUnits); }
+
     public interface IRelationalOperator
     {
         bool Contains(IGeometry other);
@@ -271,7 +306,18 @@ namespace ESRI.ArcGIS.Geometry
         void CreateGeometryFromWkbVariant(object wkb, out IGeometry outGeometry, out int numBytesRead);
     }
 
-    public interface ILinearUnit
+    public interface IUnit { string Name { get; } int FactoryCode { get; } }
+
+    public interface IAngularUnit : IUnit { double RadiansPerUnit { get; } }
+    public interface ISpheroid { string Name { get; } double SemiMajorAxis { get; } double SemiMinorAxis { get; } double Flattening { get; } }
+    public interface IDatum { string Name { get; } ISpheroid Spheroid { get; } }
+    public interface IPrimeMeridian { string Name { get; } double Longitude { get; } }
+    public interface IProjection { string Name { get; } }
+
+    public enum esriSRToleranceEnum { esriSRToleranceOK = 0, esriSRToleranceIsNaN = 1, esriSRToleranceIsTooSmall = 2, esriSRToleranceIsTooLarge = 3 }
+    public enum esriSRUnitType { esriSRUnit_Meter = 9001 }
+
+    public interface ILinearUnit : IUnit
     {
         string Name { get; }
         double MetersPerUnit { get; }
@@ -299,6 +345,8 @@ namespace ESRI.ArcGIS.Geometry
         string Remarks { get; set; }
         int FactoryCode { get; }
         void Changed();
+        void GetFalseOriginAndUnits(out double falseX, out double falseY, out double xyUnits);
+        void IsPrecisionEqual(ISpatialReference otherSR, out bool isPrecisionEqual);
         void GetDomain(out double xMin, out double xMax, out double yMin, out double yMax);
         void SetDomain(double xMin, double xMax, double yMin, double yMax);
         void GetZDomain(out double outZMin, out double outZMax);
@@ -312,6 +360,7 @@ namespace ESRI.ArcGIS.Geometry
         double XYTolerance { get; set; }
         double ZTolerance { get; set; }
         double MTolerance { get; set; }
+        esriSRToleranceEnum XYToleranceValid { get; }
         void SetDefaultXYTolerance();
         void SetDefaultZTolerance();
         void SetDefaultMTolerance();
@@ -327,7 +376,12 @@ namespace ESRI.ArcGIS.Geometry
         void ConstructFromHorizon();
     }
 
-    public interface IGeographicCoordinateSystem : ISpatialReference { }
+    public interface IGeographicCoordinateSystem : ISpatialReference
+    {
+        IAngularUnit CoordinateUnit { get; }
+        IDatum Datum { get; }
+        IPrimeMeridian PrimeMeridian { get; }
+    }
 
     public interface IProjectedCoordinateSystem : ISpatialReference
     {
@@ -336,6 +390,8 @@ namespace ESRI.ArcGIS.Geometry
         double FalseNorthing { get; set; }
         double get_CentralMeridian(bool inDegrees);
         void set_CentralMeridian(bool inDegrees, double centralMeridian);
+        ESRI.ArcGIS.IndexedProperty<bool, double> CentralMeridian { get; }
+        IProjection Projection { get; }
         double ScaleFactor { get; }
         ILinearUnit CoordinateUnit { get; }
     }
@@ -353,6 +409,7 @@ namespace ESRI.ArcGIS.Geometry
     public interface ISpatialReferenceFactory2 : ISpatialReferenceFactory
     {
         ISpatialReference CreateSpatialReference(int srID);
+        IUnit CreateUnit(int unitType);
     }
 
     public interface ISpatialReferenceFactory3 : ISpatialReferenceFactory2 { }

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using ESRI.ArcGIS.esriSystem;
@@ -28,6 +29,31 @@ namespace ESRI.ArcGIS.Geometry
         internal abstract SpatialReferenceBase CopyCore();
 
         public double XYTolerance { get { return double.IsNaN(_xyTolerance) ? DefaultXYTolerance : _xyTolerance; } set { _xyTolerance = value; } }
+        /// <summary>A tolerance below twice the resolution is too small.</summary>
+        public esriSRToleranceEnum XYToleranceValid
+        {
+            get
+            {
+                if (double.IsNaN(XYTolerance)) return esriSRToleranceEnum.esriSRToleranceIsNaN;
+                return XYTolerance < 2 * get_XYResolution(true) * 0.999999 ? esriSRToleranceEnum.esriSRToleranceIsTooSmall : esriSRToleranceEnum.esriSRToleranceOK;
+            }
+        }
+        /// <summary>False origin is the domain's lower left; units are the number of storage units per coordinate unit.</summary>
+        public void GetFalseOriginAndUnits(out double falseX, out double falseY, out double xyUnits)
+        {
+            double xMax, yMax;
+            GetDomain(out falseX, out xMax, out falseY, out yMax);
+            xyUnits = 1 / get_XYResolution(true);
+        }
+        public void IsPrecisionEqual(ISpatialReference otherSR, out bool isPrecisionEqual)
+        {
+            var o = otherSR as SpatialReferenceBase;
+            double ax, ay, au, bx, by, bu;
+            isPrecisionEqual = false;
+            if (o == null) return;
+            GetFalseOriginAndUnits(out ax, out ay, out au); o.GetFalseOriginAndUnits(out bx, out by, out bu);
+            isPrecisionEqual = ax == bx && ay == by && au == bu;
+        }
         public double ZTolerance { get { return _zTolerance; } set { _zTolerance = value; } }
         public double MTolerance { get { return _mTolerance; } set { _mTolerance = value; } }
         public void SetDefaultXYTolerance() { _xyTolerance = DefaultXYTolerance; }
@@ -79,18 +105,33 @@ namespace ESRI.ArcGIS.Geometry
 
     public class GeographicCoordinateSystemClass : SpatialReferenceBase, IGeographicCoordinateSystem
     {
-        internal string DatumName = "D_WGS_1984", SpheroidName = "WGS_1984";
-        internal double SemiMajor = 6378137.0, InverseFlattening = 298.257223563;
+        internal string DatumName = "D_WGS_1984", SpheroidName = "WGS_1984", PrimeName = "Greenwich", AngularUnitName = "Degree";
+        internal double SemiMajor = 6378137.0, InverseFlattening = 298.257223563, PrimeLongitude = 0.0, RadiansPerUnit = 0.0174532925199433;
+        private sealed class Part : ISpheroid, IDatum, IPrimeMeridian, IAngularUnit
+        {
+            public string Name { get; set; }
+            public double SemiMajorAxis { get; set; }
+            public double SemiMinorAxis { get { return SemiMajorAxis * (1 - Flattening); } }
+            public double Flattening { get; set; }
+            public ISpheroid Spheroid { get; set; }
+            public double Longitude { get; set; }
+            public double RadiansPerUnit { get; set; }
+            public int FactoryCode { get; set; }
+        }
+        public IAngularUnit CoordinateUnit { get { return new Part { Name = AngularUnitName, RadiansPerUnit = RadiansPerUnit, FactoryCode = AngularUnitName == "Degree" ? 9102 : 0 }; } }
+        public IDatum Datum { get { return new Part { Name = DatumName, Spheroid = new Part { Name = SpheroidName, SemiMajorAxis = SemiMajor, Flattening = InverseFlattening == 0 ? 0 : 1 / InverseFlattening } }; } }
+        public IPrimeMeridian PrimeMeridian { get { return new Part { Name = PrimeName, Longitude = PrimeLongitude }; } }
         public GeographicCoordinateSystemClass() { Name = "GCS_WGS_1984"; }
         internal override double DefaultXYTolerance { get { return 8.983152841195215E-09; } }
         internal override string ToWkt()
         {
             return "GEOGCS[\"" + Name + "\",DATUM[\"" + DatumName + "\",SPHEROID[\"" + SpheroidName + "\"," + N(SemiMajor) + "," + N(InverseFlattening) +
-                   "]],PRIMEM[\"Greenwich\",0.0],UNIT[\"Degree\",0.0174532925199433]]";
+                   "]],PRIMEM[\"" + PrimeName + "\"," + N(PrimeLongitude) + "],UNIT[\"" + AngularUnitName + "\"," + N(RadiansPerUnit) + "]]";
         }
         internal override SpatialReferenceBase CopyCore()
         {
-            return new GeographicCoordinateSystemClass { DatumName = DatumName, SpheroidName = SpheroidName, SemiMajor = SemiMajor, InverseFlattening = InverseFlattening };
+            return new GeographicCoordinateSystemClass { DatumName = DatumName, SpheroidName = SpheroidName, SemiMajor = SemiMajor, InverseFlattening = InverseFlattening,
+                PrimeName = PrimeName, PrimeLongitude = PrimeLongitude, AngularUnitName = AngularUnitName, RadiansPerUnit = RadiansPerUnit };
         }
     }
 
@@ -106,6 +147,9 @@ namespace ESRI.ArcGIS.Geometry
         public IGeographicCoordinateSystem GeographicCoordinateSystem { get { return Gcs; } }
         public double FalseEasting { get { return P("False_Easting"); } set { Parameters["False_Easting"] = value; } }
         public double FalseNorthing { get { return P("False_Northing"); } set { Parameters["False_Northing"] = value; } }
+        public ESRI.ArcGIS.IndexedProperty<bool, double> CentralMeridian { get { return new ESRI.ArcGIS.IndexedProperty<bool, double>(get_CentralMeridian); } }
+        private sealed class ProjectionImpl : IProjection { public string Name { get; set; } }
+        public IProjection Projection { get { return new ProjectionImpl { Name = ProjectionName }; } }
         public double get_CentralMeridian(bool inDegrees) { var d = P("Central_Meridian"); return inDegrees ? d : d * Math.PI / 180; }
         public void set_CentralMeridian(bool inDegrees, double centralMeridian) { Parameters["Central_Meridian"] = inDegrees ? centralMeridian : centralMeridian * 180 / Math.PI; }
         public double ScaleFactor { get { double v; return Parameters.TryGetValue("Scale_Factor", out v) ? v : 1.0; } }
@@ -150,6 +194,11 @@ namespace ESRI.ArcGIS.Geometry
         public ISpatialReference CreateSpatialReference(int srID)
         {
             try { return SpatialReferences.Geographic(srID); } catch (ArgumentException) { return SpatialReferences.Projected(srID); }
+        }
+        public IUnit CreateUnit(int unitType)
+        {
+            if (unitType == (int)esriSRUnitType.esriSRUnit_Meter) return new LinearUnitClass("Meter", 1.0);
+            throw new ArgumentException("unit " + unitType + " is not known to this stand-in");
         }
         public ISpatialReference CreateESRISpatialReferenceFromPRJFile(string prjFile)
         {
@@ -250,6 +299,8 @@ namespace ESRI.ArcGIS.Geometry
                         { g.SpheroidName = (string)s.Args[0]; g.SemiMajor = (double)s.Args[1]; g.InverseFlattening = (double)s.Args[2]; }
                     }
                 }
+                else if (n.Key.Equals("PRIMEM", StringComparison.OrdinalIgnoreCase)) { g.PrimeName = (string)n.Args[0]; g.PrimeLongitude = (double)n.Args[1]; }
+                else if (n.Key.Equals("UNIT", StringComparison.OrdinalIgnoreCase)) { g.AngularUnitName = (string)n.Args[0]; g.RadiansPerUnit = (double)n.Args[1]; }
                 else if (n.Key.Equals("AUTHORITY", StringComparison.OrdinalIgnoreCase)) g.FactoryCode = int.Parse(n.Args[1].ToString(), CultureInfo.InvariantCulture);
             }
             return g;
@@ -363,6 +414,27 @@ namespace ESRI.ArcGIS.Geometry
             double e4 = e2 * e2, e6 = e4 * e2;
             return a * ((1 - e2 / 4 - 3 * e4 / 64 - 5 * e6 / 256) * phi - (3 * e2 / 8 + 3 * e4 / 32 + 45 * e6 / 1024) * Math.Sin(2 * phi)
                         + (15 * e4 / 256 + 45 * e6 / 1024) * Math.Sin(4 * phi) - (35 * e6 / 3072) * Math.Sin(6 * phi));
+        }
+
+        /// <summary>Length in metres along great circles of the geometry's ellipsoid (planar length without a known system).</summary>
+        internal static double GeodesicLength(GeometryBase g)
+        {
+            GeographicCoordinateSystemClass gcs; Func<double, double, double[]> toDegrees = (x, y) => new[] { x, y };
+            if (g.SpatialReference is GeographicCoordinateSystemClass) gcs = (GeographicCoordinateSystemClass)g.SpatialReference;
+            else if (g.SpatialReference is ProjectedCoordinateSystemClass) { var p = (ProjectedCoordinateSystemClass)g.SpatialReference; gcs = p.Gcs; toDegrees = Inverse(p); }
+            else return g.ToNts().Length;
+            double r = gcs.SemiMajor * (1 - 1 / gcs.InverseFlattening / 3), sum = 0;
+            foreach (var line in Nts.Flatten(g.ToNts()).SelectMany(x => x is NetTopologySuite.Geometries.Polygon ? ((NetTopologySuite.Geometries.Polygon)x).Boundary.Coordinates.Length > 0 ? Nts.Flatten(((NetTopologySuite.Geometries.Polygon)x).Boundary) : new NetTopologySuite.Geometries.Geometry[0] : new[] { x }))
+            {
+                var c = line.Coordinates.Select(k => toDegrees(k.X, k.Y)).ToList();
+                for (int i = 1; i < c.Count; i++)
+                {
+                    double p1 = c[i - 1][1] * Math.PI / 180, p2 = c[i][1] * Math.PI / 180, dl = (c[i][0] - c[i - 1][0]) * Math.PI / 180;
+                    double h = Math.Pow(Math.Sin((p2 - p1) / 2), 2) + Math.Cos(p1) * Math.Cos(p2) * Math.Pow(Math.Sin(dl / 2), 2);
+                    sum += 2 * r * Math.Asin(Math.Min(1, Math.Sqrt(h)));
+                }
+            }
+            return sum;
         }
 
         /// <summary>Ellipsoidal area (square metres) of rings given in degrees, via authalic latitudes on the authalic sphere.</summary>

@@ -10,7 +10,7 @@ using ESRI.ArcGIS.Geoprocessing;
 
 namespace ESRI.ArcGIS.Geoprocessing
 {
-    public enum esriJobStatus { esriJobSucceeded = 4 }
+    public enum esriJobStatus { esriJobSucceeded = 4, esriJobFailed = 5 }
 
     public interface IGpValueTableObject
     {
@@ -34,14 +34,18 @@ namespace ESRI.ArcGIS.Geoprocessing
         esriJobStatus Status { get; }
         object ReturnValue { get; }
         string GetMessages(int severity);
+        int MessageCount { get; }
+        string GetMessage(int index);
     }
 
     internal class GeoProcessorResultImpl : IGeoProcessorResult
     {
-        internal string Messages;
+        internal List<string> Messages;
         public esriJobStatus Status { get; internal set; }
         public object ReturnValue { get; internal set; }
-        public string GetMessages(int severity) { return Messages; }
+        public string GetMessages(int severity) { return string.Join(Environment.NewLine, Messages); }
+        public int MessageCount { get { return Messages.Count; } }
+        public string GetMessage(int index) { return Messages[index]; }
     }
 }
 
@@ -55,69 +59,68 @@ namespace ESRI.ArcGIS.Geoprocessor
         object[] ParameterInfo { get; }
     }
 
+    public class ToolExecutedEventArgs : EventArgs
+    {
+        public IGeoProcessorResult GPResult { get; internal set; }
+    }
+
     public class Geoprocessor
     {
-        private readonly StringBuilder _messages = new StringBuilder();
+        private readonly List<string> _messages = new List<string>();
+        internal readonly Dictionary<string, object> Environment = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         public bool OverwriteOutput { get; set; }
         public bool AddOutputsToMap { get; set; }
+        public event EventHandler<ToolExecutedEventArgs> ToolExecuted;
+
+        public int MessageCount { get { return _messages.Count; } }
+        public string GetMessage(int index) { return _messages[index]; }
+        public string GetMessages(ref object severity) { return string.Join(System.Environment.NewLine, _messages); }
+        public void SetEnvironmentValue(string environmentName, object value) { Environment[environmentName] = value; }
+        public object GetEnvironmentValue(string environmentName) { object v; return Environment.TryGetValue(environmentName, out v) ? v : null; }
+
+        /// <summary>XY tolerance set as environment value, or a negative value when none is set.</summary>
+        internal double XYTolerance
+        {
+            get
+            {
+                object v; double d;
+                if (!Environment.TryGetValue("XYTolerance", out v) || v == null) return -1;
+                var s = Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture).Trim().Split(' ')[0];
+                return double.TryParse(s, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out d) ? d : -1;
+            }
+        }
 
         public object Execute(IGPProcess process, ITrackCancel trackCancel)
         {
             _messages.Clear();
-            var start = DateTime.Now;
-            _messages.AppendLine("Executing: " + process.ToolName);
-            _messages.AppendLine("Start Time: " + start);
+            _messages.Add("Executing: " + process.ToolName);
+            _messages.Add("Start Time: " + DateTime.Now);
+            var result = new GeoProcessorResultImpl { Messages = _messages.ToList(), Status = esriJobStatus.esriJobFailed };
             try
             {
                 var runnable = process as IRunnableTool;
                 if (runnable == null) throw new NotSupportedException("tool " + process.ToolName + " is not carried out by this stand-in");
-                var result = runnable.Run(OverwriteOutput);
-                _messages.AppendLine("Succeeded at " + DateTime.Now);
-                return new GeoProcessorResultImpl { Status = esriJobStatus.esriJobSucceeded, ReturnValue = result, Messages = _messages.ToString() };
+                result.ReturnValue = runnable.Run(this);
+                _messages.Add("Succeeded at " + DateTime.Now);
+                result.Status = esriJobStatus.esriJobSucceeded;
+                return result;
             }
             catch (Exception ex)
             {
-                _messages.AppendLine("ERROR: " + ex.Message);
-                _messages.AppendLine("Failed to execute (" + process.ToolName + ").");
+                _messages.Add("ERROR: " + ex.Message);
+                _messages.Add("Failed to execute (" + process.ToolName + ").");
                 throw;
             }
-        }
-
-        public string GetMessages(ref object severity) { return _messages.ToString(); }
-    }
-
-    internal interface IRunnableTool { object Run(bool overwrite); }
-}
-
-namespace ESRI.ArcGIS.AnalysisTools
-{
-    using ESRI.ArcGIS.Geoprocessor;
-
-    /// <summary>Union of polygon feature classes.</summary>
-    public class Union : IGPProcess, IRunnableTool
-    {
-        public object in_features { get; set; }
-        public object out_feature_class { get; set; }
-        public object join_attributes { get; set; }
-        public object cluster_tolerance { get; set; }
-        public object gaps { get; set; }
-
-        public string ToolName { get { return "Union"; } }
-        public string Alias { get { return "analysis"; } }
-        public object[] ParameterInfo { get { return new[] { in_features, out_feature_class, join_attributes, cluster_tolerance, gaps }; } }
-
-        object IRunnableTool.Run(bool overwrite)
-        {
-            var inputs = new List<IFeatureClass>();
-            var table = in_features as GpValueTableObjectClass;
-            if (table != null) inputs.AddRange(table.Rows.Select(Overlay.Open));
-            else inputs.AddRange(Convert.ToString(in_features).Split(';').Where(s => s.Trim().Length > 0).Select(s => Overlay.Open(s.Trim().Split(' ')[0])));
-            if (inputs.Count == 0) throw new ArgumentException("Union needs input features");
-            var mode = Convert.ToString(join_attributes ?? "ALL").ToUpperInvariant();
-            Overlay.Union(inputs, Convert.ToString(out_feature_class), mode != "ONLY_FID", overwrite);
-            return out_feature_class;
+            finally
+            {
+                result.Messages = _messages.ToList();
+                var handler = ToolExecuted;
+                if (handler != null) handler(this, new ToolExecutedEventArgs { GPResult = result });
+            }
         }
     }
+
+    internal interface IRunnableTool { object Run(Geoprocessor gp); }
 }
 
 namespace ESRI.ArcGIS.Geoprocessing

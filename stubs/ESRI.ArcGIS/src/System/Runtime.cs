@@ -36,6 +36,22 @@ namespace ESRI.ArcGIS
             set { if (_set == null) throw new NotSupportedException("read-only property"); _set(index, value); }
         }
     }
+
+    /// <summary>Read-only COM-style property indexed by a value of another type (e.g. <c>workspace.Datasets[type]</c>).</summary>
+    public sealed class IndexedProperty<TIndex, T>
+    {
+        private readonly Func<TIndex, T> _get;
+        public IndexedProperty(Func<TIndex, T> get) { _get = get; }
+        public T this[TIndex index] { get { return _get(index); } }
+    }
+
+    /// <summary>Read-only COM-style property with two indexes (e.g. <c>workspace2.NameExists[type, name]</c>).</summary>
+    public sealed class IndexedProperty<TA, TB, T>
+    {
+        private readonly Func<TA, TB, T> _get;
+        public IndexedProperty(Func<TA, TB, T> get) { _get = get; }
+        public T this[TA a, TB b] { get { return _get(a, b); } }
+    }
 }
 
 namespace ESRI.ArcGIS.esriSystem
@@ -132,12 +148,14 @@ namespace ESRI.ArcGIS.esriSystem
         public void RemoveProperty(string name) { _props.Remove(name); }
     }
 
-    public interface UID
+    public interface IUID
     {
         object Value { get; set; }
         int SubType { get; set; }
         void Generate();
     }
+
+    public interface UID : IUID { }
 
     public class UIDClass : UID
     {
@@ -167,6 +185,9 @@ namespace ESRI.ArcGIS.esriSystem
         public void Remove(int index) { _items.RemoveAt(index); }
         public void RemoveAll() { _items.Clear(); }
     }
+
+    public interface IExtension { string Name { get; } }
+    public interface IExtensionManager { IExtension FindExtension(object nameOrID); }
 
     public interface IVariantArray
     {
@@ -210,4 +231,19 @@ namespace ESRI.ArcGIS.ADF
             if (d != null && !(o is ComReleaser)) d.Dispose();
         }
     }
+}
+
+namespace ESRI.ArcGIS.ADF.Extension
+{
+    /// <summary>Casts an object to one of the interfaces it implements (<c>table.As&lt;IDataset&gt;()</c>).</summary>
+    public static class ObjectExtension
+    {
+        public static T As<T>(this object o) { return (T)o; }
+    }
+}
+
+namespace ESRI.ArcGIS.ADF.Connection.Local
+{
+    /// <summary>Marks the namespace of the local connection helpers, which the code imports.</summary>
+    internal static class LocalConnectionNamespace { }
 }
