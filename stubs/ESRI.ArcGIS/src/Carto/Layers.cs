@@ -50,7 +50,7 @@ namespace ESRI.ArcGIS.Carto
         void Clear();
     }
 
-    public class GroupLayerClass : IGroupLayer, ICompositeLayer
+    public class GroupLayer : IGroupLayer, ICompositeLayer
     {
         private readonly List<ILayer> _layers = new List<ILayer>();
         public string Name { get; set; }
@@ -110,7 +110,7 @@ namespace ESRI.ArcGIS.Carto
         ISelectionSet Select();
     }
 
-    public class FeatureLayerClass : IFeatureLayer2, IFeatureSelection, IFeatureLayerDefinition, IGeoDataset, ITable, IDataLayer2
+    public class FeatureLayer : IFeatureLayer2, IFeatureSelection, IFeatureLayerDefinition, IGeoDataset, ITable, IDataLayer2
     {
         #region ITable (the layer's features, its definition applied)
         private ITable Table { get { return (ITable)_fc; } }
@@ -212,7 +212,7 @@ namespace ESRI.ArcGIS.Carto
             SelectionSet = Combine(SelectionSet, found, method, this);
         }
 
-        internal static ISelectionSet Combine(ISelectionSet current, IEnumerable<int> found, esriSelectionResultEnum method, FeatureLayerClass layer)
+        internal static ISelectionSet Combine(ISelectionSet current, IEnumerable<int> found, esriSelectionResultEnum method, FeatureLayer layer)
         {
             var now = new SortedSet<int>();
             if (current != null) { var e = current.IDs; for (int id = e.Next(); id != -1; id = e.Next()) now.Add(id); }
@@ -260,7 +260,7 @@ namespace ESRI.ArcGIS.Carto
 
         public ISelectionSet Select()
         {
-            var from = (FeatureLayerClass)FromLayer; var by = (FeatureLayerClass)ByLayer;
+            var from = (FeatureLayer)FromLayer; var by = (FeatureLayer)ByLayer;
             var byIds = UseSelectedFeatures ? by.Selected() : by.Query(null);
             var byGeoms = new List<NG.Geometry>();
             foreach (var id in byIds)
@@ -305,4 +305,14 @@ namespace ESRI.ArcGIS.Carto
             }
         }
     }
+}
+
+namespace ESRI.ArcGIS.Carto
+{
+    public class FeatureLayerClass : FeatureLayer { }
+}
+
+namespace ESRI.ArcGIS.Carto
+{
+    public class GroupLayerClass : GroupLayer { }
 }

@@ -212,7 +212,7 @@ namespace ESRI.ArcGIS.Carto
     }
 
     /// <summary>A layer of a raster file; raster data cannot be read by this stand-in, so it has no extent and draws nothing.</summary>
-    public class RasterLayerClass : IRasterLayer, IDataLayer2
+    public class RasterLayer : IRasterLayer, IDataLayer2
     {
         public string Name { get; set; }
         public bool Visible { get; set; }
@@ -300,4 +300,9 @@ namespace ESRI.ArcGIS.DataSourcesFile
             throw new NotSupportedException("reading CAD drawings (" + name + ") is not supported by this stand-in");
         }
     }
+}
+
+namespace ESRI.ArcGIS.Carto
+{
+    public class RasterLayerClass : RasterLayer { }
 }

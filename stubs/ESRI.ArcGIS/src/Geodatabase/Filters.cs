@@ -13,7 +13,7 @@ using NG = NetTopologySuite.Geometries;
 
 namespace ESRI.ArcGIS.Geodatabase
 {
-    public class QueryFilterClass : IQueryFilter, IQueryFilterDefinition2
+    public class QueryFilter : IQueryFilter, IQueryFilterDefinition2
     {
         private string _subFields = "*";
         private readonly Dictionary<string, ISpatialReference> _outSr = new Dictionary<string, ISpatialReference>(StringComparer.OrdinalIgnoreCase);
@@ -29,7 +29,7 @@ namespace ESRI.ArcGIS.Geodatabase
         public string PostfixClause { get; set; }
     }
 
-    public class SpatialFilterClass : QueryFilterClass, ISpatialFilter
+    public class SpatialFilter : QueryFilterClass, ISpatialFilter
     {
         public IGeometry Geometry { get; set; }
         public string GeometryField { get; set; }
@@ -230,4 +230,14 @@ namespace ESRI.ArcGIS.Geodatabase
         }
         #endregion
     }
+}
+
+namespace ESRI.ArcGIS.Geodatabase
+{
+    public class QueryFilterClass : QueryFilter { }
+}
+
+namespace ESRI.ArcGIS.Geodatabase
+{
+    public class SpatialFilterClass : SpatialFilter { }
 }

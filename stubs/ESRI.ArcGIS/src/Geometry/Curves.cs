@@ -475,7 +475,7 @@ namespace ESRI.ArcGIS.Geometry
             GeographicCoordinateSystemClass gcs;
             Func<double, double, double[]> toDegrees = null;
             if (_sr is GeographicCoordinateSystemClass) gcs = (GeographicCoordinateSystemClass)_sr;
-            else if (_sr is ProjectedCoordinateSystemClass) { gcs = ((ProjectedCoordinateSystemClass)_sr).Gcs; toDegrees = SpatialReferences.Inverse((ProjectedCoordinateSystemClass)_sr); }
+            else if (_sr is ProjectedCoordinateSystem) { gcs = ((ProjectedCoordinateSystem)_sr).Gcs; toDegrees = SpatialReferences.Inverse((ProjectedCoordinateSystem)_sr); }
             else throw new InvalidOperationException("geodetic area needs a geographic or projected coordinate system");
             double area = 0;
             foreach (var p in Nts.Flatten(ToNts()).OfType<NG.Polygon>())

@@ -135,7 +135,7 @@ namespace ESRI.ArcGIS.Geometry
         }
     }
 
-    public class ProjectedCoordinateSystemClass : SpatialReferenceBase, IProjectedCoordinateSystem
+    public class ProjectedCoordinateSystem : SpatialReferenceBase, IProjectedCoordinateSystem
     {
         internal GeographicCoordinateSystemClass Gcs = new GeographicCoordinateSystemClass();
         internal string ProjectionName = "Transverse_Mercator";
@@ -153,7 +153,7 @@ namespace ESRI.ArcGIS.Geometry
         public double get_CentralMeridian(bool inDegrees) { var d = P("Central_Meridian"); return inDegrees ? d : d * Math.PI / 180; }
         public void set_CentralMeridian(bool inDegrees, double centralMeridian) { Parameters["Central_Meridian"] = inDegrees ? centralMeridian : centralMeridian * 180 / Math.PI; }
         public double ScaleFactor { get { double v; return Parameters.TryGetValue("Scale_Factor", out v) ? v : 1.0; } }
-        public ILinearUnit CoordinateUnit { get { return new LinearUnitClass(UnitName, MetersPerUnit); } }
+        public ILinearUnit CoordinateUnit { get { return new LinearUnit(UnitName, MetersPerUnit); } }
         internal double P(string name) { double v; return Parameters.TryGetValue(name, out v) ? v : 0.0; }
 
         internal bool IsTransverseMercator
@@ -177,10 +177,10 @@ namespace ESRI.ArcGIS.Geometry
         }
     }
 
-    public class LinearUnitClass : ILinearUnit
+    public class LinearUnit : ILinearUnit
     {
-        public LinearUnitClass() : this("Meter", 1.0) { }
-        internal LinearUnitClass(string name, double metersPerUnit) { Name = name; MetersPerUnit = metersPerUnit; FactoryCode = metersPerUnit == 1.0 ? 9001 : 0; }
+        public LinearUnit() : this("Meter", 1.0) { }
+        internal LinearUnit(string name, double metersPerUnit) { Name = name; MetersPerUnit = metersPerUnit; FactoryCode = metersPerUnit == 1.0 ? 9001 : 0; }
         public string Name { get; private set; }
         public double MetersPerUnit { get; private set; }
         public int FactoryCode { get; private set; }
@@ -197,7 +197,7 @@ namespace ESRI.ArcGIS.Geometry
         }
         public IUnit CreateUnit(int unitType)
         {
-            if (unitType == (int)esriSRUnitType.esriSRUnit_Meter) return new LinearUnitClass("Meter", 1.0);
+            if (unitType == (int)esriSRUnitType.esriSRUnit_Meter) return new LinearUnit("Meter", 1.0);
             throw new ArgumentException("unit " + unitType + " is not known to this stand-in");
         }
         public ISpatialReference CreateESRISpatialReferenceFromPRJFile(string prjFile)
@@ -358,19 +358,19 @@ namespace ESRI.ArcGIS.Geometry
         {
             if (from == null || to == null || from is IUnknownCoordinateSystem || to is IUnknownCoordinateSystem) return null;
             if (ReferenceEquals(from, to) || ToWkt(from) == ToWkt(to)) return null;
-            var fromP = from as ProjectedCoordinateSystemClass; var toP = to as ProjectedCoordinateSystemClass;
+            var fromP = from as ProjectedCoordinateSystem; var toP = to as ProjectedCoordinateSystem;
             if (fromP == null && toP == null) return null;
             Func<double, double, double[]> inverse = fromP == null ? (x, y) => new[] { x, y } : Inverse(fromP);
             Func<double, double, double[]> forward = toP == null ? (x, y) => new[] { x, y } : Forward(toP);
             return (x, y) => { var g = inverse(x, y); return forward(g[0], g[1]); };
         }
 
-        private static void Check(ProjectedCoordinateSystemClass p)
+        private static void Check(ProjectedCoordinateSystem p)
         {
             if (!p.IsTransverseMercator) throw new NotSupportedException("projection " + p.ProjectionName + " is not supported by this stand-in");
         }
 
-        internal static Func<double, double, double[]> Forward(ProjectedCoordinateSystemClass p)
+        internal static Func<double, double, double[]> Forward(ProjectedCoordinateSystem p)
         {
             Check(p);
             double a = p.Gcs.SemiMajor, f = 1 / p.Gcs.InverseFlattening, e2 = f * (2 - f), ep2 = e2 / (1 - e2);
@@ -387,7 +387,7 @@ namespace ESRI.ArcGIS.Geometry
             };
         }
 
-        internal static Func<double, double, double[]> Inverse(ProjectedCoordinateSystemClass p)
+        internal static Func<double, double, double[]> Inverse(ProjectedCoordinateSystem p)
         {
             Check(p);
             double a = p.Gcs.SemiMajor, f = 1 / p.Gcs.InverseFlattening, e2 = f * (2 - f), ep2 = e2 / (1 - e2);
@@ -421,7 +421,7 @@ namespace ESRI.ArcGIS.Geometry
         {
             GeographicCoordinateSystemClass gcs; Func<double, double, double[]> toDegrees = (x, y) => new[] { x, y };
             if (g.SpatialReference is GeographicCoordinateSystemClass) gcs = (GeographicCoordinateSystemClass)g.SpatialReference;
-            else if (g.SpatialReference is ProjectedCoordinateSystemClass) { var p = (ProjectedCoordinateSystemClass)g.SpatialReference; gcs = p.Gcs; toDegrees = Inverse(p); }
+            else if (g.SpatialReference is ProjectedCoordinateSystem) { var p = (ProjectedCoordinateSystem)g.SpatialReference; gcs = p.Gcs; toDegrees = Inverse(p); }
             else return g.ToNts().Length;
             double r = gcs.SemiMajor * (1 - 1 / gcs.InverseFlattening / 3), sum = 0;
             foreach (var line in Nts.Flatten(g.ToNts()).SelectMany(x => x is NetTopologySuite.Geometries.Polygon ? ((NetTopologySuite.Geometries.Polygon)x).Boundary.Coordinates.Length > 0 ? Nts.Flatten(((NetTopologySuite.Geometries.Polygon)x).Boundary) : new NetTopologySuite.Geometries.Geometry[0] : new[] { x }))
@@ -456,4 +456,14 @@ namespace ESRI.ArcGIS.Geometry
         }
         #endregion
     }
+}
+
+namespace ESRI.ArcGIS.Geometry
+{
+    public class LinearUnitClass : LinearUnit { }
+}
+
+namespace ESRI.ArcGIS.Geometry
+{
+    public class ProjectedCoordinateSystemClass : ProjectedCoordinateSystem { }
 }

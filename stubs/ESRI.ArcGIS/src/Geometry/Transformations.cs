@@ -20,7 +20,7 @@ namespace ESRI.ArcGIS.Geometry
         private static GeographicCoordinateSystemClass Gcs(ISpatialReference sr)
         {
             if (sr is GeographicCoordinateSystemClass) return (GeographicCoordinateSystemClass)sr;
-            if (sr is ProjectedCoordinateSystemClass) return ((ProjectedCoordinateSystemClass)sr).Gcs;
+            if (sr is ProjectedCoordinateSystem) return ((ProjectedCoordinateSystem)sr).Gcs;
             throw new InvalidOperationException("a datum transformation needs geographic or projected coordinate systems");
         }
 
@@ -28,8 +28,8 @@ namespace ESRI.ArcGIS.Geometry
         internal Func<double, double, double[]> Transformation(ISpatialReference from, ISpatialReference to, bool reverse)
         {
             var g1 = Gcs(from); var g2 = Gcs(to);
-            Func<double, double, double[]> toDegrees = from is ProjectedCoordinateSystemClass ? SpatialReferences.Inverse((ProjectedCoordinateSystemClass)from) : (x, y) => new[] { x, y };
-            Func<double, double, double[]> fromDegrees = to is ProjectedCoordinateSystemClass ? SpatialReferences.Forward((ProjectedCoordinateSystemClass)to) : (x, y) => new[] { x, y };
+            Func<double, double, double[]> toDegrees = from is ProjectedCoordinateSystem ? SpatialReferences.Inverse((ProjectedCoordinateSystem)from) : (x, y) => new[] { x, y };
+            Func<double, double, double[]> fromDegrees = to is ProjectedCoordinateSystem ? SpatialReferences.Forward((ProjectedCoordinateSystem)to) : (x, y) => new[] { x, y };
             double sign = reverse ? -1 : 1, sec = Math.PI / 180 / 3600;
             double rx = sign * _rx * sec, ry = sign * _ry * sec, rz = sign * _rz * sec, k = 1 + sign * _s * 1e-6;
             return (x, y) =>

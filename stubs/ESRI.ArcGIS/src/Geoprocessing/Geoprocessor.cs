@@ -149,8 +149,11 @@ namespace ESRI.ArcGIS.Geoprocessing
         string GetMessage(int index);
     }
 
-    /// <summary>Runs tools by name; script and model tools of toolboxes cannot be run by this stand-in.</summary>
-    public class GeoProcessorClass : IGeoProcessor
+    /// <summary>
+    /// Runs tools by name ("Identity_analysis", "CalculateField") with positional parameters, through the
+    /// stand-in's managed tools; script and model tools of toolboxes cannot be run by this stand-in.
+    /// </summary>
+    public class GeoProcessor : IGeoProcessor
     {
         private readonly List<string> _toolboxes = new List<string>();
         private readonly List<string> _messages = new List<string>();
@@ -158,10 +161,21 @@ namespace ESRI.ArcGIS.Geoprocessing
         public void AddToolbox(string toolbox) { _toolboxes.Add(toolbox); }
         public IGeoProcessorResult Execute(string name, IVariantArray parameters, ITrackCancel trackCancel)
         {
-            _messages.Clear();
-            _messages.Add("Executing: " + name);
-            _messages.Add("ERROR: tool " + name + " of a toolbox cannot be run by this stand-in");
-            throw new NotSupportedException("tool " + name + " (toolboxes: " + string.Join(";", _toolboxes) + ") cannot be run by this stand-in");
+            var toolName = name.Split('_')[0];
+            var type = typeof(GeoProcessor).Assembly.GetTypes().FirstOrDefault(t => typeof(ESRI.ArcGIS.Geoprocessor.GPTool).IsAssignableFrom(t) && !t.IsAbstract && t.Name.Equals(toolName, StringComparison.OrdinalIgnoreCase));
+            if (type == null)
+            {
+                _messages.Clear();
+                _messages.Add("Executing: " + name);
+                _messages.Add("ERROR: tool " + name + " cannot be run by this stand-in");
+                throw new NotSupportedException("tool " + name + " (toolboxes: " + string.Join(";", _toolboxes) + ") cannot be run by this stand-in");
+            }
+            var tool = (ESRI.ArcGIS.Geoprocessor.GPTool)Activator.CreateInstance(type);
+            var props = type.GetProperties().Where(p => p.DeclaringType == type).ToList();
+            for (int i = 0; parameters != null && i < parameters.Count && i < props.Count; i++) props[i].SetValue(tool, parameters.get_Element(i), null);
+            var gp = new ESRI.ArcGIS.Geoprocessor.Geoprocessor { OverwriteOutput = OverwriteOutput };
+            try { return (IGeoProcessorResult)gp.Execute(tool, trackCancel); }
+            finally { _messages.Clear(); for (int i = 0; i < gp.MessageCount; i++) _messages.Add(gp.GetMessage(i)); }
         }
         public int MessageCount { get { return _messages.Count; } }
         public string GetMessage(int index) { return _messages[index]; }
@@ -188,4 +202,9 @@ namespace ESRI.ArcGIS.GeoprocessingUI
             throw new NotSupportedException("the tool dialog of " + _tool + " cannot be shown by this stand-in");
         }
     }
+}
+
+namespace ESRI.ArcGIS.Geoprocessing
+{
+    public class GeoProcessorClass : GeoProcessor { }
 }

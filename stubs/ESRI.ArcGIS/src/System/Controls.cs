@@ -299,7 +299,7 @@ namespace ESRI.ArcGIS.Controls
             var clip = Nts.Factory.ToGeometry(new NG.Envelope(env.XMin, env.XMax, env.YMin, env.YMax));
             foreach (var layer in _map.AllLayers().Reverse())
             {
-                var fl = layer as FeatureLayerClass;
+                var fl = layer as FeatureLayer;
                 if (fl == null || !fl.Visible || fl.FeatureClass == null) continue;
                 var cursor = fl.Search(new SpatialFilterClass { Geometry = env, SpatialRel = esriSpatialRelEnum.esriSpatialRelEnvelopeIntersects }, false);
                 for (var f = cursor.NextFeature(); f != null; f = cursor.NextFeature())
@@ -480,7 +480,7 @@ namespace ESRI.ArcGIS.Controls
             var q = Nts.Of(point);
             var env = new EnvelopeClass(); env.PutCoords(point.X - tol, point.Y - tol, point.X + tol, point.Y + tol);
             NG.Coordinate best = null; double bestD = tol; esriSnappingType bestType = esriSnappingType.esriSnappingTypeNone;
-            foreach (var fl in map.AllLayers().OfType<FeatureLayerClass>().Where(l => l.Visible && l.FeatureClass != null))
+            foreach (var fl in map.AllLayers().OfType<FeatureLayer>().Where(l => l.Visible && l.FeatureClass != null))
             {
                 var cursor = fl.Search(new SpatialFilterClass { Geometry = env, SpatialRel = esriSpatialRelEnum.esriSpatialRelIntersects }, false);
                 for (var f = cursor.NextFeature(); f != null; f = cursor.NextFeature())
@@ -623,7 +623,7 @@ namespace ESRI.ArcGIS.Controls
             double tol = 3 * (map.Extent.IsEmpty ? 1 : map.Extent.Width / Math.Max(1, control.ClientSize.Width));
             var env = new EnvelopeClass(); env.PutCoords(p.X - tol, p.Y - tol, p.X + tol, p.Y + tol);
             var found = new List<Tuple<ILayer, IFeature>>();
-            foreach (var fl in map.AllLayers().OfType<FeatureLayerClass>().Where(l => l.Visible && l.FeatureClass != null))
+            foreach (var fl in map.AllLayers().OfType<FeatureLayer>().Where(l => l.Visible && l.FeatureClass != null))
             {
                 var c = fl.Search(new SpatialFilterClass { Geometry = env, SpatialRel = esriSpatialRelEnum.esriSpatialRelIntersects }, false);
                 for (var f = c.NextFeature(); f != null; f = c.NextFeature()) found.Add(Tuple.Create((ILayer)fl, f));
@@ -635,7 +635,7 @@ namespace ESRI.ArcGIS.Controls
         {
             if (button != 1) return;
             var hits = At(Control, x, y);
-            foreach (var fl in ((MapClass)Control.Map).AllLayers().OfType<FeatureLayerClass>())
+            foreach (var fl in ((MapClass)Control.Map).AllLayers().OfType<FeatureLayer>())
                 fl.SelectionSet = fl.NewSet(hits.Where(h => h.Item1 == fl).Select(h => h.Item2.OID));
             foreach (var h in hits) Control.FlashShape(h.Item2.Shape, 1, 100);
         }

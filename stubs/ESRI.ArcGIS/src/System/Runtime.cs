@@ -197,7 +197,7 @@ namespace ESRI.ArcGIS.esriSystem
         void RemoveAll();
     }
 
-    public class VarArrayClass : IVariantArray
+    public class VarArray : IVariantArray
     {
         private readonly System.Collections.Generic.List<object> _items = new System.Collections.Generic.List<object>();
         public int Count { get { return _items.Count; } }
@@ -246,4 +246,9 @@ namespace ESRI.ArcGIS.ADF.Connection.Local
 {
     /// <summary>Marks the namespace of the local connection helpers, which the code imports.</summary>
     internal static class LocalConnectionNamespace { }
+}
+
+namespace ESRI.ArcGIS.esriSystem
+{
+    public class VarArrayClass : VarArray { }
 }
