@@ -64,5 +64,14 @@ namespace DRAMELIO.Check
                 LocationGeometry = (geometry != null && _LocationGeometryConverter != null) ? _LocationGeometryConverter.ConvertTo(geometry) : geometry
             };
         }
+
+        /// <summary>
+        /// 创建检查记录，错漏数量按检查级别计
+        /// </summary>
+        public static CheckRecord Create(ICheckDataSource checkDataSource, ICheckRule checkRule, enumRecordType recordType,
+            enumFaultType faultType, String desciption, enumCheckLevel checkLevel, Object geometry = null)
+        {
+            return Create(checkDataSource, checkRule, recordType, faultType, desciption, (Int32)checkLevel, geometry);
+        }
     }
 }
