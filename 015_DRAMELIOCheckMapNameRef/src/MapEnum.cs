@@ -110,7 +110,15 @@ namespace DRAMELIO.Check.MapNameRef
         /// 东南
         /// </summary>
         [Display(Name = "东南")]
-        SE = 128
+        SE = 128,
+        [Display(Name = "西")] Left = W,
+        [Display(Name = "西南")] LeftDown = SW,
+        [Display(Name = "西北")] LeftUp = NW,
+        [Display(Name = "南")] Down = S,
+        [Display(Name = "北")] Up = N,
+        [Display(Name = "东")] Right = E,
+        [Display(Name = "东北")] RightUp = NE,
+        [Display(Name = "东南")] RightDown = SE
     }// 制图方向
     /// <summary>
     /// 分比率

@@ -493,7 +493,7 @@ namespace DRAMELIO.Check.ValueOrLocationContrast
                 }
                 // The cursor is a COM object and is released explicitly once it is drained, so it
                 // does not hold database resources until finalization.
-                Marshal.FinalReleaseComObject(featureCursor);
+                ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(featureCursor);
                 GC.Collect();
                 return pFeatList;
             }
@@ -992,7 +992,7 @@ namespace DRAMELIO.Check.ValueOrLocationContrast
                     // recorded.
                     if (CalGeometryValue(pLine) <= pErrTolerance)//计算小于容差直接跳过
                     {
-                        if (pLine != null) Marshal.FinalReleaseComObject(pLine);
+                        if (pLine != null) ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(pLine);
                         continue;
                     }
                     var chkRecord = CheckRecord.Create(CurrentCheckData, CurrentCheckRule, enumRecordType.ResultType, enumFaultType.Property, errorDescribe,
@@ -1007,7 +1007,7 @@ namespace DRAMELIO.Check.ValueOrLocationContrast
                     // of the check-side pieces, so short isolated pieces are still recorded.
                     if (CalGeometryValue(pLine) <= pErrTolerance && LineTouchLines(pLine, lstChkDifferenceLine))//计算小于容差直接跳过
                     {
-                        if (pLine != null) Marshal.FinalReleaseComObject(pLine);
+                        if (pLine != null) ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(pLine);
                         continue;
                     }
                     var chkRecord = CheckRecord.Create(CurrentCheckData, CurrentCheckRule, enumRecordType.ResultType, enumFaultType.Property, errorDescribe,

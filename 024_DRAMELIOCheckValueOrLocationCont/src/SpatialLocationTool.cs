@@ -164,8 +164,8 @@ namespace DRAMELIO.Check.ValueOrLocationContrast
                     pRateTolerance = ratio;
                     // The COM geometries are released right away and a collection is forced, so
                     // large batch checks do not hold onto native ArcObjects memory.
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(pBuffer);
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(pIntersect);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(pBuffer);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(pIntersect);
                     GC.Collect();
                 }
             }
@@ -240,7 +240,7 @@ namespace DRAMELIO.Check.ValueOrLocationContrast
                     // This reports the measured ratio back to the caller, the same contract as in
                     // SameLocationLxL.
                     pRateTolerance = insValue / baseValue;
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(pIntersect);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(pIntersect);
                     GC.Collect();
                 }
             }
@@ -307,7 +307,7 @@ namespace DRAMELIO.Check.ValueOrLocationContrast
                 finally
                 {
                     pRateTolerance = insValue / pingValue;
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(pIntersect);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(pIntersect);
                     GC.Collect();
                 }
             }
@@ -621,7 +621,7 @@ namespace DRAMELIO.Check.ValueOrLocationContrast
                 }
                 finally
                 {
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(buffGeometry);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(buffGeometry);
                 }
             }
             return tmpBool;
@@ -703,7 +703,7 @@ namespace DRAMELIO.Check.ValueOrLocationContrast
                 }
                 finally
                 {
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(differGeo);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(differGeo);
                 }
             }
             return tmpBool;
@@ -798,7 +798,7 @@ namespace DRAMELIO.Check.ValueOrLocationContrast
                 {
                     try
                     {
-                        System.Runtime.InteropServices.Marshal.FinalReleaseComObject(differGeo);
+                        ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(differGeo);
                     }
                     finally
                     {

@@ -19,64 +19,64 @@ namespace DRAMELIO.Common.DatasetStructure
     public class DatasetStructureOp : CheckOperator
     {
 
-        [Parameter(name: "模板数据", type: typeof(string), category: "常规设置", enumType: enumParameterType.FileValue
-          , tips: "标准数据库参考模板文件，支持*.mdb或*.gdb格式。", DisplayOrder = 1)]
+        [Parameter(name: "模板数据", valueType: typeof(string), category: "常规设置", parameterType: enumParameterType.FileValue
+          , description: "标准数据库参考模板文件，支持*.mdb或*.gdb格式。", DisplayOrder = 1)]
         [ParameterDefaultValue("*.mdb|*.gdb")]
         public string TemplateDataFile { get; set; }
 
-        [Parameter("是否允许多余", typeof(bool), "常规设置", tips: "选中：允许存在多余的数据集；未选中：不允许多余。", DisplayOrder = 2)]
+        [Parameter("是否允许多余", typeof(bool), "常规设置", description: "选中：允许存在多余的数据集；未选中：不允许多余。", DisplayOrder = 2)]
         [ParameterDefaultValue(false)]
         public bool AllowSurplus { get; set; }
 
-        [Parameter("是否允许缺失", typeof(bool), "常规设置", tips: "选中：允许缺失部分数据集（注意不是所有图层都允许缺失）；未选中：不允许缺失。", DisplayOrder = 3)]
+        [Parameter("是否允许缺失", typeof(bool), "常规设置", description: "选中：允许缺失部分数据集（注意不是所有图层都允许缺失）；未选中：不允许缺失。", DisplayOrder = 3)]
         [ParameterDefaultValue(false)]
         public bool AllowMissing { get; set; }
 
         [Parameter("允许缺失的要素类", typeof(string), "常规设置",
-            tips: "当不允许缺失时，可设置允许缺失的例外图层，用逗号或分号隔开(不区分中英文)。", DisplayOrder = 4)]
+            description: "当不允许缺失时，可设置允许缺失的例外图层，用逗号或分号隔开(不区分中英文)。", DisplayOrder = 4)]
         [ParameterDefaultValue(false)]
         [ParameterEnable(false, "AllowMissing", false)]
         public string MissingFeatureClassList { get; set; }
 
         [Parameter("是否允许空要素图层", typeof(bool), "常规设置",
-            tips: "选中：允许要素类为空（即保留空要素类）；未选中：不允许空要素类。", DisplayOrder = 5)]
+            description: "选中：允许要素类为空（即保留空要素类）；未选中：不允许空要素类。", DisplayOrder = 5)]
         [ParameterDefaultValue(false)]
         public bool AllowEmptyFeatureClass { get; set; }
 
         [Parameter("允许为空的要素类", typeof(string), "常规设置",
-           tips: "当不允许不空时，可设置允许不空的例外图层，用逗号或分号隔开(不区分中英文)。", DisplayOrder = 6)]
+           description: "当不允许不空时，可设置允许不空的例外图层，用逗号或分号隔开(不区分中英文)。", DisplayOrder = 6)]
         [ParameterDefaultValue(false)]
         [ParameterEnable(false, "AllowEmptyFeatureClass", false)]
         public string EmptyFeatureClassList { get; set; }
 
         [Parameter("是否允许空表", typeof(bool), "常规设置",
-            tips: "选中：允许表为空（即保留空表）；未选中：不允许空表。", DisplayOrder = 7)]
+            description: "选中：允许表为空（即保留空表）；未选中：不允许空表。", DisplayOrder = 7)]
         [ParameterDefaultValue(false)]
         public bool AllowEmptyTable { get; set; }
 
         [Parameter("允许为空的表", typeof(string), "常规设置",
-           tips: "当不允许不空时，可设置允许不空的例外表，用逗号或分号隔开(不区分中英文)。", DisplayOrder = 8)]
+           description: "当不允许不空时，可设置允许不空的例外表，用逗号或分号隔开(不区分中英文)。", DisplayOrder = 8)]
         [ParameterDefaultValue(false)]
         [ParameterEnable(false, "AllowEmptyTable", false)]
         public string EmptyTableList { get; set; }
 
         [Parameter("是否允许数据集组织不一致", typeof(bool), "常规设置",
-            tips: "选中：允许数据集组织不一致；未选中：不允许数据集组织不一致。支持要素类、关系类、拓扑类和几何网络存储。（一般不允许）", DisplayOrder = 9)]
+            description: "选中：允许数据集组织不一致；未选中：不允许数据集组织不一致。支持要素类、关系类、拓扑类和几何网络存储。（一般不允许）", DisplayOrder = 9)]
         [ParameterDefaultValue(false)]
         public bool AllowStructure { get; set; }
 
         [Parameter("是否允许要素类型（简单、几何网络等）不一致", typeof(bool), "常规设置",
-            tips: "选中：允许要素集要素类型不一致；未选中：不允许要素集要素类型不一致（一般不允许）", DisplayOrder = 10)]
+            description: "选中：允许要素集要素类型不一致；未选中：不允许要素集要素类型不一致（一般不允许）", DisplayOrder = 10)]
         [ParameterDefaultValue(false)]
         public bool AllowFeatureType { get; set; }
 
         [Parameter("是否允许几何类型（点、线、面等）不一致", typeof(bool), "常规设置",
-            tips: "选中：允许要素集几何类型不一致；未选中：不允许要素集几何类型不一致（一般不允许）", DisplayOrder = 11)]
+            description: "选中：允许要素集几何类型不一致；未选中：不允许要素集几何类型不一致（一般不允许）", DisplayOrder = 11)]
         [ParameterDefaultValue(false)]
         public bool AllowGeometryType { get; set; }
 
         [Parameter("是否允许要素类存在Z值、M值", typeof(bool), "常规设置",
-            tips: "选中：许要素类存在Z值、M值；未选中：不允许要素类存在Z值、M值（一般不允许）。", DisplayOrder = 12)]
+            description: "选中：许要素类存在Z值、M值；未选中：不允许要素类存在Z值、M值（一般不允许）。", DisplayOrder = 12)]
         [ParameterDefaultValue(false)]
         public bool AllowZmValue { get; set; }
 

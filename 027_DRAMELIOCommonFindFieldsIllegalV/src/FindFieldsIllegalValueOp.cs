@@ -298,7 +298,7 @@ namespace DRAMELIO.Common.FindFieldsIllegalValue
                             recordCollection.Add(record);
                             row = cursor.NextRow();
                         }
-                        Marshal.ReleaseComObject(cursor);
+                        ComReleaser.ReleaseCOMObject(cursor);
                     }
                 }
             }
@@ -423,7 +423,7 @@ namespace DRAMELIO.Common.FindFieldsIllegalValue
                             recordCollection.Add(record);
                             row = cursor.NextRow();
                         }
-                        Marshal.ReleaseComObject(cursor);
+                        ComReleaser.ReleaseCOMObject(cursor);
                     }
                 }
             }

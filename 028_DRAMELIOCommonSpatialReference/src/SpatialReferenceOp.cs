@@ -8,6 +8,7 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using DRAMELIO.Check;
 using DRAMELIO.Check.MapNameRef;
+using DRAMELIO.Check.SpatialRef;
 using DRAMELIO.Data.ArcGIS;
 
 namespace DRAMELIO.Common.SpatialReference

@@ -19,6 +19,8 @@ namespace DRAMELIO.Data.ArcGIS
         /// </summary>
         [Display(Name = "ESRI File Geodatabase格式")]
         GDB = 2,
+        [Display(Name = "ESRI File Geodatabase格式")]
+        FILEGDB = GDB,
         /// <summary>
         /// 个人地理数据
         /// </summary>

@@ -17,5 +17,9 @@ namespace DRAMELIO.Data.ArcGIS
         /// </summary>
         [Display(Name = "6度分带")]
         Degree_6 = 2,
+        [Display(Name = "3度分带")]
+        GK_3_Degree = Degree_3,
+        [Display(Name = "6度分带")]
+        GK_6_Degree = Degree_6,
     }
 }

@@ -8,7 +8,6 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.esriSystem;
 using DRAMELIO.Check;
-using DRAMELIO.Check.Event;
 using DRAMELIO.Check.GP;
 using DRAMELIO.Check.GP.Enum;
 using DRAMELIO.Data.ArcGIS;
@@ -63,7 +62,7 @@ namespace DRAMELIO.Table.AttributeConsistency
         public bool CheckMissAndSuperfluous { get; set; }
 
         [Parameter("遗漏和多余检查过滤图层及条件", typeof(GeoObjectValue), "常规设置", "需要过滤的图层和过滤条件，图层过滤条件为空表示不过滤该图层", enumParameterType.DatasetObject, CategoryDisplayOrder = 1, DisplayOrder = 999)]
-        [GeoObjectDefaultValue(selectData: true, multiSelect: true, datasetType: (enumDatasetType.Table | enumDatasetType.FeatureClass))]
+        [GeoObjectDefaultValue(allowFilter: true, alllowMulti: true, datasetType: (enumDatasetType.Table | enumDatasetType.FeatureClass))]
         [ParameterEnable(false, "CheckMissAndSuperfluous", true)]
         public GeoObjectValue MissAndSuperfluousFilter { get; set; }
 
@@ -81,7 +80,7 @@ namespace DRAMELIO.Table.AttributeConsistency
         public string RelationLayerName { get; set; }
 
         [Parameter("关联表名称", typeof(GeoObjectValue), "关联表设置", "关联表名称", enumParameterType.DatasetObject, CategoryDisplayOrder = 2, DisplayOrder = 3)]
-        [GeoObjectDefaultValue(selectData: false, multiSelect: false, datasetType: (enumDatasetType.Table | enumDatasetType.FeatureClass))]
+        [GeoObjectDefaultValue(allowFilter: false, alllowMulti: false, datasetType: (enumDatasetType.Table | enumDatasetType.FeatureClass))]
         [ParameterEnable(true, "RelationSourceType", EnumRelationSourceType.CheckData)]
         public GeoObjectValue RelationTable { get; set; }
 

@@ -11,13 +11,13 @@ using Enity = DRAMELIO.Table.AttributeRepeat.Enity;
 namespace DRAMELIO.Table.AttributeRepeat
 {
     [Operator(
-        AlgorithmAuthor = "张三",
-        DisplayName = "属性唯一值检查",
-        Id = "823f341a-b310-4b53-a93b-2027474f080f",
+        "张三",
+        "属性唯一值检查",
+        "823f341a-b310-4b53-a93b-2027474f080f",
+        "F01",
+        "/",
         Remark = "检查字段的属性值必须唯一，不能重复。如同一图层不同要素的编码必需唯一。",
-        Category = "属性值定义类算子",
-        RuleClassification = "F01",
-		OperatorDefinition = "/")]
+        Category = "属性值定义类算子")]
     [Version(Time = "20211122", Author = "张三", Description = "检查字段的属性值必须唯一，不能重复。如同一图层不同要素的编码必需唯一。")]
     [Version(Time = "20230314", Author = "张三", Description = "兼容table表的检查，修改参数信息。")]
     [Version(Time = "20231030", Author = "张三", Description = "优化检查意见信息。")]
@@ -410,15 +410,15 @@ namespace DRAMELIO.Table.AttributeRepeat
         /*
          * 参数定义段
          */
-        [Parameter(Caption = "检查对象", Remark = "需要进行检查的数据集，当设置有检查对象时，以有检查对象为准", ParameterType = enumParameterType.GeoObject,
-            Type = typeof(GeoObjectValue), CategoryDisplayOrder = 1,
-            Category = "常规设置", DisplayOrder = 1)]
-        [GeoObjectDefaultValue(IsMemory = true, IsLayer = true, DatasetType = enumDatasetType.ADODBTable | enumDatasetType.GDBTable | enumDatasetType.Shapefile)]
+        [Parameter("检查对象", typeof(GeoObjectValue), "常规设置", "需要进行检查的数据集，当设置有检查对象时，以有检查对象为准", enumParameterType.GeoObject,
+            CategoryDisplayOrder = 1,
+            DisplayOrder = 1)]
+        [GeoObjectDefaultValue(true, true, enumDatasetType.ADODBTable | enumDatasetType.GDBTable | enumDatasetType.Shapefile)]
         public GeoObjectValue CheckObject { get; set; }
 
-        [Parameter(Caption = "检查字段", Remark = "检查字段", ParameterType = enumParameterType.String,
-            Type = typeof(string), CategoryDisplayOrder = 1,
-            Category = "常规设置", DisplayOrder = 2)]
+        [Parameter("检查字段", typeof(string), "常规设置", "检查字段", enumParameterType.String,
+            CategoryDisplayOrder = 1,
+            DisplayOrder = 2)]
         public string CheckField
         {
             get;
@@ -429,18 +429,18 @@ namespace DRAMELIO.Table.AttributeRepeat
         /// Declared as a string parameter but typed bool; true skips both the NULL and the
         /// blank-text findings.
         /// </summary>
-        [Parameter(Caption = "是否忽略空属性值", Remark = "是否忽略属性值中的空文本和NULL值", ParameterType = enumParameterType.String,
-            Type = typeof(bool), CategoryDisplayOrder = 1,
-            Category = "常规设置", DisplayOrder = 3)]
+        [Parameter("是否忽略空属性值", typeof(bool), "常规设置", "是否忽略属性值中的空文本和NULL值", enumParameterType.String,
+            CategoryDisplayOrder = 1,
+            DisplayOrder = 3)]
         public bool IsIgnoreNull
         {
             get;
             set;
         }
         
-        [Parameter(Caption = "是否多图层合并检查", Remark = "是否将多图层合并后再检查属性唯一值", ParameterType = enumParameterType.String,
-            Type = typeof(bool), CategoryDisplayOrder = 1,
-            Category = "常规设置", DisplayOrder = 4)]
+        [Parameter("是否多图层合并检查", typeof(bool), "常规设置", "是否将多图层合并后再检查属性唯一值", enumParameterType.String,
+            CategoryDisplayOrder = 1,
+            DisplayOrder = 4)]
         [ParameterDefaultValue(false)]
         public bool IsMergeCheck
         {

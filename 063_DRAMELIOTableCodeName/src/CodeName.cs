@@ -567,7 +567,7 @@ namespace DRAMELIO.Table.CodeName
                     }
                     // Each feature is released as soon as it is processed, so COM objects do not
                     // pile up while the loop runs over large layers.
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(feature);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(feature);
                 }
             }
         }

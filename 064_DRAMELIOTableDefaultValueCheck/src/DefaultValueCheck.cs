@@ -453,9 +453,9 @@ namespace DRAMELIO.Table.DefaultValueCheck
                             RecordCollection.Add(checkRecord);
                             // COM objects are released explicitly so that cursors and rows do not
                             // hold geodatabase locks until garbage collection runs.
-                            Marshal.ReleaseComObject(feature);
+                            ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(feature);
                         }
-                        Marshal.ReleaseComObject(featureCursor);
+                        ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(featureCursor);
                     }
                     else
                     {
@@ -483,9 +483,9 @@ namespace DRAMELIO.Table.DefaultValueCheck
                             // Table rows have no geometry, so these records carry no location.
                             CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error, enumFaultType.Other, checkMsg, 1, null);
                             RecordCollection.Add(checkRecord);
-                            Marshal.ReleaseComObject(row);
+                            ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(row);
                         }
-                        Marshal.ReleaseComObject(tblCursor);
+                        ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(tblCursor);
                     }
                     else
                     {
@@ -498,7 +498,7 @@ namespace DRAMELIO.Table.DefaultValueCheck
                         }
                     }
                 }
-                Marshal.ReleaseComObject(queryFilter);
+                ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(queryFilter);
                 count++;
                 // Progress is logged only for fields that reach this point; skipped fields do not
                 // advance count, so counts and percentages reflect checked fields only.

@@ -162,8 +162,8 @@ namespace DRAMELIO.Table.EmptyValueCheck
                     OutputFinishMsg(checkRule.Name);
 
                     //释放资源
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(workspace);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(workspaceFactory);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(workspace);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(workspaceFactory);
 
                     //垃圾回收。
                     GC.Collect();
@@ -556,11 +556,11 @@ namespace DRAMELIO.Table.EmptyValueCheck
                                     string errMsg = string.Format("{0}图层{1}要素{2}字段[{3}={4}]{5}。{6}", info.BeforeMsg, fieldInfo.LayerName, pFeature.OID, fieldInfo.FieldName, value, msg, info.AfterMsg);
                                     CheckRecord record = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.CommonFaultlRecord, enumFaultType.Unknow, errMsg, 1, geo);
                                     RecordCollection.Add(record);
-                                    System.Runtime.InteropServices.Marshal.ReleaseComObject(geo);
+                                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(geo);
                                 }
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(pFeature);
+                                ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(pFeature);
                             }
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(pFeatureCursor);
+                            ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(pFeatureCursor);
                         }
                         else
                         {
@@ -578,9 +578,9 @@ namespace DRAMELIO.Table.EmptyValueCheck
                                     {
                                         searchCount++;
                                     }
-                                    System.Runtime.InteropServices.Marshal.ReleaseComObject(pFeature);
+                                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(pFeature);
                                 }
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(pFeatureCursor);
+                                ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(pFeatureCursor);
                             }
                             else
                             {
@@ -614,9 +614,9 @@ namespace DRAMELIO.Table.EmptyValueCheck
                                     CheckRecord record = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.CommonFaultlRecord, enumFaultType.Unknow, errMsg, 1, null);
                                     RecordCollection.Add(record);
                                 }
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(pRow);
+                                ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(pRow);
                             }
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(pCursor);
+                            ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(pCursor);
                         }
                         else
                         {
@@ -634,9 +634,9 @@ namespace DRAMELIO.Table.EmptyValueCheck
                                     {
                                         searchCount++;
                                     }
-                                    System.Runtime.InteropServices.Marshal.ReleaseComObject(pRow);
+                                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(pRow);
                                 }
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(pCursor);
+                                ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(pCursor);
                             }
                             else
                             {
@@ -654,7 +654,7 @@ namespace DRAMELIO.Table.EmptyValueCheck
                     }
 
                     //释放资源
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(pQueryFilter);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(pQueryFilter);
                 }
                 
                 // Only fields that reach this point are counted. Fields skipped because their

@@ -86,6 +86,7 @@ namespace ESRI.ArcGIS.Geometry
         public bool IsKnownSimple { get { return _knownSimple; } }
         public bool IsKnownSimple_2 { set { _knownSimple = value; } }
         bool ITopologicalOperator3.IsKnownSimple { get { return _knownSimple; } set { _knownSimple = value; } }
+        bool ITopologicalOperator2.IsKnownSimple { get { return _knownSimple; } set { _knownSimple = value; } }
         public bool ZAware { get; set; }
         /// <summary>Centroid of the geometry (its point for a point).</summary>
         public IPoint CentroidEx { get { return (IPoint)Nts.ToEsri(IsEmpty ? Nts.Factory.CreatePoint() : ToNts().Centroid, _sr, esriGeometryType.esriGeometryPoint); } }

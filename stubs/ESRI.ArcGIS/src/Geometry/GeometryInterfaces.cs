@@ -238,6 +238,7 @@ namespace ESRI.ArcGIS.Geometry
     public interface ITopologicalOperator2 : ITopologicalOperator
     {
         bool IsKnownSimple_2 { set; }
+        new bool IsKnownSimple { get; set; }
     }
 
     public enum esriNonSimpleReasonEnum
