@@ -896,6 +896,10 @@ namespace DRAMELIO.Check.ValueOrLocationContrast
         /// 模糊比较
         /// </summary>
         [Display(Name = "模糊")]
-        Vague = 2
+        Vague = 2,
+        [Display(Name = "精确")]
+        精确 = Precise,
+        [Display(Name = "模糊")]
+        模糊 = Vague
     }
 }

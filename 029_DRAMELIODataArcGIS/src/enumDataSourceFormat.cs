@@ -21,6 +21,8 @@ namespace DRAMELIO.Data.ArcGIS
         GDB = 2,
         [Display(Name = "ESRI File Geodatabase格式")]
         FILEGDB = GDB,
+        [Display(Name = "ESRI File Geodatabase格式")]
+        FGDB = GDB,
         /// <summary>
         /// 个人地理数据
         /// </summary>
@@ -91,5 +93,9 @@ namespace DRAMELIO.Data.ArcGIS
         /// </summary>
         [Display(Name = "BIL格式")]
         BIL = 32768,
+        [Display(Name = "ESRI GRID格式")]
+        Grid = GRID,
+        [Display(Name = "栅格格式")]
+        RasterAPI = IMG | TIF | JPG | TIFF | GRID | BIL,
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Data;
 using System.IO;
 
@@ -158,6 +160,55 @@ namespace DRAMELIO.Data.Office
                     return cell.ToString();
 
             }
+        }
+
+        /// <summary>
+        /// 判断工作表是否包含指定列(列名不区分大小写)；表名为空时取第一个工作表，并通过tableName返回实际表名
+        /// </summary>
+        public static bool ContainColumns(string filePath, ref string tableName, List<string> columns, out List<string> missColumns)
+        {
+            missColumns = new List<string>(columns);
+            IRow header = OpenSheet(filePath, ref tableName)?.GetRow(0);
+            if (header == null) return false;
+            foreach (var cell in header.Cells)
+            {
+                var name = cell.ToString().Trim();
+                missColumns.RemoveAll(c => c.Equals(name, StringComparison.OrdinalIgnoreCase));
+            }
+            return missColumns.Count < 1;
+        }
+
+        /// <summary>
+        /// 按行读取工作表(首行为列名)，逐个单元格回调(行号,列名,值)；表名为空时取第一个工作表，并通过tableName返回实际表名
+        /// </summary>
+        public static void ReadExcelByRowIndex(string filePath, ref string tableName, Action<int, string, string> readAction, bool trim = true)
+        {
+            ISheet sheet = OpenSheet(filePath, ref tableName);
+            IRow header = sheet?.GetRow(0);
+            if (header == null) return;
+            var columns = header.Cells.ToDictionary(c => c.ColumnIndex, c => c.ToString().Trim());
+            var formatter = new DataFormatter();
+            for (int r = 1; r <= sheet.LastRowNum; r++)
+            {
+                IRow row = sheet.GetRow(r);
+                if (row == null) continue;
+                foreach (var column in columns)
+                {
+                    if (string.IsNullOrWhiteSpace(column.Value)) continue;
+                    var value = formatter.FormatCellValue(row.GetCell(column.Key));
+                    readAction(r, column.Value, trim ? value.Trim() : value);
+                }
+            }
+        }
+
+        private static ISheet OpenSheet(string filePath, ref string tableName)
+        {
+            if (!File.Exists(filePath))
+                throw new FileNotFoundException("文件" + filePath + "不存在", filePath);
+            IWorkbook workbook = WorkbookFactory.Create(filePath);
+            ISheet sheet = string.IsNullOrWhiteSpace(tableName) ? workbook.GetSheetAt(0) : workbook.GetSheet(tableName);
+            if (sheet != null) tableName = sheet.SheetName;
+            return sheet;
         }
     }
 }

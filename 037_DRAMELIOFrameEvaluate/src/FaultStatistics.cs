@@ -1,6 +1,6 @@
+using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
-using DRAMELIO.Frame.Base.Data;
 using DRAMELIO.Frame.Base.Enum;
 using DRAMELIO.Frame.GeoData;
 using System;
@@ -144,10 +144,10 @@ namespace DRAMELIO.Frame.Evaluate
                             faultResults[index].TotalCount = featureClass.FeatureCount(null);
                         }
 
-                        Marshal.ReleaseComObject(dataset);
-                        Marshal.ReleaseComObject(featureClass);
+                        ComReleaser.ReleaseCOMObject(dataset);
+                        ComReleaser.ReleaseCOMObject(featureClass);
                     }
-                    Marshal.ReleaseComObject(workspace);
+                    ComReleaser.ReleaseCOMObject(workspace);
                     count++;
                     const int minPercent = 5;
                     const int maxPercent = 35;
@@ -178,10 +178,10 @@ namespace DRAMELIO.Frame.Evaluate
                         // already set for the same Code and Layer, whatever the rule's statistics
                         // type.
                         faultResults[index].TotalCount = featureClass.FeatureCount(null);
-                        Marshal.ReleaseComObject(dataset);
-                        Marshal.ReleaseComObject(featureClass);
+                        ComReleaser.ReleaseCOMObject(dataset);
+                        ComReleaser.ReleaseCOMObject(featureClass);
                     }
-                    Marshal.ReleaseComObject(workspace);
+                    ComReleaser.ReleaseCOMObject(workspace);
                 }
                 FaultProgressEvent?.Invoke(35);
                 //查询本底数据中的行政区面积
@@ -210,10 +210,10 @@ namespace DRAMELIO.Frame.Evaluate
                                 faultResults[i].Area = area;
                             }
                         }
-                        Marshal.ReleaseComObject(dataset);
-                        Marshal.ReleaseComObject(featureClass);
+                        ComReleaser.ReleaseCOMObject(dataset);
+                        ComReleaser.ReleaseCOMObject(featureClass);
                     }
-                    Marshal.ReleaseComObject(workspace);
+                    ComReleaser.ReleaseCOMObject(workspace);
                     count++;
                     const int minPercent = 35;
                     const int maxPercent = 45;
@@ -374,15 +374,15 @@ namespace DRAMELIO.Frame.Evaluate
                                         }
                                     }
                                 }
-                                Marshal.ReleaseComObject(feature);
+                                ComReleaser.ReleaseCOMObject(feature);
                                 feature = featureCursor.NextFeature();
                             }
-                            Marshal.ReleaseComObject(featureCursor);
-                            Marshal.ReleaseComObject(featureClass);
+                            ComReleaser.ReleaseCOMObject(featureCursor);
+                            ComReleaser.ReleaseCOMObject(featureClass);
                         }
                     }
 
-                    Marshal.ReleaseComObject(workspace);
+                    ComReleaser.ReleaseCOMObject(workspace);
                     count++;
                     const int minPercent = 45;
                     const int maxPercent = 95;
@@ -443,7 +443,7 @@ namespace DRAMELIO.Frame.Evaluate
                     //1.坐标系为投影坐标系
                     var area = (IArea)feature.Shape;
                     featureClassArea += area.Area;
-                    Marshal.ReleaseComObject(area);
+                    ComReleaser.ReleaseCOMObject(area);
                 }
                 else //true为投影坐标系,false为非投影坐标系
                 {
@@ -452,12 +452,12 @@ namespace DRAMELIO.Frame.Evaluate
                     // Project changes the shape object in place before its area is taken.
                     polygon.Project(projectedCoordinateSystem);
                     featureClassArea += polygon.Area();
-                    Marshal.ReleaseComObject(polygon);
+                    ComReleaser.ReleaseCOMObject(polygon);
                 }
-                Marshal.ReleaseComObject(feature);
+                ComReleaser.ReleaseCOMObject(feature);
                 feature = featureCursor.NextFeature();
             }
-            Marshal.ReleaseComObject(featureCursor);
+            ComReleaser.ReleaseCOMObject(featureCursor);
             return featureClassArea; 
         }
         /// <summary>
@@ -473,7 +473,7 @@ namespace DRAMELIO.Frame.Evaluate
             {
                 var area = (IArea)feature.Shape;
                 var shapeArea = area.Area;
-                Marshal.ReleaseComObject(area);
+                ComReleaser.ReleaseCOMObject(area);
                 return shapeArea;
             }
             
@@ -483,8 +483,8 @@ namespace DRAMELIO.Frame.Evaluate
             // Error and miss areas from this method can use different units from the class totals,
             // which come from the projected or projected-to area.
             var shapeAreaGeodetic = shape.get_AreaGeodetic(esriGeodeticType.esriGeodeticTypeGeodesic, linearUnit);
-            Marshal.ReleaseComObject(shape);
-            Marshal.ReleaseComObject(linearUnit);
+            ComReleaser.ReleaseCOMObject(shape);
+            ComReleaser.ReleaseCOMObject(linearUnit);
             return shapeAreaGeodetic;
         }
     }

@@ -1,7 +1,6 @@
 using DRAMELIO.Frame.Access;
 using DRAMELIO.Frame.Access.Manager;
 using DRAMELIO.Frame.Base.Object;
-using DRAMELIO.Frame.UI.Base.Dialog;
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,3 @@
-using DRAMELIO.Frame.UI.Base.Dialog;
 using DRAMELIO.Frame.Access.Manager;
 using DRAMELIO.Frame.Base.Object;
 using System;

@@ -5,6 +5,7 @@ using Aspose.Words;
 using System.IO;
 using DRAMELIO.Frame.GeoData;
 using DRAMELIO.Frame.Base.Log;
+using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using System.Runtime.InteropServices;
@@ -107,11 +108,11 @@ namespace DRAMELIO.Frame.Result
                                 info.Y = feaCenter.Y;
                             }
                             res.Add(info);
-                            Marshal.ReleaseComObject(feat);
+                            ComReleaser.ReleaseCOMObject(feat);
                         }
                         if (cursor != null)
-                        Marshal.ReleaseComObject(cursor);
-                        Marshal.ReleaseComObject(fc);
+                        ComReleaser.ReleaseCOMObject(cursor);
+                        ComReleaser.ReleaseCOMObject(fc);
                     }
 
                 }

@@ -11,7 +11,6 @@ using DRAMELIO.Frame.GeoData;
 using DRAMELIO.Frame.Tools;
 using DRAMELIO.Frame.UI;
 using DRAMELIO.Frame.Utility.Helper;
-using DRAMELIO.Frame.Utility.Json;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

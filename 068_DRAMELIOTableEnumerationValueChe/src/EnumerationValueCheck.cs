@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Runtime.InteropServices;
+using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using DRAMELIO.Check;
@@ -192,7 +193,7 @@ namespace DRAMELIO.Table.EnumerationValueCheck
                                     }
                                     if (!flag)
                                     {
-                                        Marshal.ReleaseComObject(feature);
+                                        ComReleaser.ReleaseCOMObject(feature);
                                         continue;
                                     }
                                 }
@@ -205,9 +206,9 @@ namespace DRAMELIO.Table.EnumerationValueCheck
                                 var record = CheckRecord.Create(base.CurrentCheckDataSource, base.CurrentCheckRule, enumRecordType.CheckError, enumFaultType.NormalFault,
                                             errMsg, 1, pnt);
                                 RecordCollection.Add(record);
-                                Marshal.ReleaseComObject(feature);
+                                ComReleaser.ReleaseCOMObject(feature);
                             }
-                            Marshal.ReleaseComObject(cursor);
+                            ComReleaser.ReleaseCOMObject(cursor);
                         }
                         else // 聚合输出
                         {
@@ -229,7 +230,7 @@ namespace DRAMELIO.Table.EnumerationValueCheck
                                 {
                                     valueDic[valueStr] = 1;
                                 }
-                                Marshal.ReleaseComObject(feature);
+                                ComReleaser.ReleaseCOMObject(feature);
                             }
                             // One record per distinct failing value, with its count and no
                             // location.
@@ -269,7 +270,7 @@ namespace DRAMELIO.Table.EnumerationValueCheck
                                             errMsg, 1, null);
                                 RecordCollection.Add(record);
                             }
-                            Marshal.ReleaseComObject(cursor);
+                            ComReleaser.ReleaseCOMObject(cursor);
                         }
                     }
                     else
@@ -303,7 +304,7 @@ namespace DRAMELIO.Table.EnumerationValueCheck
                                     }
                                     if (!flag)
                                     {
-                                        Marshal.ReleaseComObject(row);
+                                        ComReleaser.ReleaseCOMObject(row);
                                         continue;
                                     }
                                 }
@@ -315,9 +316,9 @@ namespace DRAMELIO.Table.EnumerationValueCheck
                                 var record = CheckRecord.Create(base.CurrentCheckDataSource, base.CurrentCheckRule, enumRecordType.CheckError, enumFaultType.NormalFault,
                                             errMsg, 1, null);
                                 RecordCollection.Add(record);
-                                Marshal.ReleaseComObject(row);
+                                ComReleaser.ReleaseCOMObject(row);
                             }
-                            Marshal.ReleaseComObject(cursor);
+                            ComReleaser.ReleaseCOMObject(cursor);
                         }
                         else // 聚合输出
                         {
@@ -336,7 +337,7 @@ namespace DRAMELIO.Table.EnumerationValueCheck
                                 {
                                     valueDic[valueStr] = 1;
                                 }
-                                Marshal.ReleaseComObject(row);
+                                ComReleaser.ReleaseCOMObject(row);
                             }
                             foreach (string value in valueDic.Keys)
                             {
@@ -371,11 +372,11 @@ namespace DRAMELIO.Table.EnumerationValueCheck
                                             errMsg, 1, null);
                                 RecordCollection.Add(record);
                             }
-                            Marshal.ReleaseComObject(cursor);
+                            ComReleaser.ReleaseCOMObject(cursor);
                         }
                     }
                     // The query filter is released once per rule, after its cursor is released.
-                    Marshal.ReleaseComObject(queryFilter);
+                    ComReleaser.ReleaseCOMObject(queryFilter);
                 }
 
                 index++;
@@ -512,8 +513,8 @@ namespace DRAMELIO.Table.EnumerationValueCheck
 
                     // COM objects are released and a collection forced after output, so workspace
                     // locks are dropped before the next rule.
-                    Marshal.ReleaseComObject(workspace);
-                    Marshal.ReleaseComObject(workspaceFactory);
+                    ComReleaser.ReleaseCOMObject(workspace);
+                    ComReleaser.ReleaseCOMObject(workspaceFactory);
                     GC.Collect();
                     GC.WaitForPendingFinalizers();
                 }

@@ -14,14 +14,9 @@ namespace DRAMELIO.Table.FieldValueDefine
     /// <summary>
     /// 属性值定义检查
     /// </summary>
-    [Operator(
-       CnName = "非法属性值检查" ,
+    [Operator("王明", "非法属性值检查", "429b8552-f006-49da-b126-7137d5872acd", "F01", "/",
        Category = "属性值定义" ,
-       Creator = "王明" ,
-       IDName = "F01" ,
-       GroupJoining = "/" ,
-       Remark = "检查不符属性值定义模板规定的非法属性值记录" ,
-       GUID = "429b8552-f006-49da-b126-7137d5872acd")]
+       Remark = "检查不符属性值定义模板规定的非法属性值记录")]
     [Version(Creator = "王明", Date = "20210420", Description = "新增检查数值型字段的小数位数(只能检查位数多余规定的情况)、属性值域检查(支持特定条件下的值域)")]
     [Version(Creator = "李华", Date = "20220413", Description = "修改问题：未写出日志")]
     [Version(Creator = "赵强", Date = "20220413", Description = "修改问题：模板验证、检查日志")]
@@ -37,12 +32,9 @@ namespace DRAMELIO.Table.FieldValueDefine
 
         #region 公共属性
 
-        [Parameter
-            (CnName = "合法属性值定义模板", Type = typeof(string) ,
-            Category = "属性值定义" , CategoryDisplayOrder = 1 ,
-            ParameterType = enumParameterType.CheckOpenFile ,
-            Description = "按照规定格式定义了每一个字段的缺省值、值域的Excel文件,不符合定义的值即为非法值" ,
-            DisplayOrder = 1)]
+        [Parameter("合法属性值定义模板", typeof(string), "属性值定义",
+            "按照规定格式定义了每一个字段的缺省值、值域的Excel文件,不符合定义的值即为非法值", enumParameterType.CheckOpenFile,
+            CategoryDisplayOrder = 1, DisplayOrder = 1)]
         [ParameterDefaultValue("*.xlsx")]
         public string DefineTemplateFile { get; set; }
         #endregion
@@ -373,11 +365,11 @@ namespace DRAMELIO.Table.FieldValueDefine
                     var valDomain = mDomainContainer[domainDef.DomainName, domainDef.DomainType];
                     // Each domain definition is sent to the check that matches its domain type.
                     // The enum check does not use defaultSQL.
-                    if (valDomain.Type == enumValueDomainType.枚举值域)
+                    if (valDomain.Type == enumValueDomainType.Enum)
                         records.Add(CheckEnumDomain(table, field, domainDef.Filter, valDomain as EnumValueDomain, domainDef.FaultDescription));
-                    if (valDomain.Type == enumValueDomainType.范围值域)
+                    if (valDomain.Type == enumValueDomainType.Range)
                         records.Add(CheckRangeDomain(table, field, domainDef.Filter, valDomain as RangeValueDomain, defaultSQL, domainDef.FaultDescription));
-                    if (valDomain.Type == enumValueDomainType.正则值域)
+                    if (valDomain.Type == enumValueDomainType.RegEx)
                         records.Add(CheckRegexDomain(table, field, fieldIndex, domainDef.Filter, valDomain as RegexValueDomain, defaultSQL, domainDef.FaultDescription));
                 }
             }

@@ -4,6 +4,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
+using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using DRAMELIO.Check;
@@ -141,8 +142,8 @@ namespace DRAMELIO.Table.IllegalValueCheck
                     // The workspace COM objects are released, then a collection is forced and
                     // finalizers are awaited so that leftover runtime-callable wrappers are freed
                     // before the next rule.
-                    Marshal.ReleaseComObject(ws);
-                    Marshal.ReleaseComObject(wsf);
+                    ComReleaser.ReleaseCOMObject(ws);
+                    ComReleaser.ReleaseCOMObject(wsf);
                     GC.Collect();
                     GC.WaitForPendingFinalizers();
                     continue;
@@ -520,9 +521,9 @@ namespace DRAMELIO.Table.IllegalValueCheck
 
                                 // Each row is released as soon as it has been read, so COM
                                 // references do not build up over large layers.
-                                Marshal.ReleaseComObject(feature);
+                                ComReleaser.ReleaseCOMObject(feature);
                             }
-                            Marshal.ReleaseComObject(cursor);
+                            ComReleaser.ReleaseCOMObject(cursor);
                         }
                         else
                         {
@@ -571,9 +572,9 @@ namespace DRAMELIO.Table.IllegalValueCheck
                                     null);
                                 RecordCollection.Add(checkRecord);
 
-                                Marshal.ReleaseComObject(row);
+                                ComReleaser.ReleaseCOMObject(row);
                             }
-                            Marshal.ReleaseComObject(cursor);
+                            ComReleaser.ReleaseCOMObject(cursor);
                         }
                         else
                         {
@@ -598,7 +599,7 @@ namespace DRAMELIO.Table.IllegalValueCheck
                         }
                     }
 
-                    Marshal.ReleaseComObject(filter);
+                    ComReleaser.ReleaseCOMObject(filter);
                 }
 
                 // Entries that leave the loop early through continue do not advance this counter,

@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
+using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.Geodatabase;
 
 namespace DRAMELIO.Table.Metadata
@@ -230,11 +231,11 @@ namespace DRAMELIO.Table.Metadata
                     }
                     // Each COM object is released as soon as it is read, so the database is not
                     // left held open once all its tables have been read.
-                    Marshal.ReleaseComObject(table);
+                    ComReleaser.ReleaseCOMObject(table);
                 }
-                if (enumDataset != null) Marshal.ReleaseComObject(enumDataset);
-                if (workspace != null) Marshal.ReleaseComObject(workspace);
-                if(workspaceFactory != null) Marshal.ReleaseComObject(workspaceFactory);
+                if (enumDataset != null) ComReleaser.ReleaseCOMObject(enumDataset);
+                if (workspace != null) ComReleaser.ReleaseCOMObject(workspace);
+                if(workspaceFactory != null) ComReleaser.ReleaseCOMObject(workspaceFactory);
 
                 List<string> list = new List<string>();
 
@@ -614,7 +615,7 @@ namespace DRAMELIO.Table.Metadata
                 }
                 row = cur.NextRow();
             }
-            if (cur != null) Marshal.ReleaseComObject(cur);
+            if (cur != null) ComReleaser.ReleaseCOMObject(cur);
             return listInfos;
         }
 

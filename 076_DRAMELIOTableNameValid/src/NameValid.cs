@@ -59,7 +59,7 @@ namespace DRAMELIO.Table.NameValid
                 try
                 {
                     // 解析规则参数
-                    if (!this.ParseRuleParameter(rule, ref errorMsg))
+                    if (!this.ParseRuleParameter(rule, out errorMsg))
                     {
                         string message = $"规则参数解析失败，原因：{errorMsg}。";
                         Log(enumOperatorState.EndError, enumMessageType.Error, message, 10);
@@ -399,9 +399,9 @@ namespace DRAMELIO.Table.NameValid
                     }
 
                     // 释放
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(feature);
+                    ComReleaser.ReleaseCOMObject(feature);
                 }
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(queryFilter);
+                ComReleaser.ReleaseCOMObject(queryFilter);
             }
         }
     }

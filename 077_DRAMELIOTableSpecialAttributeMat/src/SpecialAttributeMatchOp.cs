@@ -12,6 +12,7 @@ using DRAMELIO.Check.GP;
 using DRAMELIO.Check.GP.Enum;
 using DRAMELIO.Data.ArcGIS;
 using DRAMELIO.Data.ArcGIS.Extension;
+using DRAMELIO.Data.Office;
 using DRAMELIO.Table.SpecialAttributeMatch.Entity;
 
 namespace DRAMELIO.Table.SpecialAttributeMatch
@@ -876,7 +877,7 @@ namespace DRAMELIO.Table.SpecialAttributeMatch
                     row.Y = geometry.Y;
                     row.Data = dataRow;
                     specialTopicData.Add(row);
-                    Marshal.ReleaseComObject(specialTopicFeature);
+                    ComReleaser.ReleaseCOMObject(specialTopicFeature);
                 }
                 #region 使用边界数据提取出符合要求的坐标点
                 if (null == _boundaryPolygon)
@@ -1552,7 +1553,7 @@ namespace DRAMELIO.Table.SpecialAttributeMatch
                         return geometry as IPolygon;
                     case esriGeometryType.esriGeometryPolyline:
                         var polygon = (geometry as IPolyline).ToPolygon();
-                        Marshal.FinalReleaseComObject(geometry);
+                        ComReleaser.ReleaseCOMObject(geometry);
                         return polygon;
                     default:
                         return null;
@@ -1564,15 +1565,15 @@ namespace DRAMELIO.Table.SpecialAttributeMatch
             }
             finally
             {
-                if (null != enumGeometry) Marshal.FinalReleaseComObject(enumGeometry);
-                if (null != queryFilter) Marshal.FinalReleaseComObject(queryFilter);
-                if (null != featureClass) Marshal.FinalReleaseComObject(featureClass);
-                if (null != workspace) Marshal.FinalReleaseComObject(workspace);
+                if (null != enumGeometry) ComReleaser.ReleaseCOMObject(enumGeometry);
+                if (null != queryFilter) ComReleaser.ReleaseCOMObject(queryFilter);
+                if (null != featureClass) ComReleaser.ReleaseCOMObject(featureClass);
+                if (null != workspace) ComReleaser.ReleaseCOMObject(workspace);
 
                 if (null != factory)
                 {
                     factory.UnLock();
-                    Marshal.FinalReleaseComObject(factory);
+                    ComReleaser.ReleaseCOMObject(factory);
                 }
                 // A forced collection helps free COM objects still held by the workspace.
                 GC.Collect();

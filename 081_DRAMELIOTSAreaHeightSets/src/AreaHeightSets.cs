@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using DRAMELIO.Check;
-using DRAMELIO.Check.DataAccess;
 using ESRI.ArcGIS.Geodatabase;
-using DRAMELIO.Check.Util;
 using ESRI.ArcGIS.ADF;
 using DRAMELIO.Data.ArcGIS;
 using ESRI.ArcGIS.Geometry;
@@ -13,7 +11,6 @@ using System.Windows;
 using DRAMELIO.TS.AreaHeightSets.Entity;
 using DRAMELIO.TS.AreaHeightSets.Enum;
 using ESRI.ArcGIS.Carto;
-using DRAMELIO.Check.Serialize;
 using Path = System.IO.Path;
 using Point = System.Windows.Point;
 

@@ -20,20 +20,17 @@ Remark = "检查要素唯一标识（FEATID）图层内唯一。FEATID为区县�
     [Check.Version("王明", "20250707", "直辖市代码模糊查询修改。")]
     public class AttributeUnique : CheckOperator
     {
-        [Check.Parameter("检查对象", typeof(GeoObjectValue),
-CategoryDisplayOrder = 1, DisplayOrder = 1, Category = "常规设置",
-Remark = "需要进行检查的数据集，当设置有检查对象时，以有检查对象为准", Type = enumParameterType.GeoObject)]
-        [Check.GeoObjectDefaultValue(true, true, DatasetType = enumDatasetType.Vector)]
+        [Check.Parameter("检查对象", typeof(GeoObjectValue), "常规设置",
+"需要进行检查的数据集，当设置有检查对象时，以有检查对象为准", enumParameterType.GeoObject, CategoryDisplayOrder = 1, DisplayOrder = 1)]
+        [Check.GeoObjectDefaultValue(true, true, enumDatasetType.Vector)]
         public GeoObjectValue CheckObject { get; set; }
-        [Check.Parameter("检查字段", typeof(string),
-CategoryDisplayOrder = 1, DisplayOrder = 2, Category = "常规设置",
-Remark = "检查字段")]
+        [Check.Parameter("检查字段", typeof(string), "常规设置",
+"检查字段", CategoryDisplayOrder = 1, DisplayOrder = 2)]
         public string CheckField { get; set; }
 
-        [Check.Parameter("名称代码映射模板", typeof(string),
-            CategoryDisplayOrder = 1, DisplayOrder = 3,
-            Category = "常规设置", Type = enumParameterType.File,
-            Remark = "数据源名称和行政区代码映射关系模板文件")]
+        [Check.Parameter("名称代码映射模板", typeof(string), "常规设置",
+            "数据源名称和行政区代码映射关系模板文件", enumParameterType.File,
+            CategoryDisplayOrder = 1, DisplayOrder = 3)]
         [Check.ParameterDefaultValue("*.json")]
         public string DataFieldValueMappingFile { get; set; }
         public override bool CheckRuleValidity(ICheckRule checkRule, ICheckDataSourceCollection checkDataSources, out string errorMsg)

@@ -78,7 +78,7 @@ namespace DRAMELIO.TS.ChangeLogic
         /// 检查对象（图层：不需要字段）
         /// </summary>
         [Parameter("检查对象", typeof(GeoObjectValue), "常规设置", "需要检查的图层", enumParameterType.GeoObjectValue, CategoryDisplayOrder = 1, DisplayOrder = 1)]
-        [GeoObjectDefaultValue(true, false, checkGeoObjectType: enumDatasetType.PointClass | enumDatasetType.PolylineClass | enumDatasetType.RecordClass)]
+        [GeoObjectDefaultValue(true, false, datasetType: enumDatasetType.PointClass | enumDatasetType.PolylineClass | enumDatasetType.RecordClass)]
         public GeoObjectValue CheckObject { get; set; }
 
         /// <summary>
@@ -536,7 +536,7 @@ namespace DRAMELIO.TS.ChangeLogic
                 // intersect sees the narrowed base set. An empty clause keeps every base feature.
                 orginObjectValue[OriginalDataLayer].Wherecause = selectBySpatialWhere;
                 string intersectOutputPath;
-                if (!_systemGP.Intersect(new List<GeoObjectValue> { checkObjectValue, orginObjectValue }, out intersectOutputPath, EnumConnectAttribute.KeepFid, EnumOutputType.Intersection, "", exportLocalSpatialReference: true))
+                if (!_systemGP.Intersect(new List<GeoObjectValue> { checkObjectValue, orginObjectValue }, out intersectOutputPath, DRAMELIO.Check.GP.Enum.EnumConnectAttribute.KeepFid, DRAMELIO.Check.GP.Enum.EnumOutputType.Intersection, ""))
                 {
                     string errorMsg = $"检查数据图层{layer}与本底数据{OriginalDataLayer}执行相交常，详情请查看检查日志";
                     Log(enumOperatorState.Run, enumMessageType.Error, errorMsg, minProcess);
@@ -601,7 +601,7 @@ namespace DRAMELIO.TS.ChangeLogic
 
                     // The spatial reference factory is created through its ProgID so the
                     // geographic system can be built for centre points.
-                    ISpatialReferenceFactory srf = Activator.CreateInstance(Type.GetTypeFromProgID("esriGeometry.SpatialReferenceEnvironment")) as ISpatialReferenceFactory;
+                    ISpatialReferenceFactory srf = Activator.CreateInstance(WorkspaceFactoryUtil.GetTypeFromProgID("esriGeometry.SpatialReferenceEnvironment")) as ISpatialReferenceFactory;
                     comReleaser.ManageLifetime(srf);
                     var test = srf.CreateGeographicCoordinateSystem(4490);
                     comReleaser.ManageLifetime(test);
@@ -1030,7 +1030,7 @@ namespace DRAMELIO.TS.ChangeLogic
                     comReleaser.ManageLifetime(featureCurcor);
 
                     int dlmcCodeFieldIndex = originFeatureClass.FindField(OriginalDataCodeField);//本底地类字段
-                    Type srType = Type.GetTypeFromProgID("esriGeometry.SpatialReferenceEnvironment");
+                    Type srType = WorkspaceFactoryUtil.GetTypeFromProgID("esriGeometry.SpatialReferenceEnvironment");
                     ISpatialReferenceFactory srf = Activator.CreateInstance(srType) as ISpatialReferenceFactory;
                     comReleaser.ManageLifetime(srf);
                     var test = srf.CreateGeographicCoordinateSystem(4490);

@@ -117,7 +117,7 @@ namespace DRAMELIO.TS.ChangeTime
                     if (notFindFields.Count > 0)
                     {
                         Log(CurrentCheckDataSource,CurrentCheckRule,enumOperatorState.Info,enumMessageType.Error, $"图层[{layer}]未找到字段“{string.Join("、",notFindFields)}”。",minProcess);
-                        CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal,enumFaultType.None, $"图层[{layer}]未找到字段“{string.Join("、", notFindFields)}”。",default,null);
+                        CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal,enumFaultType.None, $"图层[{layer}]未找到字段“{string.Join("、", notFindFields)}”。",0,null);
                         RecordCollection.Add(checkRecord);
                         return false;
                     }
@@ -132,7 +132,7 @@ namespace DRAMELIO.TS.ChangeTime
             catch (Exception ex)
             {
                 string msg = $"图层、字段验证异常，原因：{ex.Message}，位置：{ex.StackTrace}。";
-                CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, default, null);
+                CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, 0, null);
                 RecordCollection.Add(checkRecord);
                 Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Info, enumMessageType.Error, msg, minProcess);
                 return false;
@@ -193,7 +193,7 @@ namespace DRAMELIO.TS.ChangeTime
                         {
                             string msg = $"参数对比字段“{compareFieldStr}”配置错误，无法对比该字段属性，格式应为：检查数据字段：本底数据字段；检查数据字段1：本底数据字段2。";
                             Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Info, enumMessageType.Error, msg, minProcess);
-                            CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, default, null);
+                            CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, 0, null);
                             RecordCollection.Add(checkRecord);
                             continue;
                         }
@@ -211,7 +211,7 @@ namespace DRAMELIO.TS.ChangeTime
             catch(Exception ex)
             {
                 string msg = $"对比字段解析异常，原因：{ex.Message}，位置：{ex.StackTrace}。";
-                CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, default, null);
+                CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, 0, null);
                 RecordCollection.Add(checkRecord);
                 Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Info, enumMessageType.Error, msg, minProcess);
                 return false;
@@ -221,7 +221,7 @@ namespace DRAMELIO.TS.ChangeTime
                 if(compareFields.Count < 1)
                 {
                     string msg = $"图层{layer}和{originDataLayer}属性对比字段为空。";
-                    CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, default, null);
+                    CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, 0, null);
                     RecordCollection.Add(checkRecord);
                     Log(enumOperatorState.Info, enumMessageType.Warring, msg, minProcess);
                 }
@@ -251,7 +251,7 @@ namespace DRAMELIO.TS.ChangeTime
                 {
                     gpLogList.ForEach(g => Log(enumOperatorState.Info, enumMessageType.Info, g, minProcess));
                     string msg = $"检查图层[{checkLayer}]与本底数据图层[{relatedLayer}]标识操作执行失败，详情请查看日志。";
-                    CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, maxProcess, default);
+                    CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, maxProcess, 0);
                     RecordCollection.Add(checkRecord);
                     Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Info, enumMessageType.Error, msg, minProcess);
                     return false;
@@ -262,7 +262,7 @@ namespace DRAMELIO.TS.ChangeTime
             catch (Exception ex)
             {
                 string msg = $"检查图层[{checkLayer}]与本底数据图层[{relatedLayer}]标识操作异常，原因：{ex.Message}，位置：{ex.StackTrace}。";
-                CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, maxProcess, default);
+                CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, maxProcess, 0);
                 RecordCollection.Add(checkRecord);
                 Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Info, enumMessageType.Error, msg, minProcess);
                 return false;
@@ -319,7 +319,7 @@ namespace DRAMELIO.TS.ChangeTime
                         {
                             gpLogList.ForEach(g => Log(enumOperatorState.Info, enumMessageType.Info, g, minProcess));
                             string msg = $"图层[{checkLayer}]检查测地线面积计算失败，详情请查看日志。";
-                            CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, default, null);
+                            CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, 0, null);
                             RecordCollection.Add(checkRecord);
                             Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Info, enumMessageType.Error, msg, minProcess);
                             return false;
@@ -399,7 +399,7 @@ namespace DRAMELIO.TS.ChangeTime
             catch (Exception ex)
             {
                 string msg = $"检查图层[{checkLayer}]与本底数据图层[{relatedLayer}]要素关系查找异常，原因：{ex.Message}，位置：{ex.StackTrace}。";
-                CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, maxProcess, default);
+                CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, maxProcess, 0);
                 RecordCollection.Add(checkRecord);
                 Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Info, enumMessageType.Error, msg, minProcess);
                 return false;
@@ -623,7 +623,7 @@ namespace DRAMELIO.TS.ChangeTime
             catch (Exception ex)
             {
                 string msg = $"检查图层[{checkLayer}]获取错误要素异常，原因：{ex.Message}，位置：{ex.StackTrace}。";
-                CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, maxProcess, default);
+                CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, maxProcess, 0);
                 RecordCollection.Add(checkRecord);
                 Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Info, enumMessageType.Error, msg, minProcess);
                 return false;
@@ -665,7 +665,7 @@ namespace DRAMELIO.TS.ChangeTime
                         foreach (var errorInfo in errorInfos[$"{feature.OID}"])
                         {
 
-                            CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error, enumFaultType.None, errorInfo.ErrorMsg, default, point);
+                            CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error, enumFaultType.None, errorInfo.ErrorMsg, 0, point);
                             RecordCollection.Add(checkRecord);
                         }
                     }
@@ -674,7 +674,7 @@ namespace DRAMELIO.TS.ChangeTime
             catch (Exception ex)
             {
                 string msg = $"检查意见输出异常，原因：{ex.Message}，位置：{ex.StackTrace}。";
-                CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, default, null);
+                CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, 0, null);
                 RecordCollection.Add(checkRecord);
                 Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Info, enumMessageType.Error, msg, minProcess);
             }
@@ -697,7 +697,7 @@ namespace DRAMELIO.TS.ChangeTime
                 if (featureWorkspace == null)
                 {
                     Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Info, enumMessageType.Error, $"数据[{dataBasePath}]打开失败！", minProcess);
-                    CheckRecord errorOpenData = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, $"数据[{dataBasePath}]打开失败！", default);
+                    CheckRecord errorOpenData = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, $"数据[{dataBasePath}]打开失败！", 0);
                     RecordCollection.Add(errorOpenData);
                     return null;
                 }
@@ -707,7 +707,7 @@ namespace DRAMELIO.TS.ChangeTime
                 if (!workspace.ExistsDataset(layer, esriDatasetType.esriDTFeatureClass)) //图层检查
                 {
                     Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Info, enumMessageType.Error, $"数据[{dataBasePath}]中未找到图层[{layer}]。", minProcess);
-                    CheckRecord errorOpenData = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, $"数据[{dataBasePath}]中未找到图层[{layer}]。", default);
+                    CheckRecord errorOpenData = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, $"数据[{dataBasePath}]中未找到图层[{layer}]。", 0);
                     RecordCollection.Add(errorOpenData);
                     return null;
                 }
@@ -805,7 +805,7 @@ namespace DRAMELIO.TS.ChangeTime
                     {
                         gpLogList.ForEach(g => Log(enumOperatorState.Info, enumMessageType.Info, g, minProcess));
                         string msg = $"本底数据检查测地线面积计算失败，详情请查看日志。";
-                        CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, default, null);
+                        CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, 0, null);
                         RecordCollection.Add(checkRecord);
                         Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Info, enumMessageType.Error, msg, minProcess);
                         return false;
@@ -985,7 +985,7 @@ namespace DRAMELIO.TS.ChangeTime
         {
             if (RecordCollection.RecordCount == 0)
             {
-                CheckRecord record = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.OutputMsg, enumFaultType.None, "没有错误。", default);
+                CheckRecord record = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.OutputMsg, enumFaultType.None, "没有错误。", 0);
                 RecordCollection.Add(record);
             }
             Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Info, enumMessageType.Info,
@@ -1041,7 +1041,7 @@ namespace DRAMELIO.TS.ChangeTime
                     {
                         string msg = $"未在映射文件中找到数据[{Path.GetFileNameWithoutExtension(checkDataSource.FullPath)}]对应的本底数据名称！";
                         Log(enumOperatorState.Info, enumMessageType.Warring, msg, 80);
-                        CheckRecord checkRecord1 = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, default, null);
+                        CheckRecord checkRecord1 = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, 0, null);
                         RecordCollection.Add(checkRecord1);
                         continue;
                     }
@@ -1050,7 +1050,7 @@ namespace DRAMELIO.TS.ChangeTime
                     {
                         string msg = $"本底数据目录下数据[{string.Join(".gdb或", originDataMappingNames)}.gdb]不存在！";
                         Log(enumOperatorState.Info, enumMessageType.Warring, msg, 80);
-                        CheckRecord checkRecord1 = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, default, null);
+                        CheckRecord checkRecord1 = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, 0, null);
                         RecordCollection.Add(checkRecord1);
                         continue;
                     }
@@ -1076,7 +1076,7 @@ namespace DRAMELIO.TS.ChangeTime
                         {
                             string msg = $"未在映射文件中找到图层[{checkData.Name}]对应的本底数据图层名称！";
                             Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Info, enumMessageType.Error, msg, currentProcess);
-                            CheckRecord checkRecord1 = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, default, null);
+                            CheckRecord checkRecord1 = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, 0, null);
                             RecordCollection.Add(checkRecord1);
                             continue;
                         }
@@ -1117,7 +1117,7 @@ namespace DRAMELIO.TS.ChangeTime
                 catch (Exception ex)
                 {
                     string msg = $"规则[{rule.Name}]执行异常:" + ex.Message + ", 位置:" + ex.StackTrace;
-                    CheckRecord errorCheckRecord = CheckRecord.Create(base.CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, default);
+                    CheckRecord errorCheckRecord = CheckRecord.Create(base.CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Normal, enumFaultType.None, msg, 0);
                     base.RecordCollection.Add(errorCheckRecord);
                     Log(enumOperatorState.Info, enumMessageType.Error, msg, 80);
                 }

@@ -15,8 +15,8 @@ namespace DRAMELIO.TS.CityRangeConsistentGS
     /// <summary>
     /// 城区监测范围一致性检查
     /// </summary>
-    [Version("李四", "20240708", "添加城区监测范围一致性检查")]
     [Operator("李四", "城区监测范围一致性检查", "", "F01", "/", Category = "城市空间监测", Remark = "检查城区监测范围是否一致")]
+    [Version("李四", "20240708", "添加城区监测范围一致性检查")]
     public class CityRangeConsistentOp : CheckOperator
     {
         [Parameter("检查对象", typeof(GeoObjectValue), "常规设置", "检查图层：监测数据城区内房屋建筑面层（CQNFWJZA）", enumParameterType.AnyLayer, CategoryDisplayOrder = 1, DisplayOrder = 1)]

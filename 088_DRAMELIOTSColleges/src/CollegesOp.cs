@@ -28,21 +28,21 @@ namespace DRAMELIO.TS.Colleges
         /// <summary>
         /// 检查对象（学校图层）。
         /// </summary>
-        [ParameterAttribute(name: "检查对象", type: typeof(GeoObjectValue), category: "常规设置", description: "学校面图层", parameterType: enumParameterType.SingleFeatureClass, CategoryDisplayOrder = 1, DisplayOrder = 1)]
+        [ParameterAttribute(name: "检查对象", valueType: typeof(GeoObjectValue), category: "常规设置", description: "学校面图层", parameterType: enumParameterType.SingleFeatureClass, CategoryDisplayOrder = 1, DisplayOrder = 1)]
         [GeoObjectDefaultValue(false,true,enumDatasetType.GeoPolygon)]
         public GeoObjectValue CheckObject { get; set; }
 
         /// <summary>
         /// 学校配置文件
         /// </summary>
-        [ParameterAttribute(name: "全国高等院校列表文件", type: typeof(string), category: "常规设置", description: "包含全国高等院校数据的excel文件",parameterType:enumParameterType.File, CategoryDisplayOrder = 1, DisplayOrder = 2)]
+        [ParameterAttribute(name: "全国高等院校列表文件", valueType: typeof(string), category: "常规设置", description: "包含全国高等院校数据的excel文件",parameterType:enumParameterType.File, CategoryDisplayOrder = 1, DisplayOrder = 2)]
         public string CollegesConfigFile { get; set; }
 
 
         /// <summary>
         /// 是否检查多余采集
         /// </summary>
-        [ParameterAttribute(name: "是否检查多余采集", type: typeof(bool), category: "常规设置", description: "勾选后，检查数据中采集的学校与高校名单对比后多余采集的学校", parameterType: enumParameterType.Boolean, CategoryDisplayOrder = 1, DisplayOrder = 3)]
+        [ParameterAttribute(name: "是否检查多余采集", valueType: typeof(bool), category: "常规设置", description: "勾选后，检查数据中采集的学校与高校名单对比后多余采集的学校", parameterType: enumParameterType.Boolean, CategoryDisplayOrder = 1, DisplayOrder = 3)]
         [ParameterDefaultValue(true)]
         public bool IsCheckExcessive { get; set; }
 
@@ -143,11 +143,11 @@ namespace DRAMELIO.TS.Colleges
 
                         if (pFeature != null)
                         {
-                            Marshal.ReleaseComObject(pFeature);
+                            ComReleaser.ReleaseCOMObject(pFeature);
                         }
                         if (featureCursor != null)
                         {
-                            Marshal.ReleaseComObject(featureCursor);
+                            ComReleaser.ReleaseCOMObject(featureCursor);
                         }
                     }
 

@@ -239,7 +239,7 @@ namespace DRAMELIO.TS.HouseBuildingAndReference
                     // AttributeValue.SpatialReference for area calculation.
                     if (_spatialReference4490 == null)
                     {
-                        var spatialReferenceEvenType = Type.GetTypeFromProgID("esriGeometry.SpatialReferenceEnvironment");
+                        var spatialReferenceEvenType = WorkspaceFactoryUtil.GetTypeFromProgID("esriGeometry.SpatialReferenceEnvironment");
                         var spatialReferenceEven = Activator.CreateInstance(spatialReferenceEvenType);
                         var s = spatialReferenceEven as ISpatialReferenceFactory3;
                         _spatialReference4490 = s.CreateSpatialReference(4490); //4490 是定义的 CGCS2000地理坐标系

@@ -13,7 +13,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using System.Runtime.InteropServices;
+using ESRI.ArcGIS.ADF;
 
 namespace DRAMELIO.TS.HouseBuildingAttribute
 {   
@@ -140,7 +140,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                 // continues with the next rule.
                 if (objectValue == null || objectValue.DatasetObjCount < 1)
                 {
-                    this.Log(enumOperatorState.Start, enumMessageType.Warning, "参数“检查对象" + name + "”为空，停止检查。", minProcess: minProcess);
+                    this.Log(enumOperatorState.Start, enumMessageType.Warning, "参数“检查对象" + name + "”为空，停止检查。", progress: minProcess);
                     return false;
                 }
 
@@ -148,7 +148,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
 
                 foreach (string m in message1)
                 {
-                    this.Log(enumOperatorState.Start, enumMessageType.Warning, "数据" + this.CurrentCheckDataSource.Name + "中图层" + m + "不存在。", minProcess: minProcess);
+                    this.Log(enumOperatorState.Start, enumMessageType.Warning, "数据" + this.CurrentCheckDataSource.Name + "中图层" + m + "不存在。", progress: minProcess);
                     continue;
                 }
                 foreach (string m in messag2)
@@ -158,7 +158,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                 }
                 foreach (string m in message3)
                 {
-                    this.Log(enumOperatorState.Start, enumMessageType.Warning, "数据" + this.CurrentCheckDataSource.Name + "中图层" + m + "要素数量小于1。", minProcess: minProcess);
+                    this.Log(enumOperatorState.Start, enumMessageType.Warning, "数据" + this.CurrentCheckDataSource.Name + "中图层" + m + "要素数量小于1。", progress: minProcess);
                     continue;
                 }
                 // Returns false when every dataset was dropped by the prior check, even though
@@ -186,7 +186,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                     // 10) / 8 = 8 per step.
                     int split = (maxProgress - minProgress) / 8;
 
-                    this.Log(enumOperatorState.Start, enumMessageType.Info, "正在打开图层" + checkLayer.Name + "...", minProcess: minProgress);
+                    this.Log(enumOperatorState.Start, enumMessageType.Info, "正在打开图层" + checkLayer.Name + "...", progress: minProgress);
 
                     //打开要检查图层要素类
                     IWorkspace checkWorkspace = null;
@@ -218,7 +218,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
 
                     minProgress += split;
 
-                    this.Log(enumOperatorState.Start, enumMessageType.Info, "开始验证图层" + checkLayer.Name + "字段是否存在...", minProcess: minProgress);
+                    this.Log(enumOperatorState.Start, enumMessageType.Info, "开始验证图层" + checkLayer.Name + "字段是否存在...", progress: minProgress);
 
                     List<string> requireFields = new List<string> { HEIGHT_FIELD, GBAREA_FIELD, TAG_FIELD, SETS_FIELD, SETS_SPZF_FIELD, SETS_BZXZF_FIELD, GBAREA_SPZF_FIELD, GBAREA_BZXZF_FIELD };
                     List<string> lackFields = new List<string>();
@@ -233,7 +233,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
 
                     if (lackFields.Count > 0)
                     {
-                        this.OutPutErrorInfo("图层" + checkLayer.Name + "缺失字段“" + string.Join("、", lackFields) + "”，无法检查。", minProcess: minProgress, recordType: enumRecordType.Error, outPutLog: false);
+                        this.OutPutErrorInfo("图层" + checkLayer.Name + "缺失字段“" + string.Join("、", lackFields) + "”，无法检查。", process: minProgress, recordType: enumRecordType.Error, outPutLog: false);
                         return;
                     }
 
@@ -242,7 +242,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                     //检查不含单体建筑属性的城镇住宅面
                     if (IsCheckNoBuildingCZZZA)
                     {
-                        this.Log(enumOperatorState.Start, enumMessageType.Info, "开始检查不含单体建筑的城镇住宅范围要素...", minProcess: minProgress);
+                        this.Log(enumOperatorState.Start, enumMessageType.Info, "开始检查不含单体建筑的城镇住宅范围要素...", progress: minProgress);
                         //调用gp
                         bool isSuccessful = this.SelectGp(czzzaLayer, checkLayer, minProgress);
                         if (!isSuccessful)
@@ -255,7 +255,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                     //检查城区内在城镇住宅面范围内单体建筑属性是否一致
                     if (IsCheckInCZZZABuilding)
                     {
-                        this.Log(enumOperatorState.Start, enumMessageType.Info, "开始检查在城镇住宅面范围内单体建筑属性...", minProcess: minProgress);
+                        this.Log(enumOperatorState.Start, enumMessageType.Info, "开始检查在城镇住宅面范围内单体建筑属性...", progress: minProgress);
 
                         bool isSuccessful = this.SelectBuildingGp(checkLayer, czzzaLayer, minProgress);
                         if (!isSuccessful)
@@ -268,7 +268,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                     //检查CZZZA外单体属性来源
                     if (IsCheckOutCZZZA)
                     {
-                        this.Log(enumOperatorState.Start, enumMessageType.Info, "开始检查在城镇住宅面范围外单体建筑属性来源...", minProcess: minProgress);
+                        this.Log(enumOperatorState.Start, enumMessageType.Info, "开始检查在城镇住宅面范围外单体建筑属性来源...", progress: minProgress);
                         bool isSuccessful = this.SelectHouseGp(checkLayer, czzzaLayer, minProgress);
                         minProgress += split;
                     }
@@ -280,7 +280,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                         if (this.CurrentCheckDataSource.Name.StartsWith("62"))
                         {
                             minProgress += split;
-                            this.Log(enumOperatorState.Start, enumMessageType.Info, "开始检查单体建筑建筑高度，建筑面积为-9999时属性来源...", minProcess: minProgress);
+                            this.Log(enumOperatorState.Start, enumMessageType.Info, "开始检查单体建筑建筑高度，建筑面积为-9999时属性来源...", progress: minProgress);
                             this.CheckBuildingTAG_FIELD(this.CurrentCheckDataSource.FullPath, checkLayer.Name);
                         }
                     }
@@ -288,7 +288,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                     //检查所有单体
                     if (IsCheckAllBuilding || IsCheckCareful)
                     {
-                        this.Log(enumOperatorState.Start, enumMessageType.Info, "开始检查所有单体属性可疑异常值...", minProcess: minProgress);
+                        this.Log(enumOperatorState.Start, enumMessageType.Info, "开始检查所有单体属性可疑异常值...", progress: minProgress);
                         this.CheckBuildDoubtAttr(this.CurrentCheckDataSource.FullPath, checkLayer.Name, minProgress);
                         minProgress += split;
                     }
@@ -296,7 +296,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                     //检查城镇住宅面CC值
                     if (IsCheckCareful)
                     {
-                        this.Log(enumOperatorState.Start, enumMessageType.Info, "开始检查城镇住宅面层CC值是否一致...", minProcess: minProgress);
+                        this.Log(enumOperatorState.Start, enumMessageType.Info, "开始检查城镇住宅面层CC值是否一致...", progress: minProgress);
                         this.CheckCZZZACCValue(this.CurrentCheckDataSource.FullPath, czzzaLayer.Name, checkLayer.Name, minProgress);
                         minProgress += split;
                     }
@@ -375,7 +375,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
         private void OutPutErrorInfo(string message, Exception exception, int process)
         {
             message += "，原因：" + exception.Message;
-            this.Log(enumOperatorState.Error, enumMessageType.Error, message + "，位置：" + exception.StackTrace + "。", minProcess: process);
+            this.Log(enumOperatorState.Error, enumMessageType.Error, message + "，位置：" + exception.StackTrace + "。", progress: process);
             this.RecordCollection.Add(CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.Exception, enumFaultType.TaskFailed, message + "。",0, null));
 
         }
@@ -383,7 +383,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
         private void OutPutErrorInfo(string message, int process = 0, IGeometry geometry = null, enumRecordType recordType = enumRecordType.Error, bool outPutLog = true)
         {
             if(outPutLog)
-                this.Log(enumOperatorState.Error, enumMessageType.Error, message, minProcess: process);
+                this.Log(enumOperatorState.Error, enumMessageType.Error, message, progress: process);
 
             this.RecordCollection.Add(CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, recordType, enumFaultType.TaskFailed, message, 0, geometry)); ;
 
@@ -436,7 +436,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                     }
                     catch
                     {
-                        this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Warning, "调用Gp工具生成结果失败，未能生成结果图层。", minProcess: minProcess);
+                        this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Warning, "调用Gp工具生成结果失败，未能生成结果图层。", progress: minProcess);
 
                         CheckRecord error = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.Failed,
                        enumFaultType.TaskFailed, "调用Gp工具生成结果失败，未能生成结果图层", 1, null);
@@ -455,11 +455,11 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                         CheckRecord outErr = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.Error,
                        enumFaultType.TaskFailed, errDesc, 1, GetGeometryCenter(feature.Shape));
                         this.RecordCollection.Add(outErr);
-                        Marshal.ReleaseComObject(feature);
+                        ComReleaser.ReleaseCOMObject(feature);
                     }
                     if (featureCursor != null)
                     {
-                        Marshal.ReleaseComObject(featureCursor);
+                        ComReleaser.ReleaseCOMObject(featureCursor);
                     }
 
 
@@ -471,7 +471,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
             catch (Exception ex)
             {
                 this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Warning,
-                    checkObject.Name + "检查失败。原因：" + ex.Message + ";位置：" + ex.StackTrace, minProcess: minProcess);
+                    checkObject.Name + "检查失败。原因：" + ex.Message + ";位置：" + ex.StackTrace, progress: minProcess);
                 CheckRecord error = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.Failed,
                        enumFaultType.TaskFailed, "规则[" + this.CurrentCheckRule.Name + "]执行异常。", 1, null);
                 this.RecordCollection.Add(error);
@@ -508,7 +508,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                 // inside.
                 expression = $"{workspace} {checkObjectName} {checkObjectWhere} {workspace}\\{relateObject.Name} {relateObjectWhere} {0} {gdbPath}" +
                                    " NEW_SELECTION selectFeaClass INTERSECT";
-                this.Log(enumOperatorState.Start, enumMessageType.Info, "执行gp工具...", minProcess: minProcess);
+                this.Log(enumOperatorState.Start, enumMessageType.Info, "执行gp工具...", progress: minProcess);
                 string pyFile = pyGP.GetPythonFile("selectbylocation");
 
                 pyGP.ExcutePython(pyFile, new string[] { expression });
@@ -526,7 +526,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                     }
                     catch
                     {
-                        this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Warning, "调用Gp工具生成结果失败，未能生成结果图层。", minProcess: minProcess);
+                        this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Warning, "调用Gp工具生成结果失败，未能生成结果图层。", progress: minProcess);
 
                         CheckRecord error = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.Failed,
                        enumFaultType.TaskFailed, "调用Gp工具生成结果失败，未能生成结果图层。", 1, null);
@@ -557,13 +557,13 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                     }
                     catch
                     {
-                        this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Warning, "调用Gp工具生成结果失败，未能生成结果图层。", minProcess: minProcess);
+                        this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Warning, "调用Gp工具生成结果失败，未能生成结果图层。", progress: minProcess);
                         CheckRecord error = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.Failed,
                        enumFaultType.TaskFailed, "调用Gp工具生成结果失败，未能生成结果图层。", 1, null);
                         this.RecordCollection.Add(error);
                         return false;
                     }
-                    this.Log(enumOperatorState.Start, enumMessageType.Info, "计算相交情况和面积占比...", minProcess: minProcess);
+                    this.Log(enumOperatorState.Start, enumMessageType.Info, "计算相交情况和面积占比...", progress: minProcess);
                     // shapeSize1 is added to the selected buildings before the identity step so
                     // that every output piece carries its whole building's area next to the
                     // piece's own shapeSize2.
@@ -587,13 +587,13 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                     }
                     catch
                     {
-                        this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Warning, "调用Gp工具生成结果失败，未能生成结果图层。", minProcess: minProcess);
+                        this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Warning, "调用Gp工具生成结果失败，未能生成结果图层。", progress: minProcess);
                         CheckRecord error = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.Failed,
                        enumFaultType.TaskFailed, "调用Gp工具生成结果失败，未能生成结果图层。", 1, null);
                         this.RecordCollection.Add(error);
                         return false;
                     }
-                    this.Log(enumOperatorState.Start, enumMessageType.Info, $"开始遍历{relateObject.Name}范围内的{checkObjectName}要素...", minProcess: minProcess);
+                    this.Log(enumOperatorState.Start, enumMessageType.Info, $"开始遍历{relateObject.Name}范围内的{checkObjectName}要素...", progress: minProcess);
                     IFeatureCursor identifyCursor = identFc.Search(null, true);
                     comReleaser.ManageLifetime(identifyCursor);
                     int heightFieldIndex = identFc.FindField(HEIGHT_FIELD);
@@ -629,7 +629,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                         // carry FID −1 for it. Only pieces inside a parcel are checked.
                         if (fid == "-1" || string.IsNullOrWhiteSpace(fid))
                         {
-                            Marshal.ReleaseComObject(feature);
+                            ComReleaser.ReleaseCOMObject(feature);
                             continue;
                         }
 
@@ -645,7 +645,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                             // shapeSize2 of 0 is never skipped here.
                             if ((shapeSize2 / shapeSize1) < AreaRatio)
                             {
-                                Marshal.ReleaseComObject(feature);
+                                ComReleaser.ReleaseCOMObject(feature);
                                 continue;
                             }
                         }
@@ -765,7 +765,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                             prcTagErrCount++;
                         }
 
-                        Marshal.ReleaseComObject(feature);
+                        ComReleaser.ReleaseCOMObject(feature);
                     }
                     if (heightErrorCount > 0)
                     {
@@ -806,7 +806,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
             catch (Exception ex)
             {
                 this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Error,
-                    checkObject.Name + "检查失败。原因：" + ex.Message + ";位置：" + ex.StackTrace, minProcess: minProcess);
+                    checkObject.Name + "检查失败。原因：" + ex.Message + ";位置：" + ex.StackTrace, progress: minProcess);
                 CheckRecord error = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.Failed,
                        enumFaultType.TaskFailed, "规则[" + this.CurrentCheckRule.Name + "]执行异常。", 1, null);
                 this.RecordCollection.Add(error);
@@ -860,7 +860,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                     }
                     catch
                     {
-                        this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Warning, "调用Gp工具生成结果失败，未能生成结果图层。", minProcess: minProcess);
+                        this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Warning, "调用Gp工具生成结果失败，未能生成结果图层。", progress: minProcess);
 
                         CheckRecord error = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.Failed,
                        enumFaultType.TaskFailed, "调用Gp工具生成结果失败，未能生成结果图层", 1, null);
@@ -964,7 +964,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                             CheckRecord outPut = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.Error,
                             enumFaultType.TaskFailed, errMsg, 1, GetGeometryCenter(feature.Shape));
                             this.RecordCollection.Add(outPut);
-                            Marshal.ReleaseComObject(feature);
+                            ComReleaser.ReleaseCOMObject(feature);
                         }
                     }
                 }
@@ -974,7 +974,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
             catch (Exception ex)
             {
                 this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Warning,
-                    checkObject.Name + "检查失败。原因：" + ex.Message + ";位置：" + ex.StackTrace, minProcess: minProcess);
+                    checkObject.Name + "检查失败。原因：" + ex.Message + ";位置：" + ex.StackTrace, progress: minProcess);
                 CheckRecord error = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.Failed,
                        enumFaultType.TaskFailed, "规则[" + this.CurrentCheckRule.Name + "]执行异常。", 1, null);
                 this.RecordCollection.Add(error);
@@ -1058,7 +1058,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                                 enumFaultType.TaskFailed, message, 1, GetGeometryCenter(feature.Shape));
                             this.RecordCollection.Add(outPut);
                         }
-                        Marshal.ReleaseComObject(feature);
+                        ComReleaser.ReleaseCOMObject(feature);
                     }
                 }
             }
@@ -1090,7 +1090,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                     bool successful = ExcuteCalGp(featureClass, "shapeSize", "!shape.geodesicArea@meters!", calTypeLyr, process);
                     if (!successful)
                     {
-                        this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Warning, featureClassName + "执行计算字段Gp失败。", minProcess: process);
+                        this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Warning, featureClassName + "执行计算字段Gp失败。", progress: process);
                         return;
                     }
                     IWorkspaceFactory workspaceFactory = WorkspaceFactoryUtil.CreateFromPath(tempGdb);
@@ -1295,7 +1295,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                         }
 
                     }
-                    Marshal.ReleaseComObject(feature);
+                    ComReleaser.ReleaseCOMObject(feature);
                     // The COM wrappers from the recycling cursor are released and collected every
                     // 1000 features to keep memory bounded on very large layers.
                     if (count % 1000 == 0)
@@ -1328,7 +1328,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                 //上面的gp不报错一般不会出现异常，主要用于检查其他面层也是用的同一个方法，避免某个图层生成结果时跳过后面检查的情况
                 if (!isSuccessful)
                 {
-                    this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Warning, "Gp工具执行异常。", minProcess: process);
+                    this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Warning, "Gp工具执行异常。", progress: process);
                 }
 
                 IWorkspaceFactory resultWorkfac = WorkspaceFactoryUtil.CreateFromPath(tempGdb);
@@ -1404,11 +1404,11 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                 }
                 if (feature != null)
                 {
-                    Marshal.ReleaseComObject(feature);
+                    ComReleaser.ReleaseCOMObject(feature);
                 }
                 if (featureCursor != null)
                 {
-                    Marshal.ReleaseComObject(featureCursor);
+                    ComReleaser.ReleaseCOMObject(featureCursor);
                 }
                 // A parcel appears once per building piece, so duplicates are removed before the
                 // lists are compared.
@@ -1457,12 +1457,12 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                     }
 
 
-                    Marshal.ReleaseComObject(polygonFeature);
+                    ComReleaser.ReleaseCOMObject(polygonFeature);
 
                 }
                 if (polygonCursor != null)
                 {
-                    Marshal.ReleaseComObject(polygonCursor);
+                    ComReleaser.ReleaseCOMObject(polygonCursor);
                 }
 
             }
@@ -1502,7 +1502,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                 string excuteMessage = "错误消息：" + ex.Message + "GP工具消息：" + gp.GetMessages(ref messages);
 
                 this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Error,
-                  excuteMessage, minProcess: process);
+                  excuteMessage, progress: process);
                 return false;
             }
         }
@@ -1535,7 +1535,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                 string excuteMessage = "错误消息：" + ex.Message + "GP工具消息：" + gp.GetMessages(ref messages);
 
                 this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Error,
-                  excuteMessage, minProcess: process);
+                  excuteMessage, progress: process);
                 return false;
             }
            
@@ -1567,7 +1567,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                 string excuteMessage = "错误消息：" + ex.Message + "GP工具消息：" + gp.GetMessages(ref messages);
 
                 this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Error,
-                  excuteMessage, minProcess: process);
+                  excuteMessage, progress: process);
                 return false;
             }
 
@@ -1594,7 +1594,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
             {
                 string excuteMessage = "错误消息：" + ex.Message + "GP工具消息：" + gp.GetMessages(ref messages);
                 this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Warning,
-                 excuteMessage, minProcess: process);
+                 excuteMessage, progress: process);
 
                 return false;
             }
@@ -1637,7 +1637,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
             return true;
         }
 
-        private string _tempFolder = TempDirectory;
+        private string _tempFolder = $"{TempDirectory}\\{Guid.NewGuid():N}\\";
         public override void Execute(ICheckDataSource checkDataSource, ICheckDataSourceCollection allCheckDataSources, ICheckRuleCollection ruleCollection)
         {
             this.CurrentCheckDataSource = checkDataSource;
@@ -1648,10 +1648,10 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                 this.RecordCollection.Clear();
                 this.CurrentCheckRule = rule;
 
-                this.Log(enumOperatorState.Start, enumMessageType.Info, "开始执行" + rule.Name + "...", minProcess: 1);
+                this.Log(enumOperatorState.Start, enumMessageType.Info, "开始执行" + rule.Name + "...", progress: 1);
                 try
                 {
-                    this.Log(enumOperatorState.Start, enumMessageType.Info, "开始解析规则参数...", minProcess: 1);
+                    this.Log(enumOperatorState.Start, enumMessageType.Info, "开始解析规则参数...", progress: 1);
 
                     string message;
                     //解析规则参数
@@ -1660,7 +1660,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                         this.OutPutErrorInfo("规则参数解析失败，退出检查。原因：" + message + "。", process: 80, recordType: enumRecordType.Exception, outPutLog: true);
                         continue;
                     }
-                    this.Log(enumOperatorState.Start, enumMessageType.Info, "开始验证图层...", minProcess: 2);
+                    this.Log(enumOperatorState.Start, enumMessageType.Info, "开始验证图层...", progress: 2);
                     if (!CheckDataValidity(CheckObject, "城区内房屋建筑面", out GeoObjectValue checkObjectValue, minProcess: 2))
                     {
                         continue;
@@ -1685,10 +1685,10 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                         // record. Logging is turned off.
                         this.OutPutErrorInfo("没有错误。",0,null,enumRecordType.Pass,false);
                     }
-                    this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Info, string.Format("开始输出{0}条检查意见...", (object)this.RecordCollection.RecordCount), minProcess: 90);
+                    this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Info, string.Format("开始输出{0}条检查意见...", (object)this.RecordCollection.RecordCount), progress: 90);
                     this.CheckRecordWriter.Write(this.RecordCollection);
                     this.RecordCollection.Clear();
-                    this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Stop, enumMessageType.Info, "完成" + rule.Name + "的检查。", minProcess: 100);
+                    this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Stop, enumMessageType.Info, "完成" + rule.Name + "的检查。", progress: 100);
                     try
                     {
                         // The temp folder is removed after each rule. A failure to delete is

@@ -25,27 +25,27 @@ namespace DRAMELIO.TS.PhotoAttribute
             {
                 // Factories are created from their ProgID at run time, so a missing ArcGIS
                 // registration fails at this point and not at load time.
-                Type type = Type.GetTypeFromProgID("esriDataSourcesGDB.FileGDBWorkspaceFactory");
+                Type type = DRAMELIO.Data.ArcGIS.WorkspaceFactoryUtil.GetTypeFromProgID("esriDataSourcesGDB.FileGDBWorkspaceFactory");
                 pWorkspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
             }
             else if (path.ToLower().EndsWith(".mdb"))
             {
-                Type type = Type.GetTypeFromProgID("esriDataSourcesGDB.AccessWorkspaceFactory");
+                Type type = DRAMELIO.Data.ArcGIS.WorkspaceFactoryUtil.GetTypeFromProgID("esriDataSourcesGDB.AccessWorkspaceFactory");
                 pWorkspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
             }
             else if (path.ToLower().EndsWith(".sde"))
             {
-                Type type = Type.GetTypeFromProgID("esriDataSourcesFile.SdeWorkspaceFactory");
+                Type type = DRAMELIO.Data.ArcGIS.WorkspaceFactoryUtil.GetTypeFromProgID("esriDataSourcesFile.SdeWorkspaceFactory");
                 pWorkspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
             }
             else if (path.ToLower().EndsWith(".dwg"))
             {
-                Type type = Type.GetTypeFromProgID("esriDataSourcesFile.CadWorkspaceFactory");
+                Type type = DRAMELIO.Data.ArcGIS.WorkspaceFactoryUtil.GetTypeFromProgID("esriDataSourcesFile.CadWorkspaceFactory");
                 pWorkspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
             }
             else if (path.ToLower().EndsWith(".shp"))
             {
-                Type type = Type.GetTypeFromProgID("esriDataSourcesFile.ShapefileWorkspaceFactory");
+                Type type = DRAMELIO.Data.ArcGIS.WorkspaceFactoryUtil.GetTypeFromProgID("esriDataSourcesFile.ShapefileWorkspaceFactory");
                 pWorkspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
                 // The factory expects the folder, not the .shp file, so the path is replaced
                 // before OpenFromFile is called.
@@ -55,12 +55,12 @@ namespace DRAMELIO.TS.PhotoAttribute
             {
                 if (isRasterWorkspace)
                 {
-                    Type type = Type.GetTypeFromProgID("esriDataSourcesRaster.RasterWorkspaceFactory");
+                    Type type = DRAMELIO.Data.ArcGIS.WorkspaceFactoryUtil.GetTypeFromProgID("esriDataSourcesRaster.RasterWorkspaceFactory");
                     pWorkspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
                 }
                 else
                 {
-                    Type type = Type.GetTypeFromProgID("esriDataSourcesFile.ShapefileWorkspaceFactory");
+                    Type type = DRAMELIO.Data.ArcGIS.WorkspaceFactoryUtil.GetTypeFromProgID("esriDataSourcesFile.ShapefileWorkspaceFactory");
                     pWorkspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
                 }
             }
@@ -86,39 +86,39 @@ namespace DRAMELIO.TS.PhotoAttribute
             IWorkspaceFactory pWorkspaceFactory;
             if (path.ToLower().EndsWith(".gdb"))
             {
-                Type type = Type.GetTypeFromProgID("esriDataSourcesGDB.FileGDBWorkspaceFactory");
+                Type type = DRAMELIO.Data.ArcGIS.WorkspaceFactoryUtil.GetTypeFromProgID("esriDataSourcesGDB.FileGDBWorkspaceFactory");
                 pWorkspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
             }
             else if (path.ToLower().EndsWith(".mdb"))
             {
-                Type type = Type.GetTypeFromProgID("esriDataSourcesGDB.AccessWorkspaceFactory");
+                Type type = DRAMELIO.Data.ArcGIS.WorkspaceFactoryUtil.GetTypeFromProgID("esriDataSourcesGDB.AccessWorkspaceFactory");
                 pWorkspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
             }
             else if (path.ToLower().EndsWith(".sde"))
             {
-                Type type = Type.GetTypeFromProgID("esriDataSourcesFile.SdeWorkspaceFactory");
+                Type type = DRAMELIO.Data.ArcGIS.WorkspaceFactoryUtil.GetTypeFromProgID("esriDataSourcesFile.SdeWorkspaceFactory");
                 pWorkspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
             }
             else if (path.ToLower().EndsWith(".dwg"))
             {
-                Type type = Type.GetTypeFromProgID("esriDataSourcesFile.CadWorkspaceFactory");
+                Type type = DRAMELIO.Data.ArcGIS.WorkspaceFactoryUtil.GetTypeFromProgID("esriDataSourcesFile.CadWorkspaceFactory");
                 pWorkspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
             }
             else if (path.ToLower().EndsWith(".shp"))
             {
-                Type type = Type.GetTypeFromProgID("esriDataSourcesFile.ShapefileWorkspaceFactory");
+                Type type = DRAMELIO.Data.ArcGIS.WorkspaceFactoryUtil.GetTypeFromProgID("esriDataSourcesFile.ShapefileWorkspaceFactory");
                 pWorkspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
             }
             else if (System.IO.Directory.Exists(path))
             {
                 if (isRasterWorkspace)
                 {
-                    Type type = Type.GetTypeFromProgID("esriDataSourcesRaster.RasterWorkspaceFactory");
+                    Type type = DRAMELIO.Data.ArcGIS.WorkspaceFactoryUtil.GetTypeFromProgID("esriDataSourcesRaster.RasterWorkspaceFactory");
                     pWorkspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
                 }
                 else
                 {
-                    Type type = Type.GetTypeFromProgID("esriDataSourcesFile.ShapefileWorkspaceFactory");
+                    Type type = DRAMELIO.Data.ArcGIS.WorkspaceFactoryUtil.GetTypeFromProgID("esriDataSourcesFile.ShapefileWorkspaceFactory");
                     pWorkspaceFactory = (IWorkspaceFactory)Activator.CreateInstance(type);
                 }
             }

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
-using System.Runtime.InteropServices;
+using ESRI.ArcGIS.ADF;
 using System.Text.RegularExpressions;
 
 namespace DRAMELIO.TS.PhotoAttribute
@@ -142,8 +142,8 @@ namespace DRAMELIO.TS.PhotoAttribute
                                     photoInfo.Remark += "[" + imageName + "]在[" + photoInfo.LayerName
                                         + "]图层中没有找到FEATID='" + names[1].Trim() + "'的要素;";
                                 }
-                                Marshal.ReleaseComObject(cursor);
-                                Marshal.ReleaseComObject(queryFilter);
+                                ComReleaser.ReleaseCOMObject(cursor);
+                                ComReleaser.ReleaseCOMObject(queryFilter);
                             }
                         }
 
@@ -241,8 +241,8 @@ namespace DRAMELIO.TS.PhotoAttribute
                                                imageName, photoInfo.Longitude, photoInfo.Latitude);
                                             }
                                         }
-                                        Marshal.ReleaseComObject(photoPoint);
-                                        Marshal.ReleaseComObject(feature);
+                                        ComReleaser.ReleaseCOMObject(photoPoint);
+                                        ComReleaser.ReleaseCOMObject(feature);
                                     }
                                 }
                             }

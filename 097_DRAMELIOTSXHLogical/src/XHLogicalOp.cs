@@ -201,11 +201,11 @@ namespace DRAMELIO.TS.XHLogical
                                     // Every previous-year feature of an emptied layer is treated
                                     // as completely lost, which is change type "3".
                                     CheckBHChangeType(feat, checkObjectFeatureClass.GetName(), resultDataset, "3");
-                                    Marshal.ReleaseComObject(feat);
+                                    ComReleaser.ReleaseCOMObject(feat);
                                 }
                                 if (featCursor != null)
                                 {
-                                    Marshal.ReleaseComObject(featCursor);
+                                    ComReleaser.ReleaseCOMObject(featCursor);
                                 }
                             }
                             //双方要素数量不为0执行检查
@@ -286,7 +286,7 @@ namespace DRAMELIO.TS.XHLogical
                                                             var addFeature = checkObjectFeatureClass.GetFeature(addFeatureId);
                                                             CheckXHGXSJ(checkObjectFeatureClass, addFeature, EnumXHChangeType.ADD);
                                                             CheckXHChangeType(checkObjectFeatureClass, addFeature, EnumXHChangeType.ADD);
-                                                            Marshal.ReleaseComObject(addFeature);
+                                                            ComReleaser.ReleaseCOMObject(addFeature);
                                                         }
                                                         else
                                                             //细化层与上一年度要素一对一，根据面积容差和属性判定是否有更新
@@ -357,8 +357,8 @@ namespace DRAMELIO.TS.XHLogical
                                                                     }
                                                                 }
                                                             }
-                                                            Marshal.ReleaseComObject(checkFeature);
-                                                            Marshal.ReleaseComObject(preFeature);
+                                                            ComReleaser.ReleaseCOMObject(checkFeature);
+                                                            ComReleaser.ReleaseCOMObject(preFeature);
                                                         }
                                                     }
                                                     else
@@ -384,7 +384,7 @@ namespace DRAMELIO.TS.XHLogical
                                                                 var preFeature = preYearLayer.GetFeature(Convert.ToInt32(preFeaRelateFeatureId));
                                                                 preFeaGeos.Add(preFeature.Shape);
                                                                 totalArea += getGeoArea(preFeature.Shape);
-                                                                Marshal.ReleaseComObject(preFeature);
+                                                                ComReleaser.ReleaseCOMObject(preFeature);
                                                             }
                                                         }
                                                         // The symmetric difference against the merged
@@ -424,7 +424,7 @@ namespace DRAMELIO.TS.XHLogical
                                                                         isExist = true;
                                                                         break;
                                                                     }
-                                                                    Marshal.ReleaseComObject(preFeature);
+                                                                    ComReleaser.ReleaseCOMObject(preFeature);
                                                                 }
                                                             }
                                                             if (!isExist)
@@ -458,8 +458,8 @@ namespace DRAMELIO.TS.XHLogical
                                                                 CheckXHChangeType(checkObjectFeatureClass, checkFeature, EnumXHChangeType.DEFAULT);
                                                                 CheckXHGXSJ(checkObjectFeatureClass, checkFeature, EnumXHChangeType.SPOTCHANGE);
                                                             }
-                                                            Marshal.ReleaseComObject(checkFeature);
-                                                            Marshal.ReleaseComObject(preFeature);
+                                                            ComReleaser.ReleaseCOMObject(checkFeature);
+                                                            ComReleaser.ReleaseCOMObject(preFeature);
                                                         }
                                                         else
                                                         {
@@ -491,8 +491,8 @@ namespace DRAMELIO.TS.XHLogical
                                                                     CheckXHGXSJ(checkObjectFeatureClass, checkFeature, EnumXHChangeType.ATTRIBUTECHANGE, errorMsg);
                                                                 }
                                                             }
-                                                            Marshal.ReleaseComObject(checkFeature);
-                                                            Marshal.ReleaseComObject(preFeature);
+                                                            ComReleaser.ReleaseCOMObject(checkFeature);
+                                                            ComReleaser.ReleaseCOMObject(preFeature);
                                                         }
                                                     }
                                                     // Removes the duplicates added when a key is
@@ -632,19 +632,19 @@ namespace DRAMELIO.TS.XHLogical
                                             }
                                             if (spatialFilter != null)
                                             {
-                                                Marshal.ReleaseComObject(spatialFilter);
+                                                ComReleaser.ReleaseCOMObject(spatialFilter);
                                             }
                                             if (bestTargetFeature != null)
                                             {
-                                                Marshal.ReleaseComObject(bestTargetFeature);
+                                                ComReleaser.ReleaseCOMObject(bestTargetFeature);
                                             }
                                             if (referFeaGeometry != null)
                                             {
-                                                Marshal.ReleaseComObject(referFeaGeometry);
+                                                ComReleaser.ReleaseCOMObject(referFeaGeometry);
                                             }
                                             if (cursor != null)
                                             {
-                                                Marshal.ReleaseComObject(cursor);
+                                                ComReleaser.ReleaseCOMObject(cursor);
                                             }
                                             if (!selectFind)
                                             {
@@ -697,15 +697,15 @@ namespace DRAMELIO.TS.XHLogical
                                                     }
                                                     if (queryFilter != null)
                                                     {
-                                                        Marshal.ReleaseComObject(queryFilter);
+                                                        ComReleaser.ReleaseCOMObject(queryFilter);
                                                     }
                                                     if (bestTargetFeature2 != null)
                                                     {
-                                                        Marshal.ReleaseComObject(bestTargetFeature2);
+                                                        ComReleaser.ReleaseCOMObject(bestTargetFeature2);
                                                     }
                                                     if (cursor2 != null)
                                                     {
-                                                        Marshal.ReleaseComObject(cursor2);
+                                                        ComReleaser.ReleaseCOMObject(cursor2);
                                                     }
                                                 }
                                                 // Once a counterpart is found by name within
@@ -996,30 +996,30 @@ namespace DRAMELIO.TS.XHLogical
                             {
                                 if (queryFilter != null)
                                 {
-                                    Marshal.ReleaseComObject(queryFilter);
+                                    ComReleaser.ReleaseCOMObject(queryFilter);
                                 }
                                 if (bestTargetFeature2 != null)
                                 {
-                                    Marshal.ReleaseComObject(bestTargetFeature2);
+                                    ComReleaser.ReleaseCOMObject(bestTargetFeature2);
                                 }
                                 if (cursor2 != null)
                                 {
-                                    Marshal.ReleaseComObject(cursor2);
+                                    ComReleaser.ReleaseCOMObject(cursor2);
                                 }
                                 continue;
                             }
                         }
                         if (queryFilter != null)
                         {
-                            Marshal.ReleaseComObject(queryFilter);
+                            ComReleaser.ReleaseCOMObject(queryFilter);
                         }
                         if (bestTargetFeature2 != null)
                         {
-                            Marshal.ReleaseComObject(bestTargetFeature2);
+                            ComReleaser.ReleaseCOMObject(bestTargetFeature2);
                         }
                         if (cursor2 != null)
                         {
-                            Marshal.ReleaseComObject(cursor2);
+                            ComReleaser.ReleaseCOMObject(cursor2);
                         }
                         //当需要挂接的要素不存在，检查变化层中的变化类型
                         CheckBHChangeType(feat, checkFeaClassName, bhFeatureClass, "3");
@@ -1080,11 +1080,11 @@ namespace DRAMELIO.TS.XHLogical
                 }
                 if (feature != null)
                 {
-                    Marshal.ReleaseComObject(feature);
+                    ComReleaser.ReleaseCOMObject(feature);
                 }
                 if (featureCursor != null)
                 {
-                    Marshal.ReleaseComObject(featureCursor);
+                    ComReleaser.ReleaseCOMObject(featureCursor);
                 }
                 return result;
             }
@@ -1111,7 +1111,7 @@ namespace DRAMELIO.TS.XHLogical
                     {
                         CheckXHChangeType(featureClass, filteredDevice, EnumXHChangeType.ADD, "");
                     }
-                    Marshal.ReleaseComObject(filteredDevice);
+                    ComReleaser.ReleaseCOMObject(filteredDevice);
                 }
             }
             catch (Exception ex)
@@ -1126,7 +1126,7 @@ namespace DRAMELIO.TS.XHLogical
             {
                 if (filteredDeviceCursor != null)
                 {
-                    Marshal.ReleaseComObject(filteredDeviceCursor);
+                    ComReleaser.ReleaseCOMObject(filteredDeviceCursor);
                 }
             }
         }
@@ -1150,11 +1150,11 @@ namespace DRAMELIO.TS.XHLogical
                     continue;
                 }
                 CheckXHChangeType(featureClass, filteredDevice, EnumXHChangeType.DEFAULT, "");
-                Marshal.ReleaseComObject(filteredDevice);
+                ComReleaser.ReleaseCOMObject(filteredDevice);
             }
             if (filteredDeviceCursor != null)
             {
-                Marshal.ReleaseComObject(filteredDeviceCursor);
+                ComReleaser.ReleaseCOMObject(filteredDeviceCursor);
             }
         }
         /// <summary>
@@ -1615,7 +1615,7 @@ namespace DRAMELIO.TS.XHLogical
                     dic.Add("CCN", valueName);
                     dic.Add("ChangeType", bhChangeType);
                     areaAlikeResults.Add(dic);
-                    Marshal.ReleaseComObject(feat);
+                    ComReleaser.ReleaseCOMObject(feat);
                 }
                 // Only the first candidate whose BFCC and BFCCN both equal the source class is
                 // judged. The other candidates are ignored.
@@ -2139,7 +2139,7 @@ namespace DRAMELIO.TS.XHLogical
         /// 检查监测数据集
         /// </summary>
         [Parameter("细化层数据", typeof(GeoObjectValue), "常规设置", "需要检查的细化层数据", enumParameterType.GeoObject, CategoryDisplayOrder = 1, DisplayOrder = 1)]
-        [GeoObjectDefaultValue(isFeatureCalss: true, isMultiLayer: true, datasetTypes: enumDatasetType.GDB_FeatureDataset | enumDatasetType.GDB_FeatureClass)]
+        [GeoObjectDefaultValue(allowFilter: true, alllowMulti: true, datasetType: enumDatasetType.GDB_FeatureDataset | enumDatasetType.GDB_FeatureClass)]
         public GeoObjectValue XHCheckObject { get; set; }
         /// <summary>
         /// 忽略检查的属性字段
@@ -2183,7 +2183,7 @@ namespace DRAMELIO.TS.XHLogical
         bool _hasBHA = false;
         bool _hasBHP = false;
         bool _hasBHL = false;
-        string _tempFolder = TempDirectory;
+        string _tempFolder = $"{TempDirectory}\\{Guid.NewGuid():N}\\";
         /// <summary>
         /// These are fallback class codes for layers whose features carry no CC field. The keys
         /// must equal the feature class names, and CCNMatchDic must hold the matching class names

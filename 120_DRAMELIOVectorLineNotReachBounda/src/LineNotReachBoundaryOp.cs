@@ -5,6 +5,7 @@ using DRAMELIO.Check;
 using DRAMELIO.Check.PriorCheck;
 using DRAMELIO.Check.BoundaryApplyCheckOperator;
 
+using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.Geodatabase;
 
@@ -346,22 +347,22 @@ namespace DRAMELIO.Vector.LineNotReachBoundary
                 finally
                 {
                     //释放COM资源，防止其锁定
-                    if (featureClass != null) { Marshal.FinalReleaseComObject(featureClass); }
-                    if (featureCursor != null) { Marshal.FinalReleaseComObject(featureCursor); }
-                    if (spatialFilter != null) { Marshal.FinalReleaseComObject(spatialFilter); }
+                    if (featureClass != null) { ComReleaser.ReleaseCOMObject(featureClass); }
+                    if (featureCursor != null) { ComReleaser.ReleaseCOMObject(featureCursor); }
+                    if (spatialFilter != null) { ComReleaser.ReleaseCOMObject(spatialFilter); }
                 }
             }
 
             //释放资源
             if (fWorkspace != null)
             {
-                Marshal.FinalReleaseComObject(fWorkspace);
+                ComReleaser.ReleaseCOMObject(fWorkspace);
             }
             if (wsFactory != null)
             {
                 // The factory is unlocked before its final release so the data source is freed.
                 wsFactory.UnLock();
-                Marshal.FinalReleaseComObject(wsFactory);
+                ComReleaser.ReleaseCOMObject(wsFactory);
             }
             #endregion
 
@@ -402,8 +403,8 @@ namespace DRAMELIO.Vector.LineNotReachBoundary
                 //若线端点属于边界线，则不需检查
                 if (lineFromPoint.IsOnLineAnywhere(BoundaryLine, BoundaryBufferDist) || lineToPoint.IsOnLineAnywhere(BoundaryLine, BoundaryBufferDist))
                 {
-                    Marshal.FinalReleaseComObject(lineFromPoint);
-                    Marshal.FinalReleaseComObject(lineToPoint);
+                    ComReleaser.ReleaseCOMObject(lineFromPoint);
+                    ComReleaser.ReleaseCOMObject(lineToPoint);
                     continue;
                 }
 
@@ -432,8 +433,8 @@ namespace DRAMELIO.Vector.LineNotReachBoundary
                                                                                                 lineToPoint);
                     checkRecords.Add(record);
                 }
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(lineFromPoint);
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(lineToPoint);
+                ComReleaser.ReleaseCOMObject(lineFromPoint);
+                ComReleaser.ReleaseCOMObject(lineToPoint);
 
             }
             return count;

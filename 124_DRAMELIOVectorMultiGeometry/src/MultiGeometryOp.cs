@@ -3,7 +3,7 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using DRAMELIO.Check;
 using DRAMELIO.Check.BoundaryApplyCheckOperator;
-using DRAMELIO.Check.GeoObjectValue;
+using static DRAMELIO.Check.GeoObjectValue;
 using DRAMELIO.Check.PriorCheck;
 using DRAMELIO.Data.ArcGIS;
 using System;
@@ -88,20 +88,20 @@ namespace DRAMELIO.Vector.MultiGeometry
         protected virtual bool CheckFunc()
         {
             IPolygon pPolygon = null;
-            Log(enumOperatorState.Created, enumMessageType.Info, $"开始解析边界数据...", process: 5);
+            Log(enumOperatorState.Created, enumMessageType.Info, $"开始解析边界数据...", progress: 5);
             if (IsUseBoundary)
             {
                 try
                 {
                     //获取边界对象
                     pPolygon = GetUnionBoundaryPolygon();
-                    Log(enumOperatorState.Created, enumMessageType.Info, $"获取边界对象成功。", process: 5);
+                    Log(enumOperatorState.Created, enumMessageType.Info, $"获取边界对象成功。", progress: 5);
                 }
                 catch (Exception e)
                 {
                     //获取边界对象失败
                     string strMessage = $"获取边界对象失败，无法过滤结果，原因：{e.Message}。";
-                    Log(enumOperatorState.Errored, enumMessageType.Error, strMessage, process: 6);
+                    Log(enumOperatorState.Errored, enumMessageType.Error, strMessage, progress: 6);
                     CheckRecord outCheckRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error, enumFaultType.NoFault, strMessage, 0, null);
                     RecordCollection.Add(outCheckRecord);
 
@@ -133,10 +133,10 @@ namespace DRAMELIO.Vector.MultiGeometry
             }
             catch (Exception e)
             {
-                Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Errored, enumMessageType.Error, e.Message, process: 80);
+                Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Errored, enumMessageType.Error, e.Message, progress: 80);
                 return false;
             }
-            Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Created, enumMessageType.Info, $"数据读取完成，开始检查数据中是否存在复合要素的错误...", process: 10);
+            Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Created, enumMessageType.Info, $"数据读取完成，开始检查数据中是否存在复合要素的错误...", progress: 10);
             //存储进度条
             float startProgress = 10;
             float totalProgress = 85;
@@ -166,7 +166,7 @@ namespace DRAMELIO.Vector.MultiGeometry
                         var message = $"数据[{CurrentCheckDataSource.Name}]中不存在图层[{lyname.Name}]。";
                         CheckRecord outCheckRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error, enumFaultType.NoFault, message, 0, null);
                         RecordCollection.Add(outCheckRecord);
-                        Log(enumOperatorState.Created, enumMessageType.Warn, message, process: (int)startProgress);
+                        Log(enumOperatorState.Created, enumMessageType.Warn, message, progress: (int)startProgress);
                         continue;
                     }
                     string qfStr = lyname.Wherecause;
@@ -181,7 +181,7 @@ namespace DRAMELIO.Vector.MultiGeometry
                 }
             }
 
-            Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Created, enumMessageType.Info, $"检查结束，开始写入数据库...", process: 95);
+            Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Created, enumMessageType.Info, $"检查结束，开始写入数据库...", progress: 95);
             if (pWk != null) ComReleaser.ReleaseCOMObject(pWk);
             if (pEnumDataset != null) ComReleaser.ReleaseCOMObject(pEnumDataset);
             if (FCDsCo != null) ComReleaser.ReleaseCOMObject(FCDsCo);
@@ -286,8 +286,8 @@ namespace DRAMELIO.Vector.MultiGeometry
                 }
                 // Each per-row COM object is released at once rather than left to the finalizer,
                 // to limit memory growth over large layers.
-                if (pGeoCollection != null) Marshal.ReleaseComObject(pGeoCollection);
-                if (pFeature != null) Marshal.ReleaseComObject(pFeature);
+                if (pGeoCollection != null) ComReleaser.ReleaseCOMObject(pGeoCollection);
+                if (pFeature != null) ComReleaser.ReleaseCOMObject(pFeature);
             }
             GC.Collect();
             GC.WaitForPendingFinalizers();
@@ -375,8 +375,8 @@ namespace DRAMELIO.Vector.MultiGeometry
                             RecordCollection.Add(outCheckRecord);
                         }
                     }
-                    if (pGeoCollection != null) Marshal.ReleaseComObject(pGeoCollection);
-                    if (pFeature != null) Marshal.ReleaseComObject(pFeature);
+                    if (pGeoCollection != null) ComReleaser.ReleaseCOMObject(pGeoCollection);
+                    if (pFeature != null) ComReleaser.ReleaseCOMObject(pFeature);
                 }
                 // The id list is only needed for this layer, so it is emptied before the method
                 // returns.
@@ -483,7 +483,7 @@ namespace DRAMELIO.Vector.MultiGeometry
                     {
                         // A rule whose parameters fail to parse is only logged. No record is
                         // written for it, and the next rule still runs.
-                        Log(CurrentCheckDataSource, rule, enumOperatorState.Errored, enumMessageType.Error, errorMsg, process: 100);
+                        Log(CurrentCheckDataSource, rule, enumOperatorState.Errored, enumMessageType.Error, errorMsg, progress: 100);
                         continue;
                     }
                     if (Ret == true)
@@ -498,7 +498,7 @@ namespace DRAMELIO.Vector.MultiGeometry
                         }
                         CheckRecordWriter.Write(RecordCollection);
                         RecordCollection.Clear();
-                        Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Closed, enumMessageType.Info, "复合要素检查结束", process: 100);
+                        Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Closed, enumMessageType.Info, "复合要素检查结束", progress: 100);
                     }
                     else
                     {
@@ -522,10 +522,10 @@ namespace DRAMELIO.Vector.MultiGeometry
                     string msg = "规则[" + rule.Name + "]执行异常:" + e.Message;
                     var checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error, enumFaultType.NoFault, msg, 0, null);
                     RecordCollection.Add(checkRecord);
-                    Log(enumOperatorState.Created, enumMessageType.Warn, vlog, process: 100);
+                    Log(enumOperatorState.Created, enumMessageType.Warn, vlog, progress: 100);
                     CheckRecordWriter.Write(RecordCollection);
                     RecordCollection.Clear();
-                    Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Closed, enumMessageType.Info, "复合要素检查结束", process: 100);
+                    Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Closed, enumMessageType.Info, "复合要素检查结束", progress: 100);
                 }
             }
         }

@@ -2,7 +2,7 @@ using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using DRAMELIO.Check;
-using DRAMELIO.Check.GeoObjectValue;
+using static DRAMELIO.Check.GeoObjectValue;
 using DRAMELIO.Check.PriorCheck;
 using DRAMELIO.Data.ArcGIS;
 using System;
@@ -144,7 +144,7 @@ namespace DRAMELIO.Vector.NodeNum
         {
             CheckRecordCollection checkRecords = new CheckRecordCollection();
             GeoObjectValue geoObjectValue;
-            bool state = PriorCheckUtil.CheckGeoObjectValueWithRecords(this.CurrentCheckDataSource.FullPath, this.CheckObject, this.CurrentCheckDataSource, this.CurrentCheckRule, out checkRecords, out geoObjectValue);
+            bool state = PriorCheckUtil.CheckGeoObjectValueWithRecords(this.CurrentCheckDataSource.FullPath, this.CheckObject, this.CurrentCheckDataSource, this.CurrentCheckRule, ref checkRecords, out geoObjectValue);
             RecordCollection.Add(checkRecords);
             return state ? true : false;
         }

@@ -11,6 +11,7 @@ using DRAMELIO.Check.PriorCheck;
 
 namespace DRAMELIO.Vector.PointAreaRelation
 {
+    [OperatorAttribute("作者甲", "点面关系检查", "EF9CFB5D-2327-4C92-9BE9-AAC99F348561", "F01", "检查点面要素空间关系的合理性", Category = "要素关系")]
     [VersionAttribute("作者甲", "20201229", "检查点面要素空间关系的合理性")]
     [VersionAttribute("作者甲", "20210129", "修改点面相接关系判断算法，添加参数面板的顺序，修改参数的表述")]
     [VersionAttribute("作者甲", "20210319", "当要素关系为相接和相交（不包含边界）时，检查缓冲值参数不可用")]
@@ -18,7 +19,6 @@ namespace DRAMELIO.Vector.PointAreaRelation
     [VersionAttribute("作者乙", "20220411", "修改：检查对象为空时，日志输出正常结束信息，检查结果输出要素对象为0")]
     [VersionAttribute("作者甲", "20220521", "添加根据面积过滤结果功能")]
     [VersionAttribute("作者丙", "20230918", "添加空间关系不相交(相接或相离),优化过滤功能")]
-    [OperatorAttribute("作者甲", "点面关系检查", "EF9CFB5D-2327-4C92-9BE9-AAC99F348561", "F01", "检查点面要素空间关系的合理性", Category = "要素关系")]
     public class PointAreaRelationOp:CheckOperator
     {
         #region 参数

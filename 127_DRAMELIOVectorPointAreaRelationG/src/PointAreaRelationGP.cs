@@ -110,8 +110,8 @@ namespace DRAMELIO.Vector.PointAreaRelationGP
             // Every value must be a single space-free token. For example, "db L1 None L2 a!?=!?1
             // 相接 0 F1:None 0 500".
             var arg = dbPath + " " + checkLayerName + " " + checkLayerWhere + " " + relatedLayerName + " " + relatedLayerWhere + " " + string.Format("{0} {1} {2} {3} {4}", relation_str, checkBuffer, filter_pairs, filterBuffer, MaxAllowResultNum);
-            var pfile = gp.GetPythonFile(packageName: "PointAreaRelation");
-            gp.ExcutePython(pythonFilePath: pfile, args: new[] { arg });
+            var pfile = gp.GetPythonFile(fileName: "PointAreaRelation");
+            gp.ExcutePython(pythonFile: pfile, parameters: new[] { arg });
             WritePythonResult(gp.LogMsg, checkFeatureClass, relatedFeatureClass);
         }
         /// <summary>
@@ -203,7 +203,7 @@ namespace DRAMELIO.Vector.PointAreaRelationGP
                         {
                             // The feature is released on the skip path too, since continue
                             // bypasses the release at the end of the loop.
-                            Marshal.ReleaseComObject(feature);
+                            ComReleaser.ReleaseCOMObject(feature);
                             continue;
                         }
                     }
@@ -228,7 +228,7 @@ namespace DRAMELIO.Vector.PointAreaRelationGP
                         desText, 1, feature.ShapeCopy);
                     RecordCollection.Add(record);
                     record_count += 1;
-                    Marshal.ReleaseComObject(feature);
+                    ComReleaser.ReleaseCOMObject(feature);
                 }
                 // OIDs from the related-layer section are looked up in the related feature class,
                 // not the check class.
@@ -247,7 +247,7 @@ namespace DRAMELIO.Vector.PointAreaRelationGP
                         IArea iarea = pol as IArea;
                         if (iarea.Area <= MinAreaOrLength)
                         {
-                            Marshal.ReleaseComObject(feature);
+                            ComReleaser.ReleaseCOMObject(feature);
                             continue;
                         }
                     }
@@ -258,7 +258,7 @@ namespace DRAMELIO.Vector.PointAreaRelationGP
                         desText, 1, feature.ShapeCopy);
                     RecordCollection.Add(record);
                     record_count += 1;
-                    Marshal.ReleaseComObject(feature);
+                    ComReleaser.ReleaseCOMObject(feature);
                 }
             }
             else
@@ -299,7 +299,7 @@ namespace DRAMELIO.Vector.PointAreaRelationGP
 
         [Parameter("检查缓冲值", typeof(double), "点面关系检查参数", "两个要素的距离小于此值时参与检测，缺省值为-1", enumParameterType.Option, CategoryDisplayOrder = 1, DisplayOrder = 4)]
         [ParameterDefaultValue(-1d)]
-        [ParameterEnable(parameterName: "SpatialRelation", param: DRAMELIO.Vector.PointAreaRelationGP.enumPointAreaRelation.IntersectBoundary | DRAMELIO.Vector.PointAreaRelationGP.enumPointAreaRelation.Disjoint)]
+        [ParameterEnable(false, "SpatialRelation", DRAMELIO.Vector.PointAreaRelationGP.enumPointAreaRelation.IntersectBoundary | DRAMELIO.Vector.PointAreaRelationGP.enumPointAreaRelation.Disjoint)]
         public double CheckBuffer { get; set; }
 
         [Parameter("过滤对象", typeof(GeoObjectValue), "结果过滤参数", "过滤检查结果的要素集", enumParameterType.GeoObject, CategoryDisplayOrder = 2, DisplayOrder = 1)]

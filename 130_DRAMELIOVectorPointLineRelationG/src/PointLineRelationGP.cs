@@ -303,7 +303,7 @@ namespace DRAMELIO.Vector.PointLineRelationGP
                             //当线要素长度小于MinAreaOrLength时，不输出相关要素
                             if (polyline.Length <= MinAreaOrLength)
                             {
-                                Marshal.ReleaseComObject(errFeature);
+                                ComReleaser.ReleaseCOMObject(errFeature);
                                 continue;
                             }
                         }
@@ -327,7 +327,7 @@ namespace DRAMELIO.Vector.PointLineRelationGP
                             //当线要素长度小于MinAreaOrLength时，不输出相关要素
                             if (polyline.Length <= MinAreaOrLength)
                             {
-                                Marshal.ReleaseComObject(errFeature);
+                                ComReleaser.ReleaseCOMObject(errFeature);
                                 continue;
                             }
                         }
@@ -346,7 +346,7 @@ namespace DRAMELIO.Vector.PointLineRelationGP
                     var cr = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error, enumFaultType.NoFault, errMessage, 1, errFeature.ShapeCopy);
                     this.RecordCollection.Add(cr);
                     resultCount++;
-                    Marshal.ReleaseComObject(errFeature);
+                    ComReleaser.ReleaseCOMObject(errFeature);
                 }
                 // Related-layer errors get one message whatever the relation is, because only the
                 // related side failed to find a partner.
@@ -372,7 +372,7 @@ namespace DRAMELIO.Vector.PointLineRelationGP
                             //当线要素长度小于MinAreaOrLength时，不输出相关要素
                             if (polyline.Length <= MinAreaOrLength)
                             {
-                                Marshal.ReleaseComObject(errFeature);
+                                ComReleaser.ReleaseCOMObject(errFeature);
                                 continue;
                             }
                         }
@@ -388,7 +388,7 @@ namespace DRAMELIO.Vector.PointLineRelationGP
                             //当线要素长度小于MinAreaOrLength时，不输出相关要素
                             if (polyline.Length <= MinAreaOrLength)
                             {
-                                Marshal.ReleaseComObject(errFeature);
+                                ComReleaser.ReleaseCOMObject(errFeature);
                                 continue;
                             }
                         }
@@ -398,20 +398,20 @@ namespace DRAMELIO.Vector.PointLineRelationGP
                     var cr = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error, enumFaultType.NoFault, errMessage, 1, errFeature.ShapeCopy);
                     this.RecordCollection.Add(cr);
                     resultCount++;
-                    Marshal.ReleaseComObject(errFeature);
+                    ComReleaser.ReleaseCOMObject(errFeature);
                 }
                 //删除写入的临时数据库
                 if (checkPointFC != null)
                 {
                     IDataset pDataset = (IDataset)checkPointFC;
                     pDataset.Delete();
-                    Marshal.ReleaseComObject(checkPointFC);
+                    ComReleaser.ReleaseCOMObject(checkPointFC);
                 }
                 if (relatedPointFC != null)
                 {
                     IDataset pDataset = (IDataset)relatedPointFC;
                     pDataset.Delete();
-                    Marshal.ReleaseComObject(relatedPointFC);
+                    ComReleaser.ReleaseCOMObject(relatedPointFC);
                 }
 
             }
@@ -443,13 +443,13 @@ namespace DRAMELIO.Vector.PointLineRelationGP
                 {
                     IDataset pDataset = (IDataset)checkPointFC;
                     pDataset.Delete();
-                    Marshal.ReleaseComObject(checkPointFC);
+                    ComReleaser.ReleaseCOMObject(checkPointFC);
                 }
                 if (relatedPointFC != null)
                 {
                     IDataset pDataset = (IDataset)relatedPointFC;
                     pDataset.Delete();
-                    Marshal.ReleaseComObject(relatedPointFC);
+                    ComReleaser.ReleaseCOMObject(relatedPointFC);
                 }
                 string strErrMessage = "";
                 foreach (var item in errMsg)

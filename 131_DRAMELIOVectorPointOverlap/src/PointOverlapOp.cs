@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
+using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.Geodatabase;
 
@@ -168,12 +169,12 @@ namespace DRAMELIO.Vector.PointOverlap
             // The workspace is released only after every layer is done, because all layers are
             // opened through it.
             if (featureWorkspace != null)
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(featureWorkspace);
+                ComReleaser.ReleaseCOMObject(featureWorkspace);
             if (workspaceFactory != null)
             {
                 // UnLock is called before the factory's final release.
                 workspaceFactory.UnLock();
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(workspaceFactory);
+                ComReleaser.ReleaseCOMObject(workspaceFactory);
             }
             System.GC.Collect();
             return tmpCodeRecords;
@@ -230,11 +231,11 @@ namespace DRAMELIO.Vector.PointOverlap
             CheckRecordCollection outputRecords = FilterError(featureClass, pointColl, totalProgress / 2f);
 
             if (featureCursor != null)
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(featureCursor);
+                ComReleaser.ReleaseCOMObject(featureCursor);
             if (featureClass != null)
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(featureClass);
+                ComReleaser.ReleaseCOMObject(featureClass);
             if (queryFilter != null)
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(queryFilter);
+                ComReleaser.ReleaseCOMObject(queryFilter);
             // Release runs after FilterError, which still reads each point's matched list.
             pointColl.Release();
             return outputRecords;
@@ -306,13 +307,13 @@ namespace DRAMELIO.Vector.PointOverlap
                     // Each K feature is released right after its comparison. Otherwise one COM
                     // object per compared pair would stay alive until the whole layer finishes.
                     if (featureForK != null)
-                        System.Runtime.InteropServices.Marshal.FinalReleaseComObject(featureForK);
+                        ComReleaser.ReleaseCOMObject(featureForK);
                 }
 
                 if (featureForR != null)
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(featureForR);
+                    ComReleaser.ReleaseCOMObject(featureForR);
                 if (pointForR != null)
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(pointForR);
+                    ComReleaser.ReleaseCOMObject(pointForR);
             }
 
             return OutputRecords;

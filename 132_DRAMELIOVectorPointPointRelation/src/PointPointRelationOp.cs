@@ -8,6 +8,7 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geometry;
+using static DRAMELIO.Check.GeoObjectValue;
 
 
 namespace DRAMELIO.Vector.PointPointRelation
@@ -159,7 +160,7 @@ namespace DRAMELIO.Vector.PointPointRelation
                                         foreach (IFeature feature in relatedObjectFeatureClass.QueryFeature(RelatedQueryFilter, true))
                                         {
                                             string mString_Checker = "相关对象" + relatedObjectFeatureClass.GetName() + "中ID为" + feature.OID.ToString() + "的要素未在检查对象" + checkObjectFeatureClass.GetName() + "中找到相关要素";
-                                            var checkRecordTemp = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error, geoObject: feature.Shape, desciption: mString_Checker);
+                                            var checkRecordTemp = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error, geometry: feature.Shape, desciption: mString_Checker);
                                             this.RecordCollection.Add(checkRecordTemp);
                                         }
                                     }
@@ -201,7 +202,7 @@ namespace DRAMELIO.Vector.PointPointRelation
                                             foreach (IFeature feature in checkObjectFeatureClass.QueryFeature(CheckQueryFilter, true))
                                             {
                                                 string mString_Checker = "检查对象" + checkObjectFeatureClass.GetName() + "中ID为" + feature.OID.ToString() + "的要素未在相关对象" + relatedObjectFeatureClass.GetName() + "中找到相关要素";
-                                                var checkRecordTemp = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error, geoObject: feature.Shape, desciption: mString_Checker);
+                                                var checkRecordTemp = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error, geometry: feature.Shape, desciption: mString_Checker);
                                                 this.RecordCollection.Add(checkRecordTemp);
 
                                             }

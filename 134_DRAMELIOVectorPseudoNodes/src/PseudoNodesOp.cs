@@ -7,6 +7,7 @@ using DRAMELIO.Check;
 using DRAMELIO.Check.PriorCheck;
 using DRAMELIO.Data.ArcGIS;
 using DRAMELIO.Data.ArcGIS.Extension;
+using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using DRAMELIO.Check.PointMatch;
@@ -328,7 +329,7 @@ namespace DRAMELIO.Vector.PseudoNodes
             {
                 if (item != null)
                 {
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(item);
+                    ComReleaser.ReleaseCOMObject(item);
                 }
 
             }
@@ -396,11 +397,11 @@ namespace DRAMELIO.Vector.PseudoNodes
 
                     if (filter != null)
                     {
-                        Marshal.FinalReleaseComObject(filter);
+                        ComReleaser.ReleaseCOMObject(filter);
                     }
                     if (pFeatureCursor != null)
                     {
-                        Marshal.FinalReleaseComObject(pFeatureCursor);
+                        ComReleaser.ReleaseCOMObject(pFeatureCursor);
                     }
                 }
             }
@@ -501,10 +502,10 @@ namespace DRAMELIO.Vector.PseudoNodes
                                 enumRecordType.过程, enumFaultType.拓扑, errorMsg, 1, curESRIPoint);
                             tempCheckRecords.Add(newCheckRecord);
                         }
-                        Marshal.FinalReleaseComObject(curESRIPoint);
-                        Marshal.FinalReleaseComObject(matchESRIPoint);
-                        Marshal.FinalReleaseComObject(featureOfCurPoint);
-                        Marshal.FinalReleaseComObject(featureOfMatchPoint);
+                        ComReleaser.ReleaseCOMObject(curESRIPoint);
+                        ComReleaser.ReleaseCOMObject(matchESRIPoint);
+                        ComReleaser.ReleaseCOMObject(featureOfCurPoint);
+                        ComReleaser.ReleaseCOMObject(featureOfMatchPoint);
                         continue;
                     }
                     #endregion
@@ -515,10 +516,10 @@ namespace DRAMELIO.Vector.PseudoNodes
                     var equal = featureOfCurPoint.EqualTo(featureOfMatchPoint, fieldsUsedToCmp);
                     if (!equal)
                     {
-                        Marshal.FinalReleaseComObject(curESRIPoint);
-                        Marshal.FinalReleaseComObject(matchESRIPoint);
-                        Marshal.FinalReleaseComObject(featureOfCurPoint);
-                        Marshal.FinalReleaseComObject(featureOfMatchPoint);
+                        ComReleaser.ReleaseCOMObject(curESRIPoint);
+                        ComReleaser.ReleaseCOMObject(matchESRIPoint);
+                        ComReleaser.ReleaseCOMObject(featureOfCurPoint);
+                        ComReleaser.ReleaseCOMObject(featureOfMatchPoint);
                         continue;
                     }
                     #endregion
@@ -535,10 +536,10 @@ namespace DRAMELIO.Vector.PseudoNodes
                         // not a pseudo-node under the direction rule.
                         if (curPointIsFromPoint == matchPointIsFromPoint)
                         {
-                            Marshal.FinalReleaseComObject(curESRIPoint);
-                            Marshal.FinalReleaseComObject(matchESRIPoint);
-                            Marshal.FinalReleaseComObject(featureOfCurPoint);
-                            Marshal.FinalReleaseComObject(featureOfMatchPoint);
+                            ComReleaser.ReleaseCOMObject(curESRIPoint);
+                            ComReleaser.ReleaseCOMObject(matchESRIPoint);
+                            ComReleaser.ReleaseCOMObject(featureOfCurPoint);
+                            ComReleaser.ReleaseCOMObject(featureOfMatchPoint);
                             continue;
                         }
                     }
@@ -569,10 +570,10 @@ namespace DRAMELIO.Vector.PseudoNodes
                     var tempCheckRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.错误, enumFaultType.拓扑, checkInfo, 1, curESRIPoint);
                     tempCheckRecords.Add(tempCheckRecord);
                     #region 释放ESRI对象
-                    Marshal.FinalReleaseComObject(curESRIPoint);
-                    Marshal.FinalReleaseComObject(matchESRIPoint);
-                    Marshal.FinalReleaseComObject(featureOfCurPoint);
-                    Marshal.FinalReleaseComObject(featureOfMatchPoint);
+                    ComReleaser.ReleaseCOMObject(curESRIPoint);
+                    ComReleaser.ReleaseCOMObject(matchESRIPoint);
+                    ComReleaser.ReleaseCOMObject(featureOfCurPoint);
+                    ComReleaser.ReleaseCOMObject(featureOfMatchPoint);
                     #endregion
                 }
 
@@ -635,8 +636,8 @@ namespace DRAMELIO.Vector.PseudoNodes
                                     toPoint.X, toPoint.Y));
                                 // The from and to points are released at once, because millions of
                                 // them may be created in one pass.
-                                Marshal.FinalReleaseComObject(fromPoint);
-                                Marshal.FinalReleaseComObject(toPoint);
+                                ComReleaser.ReleaseCOMObject(fromPoint);
+                                ComReleaser.ReleaseCOMObject(toPoint);
                             }
                         }
                         if (i % 100000 == 0)
@@ -657,11 +658,11 @@ namespace DRAMELIO.Vector.PseudoNodes
                 {
                     if (pFeatureCursor != null)
                     {
-                        Marshal.FinalReleaseComObject(pFeatureCursor);
+                        ComReleaser.ReleaseCOMObject(pFeatureCursor);
                     }
                     if (filter != null)
                     {
-                        Marshal.FinalReleaseComObject(filter);
+                        ComReleaser.ReleaseCOMObject(filter);
                     }
                 }
             }

@@ -3,7 +3,7 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using DRAMELIO.Check;
 using DRAMELIO.Check.BoundaryApplyCheckOperator;
-using DRAMELIO.Check.PointMatch.BoundaryApplyCheckOperator;
+using DRAMELIO.Check.PointMatch;
 using DRAMELIO.Data.ArcGIS;
 
 namespace DRAMELIO.Vector.PseudoNodes

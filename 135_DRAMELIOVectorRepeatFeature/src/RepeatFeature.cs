@@ -2,7 +2,7 @@ using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using DRAMELIO.Check;
-using DRAMELIO.Check.GeoObjectValue;
+using static DRAMELIO.Check.GeoObjectValue;
 using DRAMELIO.Data.ArcGIS;
 using System;
 using System.Collections.Generic;
@@ -173,11 +173,11 @@ namespace DRAMELIO.Vector.RepeatFeature
                         // loop is left some other way.
                         if (feature != null)
                         {
-                            Marshal.ReleaseComObject(feature);
+                            ComReleaser.ReleaseCOMObject(feature);
                         }
                         if (featureCursor != null)
                         {
-                            Marshal.ReleaseComObject(featureCursor);
+                            ComReleaser.ReleaseCOMObject(featureCursor);
                         }
                         // Points and polygons are grouped by exact key; lines need a pairwise pass
                         // because they match on either Info or InfoRemark. Other shape types are

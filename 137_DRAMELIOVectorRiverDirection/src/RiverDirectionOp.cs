@@ -215,7 +215,7 @@ namespace DRAMELIO.Vector.RiverDirection
                     if (featureCurve.FromPoint == null || featureCurve.ToPoint==null)
                     {
                         feature = featureCursor.NextFeature();
-                        Marshal.ReleaseComObject(featureCurve);
+                        ComReleaser.ReleaseCOMObject(featureCurve);
                         continue;
                     }
                     // The decimal count is fixed by the first feature that has endpoints and then
@@ -234,7 +234,7 @@ namespace DRAMELIO.Vector.RiverDirection
                     if (fromPoint.Equals(toPoint))
                     {
                         feature = featureCursor.NextFeature();
-                        Marshal.ReleaseComObject(featureCurve);
+                        ComReleaser.ReleaseCOMObject(featureCurve);
                         continue;
                     }
                     //字典结构：<Key, Value>==<点, 要素OID列表>
@@ -254,7 +254,7 @@ namespace DRAMELIO.Vector.RiverDirection
                     //字典结构：<Key, Value>==<要素OID, 要素的两个端点>
                     dictFeatureVertex.Add(feature.OID, new string[] { fromPoint, toPoint });
                     feature = featureCursor.NextFeature();
-                    Marshal.ReleaseComObject(featureCurve);
+                    ComReleaser.ReleaseCOMObject(featureCurve);
                 }
             }
             foreach (KeyValuePair<string, List<int>> item in dictVertex)

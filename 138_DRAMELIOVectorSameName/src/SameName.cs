@@ -340,10 +340,10 @@ namespace DRAMELIO.Vector.SameName
                                 }
                             }
                         }
-                        Marshal.ReleaseComObject(pFeature);
+                        ComReleaser.ReleaseCOMObject(pFeature);
                         pFeature = pFeatureCursor.NextFeature();
                     }
-                    Marshal.ReleaseComObject(pFeatureCursor);
+                    ComReleaser.ReleaseCOMObject(pFeatureCursor);
                 }
 
                 // When IsMerge is set, dic stays empty and this per-layer pass does nothing.
@@ -390,8 +390,8 @@ namespace DRAMELIO.Vector.SameName
                                             // The record is placed at the first feature's shape.
                                             RecordCollection.Add(CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Fault, enumFaultType.Fault, message, 0, pFeature1.Shape));
                                         }
-                                        Marshal.ReleaseComObject(pFeature2);
-                                        Marshal.ReleaseComObject(pProximityOperator);
+                                        ComReleaser.ReleaseCOMObject(pFeature2);
+                                        ComReleaser.ReleaseCOMObject(pProximityOperator);
                                     }
                                 }
                                 else
@@ -400,11 +400,11 @@ namespace DRAMELIO.Vector.SameName
                                     RecordCollection.Add(CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Fault, enumFaultType.Fault, message, 0, pFeature1.Shape));
                                 }
                             }
-                            Marshal.ReleaseComObject(pFeature1);
+                            ComReleaser.ReleaseCOMObject(pFeature1);
                         }
                     }
                 }
-                Marshal.ReleaseComObject(queryFilter);
+                ComReleaser.ReleaseCOMObject(queryFilter);
                 progress += per;
             }
 
@@ -447,8 +447,8 @@ namespace DRAMELIO.Vector.SameName
                                             string message = $"{(pFeatureClass1 as IDataset)?.Name}层要素{keyValue.Value[i].Oid}和{(pFeatureClass2 as IDataset)?.Name}层要素{keyValue.Value[j].Oid}字段{checkFiled}属性值同为'{keyValue.Key}',疑为同名要素,请核实。";
                                             RecordCollection.Add(CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Fault, enumFaultType.Fault, message, 0, pFeature1.Shape));
                                         }
-                                        Marshal.ReleaseComObject(pFeature2);
-                                        Marshal.ReleaseComObject(pProximityOperator);
+                                        ComReleaser.ReleaseCOMObject(pFeature2);
+                                        ComReleaser.ReleaseCOMObject(pProximityOperator);
                                     }
                                 }
                                 else
@@ -457,7 +457,7 @@ namespace DRAMELIO.Vector.SameName
                                     RecordCollection.Add(CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Fault, enumFaultType.Fault, message, 0, pFeature1.Shape));
                                 }
                             }
-                            Marshal.ReleaseComObject(pFeature1);
+                            ComReleaser.ReleaseCOMObject(pFeature1);
                         }
                     }
                 }
@@ -524,10 +524,10 @@ namespace DRAMELIO.Vector.SameName
                                 totalInfos.Add(new FeatureInfo { Oid = pFeature.OID, FeatureClass = pFeatureClass, Value = value });
                             }
                         }
-                        Marshal.ReleaseComObject(pFeature);
+                        ComReleaser.ReleaseCOMObject(pFeature);
                         pFeature = pFeatureCursor.NextFeature();
                     }
-                    Marshal.ReleaseComObject(pFeatureCursor);
+                    ComReleaser.ReleaseCOMObject(pFeatureCursor);
                 }
 
                 //存储重复值
@@ -576,9 +576,9 @@ namespace DRAMELIO.Vector.SameName
                                     string message = $"{(pFeatureClass as IDataset)?.Name}层要素{featureInfo.Oid}字段{checkFiled}属性值'{featureInfo.Value}'和要素{matchedItem.Oid}字段{checkFiled}属性值'{matchedItem.Value}'相似,疑为同名要素,请核实。";
                                     RecordCollection.Add(CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Fault, enumFaultType.Fault, message, 0, pFeature1.Shape));
                                 }
-                                Marshal.ReleaseComObject(pArea1);
-                                Marshal.ReleaseComObject(pArea2);
-                                Marshal.ReleaseComObject(pFeature2);
+                                ComReleaser.ReleaseCOMObject(pArea1);
+                                ComReleaser.ReleaseCOMObject(pArea2);
+                                ComReleaser.ReleaseCOMObject(pFeature2);
                             }
                         }
                         else
@@ -587,9 +587,9 @@ namespace DRAMELIO.Vector.SameName
                             RecordCollection.Add(CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Fault, enumFaultType.Fault, message, 0, pFeature1.Shape));
                         }
                     }
-                    Marshal.ReleaseComObject(pFeature1);
+                    ComReleaser.ReleaseCOMObject(pFeature1);
                 }
-                Marshal.ReleaseComObject(queryFilter);
+                ComReleaser.ReleaseCOMObject(queryFilter);
                 progress += per;
             }
 
@@ -640,9 +640,9 @@ namespace DRAMELIO.Vector.SameName
                                     string message = $"{(pFeatureClass1 as IDataset)?.Name}层要素{featureInfo.Oid}字段{checkFiled}属性值'{featureInfo.Value}'和要素{matchedItem.Oid}字段{checkFiled}属性值'{matchedItem.Value}'相似,疑为同名要素,请核实。";
                                     RecordCollection.Add(CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Fault, enumFaultType.Fault, message, 0, pFeature1.Shape));
                                 }
-                                Marshal.ReleaseComObject(pArea1);
-                                Marshal.ReleaseComObject(pArea2);
-                                Marshal.ReleaseComObject(pFeature2);
+                                ComReleaser.ReleaseCOMObject(pArea1);
+                                ComReleaser.ReleaseCOMObject(pArea2);
+                                ComReleaser.ReleaseCOMObject(pFeature2);
                             }
                         }
                         else
@@ -651,7 +651,7 @@ namespace DRAMELIO.Vector.SameName
                             RecordCollection.Add(CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Fault, enumFaultType.Fault, message, 0, pFeature1.Shape));
                         }
                     }
-                    Marshal.ReleaseComObject(pFeature1);
+                    ComReleaser.ReleaseCOMObject(pFeature1);
                 }
             }
         }
@@ -750,10 +750,10 @@ namespace DRAMELIO.Vector.SameName
                             GC.Collect();
                             GC.WaitForPendingFinalizers();
                         }
-                        Marshal.ReleaseComObject(pFeature);
+                        ComReleaser.ReleaseCOMObject(pFeature);
                         pFeature = pFeatureCursor.NextFeature();
                     }
-                    Marshal.ReleaseComObject(pFeatureCursor);
+                    ComReleaser.ReleaseCOMObject(pFeatureCursor);
                 }
 
                 // Holds the keys of pairs already reported in this layer, so a pair found from
@@ -815,9 +815,9 @@ namespace DRAMELIO.Vector.SameName
                             RecordCollection.Add(CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Fault, enumFaultType.Fault, message, 0, pFeature1.Shape));
                         }
                     }
-                    Marshal.ReleaseComObject(pFeature1);
+                    ComReleaser.ReleaseCOMObject(pFeature1);
                 }
-                Marshal.ReleaseComObject(queryFilter);
+                ComReleaser.ReleaseCOMObject(queryFilter);
                 progress += per;
             }
             Dictionary<string, string> messages1 = new Dictionary<string, string>();
@@ -873,7 +873,7 @@ namespace DRAMELIO.Vector.SameName
                         RecordCollection.Add(CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Fault, enumFaultType.Fault, message, 0, pFeature1.Shape));
                     }
                 }
-                Marshal.ReleaseComObject(pFeature1);
+                ComReleaser.ReleaseCOMObject(pFeature1);
             }
         }
         /// <summary>

@@ -230,7 +230,7 @@ namespace DRAMELIO.Vector.SpecialDataAttributeValueContrast
             {
                 features.Add(feature);
             }
-            System.Runtime.InteropServices.Marshal.FinalReleaseComObject(featureCursor);
+            ComReleaser.ReleaseCOMObject(featureCursor);
             return features;
         }
 
@@ -668,7 +668,7 @@ namespace DRAMELIO.Vector.SpecialDataAttributeValueContrast
                 m_AreafeatureCollection.Add(feature);
                 feature = feacur.NextFeature();
             }
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(feacur);
+            ComReleaser.ReleaseCOMObject(feacur);
             return m_AreafeatureCollection;
         }
 

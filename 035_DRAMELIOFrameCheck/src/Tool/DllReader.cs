@@ -115,9 +115,7 @@ namespace DRAMELIO.Frame.Check.Tool
             var typeList = Assembly.GetTypes().ToList();
             var operatorType = typeList.Find(s => s.GetCustomAttributes(typeof(OperatorAttribute), true).Length>0);
             if (operatorType == null) return null;
-            // Indexes the first non-inherited attribute and casts it, so OperatorAttribute must be
-            // the first attribute declared directly on the type.
-            var operatorAtt = (OperatorAttribute)operatorType.GetCustomAttributes(false)[0];
+            var operatorAtt = (OperatorAttribute)operatorType.GetCustomAttributes(typeof(OperatorAttribute), false)[0];
             info.Author = operatorAtt.Author;
             info.Category = operatorAtt.Category;
             info.Name = operatorAtt.Name;

@@ -8,7 +8,6 @@ using System.Linq.Expressions;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Threading.Tasks.Schedulers;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors.Repository;
@@ -210,7 +209,7 @@ namespace DRAMELIO.Frame.Exporter.Result
                 // One-thread scheduler, so the selected datasets are exported one after another in
                 // list order. When merging, every task writes into the same database file, and no
                 // two tasks hold it open at the same time.
-                var schedulerPair = new LimitedConcurrencyLevelTaskScheduler(1);
+                var schedulerPair = new ConcurrentExclusiveSchedulerPair().ExclusiveScheduler;
                 var taskFactory = new TaskFactory(schedulerPair);
                 // The merged file name is fixed once, before the loop, so all selected datasets
                 // append into this one database. In per-dataset mode each task replaces it with
@@ -343,7 +342,7 @@ namespace DRAMELIO.Frame.Exporter.Result
                     if (File.Exists(AppInfo.ExportSpatialReference))
                     {
                         //输出的数据文件指定坐标系
-                        var srType = Type.GetTypeFromProgID("esriGeometry.SpatialReferenceEnvironment");
+                        var srType = DRAMELIO.Data.ArcGIS.WorkspaceFactoryUtil.GetTypeFromProgID("esriGeometry.SpatialReferenceEnvironment");
                         var srFactory = (ISpatialReferenceFactory)Activator.CreateInstance(srType);
                         spatialReference = srFactory.CreateESRISpatialReferenceFromPRJFile(AppInfo.ExportSpatialReference);
                         var tolerance = spatialReference as ISpatialReferenceTolerance;
@@ -355,7 +354,7 @@ namespace DRAMELIO.Frame.Exporter.Result
                             tolerance.SetDefaultXYTolerance();
                         }
 
-                        Marshal.ReleaseComObject(srFactory);
+                        ComReleaser.ReleaseCOMObject(srFactory);
                     }
                     ExportRecord(exportInfo, tmpCheckResults, ruleDictionary, pointFc, mPointFc, lineFc, areaFc,
                         unPointFc, pageSize);
@@ -377,7 +376,7 @@ namespace DRAMELIO.Frame.Exporter.Result
                             }
                         }
 
-                        Marshal.ReleaseComObject(spatialReference);
+                        ComReleaser.ReleaseCOMObject(spatialReference);
                     }
                 }
                 catch (Exception e)
@@ -438,16 +437,16 @@ namespace DRAMELIO.Frame.Exporter.Result
                 _syncContext.Post(WriteInfo, workspace.PathName + "未被锁定");
             }
             //释放资源
-            Marshal.ReleaseComObject(tableResult);
-            Marshal.ReleaseComObject(unPointFc);
-            Marshal.ReleaseComObject(pointFc);
-            Marshal.ReleaseComObject(lineFc);
-            Marshal.ReleaseComObject(areaFc);
-            Marshal.ReleaseComObject(featureWorkspace);
-            Marshal.ReleaseComObject(workspace);
+            ComReleaser.ReleaseCOMObject(tableResult);
+            ComReleaser.ReleaseCOMObject(unPointFc);
+            ComReleaser.ReleaseCOMObject(pointFc);
+            ComReleaser.ReleaseCOMObject(lineFc);
+            ComReleaser.ReleaseCOMObject(areaFc);
+            ComReleaser.ReleaseCOMObject(featureWorkspace);
+            ComReleaser.ReleaseCOMObject(workspace);
 
-            Marshal.ReleaseComObject(workspaceFactory);
-            Marshal.ReleaseComObject(workspaceFactoryLockControl);
+            ComReleaser.ReleaseCOMObject(workspaceFactory);
+            ComReleaser.ReleaseCOMObject(workspaceFactoryLockControl);
             // Forces release of COM wrappers still waiting for finalization, so the file handles
             // on the database are dropped before the next task opens it.
             GC.Collect();
@@ -652,17 +651,17 @@ namespace DRAMELIO.Frame.Exporter.Result
                     }
                 }
 
-                Marshal.ReleaseComObject(pointFcCursor);
-                Marshal.ReleaseComObject(mPointFcCursor);
-                Marshal.ReleaseComObject(lineFcCursor);
-                Marshal.ReleaseComObject(areaFcCursor);
-                Marshal.ReleaseComObject(unPointFcCursor);
+                ComReleaser.ReleaseCOMObject(pointFcCursor);
+                ComReleaser.ReleaseCOMObject(mPointFcCursor);
+                ComReleaser.ReleaseCOMObject(lineFcCursor);
+                ComReleaser.ReleaseCOMObject(areaFcCursor);
+                ComReleaser.ReleaseCOMObject(unPointFcCursor);
 
-                Marshal.ReleaseComObject(pointFeatureBuffer);
-                Marshal.ReleaseComObject(multiPointFeatureBuffer);
-                Marshal.ReleaseComObject(polyLineFeatureBuffer);
-                Marshal.ReleaseComObject(polygonFeatureBuffer);
-                Marshal.ReleaseComObject(unPointFeatureBuffer);
+                ComReleaser.ReleaseCOMObject(pointFeatureBuffer);
+                ComReleaser.ReleaseCOMObject(multiPointFeatureBuffer);
+                ComReleaser.ReleaseCOMObject(polyLineFeatureBuffer);
+                ComReleaser.ReleaseCOMObject(polygonFeatureBuffer);
+                ComReleaser.ReleaseCOMObject(unPointFeatureBuffer);
             }
         }
 

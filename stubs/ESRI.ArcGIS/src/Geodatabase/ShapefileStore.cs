@@ -256,7 +256,7 @@ namespace ESRI.ArcGIS.Geodatabase
                 foreach (var kv in t.Rows)
                 {
                     var g = kv.Value[fc.ShapeIndex] as GeometryBase;
-                    writer.Geometry = g == null || g.IsEmpty ? null : ForShapefile(g.ToNts(), fc.ShapeType);
+                    writer.Geometry = g == null || g.IsEmpty ? EmptyShape(fc.ShapeType) : ForShapefile(g.ToNts(), fc.ShapeType);
                     Fill(writer.Fields, t, kv, columns, gdb);
                     writer.Write();
                 }
@@ -269,6 +269,18 @@ namespace ESRI.ArcGIS.Geodatabase
         {
             if (File.Exists(basePath + ".names")) File.Delete(basePath + ".names");
             if (lines.Count > 0) File.WriteAllLines(basePath + ".names", lines, new UTF8Encoding(false));
+        }
+
+        /// <summary>A feature without a shape is written as an empty shape of the layer's type (a shapefile has no null shapes).</summary>
+        private static NG.Geometry EmptyShape(esriGeometryType type)
+        {
+            switch (type)
+            {
+                case esriGeometryType.esriGeometryPolygon: return Nts.Factory.CreateMultiPolygon();
+                case esriGeometryType.esriGeometryPolyline: return Nts.Factory.CreateMultiLineString();
+                case esriGeometryType.esriGeometryMultipoint: return Nts.Factory.CreateMultiPoint();
+                default: return Nts.Factory.CreatePoint();
+            }
         }
 
         private static NG.Geometry ForShapefile(NG.Geometry g, esriGeometryType type)

@@ -90,6 +90,12 @@ namespace ESRI.ArcGIS.Geoprocessor
             }
         }
 
+        /// <summary>Runs a tool by name with positional parameters, as GeoProcessor does.</summary>
+        public object Execute(string name, IVariantArray parameters, ITrackCancel trackCancel)
+        {
+            return new GeoProcessor { OverwriteOutput = OverwriteOutput }.Execute(name, parameters, trackCancel);
+        }
+
         public object Execute(IGPProcess process, ITrackCancel trackCancel)
         {
             _messages.Clear();

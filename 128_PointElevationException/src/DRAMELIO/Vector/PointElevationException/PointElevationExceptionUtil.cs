@@ -1,3 +1,4 @@
+using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
@@ -197,7 +198,7 @@ namespace DRAMELIO.Vector.PointElevationException
                 if (pFCursor != null)
                 {
                     // The cursor is released once the index is built, so it is no longer needed.
-                    Marshal.FinalReleaseComObject(pFCursor);
+                    ComReleaser.ReleaseCOMObject(pFCursor);
                 }
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
@@ -311,7 +312,7 @@ namespace DRAMELIO.Vector.PointElevationException
 
                 // Each feature's COM object is released inside the loop to keep memory flat when
                 // many contours intersect.
-                Marshal.FinalReleaseComObject(feature);
+                ComReleaser.ReleaseCOMObject(feature);
                 GC.Collect();
             }
 
@@ -388,7 +389,7 @@ namespace DRAMELIO.Vector.PointElevationException
                     }
                 }
 
-                Marshal.FinalReleaseComObject(feature);
+                ComReleaser.ReleaseCOMObject(feature);
                 GC.Collect();
             }
 
