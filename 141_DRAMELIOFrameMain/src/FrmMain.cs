@@ -5,10 +5,13 @@ using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraNavBar;
+using DRAMELIO.Frame.Access.Manager;
 using DRAMELIO.Frame.Base.EventArgs;
 using DRAMELIO.Frame.Base.Info;
 using DRAMELIO.Frame.Config;
+using DRAMELIO.Frame.Exporter.Result;
 using DRAMELIO.Frame.Manage;
+using DRAMELIO.Frame.Result;
 using DRAMELIO.Frame.Task;
 using DRAMELIO.Frame.Tools;
 
@@ -56,6 +59,25 @@ namespace DRAMELIO.Frame.Main
             AddScreen("配置", "模板管理", () => new UcTemplate());
             AddScreen("管理", "版本日志", () => new UcCheckLog());
             AddCommand("工具", "选择数据", SelectData);
+            AddScreen("检查", "检查意见", () =>
+            {
+                var ucResultList = new UcResultList();
+                ucResultList.VisibleChanged += (s, e) =>
+                {
+                    if (!ucResultList.Visible || AppInfo.CurCheckTask == null) return;
+                    var data = new DataManager().GetList(d => d.TaskId == AppInfo.CurCheckTask.Id);
+                    var current = data.FirstOrDefault(d => d.Id == AppInfo.CurDataId) ?? data.FirstOrDefault();
+                    if (current != null) ucResultList.LoadCheckObject(current);
+                };
+                return ucResultList;
+            });
+            AddCommand("检查", "白名单", () => new FrmWhiteRoster().ShowDialog(this));
+            AddCommand("检查", "意见导出", () =>
+            {
+                var form = new XtraForm { Text = "意见导出", Size = new Size(900, 420) };
+                form.Controls.Add(new UcExportResult(AppInfo.CurCheckTask) { Dock = DockStyle.Fill });
+                form.Show(this);
+            });
         }
 
         /// <summary>

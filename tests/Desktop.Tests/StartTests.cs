@@ -65,14 +65,14 @@ public class StartTests
             var screens = new Dictionary<string, string>
             {
                 { "全局参数", "UcGlobalParam" }, { "系统设置", "UcSystemSetting" }, { "模板管理", "UcTemplate" },
-                { "版本日志", "UcCheckLog" }, { "任务列表", "UcTaskList" }
+                { "版本日志", "UcCheckLog" }, { "检查意见", "UcResultList" }, { "任务列表", "UcTaskList" }
             };
             foreach (var screen in screens)
             {
                 click(screen.Key);
                 Assert.Equal(screen.Value, shown().GetType().Name);
             }
-            Assert.Equal(5, main.Controls.Count);   // each screen is made once and kept
+            Assert.Equal(6, main.Controls.Count);   // each screen is made once and kept
 
             DesktopUi.Expect<FrmSelectData>(f => f.DialogResult = DialogResult.Cancel);
             click("选择数据");
