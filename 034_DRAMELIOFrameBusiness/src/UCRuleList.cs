@@ -981,7 +981,7 @@ namespace DRAMELIO.Frame.Business
                 // the checker code in in-process mode.
                 Run.Program.IsSingleThread = false;
                 //主调程序执行路径
-                var exeFromPath = AppInfo.ApplicationDir + "\\ar.exe";
+                var exeFromPath = Path.Combine(AppInfo.ApplicationDir, "ar.exe");
                 
                 if (!File.Exists(exeFromPath))
                 {
@@ -998,10 +998,9 @@ namespace DRAMELIO.Frame.Business
                 try
                 {
                     IsRunning = true;
-                    // Disposing the Process object releases only this process's handle. The
-                    // checker keeps running, and its output continues to arrive through the
-                    // asynchronous readers that were started above.
-                    using (Process exeProcess = new Process())
+                    // The Process object is not disposed: disposing it stops the asynchronous
+                    // readers, and the checker's output would no longer arrive.
+                    Process exeProcess = new Process();
                     {
                         // Removing each handler before adding it means repeated runs attach it
                         // only once. Otherwise every output line would be handled once per earlier

@@ -58,7 +58,7 @@ namespace DRAMELIO.Frame.Scheme
 
         #region 编辑方案和删除方案
 
-        private void RepositoryItemSearchLookUpEdit1View_RowCellClick(object sender, RowCellClickEventArgs e)
+        private void RepositoryItemSearchLookUpEdit1View_RowCellClick(object sender, DevExpress.XtraGrid.Views.Grid.RowCellClickEventArgs e)
         {
             //点得是标题行或者列值为空时，直接返回
             if (e.Column == null) return;

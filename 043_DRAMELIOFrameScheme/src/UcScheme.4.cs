@@ -1,13 +1,11 @@
 using DevExpress.Utils.Menu;
 using DevExpress.XtraBars;
 using DevExpress.XtraTreeList;
-using DRAMELIO.Frame.Access.DAO;
 using DRAMELIO.Frame.Base.Entity;
 using DRAMELIO.Frame.Base.Extend;
 using DRAMELIO.Frame.Base.Info;
 using DRAMELIO.Frame.Base.Object;
 using DRAMELIO.Frame.Check.Tool;
-using DRAMELIO.Frame.Check.UI;
 using DRAMELIO.Frame.Config;
 using DRAMELIO.Frame.UI;
 using DRAMELIO.Frame.Utility.Tool;

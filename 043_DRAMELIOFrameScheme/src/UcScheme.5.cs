@@ -12,7 +12,6 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
-using DRAMELIO.Frame.Scheme.comCheck;
 using System.Data.Odbc;
 using DevExpress.XtraTreeList.Nodes;
 using DRAMELIO.Frame.Exporter;
@@ -22,10 +21,6 @@ namespace DRAMELIO.Frame.Scheme
 {
     public partial class UcScheme : DevExpress.XtraEditors.XtraUserControl
     {
-        /// <summary>
-        /// 方案选择改变委托
-        /// </summary>
-        public delegate void SchemeChangedRequest(object sender, SchemeChangedEventArgs e);
 
         
     }

@@ -1,6 +1,5 @@
 using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.Geoprocessing;
-using DRAMELIO.Data.ArcGIS.GP;
 using System.Collections.Generic;
 namespace DRAMELIO.NC.Evaluate
 {

@@ -123,7 +123,7 @@ namespace DRAMELIO.NC.Evaluate
                     record.SetEntryValue(DataEvaluateRecord.TaskRegionCode, item.Name.TaskRegionCode);
                     record.SetEntryValue(DataEvaluateRecord.TaskRegionName, item.Name.TaskRegionName);
                     record.SetEntryValue(DataEvaluateRecord.TaskRegionArea, taskRegionArea.ToString());
-                    record.SetEntryValue(DataEvaluateRecord.DataChangedArea, item.Area.ToString());
+                    record.SetEntryValue("实际采集的变化图斑面积S0", item.Area.ToString());
                     record.SetEntryValue(DataEvaluateRecord.FaultArea, faultAreaRecord.FaultArea.ToString());
                     record.SetEntryValue(DataEvaluateRecord.MissingArea, faultAreaRecord.MissingArea.ToString());
                     // CQL is recall and CZL is precision. For example, S0 100, S1 10 and S2 20
@@ -131,8 +131,8 @@ namespace DRAMELIO.NC.Evaluate
                     // double division yields NaN or infinity rather than throwing.
                     double CQL = (item.Area - faultAreaRecord.FaultArea) / (item.Area - faultAreaRecord.FaultArea + faultAreaRecord.MissingArea);
                     double CZL = (item.Area - faultAreaRecord.FaultArea) / item.Area;
-                    record.SetEntryValue(DataEvaluateRecord.CQL, CQL.ToString());
-                    record.SetEntryValue(DataEvaluateRecord.CZL, CZL.ToString());
+                    record.SetEntryValue("变化图斑查全率P1", CQL.ToString());
+                    record.SetEntryValue("变化图斑查准率P2", CZL.ToString());
                     result.AddRecord(record);
                 }
                 catch (Exception ex)

@@ -3,7 +3,6 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geoprocessing;
 using DRAMELIO.Data.ArcGIS;
 using DRAMELIO.Data.ArcGIS.Extension;
-using DRAMELIO.Data.ArcGIS.GP;
 using System;
 
 namespace DRAMELIO.NC.Evaluate

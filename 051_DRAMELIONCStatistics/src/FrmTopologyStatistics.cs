@@ -250,7 +250,7 @@ namespace DRAMELIO.NC.Statistics
                 // Any Warning, GZ or Question result shows this rule was run on this data. A rule
                 // with none stops the whole count with -1 after a message, so later rules are not
                 // checked.
-                int recordCount = new ResultManager().Count(v => AppInfo.CurTaskId.Equals(v.TaskId) && (ResultType.Warning == v.ResultType || ResultType.GZ == v.ResultType || ResultType.Question == v.ResultType) && temp.Id.Equals(v.RuleId) && data.Id.Equals(v.ObjectId));
+                int recordCount = new ResultManager().Count(v => AppInfo.CurTaskId.Equals(v.TaskId) && (EnumResultType.Warning == v.ResultType || EnumResultType.Success == v.ResultType || EnumResultType.Fault == v.ResultType) && temp.Id.Equals(v.RuleId) && data.Id.Equals(v.ObjectId));
                 if (0 == recordCount)
                 {
                     XtraMessageBoxEx.Show("规则：" + temp.Name + "，检查数据：" + data.Name + "，检查记录未找到！");
@@ -259,7 +259,7 @@ namespace DRAMELIO.NC.Statistics
 
                 // Only Question results count as errors. E.g. a rule with 5 Warning and 3 Question
                 // results adds 3.
-                int num = new ResultManager().Count(v => AppInfo.CurTaskId.Equals(v.TaskId) && ResultType.Question == v.ResultType && temp.Id.Equals(v.RuleId) && data.Id.Equals(v.ObjectId));
+                int num = new ResultManager().Count(v => AppInfo.CurTaskId.Equals(v.TaskId) && EnumResultType.Fault == v.ResultType && temp.Id.Equals(v.RuleId) && data.Id.Equals(v.ObjectId));
                 count += num;
             }
             return count;

@@ -218,16 +218,16 @@ namespace DRAMELIO.Tool.BoundaryTable
                     });
                   // Each feature is released as soon as it is used, so COM objects are not held
                   // for the whole run.
-                  System.Runtime.InteropServices.Marshal.ReleaseComObject((object) pTempFeature);
+                  ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject((object) pTempFeature);
                 }
                 // The reported value is a running count of features, not a percentage. The bar's
                 // Maximum was set to the feature count in btnYes_Click, so the count ends up
                 // matching the last step.
                 this.backgroundWorker1.ReportProgress(this.progressBarControl1.Position + 1);
                 if (featureCursor1 != null)
-                  System.Runtime.InteropServices.Marshal.ReleaseComObject((object) featureCursor1);
-                System.Runtime.InteropServices.Marshal.ReleaseComObject((object) spatialFilter);
-                System.Runtime.InteropServices.Marshal.ReleaseComObject((object) feature);
+                  ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject((object) featureCursor1);
+                ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject((object) spatialFilter);
+                ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject((object) feature);
               }
               string filepathinfo = this.btnPath.Text;
               this.WriteJson(list, filepathinfo);

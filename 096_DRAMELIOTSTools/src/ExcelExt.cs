@@ -2,12 +2,10 @@ using NPOI.SS.UserModel;
 using System;
 using System.Collections.Generic;
 using NPOI.HSSF.UserModel;
-using DRAMELIO.Frame.GeoData.Tool;
 using NPOI.HPSF;
 using NPOI.HSSF.Util;
 using NPOI.XSSF.UserModel;
 using System.Data;
-using DRAMELIO.Frame.Base.Data;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.DataSourcesFile;
 
@@ -23,7 +21,7 @@ namespace DRAMELIO.TS.Tools
             }
         }
 
-        public static void SetValue(this IRow row, int columnIndex, double value, bool write0 = false)
+        public static void SetValue(this NPOI.SS.UserModel.IRow row, int columnIndex, double value, bool write0 = false)
         {
             // Zero is skipped by default so the template cell keeps its existing content.
             if (!write0 && value == 0) return;

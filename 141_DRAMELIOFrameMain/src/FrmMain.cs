@@ -6,12 +6,15 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraNavBar;
 using DRAMELIO.Frame.Access.Manager;
+using DRAMELIO.Frame.Base.Enum;
 using DRAMELIO.Frame.Base.EventArgs;
 using DRAMELIO.Frame.Base.Info;
+using DRAMELIO.Frame.Business;
 using DRAMELIO.Frame.Config;
 using DRAMELIO.Frame.Exporter.Result;
 using DRAMELIO.Frame.Manage;
 using DRAMELIO.Frame.Result;
+using DRAMELIO.Frame.Scheme;
 using DRAMELIO.Frame.Task;
 using DRAMELIO.Frame.Tools;
 
@@ -71,6 +74,34 @@ namespace DRAMELIO.Frame.Main
                 };
                 return ucResultList;
             });
+            AddScreen("方案", "检查方案", () => new UcScheme());
+            AddScreen("检查", "规则列表", () =>
+            {
+                var ucRuleList = new UcRuleList();
+                ucRuleList.CheckStateChangedEvent += (s, e) =>
+                {
+                    if (e.TaskState != EnumTaskState.WaitCheck) return;
+                    var objects = new DataManager().GetList(d => d.TaskId == AppInfo.CurTaskId);
+                    ucRuleList.StartCheck(objects, objects, e.CheckRules);
+                };
+                ucRuleList.OpenGlobalParamEvent += () => ShowScreen("全局参数");
+                ucRuleList.OpenTemplateFileEvent += () => ShowScreen("模板管理");
+                if (AppInfo.CurCheckTask != null) ucRuleList.RefreshDataSource(AppInfo.CurCheckTask);
+                return ucRuleList;
+            });
+            AddScreen("检查", "地图", () =>
+            {
+                var map = new UcMapControl();
+                if (AppInfo.CurCheckTask != null) map.LoadCheckObejctByTask(AppInfo.CurCheckTask);
+                return map;
+            });
+            AddScreen("城市监测", "图斑汇总统计", () => new DRAMELIO.TS.Tools.UcFeatureStatistics());
+            AddScreen("统计", "图斑统计", () => new DRAMELIO.LM.Statistics.UcSpot());
+            AddCommand("统计", "检查记录表", () => new DRAMELIO.NC.Statistics.FrmCheckRecord().Show());
+            AddCommand("统计", "拓扑错误统计", () => new DRAMELIO.NC.Statistics.FrmTopologyStatistics());
+            AddScreen("工具", "目录结构配置", () => new DRAMELIO.Tool.FileSystemCheck.UcEditors.UcEditConfig());
+            AddScreen("工具", "目录结构检查", () => new DRAMELIO.Tool.FileSystemCheck.Result.UcCheckResult());
+            AddCommand("工具", "接边数据生成", () => { using (var form = new DRAMELIO.Tool.BoundaryTable.FrmBoundaryTable()) form.ShowDialog(); });
             AddCommand("检查", "白名单", () => new FrmWhiteRoster().ShowDialog(this));
             AddCommand("检查", "意见导出", () =>
             {
@@ -154,6 +185,8 @@ namespace DRAMELIO.Frame.Main
             AppInfo.CurTaskId = e.CheckTask.Id;
             AppInfo.CurTaskName = e.CheckTask.Name;
             Text = AppInfo.Title + " " + AppInfo.ProductVersion + " - " + e.CheckTask.Name;
+            var ruleList = _screens.Values.OfType<UcRuleList>().FirstOrDefault();
+            if (ruleList != null) ruleList.RefreshDataSource(e.CheckTask);
         }
 
         private void SelectData()

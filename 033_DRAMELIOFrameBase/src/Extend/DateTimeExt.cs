@@ -17,6 +17,15 @@ namespace DRAMELIO.Frame.Base.Extend
         }
 
         /// <summary>
+        /// 时间转为数字串（年月日时分秒，如 20240102030405）
+        /// </summary>
+        /// <param name="time">时间</param>
+        public static string ToString6s_Number(this DateTime time)
+        {
+            return time.ToString("yyyyMMddHHmmss");
+        }
+
+        /// <summary>
         /// 获取两个时间的间隔描述，如“1小时2分3秒”、“12.35秒”
         /// </summary>
         /// <param name="startTime">开始时间</param>

@@ -11,6 +11,7 @@ using DevExpress.XtraLayout;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
+using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.Geodatabase;
 using DRAMELIO.Frame.Base.Enum;
 using DRAMELIO.Frame.Base.Extend;
@@ -198,7 +199,7 @@ namespace DRAMELIO.Frame.Scheme.Select
                 // Schema locking is turned off on the factory before the COM workspace is
                 // released.
                 DisableSchemaLock(item.Value.WorkspaceFactory as IWorkspaceFactory);
-                Marshal.ReleaseComObject(item.Value);
+                ComReleaser.ReleaseCOMObject(item.Value);
             }
         }
 
@@ -1080,27 +1081,27 @@ namespace DRAMELIO.Frame.Scheme.Select
                             // Fields are read before the COM object is released, because LayerInfo
                             // keeps only plain FieldInfo copies for later use.
                             layerInfo.FieldInfos = GetFieldInfos((ITable)featureClass);
-                            Marshal.ReleaseComObject(childDataset);
+                            ComReleaser.ReleaseCOMObject(childDataset);
                         }
                         else if (childDataset is ITable table && geoType.HasFlag(EnumGeoType.GeoTable))
                         {
                             layerInfo.GeoType = EnumGeoType.GeoTable;
                             layerInfo.FieldInfos = GetFieldInfos(table);
-                            Marshal.ReleaseComObject(childDataset);
+                            ComReleaser.ReleaseCOMObject(childDataset);
                         }
                         else
                         {
                             // Datasets that match no allowed type are released and left out of the
                             // result.
-                            Marshal.ReleaseComObject(childDataset);
+                            ComReleaser.ReleaseCOMObject(childDataset);
                             continue;
                         }
 
                         layerInfos.Add(layerInfo);
                     }
 
-                    Marshal.ReleaseComObject(subDataset);
-                    Marshal.ReleaseComObject(featureDataset);
+                    ComReleaser.ReleaseCOMObject(subDataset);
+                    ComReleaser.ReleaseCOMObject(featureDataset);
                 }
                 else
                 {
@@ -1131,17 +1132,17 @@ namespace DRAMELIO.Frame.Scheme.Select
                         }
 
                         datasetInfo.FieldInfos = GetFieldInfos((ITable)featureClass);
-                        Marshal.ReleaseComObject(featureClass);
+                        ComReleaser.ReleaseCOMObject(featureClass);
                     }
                     else if (dataset is ITable table && geoType.HasFlag(EnumGeoType.GeoTable))
                     {
                         datasetInfo.GeoType = EnumGeoType.GeoTable;
                         datasetInfo.FieldInfos = GetFieldInfos(table);
-                        Marshal.ReleaseComObject(dataset);
+                        ComReleaser.ReleaseCOMObject(dataset);
                     }
                     else
                     {
-                        Marshal.ReleaseComObject(dataset);
+                        ComReleaser.ReleaseCOMObject(dataset);
                         continue;
                     }
 
@@ -1149,7 +1150,7 @@ namespace DRAMELIO.Frame.Scheme.Select
                 }
             }
 
-            Marshal.ReleaseComObject(enumDataset);
+            ComReleaser.ReleaseCOMObject(enumDataset);
 
             return layerInfos;
         }

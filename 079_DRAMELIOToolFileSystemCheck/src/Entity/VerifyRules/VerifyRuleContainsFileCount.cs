@@ -1,6 +1,5 @@
 using System.IO.MemoryMappedFiles;
 using DRAMELIO.Tool.FileSystemCheck.CheckRule;
-using DRAMELIO.Tool.FileSystemCheck.FileSystemCheck;
 using DRAMELIO.Tool.FileSystemCheck.Result;
 
 namespace DRAMELIO.Tool.FileSystemCheck.Entity.VerifyRules

@@ -114,5 +114,20 @@ namespace DevExpress.XtraEditors.Controls
         public int GetItemIndexByValue(object value) => FindIndex(i => Equals(i.Value, value));
     }
 
-    public class ComboBoxItemCollection : DXCollection<object> { }
+    public class ComboBoxItemCollection : System.Collections.CollectionBase
+    {
+        public event EventHandler CollectionChanged;
+        public object this[int index] { get => List[index]; set => List[index] = value; }
+        public int Add(object item) => List.Add(item);
+        public void AddRange(System.Collections.IEnumerable items) { foreach (var i in items) List.Add(i); }
+        public void Insert(int index, object item) => List.Insert(index, item);
+        public void Remove(object item) => List.Remove(item);
+        public bool Contains(object item) => List.Contains(item);
+        public int IndexOf(object item) => List.IndexOf(item);
+        public object[] ToArray() { var a = new object[Count]; List.CopyTo(a, 0); return a; }
+        protected override void OnClearComplete() => CollectionChanged?.Invoke(this, EventArgs.Empty);
+        protected override void OnInsertComplete(int index, object value) => CollectionChanged?.Invoke(this, EventArgs.Empty);
+        protected override void OnRemoveComplete(int index, object value) => CollectionChanged?.Invoke(this, EventArgs.Empty);
+        protected override void OnSetComplete(int index, object oldValue, object newValue) => CollectionChanged?.Invoke(this, EventArgs.Empty);
+    }
 }

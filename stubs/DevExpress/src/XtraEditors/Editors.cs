@@ -61,6 +61,7 @@ namespace DevExpress.XtraEditors
             if (Equals(_editValue, value)) { if (updateView) UpdateView(); return; }
             var changing = new ChangingEventArgs(_editValue, value);
             EditValueChanging?.Invoke(this, changing);
+            Properties.RaiseEditValueChanging(this, changing);
             if (changing.Cancel) { UpdateView(); return; }
             OldEditValue = _editValue;
             _editValue = changing.NewValue;
@@ -107,6 +108,10 @@ namespace DevExpress.XtraEditors
         }
     }
 
+}
+
+namespace DevExpress.XtraEditors.Controls
+{
     public class ChangingEventArgs : CancelEventArgs
     {
         public ChangingEventArgs(object oldValue, object newValue) { OldValue = oldValue; NewValue = newValue; }
@@ -115,6 +120,10 @@ namespace DevExpress.XtraEditors
     }
 
     public delegate void ChangingEventHandler(object sender, ChangingEventArgs e);
+}
+
+namespace DevExpress.XtraEditors
+{
 
     public class TextEdit : BaseEdit
     {

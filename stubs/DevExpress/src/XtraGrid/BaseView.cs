@@ -234,6 +234,11 @@ namespace DevExpress.XtraGrid.Views.Base
         public event EventHandler ColumnFilterChanged;
 
         public override int RowCount => _rows.Count;
+
+        /// <summary>Writes the shown rows to an Excel 97-2003 (.xls) or Excel (.xlsx) workbook.</summary>
+        public void ExportToXls(string filePath) => DevExpress.XtraPrinting.GridExport.Write(this, filePath, false, DevExpress.XtraPrinting.TextExportMode.Value);
+        public void ExportToXlsx(string filePath) => ExportToXlsx(filePath, new DevExpress.XtraPrinting.XlsxExportOptions());
+        public void ExportToXlsx(string filePath, DevExpress.XtraPrinting.XlsxExportOptions options) => DevExpress.XtraPrinting.GridExport.Write(this, filePath, true, options.TextExportMode);
         public int SelectedRowsCount => _selected.Count;
         public IList SourceList => _source;
 

@@ -77,6 +77,11 @@ namespace DevExpress.XtraGrid
             }
         }
 
+        /// <summary>Exports the main view's rows (see ColumnView.ExportToXls/ExportToXlsx).</summary>
+        public void ExportToXls(string filePath) => (MainView as ColumnView)?.ExportToXls(filePath);
+        public void ExportToXlsx(string filePath) => (MainView as ColumnView)?.ExportToXlsx(filePath);
+        public void ExportToXlsx(string filePath, DevExpress.XtraPrinting.XlsxExportOptions options) => (MainView as ColumnView)?.ExportToXlsx(filePath, options);
+
         public BaseView MainView
         {
             get => _mainView;

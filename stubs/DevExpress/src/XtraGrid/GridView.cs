@@ -86,7 +86,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool ShowViewCaption { get; set; }
         public bool ColumnAutoWidth { get; set; } = true;
         public bool RowAutoHeight { get; set; }
-        public bool ColumnHeaderAutoHeight { get; set; }
+        public DefaultBoolean ColumnHeaderAutoHeight { get; set; }
         public bool AllowHtmlDrawHeaders { get; set; }
     }
 
@@ -186,6 +186,8 @@ namespace DevExpress.XtraGrid.Views.Grid
         public event RowIndicatorCustomDrawEventHandler CustomDrawRowIndicator;
         public event RowObjectCustomDrawEventHandler CustomDrawGroupRow;
         public event EventHandler TopRowChanged;
+        public event CustomRowCellEditEventHandler CustomRowCellEdit;
+        public event DevExpress.XtraEditors.Controls.BaseContainerValidateEditorEventHandler ValidatingEditor;
 
         protected override bool AutoPopulates => true;
 
@@ -209,6 +211,15 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool IsGroupRow(int rowHandle) => _groups.ContainsKey(rowHandle);
         public int GetChildRowCount(int rowHandle) => _groups.TryGetValue(rowHandle, out var g) ? g.Children.Count : 0;
         public int GetChildRowHandle(int rowHandle, int childIndex) => _groups.TryGetValue(rowHandle, out var g) && childIndex >= 0 && childIndex < g.Children.Count ? g.Children[childIndex] : GridControl.InvalidRowHandle;
+        /// <summary>The group value of a group row; for a data row, its value in the first grouped column.</summary>
+        public object GetGroupRowValue(int rowHandle)
+        {
+            if (_groups.TryGetValue(rowHandle, out var g)) return g.Value;
+            var column = GroupedColumns().FirstOrDefault();
+            return column == null || !IsDataRow(rowHandle) ? null : GetRowCellValue(rowHandle, column);
+        }
+        /// <summary>The first data row of a group row.</summary>
+        public int GetDataRowHandleByGroupRowHandle(int groupRowHandle) => _groups.TryGetValue(groupRowHandle, out var g) ? g.FirstData : groupRowHandle;
         public bool GetRowExpanded(int rowHandle) => _groups.TryGetValue(rowHandle, out var g) && _expanded.Contains(g.Key);
 
         public void SetRowExpanded(int rowHandle, bool expanded)
@@ -369,6 +380,21 @@ namespace DevExpress.XtraGrid.Views.Grid
                     if (!a.ForeColor.IsEmpty) e.CellStyle.ForeColor = a.ForeColor;
                     if (!a.BackColor.IsEmpty) e.CellStyle.BackColor = a.BackColor;
                     if (a.HasFont) e.CellStyle.Font = a.Font;
+                };
+                _grid.CellBeginEdit += (s, e) =>
+                {
+                    int h = HandleAt(e.RowIndex);
+                    if (e.ColumnIndex < 0 || e.ColumnIndex >= _shown.Count || !IsDataRow(h)) return;
+                    var args = new CustomRowCellEditEventArgs(h, _shown[e.ColumnIndex], _shown[e.ColumnIndex].ColumnEdit);
+                    CustomRowCellEdit?.Invoke(this, args);
+                };
+                _grid.CellValidating += (s, e) =>
+                {
+                    if (ValidatingEditor == null || !_grid.IsCurrentCellInEditMode || e.ColumnIndex >= _shown.Count) return;
+                    var args = new DevExpress.XtraEditors.Controls.BaseContainerValidateEditorEventArgs(e.FormattedValue);
+                    ValidatingEditor(this, args);
+                    _grid.Rows[e.RowIndex].ErrorText = args.Valid ? "" : args.ErrorText;
+                    e.Cancel = !args.Valid;
                 };
                 _grid.DataError += (s, e) => e.ThrowException = false;
                 _grid.Scroll += (s, e) => { if (e.ScrollOrientation == ScrollOrientation.VerticalScroll) TopRowChanged?.Invoke(this, EventArgs.Empty); };
