@@ -419,7 +419,7 @@ namespace DRAMELIO.Vector.PointPointRelationGP
                     var record = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.FaultRespective, enumFaultType.System, issueDes, 1, sourceFeature.ShapeCopy);
                     RecordCollection.Add(record);
                     finished++;
-                    Marshal.ReleaseComObject(sourceFeature);
+                    ComReleaser.ReleaseCOMObject(sourceFeature);
                 }
                 foreach (var info in relatedKeyInfo)
                 {
@@ -435,7 +435,7 @@ namespace DRAMELIO.Vector.PointPointRelationGP
                     var record = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.FaultRespective, enumFaultType.System, issueDes, 1, sourceFeature.ShapeCopy);
                     RecordCollection.Add(record);
                     finished++;
-                    Marshal.ReleaseComObject(sourceFeature);
+                    ComReleaser.ReleaseCOMObject(sourceFeature);
                 }
             }
             else

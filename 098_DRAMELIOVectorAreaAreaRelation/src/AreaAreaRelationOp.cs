@@ -11,6 +11,7 @@ using DRAMELIO.Check.FeatureRelation;
 using DRAMELIO.Check.PriorCheck;
 using DRAMELIO.Data.ArcGIS;
 using ESRI.ArcGIS.ADF;
+using static DRAMELIO.Check.GeoObjectValue;
 
 namespace DRAMELIO.Vector.AreaAreaRelation
 {

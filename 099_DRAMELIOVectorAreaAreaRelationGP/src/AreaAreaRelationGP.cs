@@ -130,14 +130,14 @@ namespace DRAMELIO.Vector.AreaAreaRelationGP
         /// 检查对象
         /// </summary>
         [Parameter("检查对象", typeof(GeoObjectValue), "面面关系检查参数", "待检查的要素类名称和要素过滤条件", enumParameterType.Dataset, CategoryDisplayOrder = 1, DisplayOrder = 1)]
-        [GeoObjectDefaultValue(HasTableContent: false, SelectAllByDefault: true, DatasetType: enumDatasetType.Polygon)]
+        [GeoObjectDefaultValue(false, true, enumDatasetType.Polygon)]
         public GeoObjectValue CheckObject { get; set; }
 
         /// <summary>
         /// 相关对象
         /// </summary>
         [Parameter("相关对象", typeof(GeoObjectValue), "面面关系检查参数", "相关要素类名称和要素过滤条件", enumParameterType.Dataset, CategoryDisplayOrder = 1, DisplayOrder = 2)]
-        [GeoObjectDefaultValue(HasTableContent: false, SelectAllByDefault: true, DatasetType: enumDatasetType.Polygon)]
+        [GeoObjectDefaultValue(false, true, enumDatasetType.Polygon)]
         public GeoObjectValue RelatedObject { get; set; }
 
         /// <summary>
@@ -151,7 +151,7 @@ namespace DRAMELIO.Vector.AreaAreaRelationGP
         /// 过滤要素集
         /// </summary>
         [Parameter("过滤对象", typeof(GeoObjectValue), "过滤设置", "过滤检查结果的要素集", enumParameterType.Dataset, CategoryDisplayOrder = 2, DisplayOrder = 1)]
-        [GeoObjectDefaultValue(HasTableContent: true, SelectAllByDefault: true, DatasetType: enumDatasetType.Point | enumDatasetType.Line | enumDatasetType.Polygon | enumDatasetType.Annotation | enumDatasetType.Table | enumDatasetType.Raster)]
+        [GeoObjectDefaultValue(true, true, enumDatasetType.Point | enumDatasetType.Line | enumDatasetType.Polygon | enumDatasetType.Annotation | enumDatasetType.Table | enumDatasetType.Raster)]
         public GeoObjectValue FilterObject { get; set; }
 
         /// <summary>

@@ -241,7 +241,7 @@ namespace DRAMELIO.Vector.AreaOverlap
                 if (lWorkspaceFactory != null)
                 {
                     WorkspaceFactoryExt.UnLock(lWorkspaceFactory);
-                    Marshal.FinalReleaseComObject(lWorkspaceFactory);
+                    ComReleaser.ReleaseCOMObject(lWorkspaceFactory);
                 }
 
                 throw new Exception("打开工作空间[" + CurrentCheckDataSource.FullPath + "]失败." + ex.Message);
@@ -394,12 +394,12 @@ namespace DRAMELIO.Vector.AreaOverlap
                 ComReleaser.ReleaseCOMObject(fc);
             }
 
-            if (workspace != null) Marshal.FinalReleaseComObject(workspace);
+            if (workspace != null) ComReleaser.ReleaseCOMObject(workspace);
 
             if (lWorkspaceFactory != null)
             {
                 WorkspaceFactoryExt.UnLock(lWorkspaceFactory);
-                Marshal.FinalReleaseComObject(lWorkspaceFactory);
+                ComReleaser.ReleaseCOMObject(lWorkspaceFactory);
             }
             return result;
         }
@@ -422,7 +422,7 @@ namespace DRAMELIO.Vector.AreaOverlap
                 if (lWorkspaceFactory != null)
                 {
                     WorkspaceFactoryExt.UnLock(lWorkspaceFactory);
-                    Marshal.FinalReleaseComObject(lWorkspaceFactory);
+                    ComReleaser.ReleaseCOMObject(lWorkspaceFactory);
                 }
 
                 throw new Exception("打开工作空间[" + CurrentCheckDataSource.FullPath + "]失败." + ex.Message);
@@ -482,13 +482,13 @@ namespace DRAMELIO.Vector.AreaOverlap
 
                             if (!fi_o.EqualTo(fi_d, fieldName))
                             {
-                                Marshal.FinalReleaseComObject(fi_o);
-                                Marshal.FinalReleaseComObject(fi_d);
+                                ComReleaser.ReleaseCOMObject(fi_o);
+                                ComReleaser.ReleaseCOMObject(fi_d);
                                 continue;
                             }
 
-                            Marshal.FinalReleaseComObject(fi_o);
-                            Marshal.FinalReleaseComObject(fi_d);
+                            ComReleaser.ReleaseCOMObject(fi_o);
+                            ComReleaser.ReleaseCOMObject(fi_d);
                         }
 
                         if (!GeometryFilter.FilterByWidth(pPolygon, PolygonWidthFilterMode, MinWidth, MaxWidth, out List<IPolygon> widthfilterPolygons))
@@ -504,18 +504,18 @@ namespace DRAMELIO.Vector.AreaOverlap
                             result.Add(record);
                         }
                     }
-                    Marshal.FinalReleaseComObject(fc);
+                    ComReleaser.ReleaseCOMObject(fc);
                 }
                 CurrentProgress += totalProgress / UpdatedCheckObject.DatasetObjCount;
                 Log(enumOperatorState.RUNNING, enumMessageType.CHECK_RESULT, "输出[" + dataset.Name + "]层的错误完成", (int)CurrentProgress);
 
             }
-            if (workspace != null) Marshal.FinalReleaseComObject(workspace);
+            if (workspace != null) ComReleaser.ReleaseCOMObject(workspace);
 
             if (lWorkspaceFactory != null)
             {
                 WorkspaceFactoryExt.UnLock(lWorkspaceFactory);
-                Marshal.FinalReleaseComObject(lWorkspaceFactory);
+                ComReleaser.ReleaseCOMObject(lWorkspaceFactory);
             }
             return result;
         }

@@ -90,7 +90,7 @@ namespace DRAMELIO.Vector.AttributeValueContrast
         /// 最终匹配方式
         /// </summary>
         [Parameter("属性值匹配方式", typeof(enumCompareType), "常规设置", "精确表示字段值必须相等标准字段值, 模糊表示检查字段值包含、包含于或等于标准字段值", CategoryDisplayOrder = 1, DisplayOrder = 7)]
-        [ParameterDefaultValue(enumCompareType.模糊)]
+        [ParameterDefaultValue(enumCompareType.Vague)]
         public enumCompareType MatchMethod { get; set; }
 
         /// <summary>

@@ -478,7 +478,7 @@ namespace DRAMELIO.Vector.BasicMapEdgeMatch
                             string mapName = Path.GetFileNameWithoutExtension(checkDataSource.FullPath);
                             // The hemisphere comes from the sheet name and is used only by the UTM
                             // case.
-                            bool north = BasicMapName.GetEarthDirection(mapName) == enumEarthDirection.North;
+                            bool north = BasicMapName.GetEarthDirection(mapName) == enumEarthDirection.N;
 
                             switch (PCS)
                             {
@@ -488,12 +488,12 @@ namespace DRAMELIO.Vector.BasicMapEdgeMatch
                                     // The projected results are CGCS2000 based, except UTM, which
                                     // is WGS1984 based.
                                     double centralMeridian_Zone3 = BasicMapName.GetCentralMeridian(mapName, true);
-                                    dataSRS = SpatialReferenceUtil.CreateCGCS2000_GK(centralMeridian_Zone3, enumGKProjectZoneType.Zone3, CoordinateWithZoneNum);
+                                    dataSRS = SpatialReferenceUtil.CreateCGCS2000_GK(centralMeridian_Zone3, enumGKProjectZoneType.Degree_3, CoordinateWithZoneNum);
                                     return SpatialReferenceUtil.CreateCGCS2000();
 
                                 case enumProjectedReference.GaussKruger_6_Degree:
                                     double centralMeridian_Zone6 = BasicMapName.GetCentralMeridian(mapName, false);
-                                    dataSRS = SpatialReferenceUtil.CreateCGCS2000_GK(centralMeridian_Zone6, enumGKProjectZoneType.Zone6, CoordinateWithZoneNum);
+                                    dataSRS = SpatialReferenceUtil.CreateCGCS2000_GK(centralMeridian_Zone6, enumGKProjectZoneType.Degree_6, CoordinateWithZoneNum);
                                     return SpatialReferenceUtil.CreateCGCS2000();
 
                                 case enumProjectedReference.UTM:

@@ -126,11 +126,11 @@ namespace DRAMELIO.Vector.BasicMapExtent
             {
                 IWorkspaceFactory pWorkspaceFactory = WorkspaceFactoryUtil.CreateFromPath(CurrentCheckDataSource.FullPath);
                 comReleaser.ManageLifetime(pWorkspaceFactory);
-                IWorkspace pWorkspace = pWorkspaceFactory.OpenWorkspaceExt(CurrentCheckDataSource.FullPath);
+                IWorkspace pWorkspace = pWorkspaceFactory.OpenWorkspace(CurrentCheckDataSource.FullPath);
                 comReleaser.ManageLifetime(pWorkspace);
                 GeoObjectValue.DatasetObjectValue datasetObject = InnerOutLineObject.DatasetObjects.DefaultIfEmpty(null).FirstOrDefault();
                 if (datasetObject == null) throw new Exception("内图廓线对象为空,无法检查");
-                IFeatureClass featClass = pWorkspace.OpenFeatureClassExt(datasetObject.Name);
+                IFeatureClass featClass = pWorkspace.OpenFeatureClass(datasetObject.Name);
                 comReleaser.ManageLifetime(featClass);
                 if (featClass.ShapeType != esriGeometryType.esriGeometryPolyline)
                 {
@@ -140,12 +140,12 @@ namespace DRAMELIO.Vector.BasicMapExtent
                 comReleaser.ManageLifetime(queryFilter);
                 // All features matching the where clause are unioned into one geometry. Each shape
                 // copy is registered with the releaser so it is freed when the using block ends.
-                IGeometry mergeGeo = featClass.QueryFeature(queryFilter, true).Select(feature =>
+                IGeometry mergeGeo = GeometryUtil.UnionGeometry(featClass.QueryFeature(queryFilter, true).Select(feature =>
                 {
                     var geo = feature.ShapeCopy;
                     comReleaser.ManageLifetime(geo);
                     return geo;
-                }).UnionGeometry();
+                }));
                 // An empty selection or a union that yields no geometry stops the check here,
                 // before any corner is computed.
                 if ( mergeGeo== null || mergeGeo.IsEmpty)
@@ -322,7 +322,7 @@ namespace DRAMELIO.Vector.BasicMapExtent
                     }
                     else if(CRSType == enumCRSType.PCRS)
                     {
-                        var isEarth2Sea=BasicMapName.GetEarthDirection(dataName)==enumEarthDirection.vector;
+                        var isEarth2Sea=BasicMapName.GetEarthDirection(dataName)==enumEarthDirection.N;
                         switch (PCS)
                         {
                             case enumProjectedReference.GaussKruger_3_Degree:
@@ -330,14 +330,14 @@ namespace DRAMELIO.Vector.BasicMapExtent
                                 // the 6-degree case passes false. Keep that pairing if zones are
                                 // added.
                                 double centralMedian = BasicMapName.GetCentralMeridian(dataName, true);
-                                dataSRS = SpatialReferenceUtil.CreateCGCS2000_GK(centralMedian, enumGKProjectZoneType.DEGREE_3, CoordinateWithZoneNum);
+                                dataSRS = SpatialReferenceUtil.CreateCGCS2000_GK(centralMedian, enumGKProjectZoneType.Degree_3, CoordinateWithZoneNum);
                                  // The Gauss-Kruger cases always return CGCS2000 as the geographic
                                  // base, and the UTM case returns WGS1984.
                                  return SpatialReferenceUtil.CreateCGCS2000();
 
                             case enumProjectedReference.GaussKruger_6_Degree:
                                 double centralMedian2 = BasicMapName.GetCentralMeridian(dataName, false);
-                                dataSRS = SpatialReferenceUtil.CreateCGCS2000_GK(centralMedian2, enumGKProjectZoneType.DEGREE_6, CoordinateWithZoneNum);
+                                dataSRS = SpatialReferenceUtil.CreateCGCS2000_GK(centralMedian2, enumGKProjectZoneType.Degree_6, CoordinateWithZoneNum);
                                 return SpatialReferenceUtil.CreateCGCS2000();
 
                             case enumProjectedReference.UTM:

@@ -95,7 +95,7 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
                     {
                         // All border shapes are merged into one geometry so a single buffer and
                         // one spatial filter can cover every sheet.
-                        mCPTL = shapes.UnionGeometry();
+                        mCPTL = GeometryUtil.UnionGeometry(shapes);
                     }
                 }
 
@@ -411,7 +411,7 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
             {
                 Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Failed, enumMessageType.Error, $"为图层{featureClass.GetName()}构建空间索引时失败" + ex.Message, 100);
             }
-            return featureIndex;
+            return featureIndex as IIndexQuery2;
         }
         /// <summary>
         /// 如果相邻的两要素对应应比较的字段属性值一致，认为该相邻要素不合理，记录该检查项
@@ -449,7 +449,7 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
                         {
                             // After the continue, the release of secondFeature further down is
                             // skipped for this feature.
-                            Marshal.ReleaseComObject(pGeo);
+                            ComReleaser.ReleaseCOMObject(pGeo);
                             continue;
                         }
 
@@ -461,15 +461,15 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
                         mIdDic.Add(secondFeature.OID + "_" + feature.OID, "");
                         mIdDic.Add(feature.OID + "_" + secondFeature.OID, "");
                     }
-                    Marshal.ReleaseComObject(secondFeature);
+                    ComReleaser.ReleaseCOMObject(secondFeature);
                 }
                 if (queryFilter != null)
                 {
-                    Marshal.ReleaseComObject(queryFilter);
+                    ComReleaser.ReleaseCOMObject(queryFilter);
                 }
                 if (featureCursor != null)
                 {
-                    Marshal.ReleaseComObject(featureCursor);
+                    ComReleaser.ReleaseCOMObject(featureCursor);
                 }
             }
             catch (Exception ex)
@@ -617,7 +617,7 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
                     }
                     // Only the cursor is released. The returned features stay alive, since their
                     // shapes are still needed for the border union.
-                    Marshal.FinalReleaseComObject(originalCursor);
+                    ComReleaser.ReleaseCOMObject(originalCursor);
 
                 }
             }

@@ -271,12 +271,12 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
                             // or because nothing matched, the later loop treats that as "keep
                             // all".
                             processedIDs.Add(feature.OID.ToString());
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(feature);
+                            ComReleaser.ReleaseCOMObject(feature);
                         }
 
                         if (cursor != null)
                         {
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(cursor);
+                            ComReleaser.ReleaseCOMObject(cursor);
                         }
                     }
                     // Each call gets its own temp geodatabase name. The fixed names "dissolve" and
@@ -347,12 +347,12 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
                     while ((feature1 = cursorTempGt1.NextFeature()) != null)
                     {
                         idListGt1Temp.Add(feature1.OID.ToString());
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(feature1);
+                        ComReleaser.ReleaseCOMObject(feature1);
                     }
 
                     if (cursorTempGt1 != null)
                     {
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(cursorTempGt1);
+                        ComReleaser.ReleaseCOMObject(cursorTempGt1);
                     }
 
                     #endregion
@@ -393,12 +393,12 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
                                 dic.Add(targetKey, list);
                             }
                         }
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(feature2);
+                        ComReleaser.ReleaseCOMObject(feature2);
                     }
 
                     if (cursorTemp != null)
                     {
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(cursorTemp);
+                        ComReleaser.ReleaseCOMObject(cursorTemp);
                     }
 
                     #endregion
@@ -586,7 +586,7 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
                         feature = cursor.NextFeature();
                     }
 
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(cursor);
+                    ComReleaser.ReleaseCOMObject(cursor);
                 }
 
             }

@@ -68,7 +68,7 @@ namespace DRAMELIO.Vector.ContourRiver
                 }
                 catch
                 {
-                    this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.运行中, enumMessageType.Error, "河流图层" + riverClassname + "不存在，请核查", runningRate: 15);
+                    this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.运行中, enumMessageType.Error, "河流图层" + riverClassname + "不存在，请核查", progress: 15);
                     CheckRecord errRecord1 = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.ErrorAlert, enumFaultType.空间, "河流图层" + riverClassname + "不存在，请核查", 1, null);
                     RecordCollection.Add(errRecord1);
                     return false;
@@ -83,7 +83,7 @@ namespace DRAMELIO.Vector.ContourRiver
                 }
                 catch
                 {
-                    this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.运行中, enumMessageType.Error, "等高线图层" + contourFeaClassValue + "不存在，请核查", runningRate: 15);
+                    this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.运行中, enumMessageType.Error, "等高线图层" + contourFeaClassValue + "不存在，请核查", progress: 15);
                     CheckRecord errRecord2 = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.ErrorAlert, enumFaultType.空间, "等高线图层" + contourFeaClassValue + "不存在，请核查", 1, null);
                     RecordCollection.Add(errRecord2);
                     return false;
@@ -93,7 +93,7 @@ namespace DRAMELIO.Vector.ContourRiver
                 int elevValueFieldIndex = contourFeaClass.FindField(ElevFieldName);
                 if (elevValueFieldIndex < 0)
                 {
-                    this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.运行中, enumMessageType.Error, "等高线高程字段" + ElevFieldName + "不存在，请核查", runningRate: 15);
+                    this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.运行中, enumMessageType.Error, "等高线高程字段" + ElevFieldName + "不存在，请核查", progress: 15);
                     CheckRecord errRecord3 = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.ErrorAlert, enumFaultType.空间, "等高线高程字段" + ElevFieldName + "不存在，请核查", 1, null);
                     RecordCollection.Add(errRecord3);
                     return false;
@@ -117,7 +117,7 @@ namespace DRAMELIO.Vector.ContourRiver
             {
                 CheckRecord errRecord3 = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.ErrorAlert, enumFaultType.空间, "检查异常结束。", 1, null);
                 RecordCollection.Add(errRecord3);
-                this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.运行中, enumMessageType.Error, "检查失败,原因:" + ex.Message + ",位置:" + ex.StackTrace, runningRate: 90);
+                this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.运行中, enumMessageType.Error, "检查失败,原因:" + ex.Message + ",位置:" + ex.StackTrace, progress: 90);
                 return false;
             }
             return true;
@@ -229,7 +229,7 @@ namespace DRAMELIO.Vector.ContourRiver
                             }
                         }
                         //释放对象
-                        Marshal.ReleaseComObject(contourFeature);
+                        ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(contourFeature);
                     }
                     // Rivers that cross no contour are left out, so they can never be reported.
                     if (insecPoiInfos.Count > 0)
@@ -243,23 +243,23 @@ namespace DRAMELIO.Vector.ContourRiver
                     }
                     // COM objects are released inside the loop, so that ArcObjects handles do not
                     // pile up across large feature classes.
-                    Marshal.ReleaseComObject(riverFeature);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(riverFeature);
                     if (contourFeaCursor != null)
                     {
-                        Marshal.ReleaseComObject(contourFeaCursor);
+                        ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(contourFeaCursor);
                     }
                     if (contourSpaFilter != null)
                     {
-                        Marshal.ReleaseComObject(contourSpaFilter);
+                        ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(contourSpaFilter);
                     }
                 }
                 if (riverFeaCursor != null)
                 {
-                    Marshal.ReleaseComObject(riverFeaCursor);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(riverFeaCursor);
                 }
                 if (riverQueryFilter != null)
                 {
-                    Marshal.ReleaseComObject(riverQueryFilter);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(riverQueryFilter);
                 }
                 return cRInfos;
             }
@@ -267,7 +267,7 @@ namespace DRAMELIO.Vector.ContourRiver
             {
                 CheckRecord errRecord3 = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.ErrorAlert, enumFaultType.空间, "获取河流与等高线相关信息失败。", 1, null);
                 RecordCollection.Add(errRecord3);
-                this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.运行中, enumMessageType.Error, "获取河流与等高线相关信息失败，原因:" + ex.Message + ",位置:" + ex.StackTrace, runningRate: 90);
+                this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.运行中, enumMessageType.Error, "获取河流与等高线相关信息失败，原因:" + ex.Message + ",位置:" + ex.StackTrace, progress: 90);
                 // Returning null instead of an empty list tells the caller that reading failed.
                 // The error record has already been added at this point.
                 return null;

@@ -11,11 +11,14 @@ using DRAMELIO.Check.BoundaryApplyCheckOperator;
 using DRAMELIO.Check.Topology;
 using DRAMELIO.Check.PointMatch;
 using DRAMELIO.Data.ArcGIS;
+using DRAMELIO.Data.ArcGIS.Extension;
 using DRAMELIO.Vector.Dangles.Enum;
 using DRAMELIO.Check.PriorCheck;
 
 namespace DRAMELIO.Vector.Dangles
 {
+    [Operator("李明", "悬挂点检查", "513b4059-cde6-4a1a-8aba-13806afc2dd7", "F01",
+        "/", Remark = "检查线要素类中是否存在悬挂点", Category = "拓扑关系")]
     [VersionAttribute("李明", "20210112", "新增检查线要素类中是否存在悬挂点功能")]
     [VersionAttribute("李明", "20210228", "修改BUG：拓扑检查导出数据时会自动加入节点，因此，如果在拓扑临时数据库中判断悬挂点会误报；新增拓扑错误溯源功能")]
     [VersionAttribute("李明", "20210302", "多层合并检查时，不合并数据会重复报出错误，因此，修改整个算子为先合并数据，再检查")]
@@ -24,9 +27,7 @@ namespace DRAMELIO.Vector.Dangles
     [VersionAttribute("李明", "20210401", "判断某个点是否是悬挂点时，空间查询耗时较长；改进为先建立空间索引，再进行空间查询")]
     [VersionAttribute("李明", "20210419", "大数据量（50万要素）情况下，使用按距离分块验证拓扑")]
     [VersionAttribute("李明", "20210526", "修改参数说明，修改边界过滤")]
-    [Operator("李明", "悬挂点检查", "513b4059-cde6-4a1a-8aba-13806afc2dd7", "F01",
-        "/", Remark = "检查线要素类中是否存在悬挂点", Category = "拓扑关系")]
-    public class DanglesOp : BoundaryApplyCheckOperator.BoundaryApplyCheckOperator
+    public class DanglesOp : DRAMELIO.Check.BoundaryApplyCheckOperator.BoundaryApplyCheckOperator
     {
         #region Parameters
         [Parameter("检查对象", typeof(GeoObjectValue), "常规设置",
@@ -515,14 +516,14 @@ namespace DRAMELIO.Vector.Dangles
                             // The merged feature stores its source OID in a field, so the value is
                             // parsed back to an int.
                             originOID = int.Parse(feature2.Value[oidIdx].ToString());
-                            Marshal.FinalReleaseComObject(feature2);
+                            ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(feature2);
                         }
                         if (error.DestinationOID > 0)
                         {
                             IFeature feature2 = fc2.GetFeature(error.DestinationOID);
                             destinationClssName = (feature2.Value[fcIdx]).ToString();
                             destinationOID = int.Parse(feature2.Value[oidIdx].ToString());
-                            Marshal.FinalReleaseComObject(feature2);
+                            ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(feature2);
                         }
 
                         traceTopologyErrorFeatureList.Add(new CustomTopologyErrorFeature(originClssName, originOID, destinationClssName,
@@ -588,8 +589,8 @@ namespace DRAMELIO.Vector.Dangles
                                 pointCollection.Add(pointCollection.Create(feat.OID, featClss.GetName(), tPoint.X, tPoint.Y));
                                 // The from and to points are released as soon as their coordinates
                                 // are copied into the collection.
-                                Marshal.FinalReleaseComObject(fPoint);
-                                Marshal.FinalReleaseComObject(tPoint);
+                                ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(fPoint);
+                                ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(tPoint);
                             }
 
                         }
@@ -606,8 +607,8 @@ namespace DRAMELIO.Vector.Dangles
                 }
                 finally
                 {
-                    if (cursor != null) Marshal.FinalReleaseComObject(cursor);
-                    if (filter != null) Marshal.FinalReleaseComObject(filter);
+                    if (cursor != null) ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(cursor);
+                    if (filter != null) ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(filter);
                 }
             }
             #endregion
@@ -665,14 +666,14 @@ namespace DRAMELIO.Vector.Dangles
                 //如果是边界点，则不管
                 if (IsUseBoundary && BoundaryLine != null && checkPt.IsOnLineAnywhere(BoundaryLine, this.PointOnPolylineDistThreshold * 10))
                 {
-                    Marshal.FinalReleaseComObject(checkPt);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(checkPt);
                     continue;
                 }
 
                 var record = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.igcFaultType,
                     enumFaultType.igcError, $"层[{pt.FeatureClassName}]此处存在悬挂点", 1, checkPt);
                 rstCheckRecords.Add(record);
-                Marshal.FinalReleaseComObject(checkPt);
+                ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(checkPt);
             }
             Log(enumOperatorState.igcProcessing, enumMessageType.igcInformative, $"过滤错误成功", (int)CurrentProgress);
             #endregion
@@ -685,7 +686,7 @@ namespace DRAMELIO.Vector.Dangles
             {
                 // The feature classes opened for point matching are released here. They are not
                 // reused after this method returns.
-                if (fc != null) Marshal.FinalReleaseComObject(fc);
+                if (fc != null) ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(fc);
             }
             pointCollection.Release();
             GC.Collect();
@@ -705,15 +706,15 @@ namespace DRAMELIO.Vector.Dangles
                     var feature2 = featC.GetFeature(points[j].FeatureId);
 
                     // Equality is judged on the class's custom fields only.
-                    var fieldNames = FeatureClassUtil.GetCustomFieldNames(featC);
+                    var fieldNames = FeatureClassExt.GetCustomFieldNames(featC);
                     if (feature1.EqualTo(feature2, fieldNames))
                     {
-                        Marshal.FinalReleaseComObject(feature1);
-                        Marshal.FinalReleaseComObject(feature2);
+                        ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(feature1);
+                        ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(feature2);
                         return true;
                     }
-                    Marshal.FinalReleaseComObject(feature1);
-                    Marshal.FinalReleaseComObject(feature2);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(feature1);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(feature2);
                 }
             }
 
@@ -804,13 +805,13 @@ namespace DRAMELIO.Vector.Dangles
             // leaves it.
             foreach (var fc in fcDict.Values)
             {
-                if (fc != null) Marshal.FinalReleaseComObject(fc);
+                if (fc != null) ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(fc);
             }
             if (featureIndexDict != null)
             {
                 foreach (var indexIdx in featureIndexDict.Values)
                 {
-                    if (indexIdx != null) Marshal.FinalReleaseComObject(indexIdx);
+                    if (indexIdx != null) ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(indexIdx);
                 }
             }
             GC.Collect();
@@ -863,8 +864,8 @@ namespace DRAMELIO.Vector.Dangles
             if (pPoint.IsOnLine(polyline, esriGeometryHitPartType.esriGeometryPartEndpoint, XYTolerance) && !pPoint.IsOnLine(polyline2, GeometryHitPartType, PointOnPolylineDistThreshold)) isDangle = true;
             if (pPoint.IsOnLine(polyline2, esriGeometryHitPartType.esriGeometryPartEndpoint, XYTolerance) && !pPoint.IsOnLine(polyline, GeometryHitPartType, PointOnPolylineDistThreshold)) isDangle = true;
 
-            Marshal.FinalReleaseComObject(feature);
-            Marshal.FinalReleaseComObject(feature2);
+            ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(feature);
+            ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(feature2);
             return isDangle;
         }
 
@@ -902,16 +903,16 @@ namespace DRAMELIO.Vector.Dangles
                         // points.
                         if (!pPoint.IsOnLine(polyline, this.GeometryHitPartType, this.PointOnPolylineDistThreshold))
                         {
-                            if (cursor != null) Marshal.FinalReleaseComObject(cursor);
-                            Marshal.FinalReleaseComObject(pEnve);
+                            if (cursor != null) ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(cursor);
+                            ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(pEnve);
                             return true;
                         }
                     }
                     feature = cursor.NextFeature();
                 }
-                if (cursor != null) Marshal.FinalReleaseComObject(cursor);
+                if (cursor != null) ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(cursor);
             }
-            Marshal.FinalReleaseComObject(pEnve);
+            ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(pEnve);
             return false;
         }
 
@@ -937,22 +938,22 @@ namespace DRAMELIO.Vector.Dangles
                     //跳过自己
                     if (topoError.OriginClassName == dataset.Name && topoError.OriginOID == feature.OID)
                     {
-                        Marshal.FinalReleaseComObject(feature);
+                        ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(feature);
                         continue;
                     }
                     if (feature.Shape != null && feature.Shape is IPolyline polyline)
                     {
                         if (!pPoint.IsOnLine(polyline, this.GeometryHitPartType, this.PointOnPolylineDistThreshold))
                         {
-                            Marshal.FinalReleaseComObject(feature);
-                            Marshal.FinalReleaseComObject(pEnve);
+                            ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(feature);
+                            ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(pEnve);
                             return true;
                         }
                     }
-                    Marshal.FinalReleaseComObject(feature);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(feature);
                 }
             }
-            Marshal.FinalReleaseComObject(pEnve);
+            ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(pEnve);
             return false;
         }
         /// <summary>
@@ -970,7 +971,7 @@ namespace DRAMELIO.Vector.Dangles
                 // One index per dataset, built with that dataset's where clause, so only filtered
                 // features are candidates.
                 indexDict[dataset.Name] = featureClasses[dataset.Name].BuildIndex(queryFilter);
-                Marshal.FinalReleaseComObject(queryFilter);
+                ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(queryFilter);
             }
             return indexDict;
         }

@@ -363,7 +363,7 @@ namespace DRAMELIO.Vector.ExceedBoundary
                     // This boundary copy is used only for filtering. GenerateCheckRecords fetches
                     // its own boundary through GetUnionBoundaryPolygon.
                     if (boundaryPolygon != null)
-                        Marshal.FinalReleaseComObject(boundaryPolygon);
+                        ComReleaser.ReleaseCOMObject(boundaryPolygon);
                 }
                 catch (Exception ex)
                 {
@@ -407,7 +407,7 @@ namespace DRAMELIO.Vector.ExceedBoundary
             foreach (var featureClass in featureClasses)
             {
                 if(featureClass.Item1 !=null)
-                    Marshal.FinalReleaseComObject(featureClass.Item1);
+                    ComReleaser.ReleaseCOMObject(featureClass.Item1);
             }
 
 
@@ -536,7 +536,7 @@ namespace DRAMELIO.Vector.ExceedBoundary
                     {
                         // Only the Difference result is a new object created here. For areas the
                         // collection is the error's own shape.
-                        Marshal.FinalReleaseComObject(pointCollection);
+                        ComReleaser.ReleaseCOMObject(pointCollection);
                     }
                 }
 
@@ -549,7 +549,7 @@ namespace DRAMELIO.Vector.ExceedBoundary
 
             //释放边界占用的内存
             if (boundaryPolygon != null)
-                Marshal.FinalReleaseComObject(boundaryPolygon);
+                ComReleaser.ReleaseCOMObject(boundaryPolygon);
 
             return records;
         }

@@ -78,14 +78,14 @@ namespace DRAMELIO.Vector.GeometryError
                     // caught here.
                     if (!IsOutputShortSegment && proInfo.Contains("短线段"))
                     {
-                        Marshal.ReleaseComObject(row);
+                        ComReleaser.ReleaseCOMObject(row);
                         continue;
                     }
 
 
                     if (!IsOutputSelfIntersection && proInfo.Contains("自相交"))
                     {
-                        Marshal.ReleaseComObject(row);
+                        ComReleaser.ReleaseCOMObject(row);
                         continue;
                     }
 
@@ -94,7 +94,7 @@ namespace DRAMELIO.Vector.GeometryError
                     // dataset name exactly, since Contains is case-sensitive.
                     if (proInfo == "自相交" && IsOutputSelfIntersection && !string.IsNullOrWhiteSpace(CheckLayerName) && !sps.Contains((featureClass as IDataset)?.Name))
                     {
-                        Marshal.ReleaseComObject(row);
+                        ComReleaser.ReleaseCOMObject(row);
                         continue;
                     }
 
@@ -106,15 +106,15 @@ namespace DRAMELIO.Vector.GeometryError
                         string msg = $"[{(featureClass as IDataset)?.Name}]层无法找到要素[{oid}]。";
                         CheckRecord record = CheckRecord.Create(base.CurrentCheckDataSource, base.CurrentCheckRule, enumRecordType.Exception, enumFaultType.Other, msg, minProgress);
                         RecordCollection.Add(record);
-                        Marshal.ReleaseComObject(row);
+                        ComReleaser.ReleaseCOMObject(row);
                         continue;
                     }
 
                     string message = $"[{(featureClass as IDataset)?.Name}]层要素[{feature.OID}]是{proInfo}，请用ArcGIS的检查几何和修复几何工具处理。";
                     CheckRecord checkLog = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.Fault, enumFaultType.Other, message, minProgress, GetGeometryCenter(feature.Shape));
                     this.RecordCollection.Add(checkLog);
-                    Marshal.ReleaseComObject(row);
-                    Marshal.ReleaseComObject(feature);
+                    ComReleaser.ReleaseCOMObject(row);
+                    ComReleaser.ReleaseCOMObject(feature);
                 }
             }
         }
@@ -221,7 +221,7 @@ namespace DRAMELIO.Vector.GeometryError
                         CheckRecord checkLog = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.Fault, enumFaultType.Other, message, 1);
                         this.RecordCollection.Add(checkLog);
                         if (feature != null)
-                            Marshal.ReleaseComObject(feature);
+                            ComReleaser.ReleaseCOMObject(feature);
                         continue;
                     }
 
@@ -245,7 +245,7 @@ namespace DRAMELIO.Vector.GeometryError
                                 {
                                     // This path continues the loop directly, so the feature is
                                     // released here first.
-                                    Marshal.ReleaseComObject(feature);
+                                    ComReleaser.ReleaseCOMObject(feature);
                                     continue;
                                 }
 
@@ -257,7 +257,7 @@ namespace DRAMELIO.Vector.GeometryError
                     }
 
                     if (feature != null)
-                        Marshal.ReleaseComObject(feature);
+                        ComReleaser.ReleaseCOMObject(feature);
 
                     // Every 3000 features, a forced collection lets finalizers release COM
                     // wrappers that are no longer referenced, on top of the explicit releases.
@@ -267,7 +267,7 @@ namespace DRAMELIO.Vector.GeometryError
                         GC.WaitForPendingFinalizers();
                     }
                 }
-                if (fCursor != null) Marshal.ReleaseComObject(fCursor);
+                if (fCursor != null) ComReleaser.ReleaseCOMObject(fCursor);
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
             }

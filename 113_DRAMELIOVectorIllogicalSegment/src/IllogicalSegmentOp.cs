@@ -30,6 +30,8 @@ namespace DRAMELIO.Vector.IllogicalSegment
         /////////////////////////////////////////////////////////////
 
         #region 规则属性 - 常规设置
+        private const int conRuleCategoryDisplayOrder = 1;
+
 
         [Parameter("检查对象", typeof(GeoObjectValue), "常规设置", "要检查的要素类，支持线或面图层"
             , enumParameterType.GeoObject, CategoryDisplayOrder = conRuleCategoryDisplayOrder, DisplayOrder = conRuleCategoryDisplayOrder)]
@@ -454,9 +456,9 @@ namespace DRAMELIO.Vector.IllogicalSegment
                     // Each feature and its shape are released at the end of every pass, instead of
                     // waiting for the garbage collector.
                     if (geo != null)
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(geo);
+                        ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(geo);
                     if (feature != null)
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(feature);
+                        ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(feature);
                 }
 
                 //过滤边界上的检查错误
@@ -556,7 +558,7 @@ namespace DRAMELIO.Vector.IllogicalSegment
                 while ((boundaryFeature = featureCursor.NextFeature()) != null)
                 {
                     (boundaryGeometryBag as IGeometryCollection).AddGeometry(boundaryFeature.Shape);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(boundaryFeature);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(boundaryFeature);
                 }
             }
             catch (Exception ex)
@@ -570,17 +572,17 @@ namespace DRAMELIO.Vector.IllogicalSegment
                 // is unlocked before it is released. The shapes already in the bag stay in use
                 // after this.
                 if (featureCursor != null)
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(featureCursor);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(featureCursor);
                 if (queryFilter != null)
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(queryFilter);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(queryFilter);
                 if (boundaryFeatureClass != null)
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(boundaryFeatureClass);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(boundaryFeatureClass);
                 if (boundaryFeatWorkspace != null)
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(boundaryFeatWorkspace);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(boundaryFeatWorkspace);
                 if (workspaceFactory != null)
                 {
                     WorkspaceFactoryExt.UnLock(workspaceFactory);
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(workspaceFactory);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(workspaceFactory);
                 }
                 System.GC.Collect();
 

@@ -439,7 +439,7 @@ namespace DRAMELIO.Vector.LineAreaRelation
                     // The difference is the part of the check feature not covered by the merged
                     // related geometry. A non-empty result means the feature is not wholly
                     // covered.
-                    IGeometry resultGeometry = geometry.DifferenceTopologicalOperator(relatedGeometry);
+                    IGeometry resultGeometry = GeometryUtil.DifferenceTopologicalOperator(geometry, relatedGeometry);
                     if (resultGeometry != null && !resultGeometry.IsEmpty)
                     {
                         string self_defination_msg = "图层" + checkObjectFeatureClass.GetName() + "中ID为" + int32_ID.ToString() + "的要素未被图层" + relatedObjectFeatureClass.GetName() + "整体包含";
@@ -781,7 +781,7 @@ namespace DRAMELIO.Vector.LineAreaRelation
                             comReleaser2.ManageLifetime(geometryBag);
 
                             IGeometry relatedGeometry = GeometryUtil.GeometryBagToGeometry((relatedObjectFeatureClass as IGeoDataset).SpatialReference, relatedObjectFeatureClass.ShapeType, geometryBag);
-                            IGeometry resultGeometry = geometry.DifferenceTopologicalOperator(relatedGeometry);
+                            IGeometry resultGeometry = GeometryUtil.DifferenceTopologicalOperator(geometry, relatedGeometry);
                             comReleaser2.ManageLifetime(relatedGeometry);
                             comReleaser2.ManageLifetime(resultGeometry);
 
@@ -1300,7 +1300,7 @@ namespace DRAMELIO.Vector.LineAreaRelation
                     var sss = ss?.OpenWorkspace(databasePath);
                     if (sss != null)
                     {
-                        Marshal.ReleaseComObject(sss);
+                        ComReleaser.ReleaseCOMObject(sss);
                     }
                     try
                     {
@@ -1571,7 +1571,7 @@ namespace DRAMELIO.Vector.LineAreaRelation
                                 comReleaser1.ManageLifetime(resultGeometry);
                                 try
                                 {
-                                    resultGeometry = checkGeometry.DifferenceTopologicalOperator(clipCheckFeature.Shape);
+                                    resultGeometry = GeometryUtil.DifferenceTopologicalOperator(checkGeometry, clipCheckFeature.Shape);
                                 }
                                 catch (Exception ex)
                                 {
@@ -1811,7 +1811,7 @@ namespace DRAMELIO.Vector.LineAreaRelation
 
                         // Only the 1-dimensional intersection is measured, which is the shared
                         // length. For polygon check features this is the shared boundary length.
-                        IGeometry intersectGeometry = geometryTop.GetIntersectGeometry(relatedGeometry, esriGeometryDimension.esriGeometry1Dimension);
+                        IGeometry intersectGeometry = GeometryUtil.GetIntersectGeometry(geometryTop, relatedGeometry, esriGeometryDimension.esriGeometry1Dimension);
 
                         if (MinAreaOrLength != -1)
                         {
@@ -1946,7 +1946,7 @@ namespace DRAMELIO.Vector.LineAreaRelation
             geoobjs[CurrentCheckDataSource.FullPath].AddDatasetObjValue(checkDatasetObject.Name, enumDatasetType.FeatureLayer, checkDatasetObject.Wherecause);
             geoobjs[CurrentCheckDataSource.FullPath].AddDatasetObjValue(relatedDatasetObject.Name, enumDatasetType.FeatureLayer, relatedDatasetObject.Wherecause);
 
-            TopologyCheckTool topologyCheckTool = new TopologyCheckTool(geoobjs, this.TempDirectory, topologyRules,
+            TopologyCheckTool topologyCheckTool = new TopologyCheckTool(geoobjs, TempDirectory, topologyRules,
                 Log, this.CurrentProgress, this.CurrentProgress + eachProcess, CurrentCheckDataSource, CurrentCheckRule, true);
 
             Dictionary<TopologyRuleDescription, List<CustomTopologyErrorFeature>> topoErrors;
@@ -2098,7 +2098,7 @@ namespace DRAMELIO.Vector.LineAreaRelation
                  relatedDatasetObject.Wherecause,
                  checkObjectFeatureClass,
                  checkDatasetObject.Wherecause,
-                 esriLayerSelectionMethod.esriLayerSelectionMethodNewSelection);
+                 esriLayerSelectionMethod.esriLayerSelectionMethodNewSelection, -1);
 
                 Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.running, enumMessageType.normal, "已成功获取相关要素", 90);
                 IEnumIDs enumIDs = disjointFeatureSelection.IDs;

@@ -725,14 +725,14 @@ namespace LineAreaRelationGP
                             string.Format("图层[{0}]要素{1}未在图层[{2}]中找到相关({3})要素。",
                             checkDataObject.Name, error.OriginOID,
                             relatedDatasetObject.Name, EnumTool.GetDisplayName(SpatialRelation)),
-                            flagIndex: 1, shape: clipGeometry));
+                            faultCount: 1, geometry: clipGeometry));
                     currentErrorNum++;
                     // The summary record is written once the count reaches the limit. For example,
                     // with a limit of 500, it follows the 500th error record.
                     if (currentErrorNum >= MaxAllowResultNum)
                     {
                         RecordCollection.Add(CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.Error, enumFaultType._0, string.Format("图层[{0}]与图层[{1}]{2}检查存在批量性错误。",
-                            checkDataObject.Name, relatedDatasetObject.Name, EnumTool.GetDisplayName(SpatialRelation)), shape: error.Shape));
+                            checkDataObject.Name, relatedDatasetObject.Name, EnumTool.GetDisplayName(SpatialRelation)), geometry: error.Shape));
                         break;
                     }
                 }
@@ -993,7 +993,7 @@ namespace LineAreaRelationGP
                     var errorDescription = string.Format("图层{0}要素{1}与图层{2}中要素不相关({3})。", checkObject.Name, errorFeature.OID,
                         relatedObject.Name, EnumTool.GetDisplayName(SpatialRelation));
                     var record = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error, enumFaultType._0,
-                        errorDescription, flagIndex: 0, shape: errorFeature.ShapeCopy);
+                        errorDescription, faultCount: 0, geometry: errorFeature.ShapeCopy);
                     this.RecordCollection.Add(record);
                     currentErrorNum++;
                     // This summary is added once the count goes above the limit. For example, with
@@ -1001,7 +1001,7 @@ namespace LineAreaRelationGP
                     if (currentErrorNum > MaxAllowResultNum)
                     {
                         var recordIn = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error, enumFaultType._0,
-                            $"图层{checkObject.Name}中要素与图层{relatedObject.Name}{EnumTool.GetDisplayName(SpatialRelation)}检查存在批量性错误。", shape: errorFeature.Shape);
+                            $"图层{checkObject.Name}中要素与图层{relatedObject.Name}{EnumTool.GetDisplayName(SpatialRelation)}检查存在批量性错误。", geometry: errorFeature.Shape);
                         this.RecordCollection.Add(recordIn);
                         break;
                     }
@@ -1082,7 +1082,7 @@ namespace LineAreaRelationGP
                         var errorDescription = string.Format("图层{0}要素{1}与图层{2}不相关（{3}）。", checkObject.Name, checkFeature.OID,
                             relatedObject.Name, EnumTool.GetDisplayName(SpatialRelation));
                         RecordCollection.Add(CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.Error, enumFaultType._0,
-                            errorDescription, flagIndex: 1, shape: outputGeometry));
+                            errorDescription, faultCount: 1, geometry: outputGeometry));
                         if (relatedFeature != null) ComReleaser.ReleaseCOMObject(relatedFeature);
                         if (relatedFeatureGeometry != null) ComReleaser.ReleaseCOMObject(relatedFeatureGeometry);
                         outputErrorCount++;
@@ -1163,7 +1163,7 @@ namespace LineAreaRelationGP
                         $"要素{relatedIdStr}不相关({EnumTool.GetDisplayName(SpatialRelation)})。";
                     (outputGeometry as IPointCollection).AddPoint(GetGeometryCenter(checkGeometry));
                     RecordCollection.Add(CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule,
-                        enumRecordType.Error, enumFaultType._1, errorDescription, flagIndex: 1, shape: outputGeometry));
+                        enumRecordType.Error, enumFaultType._1, errorDescription, faultCount: 1, geometry: outputGeometry));
                     // The check geometry copy is released here. The multipoint goes into the
                     // record.
                     ComReleaser.ReleaseCOMObject(checkGeometry);
@@ -1171,7 +1171,7 @@ namespace LineAreaRelationGP
                     if (outputErrorCount >= MaxAllowResultNum)
                     {
                         RecordCollection.Add(CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule,
-                            enumRecordType.Error, enumFaultType._1, $@"检查图层{checkObject.Name}和相关图层{relatedObject.Name}存在系统性的要素不相关({EnumTool.GetDisplayName(SpatialRelation)})错误，总错误个数为{errorIds.Count}。", flagIndex: 1));
+                            enumRecordType.Error, enumFaultType._1, $@"检查图层{checkObject.Name}和相关图层{relatedObject.Name}存在系统性的要素不相关({EnumTool.GetDisplayName(SpatialRelation)})错误，总错误个数为{errorIds.Count}。", faultCount: 1));
                         break;
                     }
                 }

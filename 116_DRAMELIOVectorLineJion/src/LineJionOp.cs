@@ -249,7 +249,7 @@ namespace DRAMELIO.Vector.LineJion
             IList<LineNodeInfo> Polylinelist=new List<LineNodeInfo>();
             // Each line is taken through ShapeCopy, so later union and projection steps do not
             // change the stored features.
-            IFeatureCursor cursor = FeatureClassExt.QueryFeature(featureclass, queryFilter, true);
+            var cursor = FeatureClassExt.QueryFeature(featureclass, queryFilter, true);
             foreach (IFeature feature in cursor)
             {
                 LineNodeInfo info = new LineNodeInfo();
@@ -402,6 +402,23 @@ namespace DRAMELIO.Vector.LineJion
            pTop.Simplify();
            IPolyline poly = pTop as IPolyline;
            return poly;
+        }
+        /// <summary>
+        /// 将多部件线拆分为单部件线的集合
+        /// </summary>
+        private IGeometryCollection PolylineMultipartToSingle(IGeometryCollection polyline, bool isSimplify)
+        {
+            if (polyline == null) return null;
+            IGeometryCollection singles = new GeometryBagClass();
+            for (int i = 0; i < polyline.GeometryCount; i++)
+            {
+                IGeometryCollection single = new PolylineClass();
+                single.AddGeometry((polyline.get_Geometry(i) as ESRI.ArcGIS.esriSystem.IClone).Clone() as IGeometry);
+                (single as IGeometry).SpatialReference = (polyline as IGeometry).SpatialReference;
+                if (isSimplify) (single as ITopologicalOperator).Simplify();
+                singles.AddGeometry(single as IGeometry);
+            }
+            return singles;
         }
         //对线对象进行分解成单部件并存入记录的结构体中
         public void Pathinfolist(IList<LineNodeInfo> pPolylinelist)

@@ -225,12 +225,12 @@ namespace DRAMELIO.Vector.LineLineIntersect
             {
                 // The facility classes and indexes are released only after both checks have used
                 // them.
-                if (featureClass != null) Marshal.FinalReleaseComObject(featureClass);
+                if (featureClass != null) ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(featureClass);
             }
 
             foreach (var index in indexedFsssFeatureClasses.Values)
             {
-                if (index != null) Marshal.FinalReleaseComObject(index);
+                if (index != null) ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(index);
             }
 
             #endregion
@@ -259,7 +259,7 @@ namespace DRAMELIO.Vector.LineLineIntersect
                 featureIndexs[datasetObjectValue.Name] =
                     featureClasses[datasetObjectValue.Name].BuildIndex(queryFilter);
 
-                Marshal.FinalReleaseComObject(queryFilter);
+                ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(queryFilter);
             }
 
             return featureIndexs;
@@ -275,7 +275,7 @@ namespace DRAMELIO.Vector.LineLineIntersect
 
             // Each call exports into a new temporary geodatabase, so exports from earlier rules
             // are not reused.
-            TargetWorkSpacePath = CheckOperator.TempDirectory + "\\" + WorkspaceUtil.GetTempGdbName();
+            TargetWorkSpacePath = CheckOperator.TempDirectory + "\\" + WorkspaceUtil.GetTempMdbName();
 
             //获取要素类，设计导出的临时文件地理数据库路径以及设置临时feature class的名称
             var checkFeatureClass = FeatureClassUtil.GetFeatureClassDic(CheckObjectPath, CheckObject.DatasetNames)[ckObjectDatasetObjectValue.Name];
@@ -295,8 +295,8 @@ namespace DRAMELIO.Vector.LineLineIntersect
             TargetGeoObject.AddDatasetObjValue(TargetRelateFeatureClassName, reObjectDatasetObjectValue.Type,
                 reObjectDatasetObjectValue.Wherecause);
 
-            if (reFeatureClass != null) Marshal.ReleaseComObject(reFeatureClass);
-            if (checkFeatureClass != null) Marshal.ReleaseComObject(checkFeatureClass);
+            if (reFeatureClass != null) ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(reFeatureClass);
+            if (checkFeatureClass != null) ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(checkFeatureClass);
         }
 
         /// <summary>
@@ -398,8 +398,8 @@ namespace DRAMELIO.Vector.LineLineIntersect
 
                             allEndPoints.Add(fromEndPoint);
                             allEndPoints.Add(toEndPoint);
-                            Marshal.FinalReleaseComObject(fromEnd);
-                            Marshal.FinalReleaseComObject(toEnd);
+                            ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(fromEnd);
+                            ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(toEnd);
                         }
                     }
                     feature = featureCursor.NextFeature();
@@ -411,8 +411,8 @@ namespace DRAMELIO.Vector.LineLineIntersect
             }
             finally
             {
-                if (featureCursor != null) Marshal.FinalReleaseComObject(featureCursor);
-                if (queryFilter != null) Marshal.FinalReleaseComObject(queryFilter);
+                if (featureCursor != null) ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(featureCursor);
+                if (queryFilter != null) ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(queryFilter);
             }
         }
         
@@ -451,8 +451,8 @@ namespace DRAMELIO.Vector.LineLineIntersect
                     checkIds, relationIds, false, true);
             }
 
-            if (checkFeatureClass != null) Marshal.ReleaseComObject(checkFeatureClass);
-            if (relateFeatureClass != null) Marshal.ReleaseComObject(relateFeatureClass);
+            if (checkFeatureClass != null) ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(checkFeatureClass);
+            if (relateFeatureClass != null) ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(relateFeatureClass);
 
             return allEndPoints;
         }
@@ -566,7 +566,7 @@ namespace DRAMELIO.Vector.LineLineIntersect
                         enumRecordType.ERROR, enumFaultType.INTERSECT_POINT,
                         GetErrorDes(EnumIntersectPointType.SSJ, SSJFSSSConstraintType), 1, errPoint);
                     records2.Add(record);
-                    Marshal.FinalReleaseComObject(errPoint);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(errPoint);
                 }
 
                 Log(enumOperatorState.RUNNING, enumMessageType.NORMAL, "过滤错误成功", (int)CurrentProgress);
@@ -759,7 +759,7 @@ namespace DRAMELIO.Vector.LineLineIntersect
             //释放资源
             foreach (var fc in featureClasses.Values)
             {
-                if (fc != null) Marshal.FinalReleaseComObject(fc);
+                if (fc != null) ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(fc);
             }
 
             GC.Collect();
@@ -793,8 +793,8 @@ namespace DRAMELIO.Vector.LineLineIntersect
             var isKJIntersect = !(point.IsOnLineEndpoint(lineDestination, tol) ||
                                   point.IsOnLineEndpoint(lineOrigin, tol));
 
-            Marshal.FinalReleaseComObject(feaOrigin);
-            Marshal.FinalReleaseComObject(feaDestination);
+            ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(feaOrigin);
+            ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(feaDestination);
 
             return isKJIntersect;
         }
@@ -844,13 +844,13 @@ namespace DRAMELIO.Vector.LineLineIntersect
                         indexFsssFeatureClass.IntersectedFeatures(envelope, out var idArray);
                         if (idArray != null && !((Array)idArray).Length.Equals(0))
                         {
-                            Marshal.FinalReleaseComObject(envelope);
+                            ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(envelope);
                             // A facility was found. That breaks NOT_HAVE and meets HAVE, and
                             // IGNORE was already ruled out at the top of this method.
                             return fsssConstraintType != EnumFSSSConstraintType.HAVE;
                         }
 
-                        Marshal.FinalReleaseComObject(envelope);
+                        ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(envelope);
                         break;
                     //线类型不满足下列情况中的任意一种
                     //点在长2搜索半径宽2搜索半径的矩形框内且距离checkPoint点的距离小于限定搜索半径
@@ -874,16 +874,16 @@ namespace DRAMELIO.Vector.LineLineIntersect
                                 // only narrows the candidates.
                                 if (checkPoint.IsOnLineAnywhereExceptEndPoint(pl, FSSSSearchRadius))
                                 {
-                                    Marshal.FinalReleaseComObject(fea);
-                                    Marshal.FinalReleaseComObject(buffer);
+                                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(fea);
+                                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(buffer);
                                     return fsssConstraintType != EnumFSSSConstraintType.HAVE;
                                 }
                             }
 
-                            Marshal.FinalReleaseComObject(fea);
+                            ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(fea);
                         }
 
-                        Marshal.FinalReleaseComObject(buffer);
+                        ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(buffer);
                         break;
 
                     //用WithinFeature函数查找checkPoint是否在面类型要素内;(1)checkPoint在面类型要素上，可以找到面(2)checkPoint在面类型要素内，可以找到面(3)checkPoint在面类型要素外，查不到

@@ -263,7 +263,7 @@ namespace DRAMELIO.Vector.LineLineRelationGP
                         this.CurrentCheckRule,
                         enumRecordType.RuleFaultAndError,
                         enumFaultType.UnknowFaultType,
-                        $"空间查询（{spatialRelation.GetDisplayName()}）执行异常，详情请查看检查日志。",
+                        $"空间查询（{EnumTool.GetDisplayName(spatialRelation)}）执行异常，详情请查看检查日志。",
                         0,
                         null);
                     this.RecordCollection.Add(recordError);
@@ -297,7 +297,7 @@ namespace DRAMELIO.Vector.LineLineRelationGP
 
             foreach (var kyeValuePair in spatialRelations)
             {
-                Log(enumOperatorState.Error, enumMessageType.Info, $"开始执行{kyeValuePair.Key.GetDisplayDescription()}空间查询...", minProcess);
+                Log(enumOperatorState.Error, enumMessageType.Info, $"开始执行{EnumTool.GetDisplayDescription(kyeValuePair.Key)}空间查询...", minProcess);
                 _gpHelper.ModifyProcess(minProcess, minProcess + everyStep);
 
                 List<string> featureIds = new List<string>();
@@ -427,7 +427,7 @@ namespace DRAMELIO.Vector.LineLineRelationGP
             }
             catch (Exception ex)
             {
-                OutputException(ex, minProcess, $"{SpatialRelation.GetDisplayName()}检查失败");
+                OutputException(ex, minProcess, $"{EnumTool.GetDisplayName(SpatialRelation)}检查失败");
             }
             finally
             {
@@ -513,7 +513,7 @@ namespace DRAMELIO.Vector.LineLineRelationGP
                     if (errorNum >= MaxAllowResultNum)
                     {
                         RecordCollection.Add(CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.RuleFault,
-                            enumFaultType.UnknowFaultType, $"图层[{checkDatasetObject.Name}]与图层[{relatedDatasetObject.Name}]{SpatialRelation.GetDisplayName()}检查存在批量性错误。", 1, geometry));
+                            enumFaultType.UnknowFaultType, $"图层[{checkDatasetObject.Name}]与图层[{relatedDatasetObject.Name}]{EnumTool.GetDisplayName(SpatialRelation)}检查存在批量性错误。", 1, geometry));
 
                         break;
                     }
@@ -1019,7 +1019,7 @@ namespace DRAMELIO.Vector.LineLineRelationGP
                     string errorMsg = outMsgCallback?.Invoke(relatedDatasetObject.Name);
                     // A blank or missing callback result falls back to the default "not in this
                     // relation" message.
-                    errorMsg = string.IsNullOrWhiteSpace(errorMsg) ? $"和图层[{ relatedDatasetObject.Name}]中的要素不是({SpatialRelation.GetDisplayName()})关系" : errorMsg;
+                    errorMsg = string.IsNullOrWhiteSpace(errorMsg) ? $"和图层[{ relatedDatasetObject.Name}]中的要素不是({EnumTool.GetDisplayName(SpatialRelation)})关系" : errorMsg;
 
                     this.RecordCollection.Add(CheckRecord.Create(
                         this.CurrentCheckDataSource, this.CurrentCheckRule,
@@ -1037,7 +1037,7 @@ namespace DRAMELIO.Vector.LineLineRelationGP
                             this.CurrentCheckRule,
                             enumRecordType.RuleFault,
                             enumFaultType.UnknowFaultType,
-                            $"图层[{checkDatasetObject.Name}]与图层[{relatedDatasetObject.Name}]{SpatialRelation.GetDisplayName()}检查存在批量性错误。",
+                            $"图层[{checkDatasetObject.Name}]与图层[{relatedDatasetObject.Name}]{EnumTool.GetDisplayName(SpatialRelation)}检查存在批量性错误。",
                             0,
                             checkFeature.Shape);
                         this.RecordCollection.Add(recordError);

@@ -359,10 +359,10 @@ namespace DRAMELIO.Vector.LineOverlap
 
                         // Each feature is fully released after every error, matched or not, so COM
                         // references do not pile up across large error lists.
-                        Marshal.FinalReleaseComObject(feature1);
-                        Marshal.FinalReleaseComObject(feature2);
+                        ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(feature1);
+                        ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(feature2);
                     }
-                    Marshal.FinalReleaseComObject(featureClass);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(featureClass);
                 }
                 // Adds an equal share of the filtering budget for each layer. For example, with 20
                 // and 4 layers each layer adds 5, taking progress from 80 to 100 once all layers
@@ -375,14 +375,14 @@ namespace DRAMELIO.Vector.LineOverlap
 
             if (featureWorkspace != null
                 )
-                Marshal.FinalReleaseComObject(featureWorkspace);
+                ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(featureWorkspace);
 
             if (workspaceFactory != null)
             {
                 // The factory is unlocked before it is released, which frees the temporary
                 // workspace after the records are built.
                 WorkspaceFactoryExt.UnLock(workspaceFactory);
-                Marshal.FinalReleaseComObject(workspaceFactory);
+                ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(workspaceFactory);
             }
 
             return RecordCollection;

@@ -268,10 +268,10 @@ namespace DRAMELIO.Vector.PolygonGaps
             foreach (var featureClass in queriedFeatureClasses.Keys)
             {
                 if(featureClass!=null)
-                     System.Runtime.InteropServices.Marshal.FinalReleaseComObject(featureClass);
+                     ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(featureClass);
             }
             if (markPoint != null)
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(markPoint);
+                ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(markPoint);
             //需要在函数末尾令为100
             CurrentProgress = 100;
             Log(enumOperatorState.Start, enumMessageType.Info, "输出错误成功，面裂隙检查成功",(int)CurrentProgress);
@@ -357,11 +357,11 @@ namespace DRAMELIO.Vector.PolygonGaps
                 // Only the workspace and its factory are released here. The feature classes opened
                 // from the workspace are handed to the caller.
                 if (ws != null)
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(ws);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(ws);
                 if (wsf != null)
                 {
                     WorkspaceFactoryExt.UnLock(wsf);
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(wsf);
+                    ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(wsf);
                 }
             }
         }
@@ -462,12 +462,12 @@ namespace DRAMELIO.Vector.PolygonGaps
                             continue;
 
                         //面积过滤
-                        if (!FilterByArea(boundaryError, PolygonAreaFilterMode, MinArea, MaxArea))
+                        if (!boundaryError.FilterByArea(PolygonAreaFilterMode, MinArea, MaxArea))
                             continue;
 
                         //宽度过滤
                         List<IPolygon> filteredPolygon;
-                        if (FilterByWidth(boundaryError, PolygonWidthFilterMode, MinWidth, MaxWidth, out filteredPolygon))
+                        if (boundaryError.FilterByWidth(PolygonWidthFilterMode, MinWidth, MaxWidth, out filteredPolygon))
                         {
                             polygonErrors[ruleDes.DestinationClassName].AddRange(filteredPolygon);
                         }
@@ -548,12 +548,12 @@ namespace DRAMELIO.Vector.PolygonGaps
                         }
 
                         //面积过滤
-                        if (!FilterByArea(poly, PolygonAreaFilterMode, MinArea, MaxArea))
+                        if (!poly.FilterByArea(PolygonAreaFilterMode, MinArea, MaxArea))
                             continue;
 
                         //宽度过滤
                         List<IPolygon> filteredPolygon;
-                        if (FilterByWidth(poly, PolygonWidthFilterMode, MinWidth, MaxWidth, out filteredPolygon))
+                        if (poly.FilterByWidth(PolygonWidthFilterMode, MinWidth, MaxWidth, out filteredPolygon))
                         {
                             polygonErrors[ruleDes.OriginClassName].AddRange(filteredPolygon);
                         }
@@ -632,14 +632,14 @@ namespace DRAMELIO.Vector.PolygonGaps
         /// 常规设置
         /// </summary>
         [ParameterAttribute(
-            label: "检查对象",
-            type: typeof(GeoObjectValue),
+            name: "检查对象",
+            valueType: typeof(GeoObjectValue),
             category: "常规设置",
-            policyInfo: "待检对象名称及对象过滤条件\r\n",
-            type2: enumParameterType.GeoObject,
+            description: "待检对象名称及对象过滤条件\r\n",
+            parameterType: enumParameterType.GeoObject,
             DisplayOrder = 1,
             CategoryDisplayOrder = 1)]
-        [GeoObjectDefaultValue(UseWhereCause = true, UseQueryFilter = true, AllowedGeoObjectTypes = enumDatasetType.FeatureClass)]
+        [GeoObjectDefaultValue(true, true, enumDatasetType.FeatureClass)]
         public GeoObjectValue CheckObject
         {
             get;
@@ -650,11 +650,11 @@ namespace DRAMELIO.Vector.PolygonGaps
         /// 常规设置
         /// </summary>
         [ParameterAttribute(
-            label: "检查模式",
-            type: typeof(EnumPolygonGapsCheckMode),
+            name: "检查模式",
+            valueType: typeof(EnumPolygonGapsCheckMode),
             category: "常规设置",
-            policyInfo: "面裂隙的检查模式，每层独立指每个要素层独立检查面裂隙，互不相关；多层合并指多个要素层合并后检查合并要素层的面裂隙",
-            type2: enumParameterType.Base,
+            description: "面裂隙的检查模式，每层独立指每个要素层独立检查面裂隙，互不相关；多层合并指多个要素层合并后检查合并要素层的面裂隙",
+            parameterType: enumParameterType.Base,
             DisplayOrder = 2,
             CategoryDisplayOrder = 1
             )]
@@ -670,12 +670,12 @@ namespace DRAMELIO.Vector.PolygonGaps
         /// 参数设置
         /// </summary>
         [ParameterAttribute(
-            label: "使用边界",
-            type: typeof(bool),
+            name: "使用边界",
+            valueType: typeof(bool),
             category: "常规设置",
-            policyInfo: "是否使用边界检查面裂隙\r\n" + "如果不使用边界，会检查被检对象内部的面裂隙；\r\n" +
+            description: "是否使用边界检查面裂隙\r\n" + "如果不使用边界，会检查被检对象内部的面裂隙；\r\n" +
                                                       "使用边界，会检查被检对象与边界对象相比存在的面裂隙",
-            type2: enumParameterType.Base,
+            parameterType: enumParameterType.Base,
             DisplayOrder = 3,
             CategoryDisplayOrder = 1)]
         [ParameterDefaultValue(true)]
@@ -685,11 +685,11 @@ namespace DRAMELIO.Vector.PolygonGaps
         /// 参数设置
         /// </summary>
         [ParameterAttribute(
-            label: "面积过滤",
-            type: typeof(EnumPolygonAreaFilterMode),
+            name: "面积过滤",
+            valueType: typeof(EnumPolygonAreaFilterMode),
             category: "过滤设置",
-            policyInfo: "面裂隙的面积过滤模式，输出最小面积和最大面积之间的面裂隙",
-            type2: enumParameterType.Base,
+            description: "面裂隙的面积过滤模式，输出最小面积和最大面积之间的面裂隙",
+            parameterType: enumParameterType.Base,
             DisplayOrder = 1,
             CategoryDisplayOrder = 2
             )]
@@ -699,11 +699,11 @@ namespace DRAMELIO.Vector.PolygonGaps
         /// 面积范围
         /// </summary>
         [ParameterAttribute(
-            label: "最小面积",
-            type: typeof(double),
-            type2: enumParameterType.Base,
+            name: "最小面积",
+            valueType: typeof(double),
+            parameterType: enumParameterType.Base,
             category: "过滤设置",
-            policyInfo: "面裂隙的最小面积，只输出大于最小面积的面裂隙",
+            description: "面裂隙的最小面积，只输出大于最小面积的面裂隙",
             DisplayOrder = 2,
             CategoryDisplayOrder = 2)]
         [ParameterDefaultValue(0d)]
@@ -715,11 +715,11 @@ namespace DRAMELIO.Vector.PolygonGaps
         /// 面积范围
         /// </summary>
         [ParameterAttribute(
-            label: "最大面积",
-            type: typeof(double),
-            type2: enumParameterType.Base,
+            name: "最大面积",
+            valueType: typeof(double),
+            parameterType: enumParameterType.Base,
             category: "过滤设置",
-            policyInfo: "面裂隙的最大面积，只输出小于最大面积的面裂隙",
+            description: "面裂隙的最大面积，只输出小于最大面积的面裂隙",
             DisplayOrder = 3,
             CategoryDisplayOrder = 2)]
         [ParameterDefaultValue(0d)]
@@ -731,11 +731,11 @@ namespace DRAMELIO.Vector.PolygonGaps
         /// 宽度过滤
         /// </summary>
         [ParameterAttribute(
-            label: "宽度过滤",
-            type: typeof(EnumPolygonWidthFilterMode),
+            name: "宽度过滤",
+            valueType: typeof(EnumPolygonWidthFilterMode),
             category: "过滤设置",
-            policyInfo: "面裂隙的宽度过滤模式，输出最小宽度和最大宽度之间的面裂隙",
-            type2: enumParameterType.Base,
+            description: "面裂隙的宽度过滤模式，输出最小宽度和最大宽度之间的面裂隙",
+            parameterType: enumParameterType.Base,
             DisplayOrder = 4,
             CategoryDisplayOrder = 2
             )]
@@ -745,7 +745,7 @@ namespace DRAMELIO.Vector.PolygonGaps
         /// <summary>
         /// 最小宽度
         /// </summary>
-        [ParameterAttribute(label: "最小宽度", type: typeof(double), type2: enumParameterType.Base, category: "过滤设置", policyInfo: "面裂隙的最小宽度，只输出宽度大于最小宽度的面裂隙，默认值为8.983153E-08（1cm）", DisplayOrder = 5, CategoryDisplayOrder = 2)]
+        [ParameterAttribute(name: "最小宽度", valueType: typeof(double), parameterType: enumParameterType.Base, category: "过滤设置", description: "面裂隙的最小宽度，只输出宽度大于最小宽度的面裂隙，默认值为8.983153E-08（1cm）", DisplayOrder = 5, CategoryDisplayOrder = 2)]
         [ParameterDefaultValue(8.983153E-08)]
         [ParameterValueRange(0d, double.MaxValue)]
         [ParameterEnable(false, "PolygonWidthFilterMode", EnumPolygonWidthFilterMode.Bigger)]
@@ -754,7 +754,7 @@ namespace DRAMELIO.Vector.PolygonGaps
         /// <summary>
         /// 最大宽度
         /// </summary>
-        [ParameterAttribute(label: "最大宽度", type: typeof(double), type2: enumParameterType.Base, category: "过滤设置", policyInfo: "面裂隙的最大宽度，只输出宽度小于最大宽度的面裂隙", DisplayOrder = 6, CategoryDisplayOrder = 2)]
+        [ParameterAttribute(name: "最大宽度", valueType: typeof(double), parameterType: enumParameterType.Base, category: "过滤设置", description: "面裂隙的最大宽度，只输出宽度小于最大宽度的面裂隙", DisplayOrder = 6, CategoryDisplayOrder = 2)]
         [ParameterDefaultValue(0d)]
         [ParameterValueRange(0d, double.MaxValue)]
         [ParameterEnable(false, "PolygonWidthFilterMode", EnumPolygonWidthFilterMode.Smaller)]
