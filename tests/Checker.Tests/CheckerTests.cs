@@ -30,6 +30,13 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void TheOperatorTemplateReportsNoErrorForItsRule()
+        {
+            var results = Run(NewGdb(), "B660EF655D0449C7B125BC39230D1C09", new { 模板数据 = "*.gdb" });
+            Assert.Equal("没有错误", Assert.Single(results).Describe);
+        }
+
+        [Fact]
         public void AnUnknownOperatorFailsItsRuleAlone()
         {
             var lines = new List<string>();
