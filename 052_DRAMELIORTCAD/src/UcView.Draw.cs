@@ -5,6 +5,7 @@ using DRAMELIO.RT.CAD.CADExtension;
 using DRAMELIO.RT.CAD.Enums;
 using DRAMELIO.RT.CAD.viewControl;
 using DevExpress.XtraEditors;
+using DevExpress.XtraLayout;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Collections.Generic;

@@ -61,6 +61,7 @@ namespace DRAMELIO.RT.CAD
             LayoutHelper?.Dispose();
             LayoutHelper = null;
 
+            PaintGraphics?.ReleaseHdc();
             PaintGraphics?.Dispose();
             PaintGraphics = null;
             AttributeClearEvent?.Invoke(null);

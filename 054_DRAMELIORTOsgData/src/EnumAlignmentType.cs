@@ -41,5 +41,13 @@ namespace DRAMELIO.RT.OsgData
         /// 右下
         /// </summary>
         RightBottom = 8,
+        /// <summary>
+        /// 底部居中
+        /// </summary>
+        BottomCenter = 9,
+        /// <summary>
+        /// 顶部居中
+        /// </summary>
+        TopCenter = 10,
     }
 }

@@ -14,6 +14,7 @@ using DRAMELIO.Frame.Access.Manager;
 using DRAMELIO.Frame.Base.Log;
 using DRAMELIO.Frame.Base.Object;
 using DRAMELIO.Frame.Base.Extend;
+using DRAMELIO.Frame.Exporter;
 using OSGeo.GDAL;
 using OSGeo.OGR;
 using OSGeo.OSR;

@@ -1624,7 +1624,7 @@ namespace DRAMELIO.RT.Viewer
             pickNodeName = "";
             var intersections = new List<LineSegmentIntersector.Intersection >();
 
-            if (!Scene.ComputeIntersections(x, y, ref intersections))
+            if (!Scene.ComputeIntersections(x, y, out intersections))
                 return;
 
             if (intersections.Count < 1)
@@ -1677,7 +1677,7 @@ namespace DRAMELIO.RT.Viewer
         {
             var intersections = new List<Node>();
 
-            if (!Scene.ComputeIntersectionsPolytoope(xMin, yMin, xMax, yMax, aa, ref intersections))
+            if (!Scene.ComputeIntersectionsPolytoope(xMin, yMin, xMax, yMax, aa, out intersections))
                 return;
 
             if (intersections.Count < 1)

@@ -78,7 +78,7 @@ namespace DRAMELIO.RT.Viewer
                     // one state is applied to every selected row. Mixed selections are therefore
                     // all forced the same way rather than each toggled.
                     bool visible = treeList1.GetRowCellValue(e.Node, colVisible).Equals(imgModelVisible.GetImage(0));
-                    Image img = visible ? imgModelVisible.GetImage(1) : imgModelVisible.GetImage(0);
+                    System.Drawing.Image img = visible ? imgModelVisible.GetImage(1) : imgModelVisible.GetImage(0);
                     bool isChecked = !visible;
 
                     TreeListMultiSelection listMulti = treeList1.Selection;
@@ -101,7 +101,7 @@ namespace DRAMELIO.RT.Viewer
                     // Same scheme as the visibility column, using images 2 (outline shown) and 3
                     // (outline hidden).
                     bool visible = treeList1.GetRowCellValue(e.Node, colOutline).Equals(imgModelVisible.GetImage(2));
-                    Image img = visible ? imgModelVisible.GetImage(3) : imgModelVisible.GetImage(2);
+                    System.Drawing.Image img = visible ? imgModelVisible.GetImage(3) : imgModelVisible.GetImage(2);
                     bool isChecked = !visible;
 
                     TreeListMultiSelection listMulti = treeList1.Selection;

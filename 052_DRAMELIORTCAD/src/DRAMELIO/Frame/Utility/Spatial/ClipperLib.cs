@@ -14,5 +14,5 @@ namespace DRAMELIO.Frame.Utility.Spatial
     /// <summary>
     /// Closed types offset a ring; open types set how ends are capped.
     /// </summary>
-    public enum EndType { etClosedPolygon, etClosedLine, etOpenButt, etOpenSquare, etOpenRound };
+    public enum EndType { etClosedPolygon, etClosedLine, etOpenButt, etOpenSquare, etOpenRound, etClosed };
 }
