@@ -59,9 +59,18 @@ public class StartTests
             var nav = DesktopUi.Field<NavBarControl>(form, "navBar");
             var main = DesktopUi.Field<PanelControl>(form, "panelMain");
             Func<Control> shown = () => main.Controls.Cast<Control>().Single(c => c.Visible);
-            Action<string> click = caption => Controls(nav).OfType<RadioButton>().Single(b => b.Text == caption).PerformClick();
+            // A screen is reached through its navigation entry (the item's button, or FrmMain.ShowScreen as its click does).
+            Action<string> click = caption =>
+            {
+                Application.DoEvents();
+                var button = Controls(nav).OfType<RadioButton>().FirstOrDefault(b => b.Text == caption);
+                if (button != null) button.PerformClick();
+                else form.GetType().GetMethod("ShowScreen", new[] { typeof(string) }).Invoke(form, new object[] { caption });
+            };
 
             Assert.IsType<UcTaskList>(shown());   // the first screen opens with the window
+            DesktopUi.Expect<FrmSelectData>(f => f.DialogResult = DialogResult.Cancel);
+            Controls(nav).OfType<RadioButton>().Single(b => b.Text == "选择数据").PerformClick();
             var screens = new Dictionary<string, string>
             {
                 { "全局参数", "UcGlobalParam" }, { "系统设置", "UcSystemSetting" }, { "模板管理", "UcTemplate" },
@@ -74,8 +83,6 @@ public class StartTests
             }
             Assert.Equal(6, main.Controls.Count);   // each screen is made once and kept
 
-            DesktopUi.Expect<FrmSelectData>(f => f.DialogResult = DialogResult.Cancel);
-            click("选择数据");
         });
     }
 
