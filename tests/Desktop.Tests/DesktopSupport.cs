@@ -100,7 +100,8 @@ public static class DesktopUi
                 var act = Expected.Dequeue().Value;
                 _strayFrom = DateTime.MaxValue;
                 StartTimer();
-                act(form);
+                try { act(form); }
+                catch (Exception e) { Unexpected.Add("dialog handler failed: " + e); form.Close(); }
                 return;
             }
         }

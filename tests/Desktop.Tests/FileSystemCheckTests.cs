@@ -122,4 +122,93 @@ public class FileSystemCheckTests
         Assert.Contains("120000_DLTB.shp]，文件多余或命名错误", opinion);
         Assert.Contains("代码与目录不一致", opinion);
     }
+
+    [Fact]
+    public void DefineRuleSet_ThenCheckFolder_ReportsMissingAndMisnamedOrExtraFiles()
+    {
+        var root = MakeFolder("110000_成果/110000_DLTB.shp", "110000_成果/110000_DLTB.shx", "110000_成果/110000_DLTB.dbf",
+            "110000_成果/11000_DLTB.shp", "110000_成果/11000_DLTB.shx", "110000_成果/11000_DLTB.dbf", "110000_成果/备份.zip");
+        var config = Path.Combine(root, "规则.xlsx");
+        var texts = new List<string>();
+        var opinions = new List<string>();
+        DesktopUi.Run(() =>
+        {
+            var uc = new UcEditConfig();
+            DesktopUi.Host(uc);
+            uc.LoadConfig(config);
+            var tabs = Field<TabPane>(uc, "tabPane1");
+
+            // 规则参数: a six-digit region code.
+            tabs.SelectedPage = Field<TabNavigationPage>(uc, "pageRuleParam");
+            Application.DoEvents();
+            var ruleEditor = Field<TabNavigationPage>(uc, "pageRuleParam").Controls.OfType<UcRuleParameterEditor>().Single();
+            Field<BarButtonItem>(ruleEditor, "btnAddRule").PerformClick();
+            var ruleView = Field<GridView>(ruleEditor, "gridView1");
+            ruleView.SetRowCellValue(ruleView.FocusedRowHandle, "RuleName", "行政区代码");
+            ruleView.SetRowCellValue(ruleView.FocusedRowHandle, "CheckType", EnumMatchRuleParameter.Regular);
+            ruleView.SetRowCellValue(ruleView.FocusedRowHandle, "CheckParam", @"\d{6}");
+            DesktopUi.ExpectMessage(DialogResult.OK, texts);
+            Field<BarButtonItem>(ruleEditor, "btnSave").PerformClick();
+
+            // 目录结构: folder <code>_成果 holding only <code>_DLTB.shp (2) and 说明.txt/.doc (3), both required.
+            tabs.SelectedPage = Field<TabNavigationPage>(uc, "pageStructure");
+            var view = Field<GridView>(uc, "gridView1");
+            Field<BarButtonItem>(uc, "btnAddChild").PerformClick();
+            var folder = (FileStructureConfig)view.GetFocusedRow();
+            EditCollection(folder, nameof(FileStructureConfig.MatchedParameter), (ed, rows) =>
+            {
+                Add(ed, "正则表达");
+                Add(ed, "静态文本");
+                ((DRAMELIO.Tool.FileSystemCheck.Entity.MatchRules.MatchRuleBase)rows.GetRow(1)).RuleParameter = "_成果";
+            });
+            EditCollection(folder, nameof(FileStructureConfig.VerifyRules), (ed, rows) =>
+            {
+                Add(ed, "包含指定文件");
+                var rule = (DRAMELIO.Tool.FileSystemCheck.Entity.VerifyRules.VerifyRuleBase)rows.GetRow(0);
+                rule.RuleParameter = "=?,2/3";
+                rule.ErrorDescribe = "只能有图斑和说明";
+            });
+
+            Field<BarButtonItem>(uc, "btnAddChild").PerformClick();
+            var shp = (FileStructureConfig)view.GetFocusedRow();
+            shp.IsFolder = false;
+            shp.Extension = ".shp";
+            EditCollection(shp, nameof(FileStructureConfig.MatchedParameter), (ed, rows) =>
+            {
+                Add(ed, "正则表达");
+                Add(ed, "静态文本");
+                ((DRAMELIO.Tool.FileSystemCheck.Entity.MatchRules.MatchRuleBase)rows.GetRow(1)).RuleParameter = "_DLTB";
+            });
+
+            Field<BarButtonItem>(uc, "btnAddSibling").PerformClick();
+            var doc = (FileStructureConfig)view.GetFocusedRow();
+            doc.IsFolder = false;
+            doc.Extension = ".txt;.doc";
+            EditCollection(doc, nameof(FileStructureConfig.MatchedParameter), (ed, rows) =>
+            {
+                Add(ed, "静态文本");
+                ((DRAMELIO.Tool.FileSystemCheck.Entity.MatchRules.MatchRuleBase)rows.GetRow(0)).RuleParameter = "说明";
+            });
+            Assert.Equal(new[] { "1/-1", "2/1", "3/1" }, new[] { 0, 1, 2 }.Select(h => view.GetRowCellValue(h, "Id") + "/" + view.GetRowCellValue(h, "ParentId")));
+            DesktopUi.ExpectMessage(DialogResult.OK, texts);
+            Field<BarButtonItem>(uc, "btnSave").PerformClick();
+
+            // The check screen starts from the configuration just edited.
+            var check = new UcCheckResult();
+            DesktopUi.Host(check);
+            Assert.Equal(config, Field<ButtonEdit>(check, "txtConfig").Text);
+            Field<ButtonEdit>(check, "txtFolder").Text = Path.Combine(root, "110000_成果");
+            DesktopUi.ExpectMessage(DialogResult.OK, texts);
+            Field<SimpleButton>(check, "btnCheck").PerformClick();
+            var result = Field<GridView>(check, "gridView1");
+            for (var h = 0; h < result.RowCount; h++) opinions.Add(result.GetRowCellValue(h, UcCheckResult.TypeColumnName) + "|" + result.GetRowCellValue(h, UcCheckResult.DescribeColumnName));
+        });
+
+        Assert.Equal(new[] { "文件名结构参数信息已保存", "目录结构配置已保存", "检查完成，共3条检查意见，0条异常信息" }, texts);
+        Assert.Equal(3, opinions.Count);
+        Assert.Contains(opinions, o => o.StartsWith("检查意见|") && o.EndsWith("目录下文件[说明]缺失"));
+        Assert.Contains(opinions, o => o.Contains("[<font color='OrangeRed'>11000_DLTB.shp</font>]文件多余或命名错误") && o.Contains("只能有图斑和说明"));
+        Assert.Contains(opinions, o => o.Contains("[<font color='OrangeRed'>备份.zip</font>]文件多余或命名错误"));
+        Assert.DoesNotContain(opinions, o => o.Contains("110000_DLTB"));
+    }
 }

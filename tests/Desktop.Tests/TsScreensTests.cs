@@ -52,7 +52,7 @@ public class TsScreensTests
             DesktopUi.Host(uc);
             DesktopUi.Field<ButtonEdit>(uc, "btnEdInputData").EditValue = gdb;
             DesktopUi.Field<ButtonEdit>(uc, "btnEdExportFolder").EditValue = output;
-            DesktopUi.ExpectMessage(DialogResult.No, texts);
+            DesktopUi.ExpectMessage(DialogResult.Cancel, texts);
             DesktopUi.Call(uc, "BtnOk_MouseClick", null, null);
         });
         Assert.Equal("图斑汇总统计完成，是否打开？", texts.Single());
