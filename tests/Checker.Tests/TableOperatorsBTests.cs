@@ -85,6 +85,20 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void SpacesAtTheEndsOrInTheMiddleAreReportedByTheirOwnRule()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", F(0, new { MC = "人民路" }), F(1, new { MC = " 人民路" }), F(2, new { MC = "人民 路" }));
+            Layer(gdb, "RIVER", F(0, new { MC = "清河" }), F(1, new { MC = " 清河" }), F(2, new { MC = "清 河" }));
+            var template = Template(("字段结构定义", new[] { R("图层名称", "字段名称", "空格值", "非法字符", "过滤条件", "正则表达", "非法字符描述"),
+                R("ROAD", "MC", "0", "", "", "", ""), R("RIVER", "MC", "1", "", "", "", "") }));
+            var faults = Run(gdb, "15b900ce43a5491eb798e16ced7c38f6", new { 非法字符模板文件 = template }).Faults();
+            Assert.Equal(2, faults.Count);
+            Assert.Contains(faults, f => f.Describe.Contains("[MC= 人民路]"));
+            Assert.Contains(faults, f => f.Describe.Contains("[MC=清 河]"));
+        }
+
+        [Fact]
         public void IllegalSymbolsAreReported()
         {
             var gdb = NewGdb();

@@ -334,5 +334,62 @@ namespace Checker.Tests
             Assert.Single(faults);
             Assert.Contains("要素2[HEIGHT=45]填写错误(属性来源标记为“13”)", faults[0].Describe);
         }
+
+        [Fact]
+        public void BuildingAreasHeightsAndEstimatesDifferingFromTheirSourceAreReported()
+        {
+            var gdb = Gdb("370102");
+            var house = Path.Combine(Path.GetDirectoryName(gdb), "house");
+            Directory.CreateDirectory(house);
+            object B(double farea, double height, double gbarea, string tag) =>
+                new { FAREA = farea, HEIGHT = height, GBAREA = gbarea, SETS = 2, SETS_SPZF = 2, SETS_BZXZF = 0, GBAREA_SP = 0.0, GBAREA_BZ = 0.0, PRCTAG = tag };
+            Layer(gdb, "CQNFWJZA", (Sq(0, 0, 10), B(100, 9, 300, "13/33/43")), (Sq(20, 0, 10), B(100, 9, 350, "13/33/43")),
+                (Sq(40, 0, 10), B(90, 3, 90, "34")), (Sq(60, 0, 10), B(100, 6, 150, "34")));
+            LongNames(gdb, "CQNFWJZA", ("GBAREA_SP", "GBAREA_SPZF"), ("GBAREA_BZ", "GBAREA_BZXZF"));
+            Layer(gdb, "CZZZA", (Sq(500, 500, 10), new { CC = "0711" }));
+            Layer(house, "FC", (Sq(0, 0, 10), new { DCMJ = 300.0, gd = 9.0, taoshu_qg = 2, XZQDM = "370102" }),
+                (Sq(20, 0, 10), new { DCMJ = 300.0, gd = 9.0, taoshu_qg = 2, XZQDM = "370102" }),
+                (Sq(40, 0, 10), new { DCMJ = 90.0, gd = 3.0, taoshu_qg = 2, XZQDM = "370103" }));
+            var faults = Run(gdb, "2b785a352e764560ae50218487be67bf", new
+            {
+                检查对象 = "{\"CQNFWJZA\":\"\"}", SpotRelationProportionThreshold = 0.3, 面积容差 = 0.5, 高度容差 = 0.5,
+                检查监测数据几何属性占地面积一致性 = true, CheckBuildingAreaEqual = true, 检查监测数据估算值及属性逻辑一致性 = true,
+                房产数据文件夹 = house, 房产数据名称映射文件 = Mapping(gdb, ("370102", "FC")), 行政区代码字段 = "XZQDM", CheckDataFromValue = true,
+                建筑总面积字段 = "DCMJ", 建筑高度字段 = "gd", 房屋套数字段 = "taoshu_qg", CheckDataFromValueByEstimate = true
+            }).Faults();
+            Assert.Equal(3, faults.Count);
+            Assert.Contains(faults, f => f.Describe == "图层[CQNFWJZA]要素2建筑总面积(350)与本底房产数据要素2(300)相差50。");
+            Assert.Contains(faults, f => f.Describe == "图层[CQNFWJZA]要素3占地面积(90)与几何面积(100)相差10。");
+            Assert.Contains(faults, f => f.Describe == "图层[CQNFWJZA]要素4建筑总面积估算值(150)与实际(200)相差50。");
+        }
+
+        [Fact]
+        public void BuildingValuesDifferingFromTheCensusOrRegistryEstimateOrEachOtherAreReported()
+        {
+            var gdb = NewGdb();
+            var house = Path.Combine(Path.GetDirectoryName(gdb), "house", "house.gdb");
+            Directory.CreateDirectory(house);
+            object B(double height, double farea, double gbarea, string tag, int sets = 2, int bzxzf = 0) =>
+                new { HEIGHT = height, FAREA = farea, GBAREA = gbarea, SETS = sets, SETS_SPZF = 2, SETS_BZXZF = bzxzf, GBAREA_SP = 0.0, GBAREA_BZ = 0.0, PRCTAG = tag };
+            const string Base = "13/23/33/43", Estimate = "14/24/34/44";
+            Layer(gdb, "CQNFWJZA", (Sq(0, 0, 10), B(9, 100, 300, Base)), (Sq(20, 0, 10), B(12, 100, 400, Base)), (Rect(40, 0, 50, 9.5), B(9, 100, 300, Base)),
+                (Sq(60, 0, 10), B(6, 100, 150, Estimate)), (Sq(80, 0, 10), B(3, 100, 100, Estimate, 3, 2)));
+            LongNames(gdb, "CQNFWJZA", ("GBAREA_SP", "GBAREA_SPZF"), ("GBAREA_BZ", "GBAREA_BZXZF"));
+            Layer(house, "PC", (Sq(0, 0, 10), new { GD = 9.0, DCMJ = 300.0, FWTS = 2 }), (Sq(20, 0, 10), new { GD = 9.0, DCMJ = 400.0, FWTS = 2 }),
+                (Rect(40, 0, 50, 9.5), new { GD = 9.0, DCMJ = 300.0, FWTS = 2 }));
+            Layer(house, "BDC", (Sq(0, 0, 10), new { ZZDMJ = 100.0, SCJZMJ = 300.0, ZTS = 2 }), (Sq(20, 0, 10), new { ZZDMJ = 100.0, SCJZMJ = 400.0, ZTS = 2 }),
+                (Rect(40, 0, 50, 9.5), new { ZZDMJ = 80.0, SCJZMJ = 300.0, ZTS = 2 }));
+            var faults = Run(gdb, "bdf6e0ad118840d9b5e1a066d1d23a7d", new
+            {
+                检查对象 = "{\"CQNFWJZA\":\"\"}", 图斑对应关系容差 = 0.3, 面积容差 = 0.5, 高度容差 = 0.5, 建筑高度最高限制 = 100.0,
+                房产数据文件夹 = Path.GetDirectoryName(house), 房产数据名称映射文件 = Mapping(gdb, ("data", "house")), 普查数据图层 = "PC", 不动产数据图层 = "BDC",
+                占地面积字段 = "ZZDMJ", 建筑高度字段 = "GD", 建筑总面积字段 = "DCMJ;SCJZMJ", 房屋套数字段 = "FWTS;ZTS", 本底数据属性无效值 = "-1;0", ReferenceGBAreaPercentageThreshold = 0.4
+            }).Faults();
+            Assert.Equal(4, faults.Count);
+            Assert.Contains(faults, f => f.Describe == "图层[CQNFWJZA]要素2建筑高度(12)与本底数据图层(PC)要素2建筑高度(9)相差3。");
+            Assert.Contains(faults, f => f.Describe == "图层[CQNFWJZA]要素3占地面积(100)与本底数据图层(BDC)要素3占地面积(80)相差20。");
+            Assert.Contains(faults, f => f.Describe == "图层[CQNFWJZA]要素4建筑总面积(150)与估算值(200)，相差50。");
+            Assert.Contains(faults, f => f.Describe == "图层[CQNFWJZA]要素5房屋套数(3)小于商品房建筑房屋套数(2)+保障性住房房屋套数(2)。");
+        }
     }
 }

@@ -211,7 +211,7 @@ namespace ESRI.ArcGIS.Carto
         IEnvelope VisibleExtent { get; }
     }
 
-    /// <summary>A layer of a raster file; raster data cannot be read by this stand-in, so it has no extent and draws nothing.</summary>
+    /// <summary>A layer of a raster file; this stand-in does not open a layer's raster, so it has no extent and draws nothing.</summary>
     public class RasterLayer : IRasterLayer, IDataLayer2
     {
         public string Name { get; set; }
@@ -221,7 +221,7 @@ namespace ESRI.ArcGIS.Carto
         public ISpatialReference SpatialReference { set { } }
         public string FilePath { get; private set; }
         public IName DataSourceName { get; set; }
-        /// <summary>Raster data cannot be read by this stand-in: the layer holds no raster.</summary>
+        /// <summary>The layer holds no raster in this stand-in (rasters are opened through raster workspaces).</summary>
         public IRaster Raster { get { return null; } }
         public IEnvelope VisibleExtent { get { return AreaOfInterest; } }
         public void CreateFromFilePath(string path)

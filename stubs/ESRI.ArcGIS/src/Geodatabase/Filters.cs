@@ -83,12 +83,40 @@ namespace ESRI.ArcGIS.Geodatabase
                 dt.Rows.Add(values);
             }
             DataRow[] rows;
-            try { rows = dt.Select(Translate(where)); }
+            try { rows = dt.Select(Translate(SqlFunctions(dt, where, t.Ws != null && t.Ws.PathName.EndsWith(".mdb", StringComparison.OrdinalIgnoreCase)))); }
             catch (Exception ex) when (ex is EvaluateException || ex is SyntaxErrorException || ex is InvalidExpressionException || ex is FormatException || ex is IndexOutOfRangeException || ex is ArgumentException)
             {
                 throw new COMException("An invalid SQL statement was used. [" + where + "] " + ex.Message, unchecked((int)0x80040358));
             }
             return rows.Select(r => (int)r[oidCol]).ToList();
+        }
+
+        private const string SqlName = @"(""[^""]+""|\[[^\]]+\]|[\w.]+)";
+
+        /// <summary>
+        /// Works out SQL's LIKE (spaces count, % and _ anywhere in the pattern) and TRIM(BOTH 'c' FROM name) per row
+        /// into helper columns that the row filter then reads: the row filter's own LIKE drops trailing spaces and takes
+        /// wildcards only at the ends, and it has no TRIM(BOTH). A personal geodatabase's wildcards are * and ?.
+        /// </summary>
+        private static string SqlFunctions(DataTable dt, string where, bool personal)
+        {
+            Func<string, Type, Func<string, object>, string> helper = (operand, type, f) =>
+            {
+                var source = dt.Columns[operand.Trim('"', '[', ']')];
+                if (source == null) throw new EvaluateException("Cannot find column [" + operand + "].");
+                var col = dt.Columns.Add("\u0001h" + dt.Columns.Count, type);
+                foreach (DataRow r in dt.Rows) r[col] = r[source] is DBNull ? DBNull.Value : f(Convert.ToString(r[source], CultureInfo.InvariantCulture));
+                return "[" + col.ColumnName + "]";
+            };
+            where = Regex.Replace(where, @"\bTRIM\s*\(\s*BOTH\s+'(.)'\s+FROM\s+" + SqlName + @"\s*\)",
+                m => helper(m.Groups[2].Value, typeof(string), v => v.Trim(m.Groups[1].Value[0])), RegexOptions.IgnoreCase);
+            return Regex.Replace(where, SqlName + @"\s+(NOT\s+)?LIKE\s+'((?:[^']|'')*)'", m =>
+            {
+                var escaped = Regex.Escape(m.Groups[3].Value.Replace("''", "'"));
+                var pattern = new Regex("^" + (personal ? escaped.Replace(@"\*", ".*").Replace(@"\?", ".") : escaped.Replace("%", ".*").Replace("_", ".")) + "$",
+                    RegexOptions.Singleline | (dt.CaseSensitive ? RegexOptions.None : RegexOptions.IgnoreCase));
+                return "(" + helper(m.Groups[1].Value, typeof(bool), v => pattern.IsMatch(v)) + (m.Groups[2].Success ? " = false)" : " = true)");
+            }, RegexOptions.IgnoreCase);
         }
 
         private static object ToColumn(object v, Type type)
