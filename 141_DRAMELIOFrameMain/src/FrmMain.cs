@@ -96,6 +96,7 @@ namespace DRAMELIO.Frame.Main
                 return map;
             });
             AddScreen("城市监测", "图斑汇总统计", () => new DRAMELIO.TS.Tools.UcFeatureStatistics());
+            AddCommand("城市监测", "错漏统计", () => { using (var form = new DRAMELIO.TS.Evaluate.FrmFault()) form.ShowDialog(this); });
             AddScreen("统计", "图斑统计", () => new DRAMELIO.LM.Statistics.UcSpot());
             AddCommand("统计", "检查记录表", () => new DRAMELIO.NC.Statistics.FrmCheckRecord().Show());
             AddCommand("统计", "拓扑错误统计", () => new DRAMELIO.NC.Statistics.FrmTopologyStatistics());

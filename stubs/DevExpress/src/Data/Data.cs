@@ -18,4 +18,12 @@ namespace DevExpress.Data
     }
 
     public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
+
+    /// <summary>The data behind a view: its rows after filtering and sorting.</summary>
+    public class CurrencyDataController
+    {
+        private readonly Func<System.Collections.IList> _rows;
+        internal CurrencyDataController(Func<System.Collections.IList> rows) { _rows = rows; }
+        public System.Collections.IList GetAllFilteredAndSortedRows() => _rows();
+    }
 }

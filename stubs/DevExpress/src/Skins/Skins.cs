@@ -8,6 +8,8 @@ using DevExpress.Utils.Svg;
 
 namespace DevExpress.LookAndFeel
 {
+    public enum LookAndFeelStyle { Flat, UltraFlat, Style3D, Office2003, WindowsXP, Skin }
+
     /// <summary>A skin together with one of its colour palettes.</summary>
     public class SkinSvgPalette
     {
@@ -23,6 +25,9 @@ namespace DevExpress.LookAndFeel
         public string SkinName { get; private set; } = "DevExpress Style";
         public string ActiveSvgPaletteName { get; private set; } = DevExpress.Skins.Skin.DefaultSkinPaletteName;
         public bool UseDefaultLookAndFeel { get; set; } = true;
+        public bool UseWindowsXPTheme { get; set; }
+        private LookAndFeelStyle _style = LookAndFeelStyle.Skin;
+        public LookAndFeelStyle Style { get => _style; set { _style = value; OnStyleChanged(); } }
         public event EventHandler StyleChanged;
 
         public void SetSkinStyle(string skinName) { SkinName = skinName; OnStyleChanged(); }

@@ -51,7 +51,7 @@ namespace DevExpress.Utils
     public class AppearanceObject
     {
         private Color _back, _back2, _fore, _border; private Font _font; private int _imageIndex = -1;
-        private object _imageList; private Image _image;
+        private object _imageList; private Image _image; private int _fontSizeDelta;
         public event EventHandler Changed;
 
         public AppearanceObject() { TextOptions.Changed += (s, e) => OnChanged(); }
@@ -61,6 +61,8 @@ namespace DevExpress.Utils
         public Color ForeColor { get => _fore; set { _fore = value; OnChanged(); } }
         public Color BorderColor { get => _border; set { _border = value; OnChanged(); } }
         public Font Font { get => _font ?? Control.DefaultFont; set { _font = value; OnChanged(); } }
+        /// <summary>Points added to the font's size when drawing (GetFont).</summary>
+        public int FontSizeDelta { get => _fontSizeDelta; set { _fontSizeDelta = value; OnChanged(); } }
         public int ImageIndex { get => _imageIndex; set { _imageIndex = value; OnChanged(); } }
         public object ImageList { get => _imageList; set { _imageList = value; OnChanged(); } }
         public Image Image { get => _image; set { _image = value; OnChanged(); } }
@@ -71,12 +73,12 @@ namespace DevExpress.Utils
         protected void OnChanged() => Changed?.Invoke(this, EventArgs.Empty);
 
         public Brush GetForeBrush(GraphicsCache cache) => cache.GetSolidBrush(_fore.IsEmpty ? SystemColors.ControlText : _fore);
-        public Font GetFont() => Font;
+        public Font GetFont() => _fontSizeDelta == 0 ? Font : new Font(Font.FontFamily, Math.Max(1f, Font.Size + _fontSizeDelta), Font.Style);
 
         public void Assign(AppearanceObject source)
         {
             _back = source._back; _back2 = source._back2; _fore = source._fore; _border = source._border; _font = source._font;
-            _imageIndex = source._imageIndex; _imageList = source._imageList; _image = source._image;
+            _imageIndex = source._imageIndex; _imageList = source._imageList; _image = source._image; _fontSizeDelta = source._fontSizeDelta;
             OnChanged();
         }
 

@@ -84,9 +84,21 @@ namespace DevExpress.Utils
             catch (System.Reflection.TargetInvocationException) { }
             Add(key, value as Svg.SvgImage);
         }
-        public void Clear() => _items.Clear();
+        public void Clear() { _items.Clear(); _bitmaps.Clear(); }
         public void BeginInit() { }
         public void EndInit() { }
+
+        private readonly Dictionary<int, Image> _bitmaps = new Dictionary<int, Image>();
+
+        /// <summary>The image at the index as a bitmap of ImageSize (the same object on every call; the stand-in draws
+        /// no SVG, so the bitmap is blank), or null when there is none.</summary>
+        public Image GetImage(int index)
+        {
+            if (index < 0 || index >= _items.Count) return null;
+            if (!_bitmaps.TryGetValue(index, out var img)) _bitmaps[index] = img = new Bitmap(Math.Max(1, ImageSize.Width), Math.Max(1, ImageSize.Height));
+            return img;
+        }
+
         public IEnumerator<Svg.SvgImage> GetEnumerator() { foreach (var p in _items) yield return p.Value; }
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

@@ -8,6 +8,8 @@ using System.Windows.Forms;
 
 namespace DevExpress.Utils
 {
+    public enum ToolTipIconType { None, Application, Asterisk, Error, Exclamation, Hand, Information, Question, Warning, WindLogo }
+
     public class ToolTipControlInfo
     {
         public ToolTipControlInfo() { }
@@ -17,6 +19,8 @@ namespace DevExpress.Utils
         public string Text { get; set; }
         public string Title { get; set; }
         public SuperToolTip SuperTip { get; set; }
+        /// <summary>True: the text carries the suite's HTML tags (&lt;b&gt;, &lt;color=red&gt;), which the plain tool tip leaves out.</summary>
+        public DefaultBoolean AllowHtmlText { get; set; }
     }
 
     public class ToolTipControllerGetActiveObjectInfoEventArgs : EventArgs
@@ -37,8 +41,29 @@ namespace DevExpress.Utils
         private readonly ToolTip _tip = new ToolTip();
         private object _shownFor;
 
-        public ToolTipController() { }
-        public ToolTipController(IContainer container) { container?.Add(this); }
+        private readonly Dictionary<Control, string> _titles = new Dictionary<Control, string>();
+        private readonly Dictionary<Control, ToolTipIconType> _icons = new Dictionary<Control, ToolTipIconType>();
+
+        public ToolTipController() { _tip.Popup += OnPopup; }
+        public ToolTipController(IContainer container) : this() { container?.Add(this); }
+
+        public AppearanceObject AppearanceTitle { get; } = new AppearanceObject();
+
+        /// <summary>The control's own tool tip text (with the title and icon set for it).</summary>
+        public void SetToolTip(Control control, string text) => _tip.SetToolTip(control, text);
+        public void SetTitle(Control control, string title) => _titles[control] = title;
+        public void SetToolTipIconType(Control control, ToolTipIconType type) => _icons[control] = type;
+        public string GetToolTip(Control control) => _tip.GetToolTip(control);
+
+        private void OnPopup(object sender, PopupEventArgs e)
+        {
+            var c = e.AssociatedControl;
+            _tip.ToolTipTitle = c != null && _titles.TryGetValue(c, out var t) ? t : "";
+            var icon = c != null && _icons.TryGetValue(c, out var i) ? i : ToolTipIconType.None;
+            _tip.ToolTipIcon = icon == ToolTipIconType.Error || icon == ToolTipIconType.Hand ? ToolTipIcon.Error
+                : icon == ToolTipIconType.Warning || icon == ToolTipIconType.Exclamation ? ToolTipIcon.Warning
+                : icon == ToolTipIconType.None ? ToolTipIcon.None : ToolTipIcon.Info;
+        }
 
         public event ToolTipControllerGetActiveObjectInfoEventHandler GetActiveObjectInfo;
         public bool AllowHtmlText { get; set; }
@@ -51,10 +76,15 @@ namespace DevExpress.Utils
             var e = new ToolTipControllerGetActiveObjectInfoEventArgs(control, null, null, pointInControl);
             GetActiveObjectInfo?.Invoke(this, e);
             if (e.Info == null || string.IsNullOrEmpty(e.Info.Text)) { _tip.Hide(shownOn); _shownFor = null; return; }
-            if (Equals(_shownFor, e.Info.Object) && _tip.GetToolTip(shownOn) == e.Info.Text) return;
+            bool html = e.Info.AllowHtmlText == DefaultBoolean.True || (e.Info.AllowHtmlText == DefaultBoolean.Default && AllowHtmlText);
+            string text = html ? StripHtml(e.Info.Text) : e.Info.Text;
+            if (Equals(_shownFor, e.Info.Object) && _tip.GetToolTip(shownOn) == text) return;
             _shownFor = e.Info.Object;
-            _tip.SetToolTip(shownOn, e.Info.Text);
+            _tip.SetToolTip(shownOn, text);
         }
+
+        /// <summary>The text without the suite's HTML tags.</summary>
+        internal static string StripHtml(string text) => text == null ? null : System.Text.RegularExpressions.Regex.Replace(text, @"</?(b|i|u|s|br|color|size|backcolor|font|href)\b[^>]*>", m => m.Value.StartsWith("<br", StringComparison.OrdinalIgnoreCase) ? Environment.NewLine : "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
 
         protected override void Dispose(bool disposing) { if (disposing) _tip.Dispose(); base.Dispose(disposing); }
@@ -63,6 +93,7 @@ namespace DevExpress.Utils
     public class ToolTipItem
     {
         public string Text { get; set; }
+        public int LeftIndent { get; set; }
     }
 
     public class ToolTipTitleItem : ToolTipItem { }
@@ -71,8 +102,22 @@ namespace DevExpress.Utils
     public class SuperToolTip
     {
         public List<ToolTipItem> Items { get; } = new List<ToolTipItem>();
+        public DefaultBoolean AllowHtmlText { get; set; }
         public ToolTipItem Add(string text) { var i = new ToolTipItem { Text = text }; Items.Add(i); return i; }
-        public override string ToString() => string.Join(Environment.NewLine, Items.ConvertAll(i => i.Text));
+
+        /// <summary>Replaces the items with a title and a text.</summary>
+        public void InitToolTip(string title, string text)
+        {
+            Items.Clear();
+            Items.Add(new ToolTipTitleItem { Text = title });
+            Items.Add(new ToolTipItem { Text = text, LeftIndent = 6 });
+        }
+
+        public override string ToString()
+        {
+            string s = string.Join(Environment.NewLine, Items.ConvertAll(i => i.Text));
+            return AllowHtmlText == DefaultBoolean.True ? ToolTipController.StripHtml(s) : s;
+        }
     }
 
     public class KeyShortcut

@@ -172,6 +172,13 @@ namespace DevExpress.XtraBars
             return DockControls.FirstOrDefault(d => d.Dock == dock);
         }
 
+        /// <summary>Shows the menu when the user right-clicks the control.</summary>
+        public void SetPopupContextMenu(Control control, PopupMenu menu)
+        {
+            if (menu != null) menu.Manager = this;
+            control.MouseUp += (s, e) => { if (e.Button == MouseButtons.Right) menu?.ShowPopup(control.PointToScreen(e.Location)); };
+        }
+
         public void BeginInit() => _initializing = true;
 
         public void EndInit()
@@ -214,6 +221,7 @@ namespace DevExpress.XtraBars
 
         public BarManager Manager { get; set; }
         public string Name { get; set; }
+        public object Tag { get; set; }
         public BarItemLinkCollection ItemLinks { get; } = new BarItemLinkCollection();
         public LinksInfo LinksPersistInfo => ItemLinks.PersistInfo;
         public bool Visible => _menu != null && _menu.Visible;

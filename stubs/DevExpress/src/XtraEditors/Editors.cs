@@ -141,7 +141,14 @@ namespace DevExpress.XtraEditors
                 OnTextChanged(EventArgs.Empty);
             };
             MaskBox.KeyDown += (s, e) => OnKeyDown(e);
-            MaskBox.KeyPress += (s, e) => OnKeyPress(e);
+            MaskBox.KeyPress += (s, e) =>
+            {
+                // A numeric mask takes digits, the sign and the decimal point only (a "d" mask: digits and sign).
+                var mask = Properties.Mask;
+                if (mask.MaskType == MaskType.Numeric && !char.IsControl(e.KeyChar) && !char.IsDigit(e.KeyChar) && e.KeyChar != '-'
+                    && !(e.KeyChar == '.' && !(mask.EditMask ?? "").StartsWith("d", StringComparison.OrdinalIgnoreCase))) e.Handled = true;
+                else OnKeyPress(e);
+            };
             MaskBox.KeyUp += (s, e) => OnKeyUp(e);
             MaskBox.Leave += (s, e) => OnLeave(e);
             MaskBox.Enter += (s, e) => OnEnter(e);
@@ -151,6 +158,8 @@ namespace DevExpress.XtraEditors
 
         public new RepositoryItemTextEdit Properties => (RepositoryItemTextEdit)PropertiesCore;
         public TextBoxMaskBox MaskBox { get; }
+        public SuperToolTip SuperTip { get => _superTip; set { _superTip = value; EditorToolTip.Set(MaskBox, value?.ToString()); } }
+        private SuperToolTip _superTip;
         protected override Size DefaultSize => new Size(100, 20);
 
         public override string Text
@@ -201,6 +210,7 @@ namespace DevExpress.XtraEditors
 
         public new RepositoryItemMemoEdit Properties => (RepositoryItemMemoEdit)PropertiesCore;
         public string[] Lines { get => MaskBox.Lines; set => MaskBox.Lines = value; }
+        public void ScrollToCaret() => MaskBox.ScrollToCaret();
 
         protected override void OnPropertiesChanged()
         {
@@ -376,7 +386,7 @@ namespace DevExpress.XtraEditors
             for (int i = 0; i < Properties.Items.Count; i++)
             {
                 int index = i;
-                var rb = new RadioButton { Text = Properties.Items[i].Description, AutoSize = true, Enabled = Properties.Items[i].Enabled && !Properties.ReadOnly };
+                var rb = new RadioButton { Text = Properties.Items[i].Description, AutoSize = true, Enabled = Properties.Items[i].Enabled && !Properties.ReadOnly, Margin = new Padding(3, 3, Math.Max(3, Properties.ColumnIndent), 3) };
                 rb.CheckedChanged += (s, e) => { if (!_syncing && rb.Checked) SelectedIndex = index; };
                 _panel.Controls.Add(rb);
             }

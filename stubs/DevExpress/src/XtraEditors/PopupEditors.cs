@@ -264,7 +264,6 @@ namespace DevExpress.XtraEditors.Repository
         public decimal MaxValue { get; set; }
         public decimal Increment { get; set; } = 1;
         public bool IsFloatValue { get; set; } = true;
-        public MaskProperties Mask { get; } = new MaskProperties();
     }
 
     public class RepositoryItemProgressBar : RepositoryItem
@@ -347,6 +346,22 @@ namespace DevExpress.XtraEditors
 
         public object SelectedItem { get => SelectedIndex >= 0 ? EditValue : null; set => EditValue = value; }
 
+        /// <summary>Raised for each item of the drop-down list; the handler may change its appearance.</summary>
+        public event ListBoxDrawItemEventHandler DrawItem;
+
+        private void DrawListItem(ListBox list, DrawItemEventArgs e)
+        {
+            if (e.Index < 0) return;
+            var appearance = new AppearanceObject();
+            var args = new ListBoxDrawItemEventArgs(e.Graphics, appearance, e.Bounds, list.Items[e.Index], e.Index, e.State);
+            DrawItem?.Invoke(this, args);
+            bool selected = (e.State & DrawItemState.Selected) != 0;
+            Color back = !appearance.BackColor.IsEmpty && (!selected || !args.AllowDrawSkinBackground) ? appearance.BackColor : selected ? SystemColors.Highlight : list.BackColor;
+            Color fore = !appearance.ForeColor.IsEmpty ? appearance.ForeColor : selected ? SystemColors.HighlightText : list.ForeColor;
+            using (var b = new SolidBrush(back)) e.Graphics.FillRectangle(b, e.Bounds);
+            TextRenderer.DrawText(e.Graphics, Convert.ToString(list.Items[e.Index]), list.Font, e.Bounds, fore, TextFormatFlags.Left | TextFormatFlags.VerticalCenter);
+        }
+
         protected override void OnEditValueChanged()
         {
             base.OnEditValueChanged();
@@ -360,6 +375,11 @@ namespace DevExpress.XtraEditors
             var list = new ListBox { IntegralHeight = false };
             foreach (var i in Properties.Items) list.Items.Add(i);
             list.SelectedIndex = SelectedIndex;
+            if (DrawItem != null)
+            {
+                list.DrawMode = DrawMode.OwnerDrawFixed;
+                list.DrawItem += (s, e) => DrawListItem(list, e);
+            }
             list.Click += (s, e) => { if (list.SelectedIndex >= 0) { SelectedIndex = list.SelectedIndex; ClosePopup(); } };
             return list;
         }

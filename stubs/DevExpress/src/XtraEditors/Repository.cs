@@ -46,6 +46,7 @@ namespace DevExpress.XtraEditors.Repository
         public char PasswordChar { get => _passwordChar; set { _passwordChar = value; OnChanged(); } }
         public bool UseSystemPasswordChar { get; set; }
         public int MaxLength { get; set; }
+        public DevExpress.XtraEditors.Mask.MaskProperties Mask { get; } = new DevExpress.XtraEditors.Mask.MaskProperties();
         public CharacterCasing CharacterCasing { get; set; }
     }
 
@@ -85,6 +86,12 @@ namespace DevExpress.XtraEditors.Repository
         public RepositoryItemRadioGroup() { Items.CollectionChanged += (s, e) => OnChanged(); }
         public RadioGroupItemCollection Items { get; } = new RadioGroupItemCollection();
         public int Columns { get; set; }
+        public HorzAlignment GlyphAlignment { get; set; }
+        public int ColumnIndent { get; set; }
+        public RadioItemHorzAlignment ItemHorzAlignment { get; set; }
+        public RadioGroupItemsLayout ItemsLayout { get; set; }
+        public AppearanceObject AppearanceDisabled { get; } = new AppearanceObject();
+        public AppearanceObject AppearanceFocused { get; } = new AppearanceObject();
     }
 
     public class RepositoryItemComboBox : RepositoryItemPopupBase
@@ -92,8 +99,17 @@ namespace DevExpress.XtraEditors.Repository
         public RepositoryItemComboBox() { Items.CollectionChanged += (s, e) => OnChanged(); }
         public ComboBoxItemCollection Items { get; } = new ComboBoxItemCollection();
         public bool ImmediatePopup { get; set; }
+        public AppearanceObject AppearanceDisabled { get; } = new AppearanceObject();
+        public AppearanceObject AppearanceFocused { get; } = new AppearanceObject();
+        public AppearanceObject AppearanceDropDown { get; } = new AppearanceObject();
+        public AppearanceObject AppearanceItemSelected { get; } = new AppearanceObject();
         public event EventHandler SelectedIndexChanged;
-        internal void RaiseSelectedIndexChanged(object sender) => SelectedIndexChanged?.Invoke(sender, EventArgs.Empty);
+        public event EventHandler SelectedValueChanged;
+        internal void RaiseSelectedIndexChanged(object sender)
+        {
+            SelectedIndexChanged?.Invoke(sender, EventArgs.Empty);
+            SelectedValueChanged?.Invoke(sender, EventArgs.Empty);
+        }
     }
 
     public class RepositoryItemImageComboBox : RepositoryItemButtonEdit

@@ -15,6 +15,8 @@ namespace DevExpress.XtraEditors
     public enum TileItemImageScaleMode { Default, NoScale, Stretch, StretchHorizontal, StretchVertical, ZoomInside, ZoomOutside, Squeeze }
     public enum NavigatorButtonsTextLocation { None, Begin, Center, End }
     public enum ExpressionEditorMode { Default, Standard, AutoComplete }
+    public enum RadioItemHorzAlignment { Near, Center, Far }
+    public enum RadioGroupItemsLayout { Default, Columns, Flow }
 
     internal static class Border
     {
@@ -43,6 +45,10 @@ namespace DevExpress.XtraEditors
         public ImageOptions ImageOptions { get; } = new ImageOptions();
         public DefaultBoolean AllowGlyphSkinning { get; set; }
         public ImageAlignToText ImageAlignToText { get; set; }
+        public string ToolTip { get => EditorToolTip.Get(this); set => EditorToolTip.Set(this, value); }
+        public string ToolTipTitle { get => EditorToolTip.GetTitle(this); set => EditorToolTip.SetTitle(this, value); }
+        public DefaultBoolean AllowHtmlTextInToolTip { get; set; }
+        public ToolTipIconType ToolTipIconType { get; set; }
 
         public LabelAutoSizeMode AutoSizeMode
         {
@@ -125,10 +131,15 @@ namespace DevExpress.XtraEditors
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public AppearanceObject AppearanceHovered { get; } = new AppearanceObject();
         public AppearanceObject AppearancePressed { get; } = new AppearanceObject();
+        public AppearanceObject AppearanceDisabled { get; } = new AppearanceObject();
         public ImageOptions ImageOptions { get; } = new ImageOptions();
         public bool AllowFocus { get => TabStop; set => TabStop = value; }
         public object StyleController { get; set; }
         public bool ShowToolTips { get; set; }
+        public DefaultBoolean ShowFocusRectangle { get; set; }
+        public string ToolTip { get => EditorToolTip.Get(this); set => EditorToolTip.Set(this, value); }
+        public SuperToolTip SuperTip { get => _superTip; set { _superTip = value; EditorToolTip.Set(this, value?.ToString()); } }
+        private SuperToolTip _superTip;
 
         public BorderStyles ButtonStyle
         {

@@ -240,6 +240,10 @@ namespace DevExpress.XtraGrid.Views.Base
         public void ExportToXlsx(string filePath) => ExportToXlsx(filePath, new DevExpress.XtraPrinting.XlsxExportOptions());
         public void ExportToXlsx(string filePath, DevExpress.XtraPrinting.XlsxExportOptions options) => DevExpress.XtraPrinting.GridExport.Write(this, filePath, true, options.TextExportMode);
         public int SelectedRowsCount => _selected.Count;
+        /// <summary>The rows shown (filtered and sorted), in display order.</summary>
+        public CurrencyDataController DataController => new CurrencyDataController(() => new ArrayList(_rows));
+        /// <summary>Writes the shown rows as tab-separated text: a line of column captions, then a line per row.</summary>
+        public void ExportToText(string filePath) => DevExpress.XtraPrinting.GridExport.WriteText(this, filePath);
         public IList SourceList => _source;
 
         #region rows
@@ -254,6 +258,7 @@ namespace DevExpress.XtraGrid.Views.Base
         /// <summary>The first data row handle of a group row (the handle itself for data rows).</summary>
         protected virtual int ToDataHandle(int rowHandle) => rowHandle;
         public object GetFocusedRow() => GetRow(_focused);
+        public int GetFocusedDataSourceRowIndex() => GetDataSourceRowIndex(_focused);
         public int GetDataSourceRowIndex(int rowHandle) => _source == null || !IsDataRow(rowHandle) ? -1 : _source.IndexOf(_rows[rowHandle]);
         public int GetRowHandle(int dataSourceIndex) => _source == null || dataSourceIndex < 0 || dataSourceIndex >= _source.Count ? InvalidRowHandle : _rows.IndexOf(_source[dataSourceIndex]);
 
@@ -312,6 +317,7 @@ namespace DevExpress.XtraGrid.Views.Base
             if (row == null || string.IsNullOrEmpty(field)) return null;
             var pd = FindProperty(row, field);
             if (pd != null) { var v = pd.GetValue(row); return v == DBNull.Value ? null : v; }
+            if (field == SimpleColumn && IsSimpleValue(row.GetType())) return row;
             var column = Columns[field];
             return column?.GetUnboundValue(this, row);
         }
@@ -376,11 +382,14 @@ namespace DevExpress.XtraGrid.Views.Base
             if (list == null) return;
             PropertyDescriptorCollection props = list is ITypedList tl ? tl.GetItemProperties(null)
                 : list.Count > 0 ? TypeDescriptor.GetProperties(list[0]) : ListBindingHelper.GetListItemProperties(list);
+            Type itemType = list is ITypedList ? null : list.Count > 0 ? list[0]?.GetType() : ListBindingHelper.GetListItemType(list);
             Syncing = true;
             try
             {
                 Columns.Clear();
                 int i = 0;
+                // A list of plain values (strings, numbers) shows the values themselves in one column.
+                if (itemType != null && IsSimpleValue(itemType)) { Columns.Add(new GridColumn { FieldName = SimpleColumn, Caption = SimpleColumn, Visible = true, VisibleIndex = i++ }); props = PropertyDescriptorCollection.Empty; }
                 foreach (PropertyDescriptor p in props)
                     if (p.IsBrowsable) Columns.Add(new GridColumn { FieldName = p.Name, Caption = p.DisplayName, Visible = true, VisibleIndex = i++ });
             }
@@ -408,6 +417,9 @@ namespace DevExpress.XtraGrid.Views.Base
             }
             return ordered;
         }
+
+        private const string SimpleColumn = "Column";
+        private static bool IsSimpleValue(Type t) => t.IsPrimitive || t == typeof(string) || t == typeof(decimal) || t == typeof(DateTime);
 
         /// <summary>Fields the view groups by (first in the order).</summary>
         protected virtual IEnumerable<string> GroupFields() => Enumerable.Empty<string>();
@@ -457,6 +469,9 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         public void RefreshRow(int rowHandle) => ShowRows();
+
+        /// <summary>Focuses the next row.</summary>
+        public void MoveNext() { if (IsDataRow(_focused + 1)) FocusedRowHandle = _focused + 1; }
         #endregion
 
         #region focus and selection

@@ -11,6 +11,7 @@ using DevExpress.XtraGrid.Views.Base;
 
 namespace DevExpress.XtraGrid.Columns
 {
+    public enum FixedStyle { None, Left, Right }
     public enum FilterPopupMode { Default, List, CheckedList, Excel, DateSmart, DateAlt, Date }
     public enum ExcelFilterTextFilters { Default, TextFilters, AllFilters }
 
@@ -62,6 +63,8 @@ namespace DevExpress.XtraGrid.Columns
         public int MaxWidth { get; set; }
         public int AbsoluteIndex => View?.Columns.IndexOf(this) ?? -1;
         public string ToolTip { get; set; }
+        /// <summary>Left: the column stays in place while the others scroll.</summary>
+        public FixedStyle Fixed { get; set; }
         public ColumnSortOrder SortOrder { get => _sortOrder; set { _sortOrder = value; View?.RefreshData(); } }
         private int _groupIndex = -1;
         public int GroupIndex { get => _groupIndex; set { _groupIndex = value; View?.RefreshData(); } }

@@ -32,6 +32,7 @@ namespace DevExpress.XtraGrid
     public class ControlNavigator
     {
         public Padding Margin { get; set; }
+        public bool AllowDrop { get; set; }
         public NavigatorButtonsTextLocation TextLocation { get; set; }
         public string TextStringFormat { get; set; }
         public DataNavigatorButtons Buttons { get; } = new DataNavigatorButtons(new NavigatorCustomButtons());
@@ -58,6 +59,7 @@ namespace DevExpress.XtraGrid
         public DevExpress.XtraEditors.Repository.RepositoryItemCollection RepositoryItems { get; } = new DevExpress.XtraEditors.Repository.RepositoryItemCollection();
         public bool ShowOnlyPredefinedDetails { get; set; }
         public ToolTipController ToolTipController { get; set; }
+        public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel();
         public string DataMember { get; set; }
         public BaseView FocusedView => _mainView;
         public BaseView DefaultView => _mainView;

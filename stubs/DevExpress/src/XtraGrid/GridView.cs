@@ -164,6 +164,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridOptionsView OptionsView { get; } = new GridOptionsView();
         public GridViewAppearances Appearance { get; } = new GridViewAppearances();
         public StyleFormatConditionCollection FormatConditions { get; } = new StyleFormatConditionCollection();
+        public GridFormatRuleCollection FormatRules { get; } = new GridFormatRuleCollection();
         public OptionsDetail OptionsDetail { get; } = new OptionsDetail();
         public DrawFocusRectStyle FocusRectStyle { get; set; }
         public string ViewCaption { get; set; }
@@ -188,6 +189,32 @@ namespace DevExpress.XtraGrid.Views.Grid
         public event EventHandler TopRowChanged;
         public event CustomRowCellEditEventHandler CustomRowCellEdit;
         public event DevExpress.XtraEditors.Controls.BaseContainerValidateEditorEventHandler ValidatingEditor;
+        public event PopupMenuShowingEventHandler PopupMenuShowing;
+        public event RowStyleEventHandler RowStyle;
+        /// <summary>Raised when the number of shown rows changes.</summary>
+        public event EventHandler RowCountChanged;
+        private int _lastRowCount;
+
+        /// <summary>The appearances as painted: the ones set, else the grid's colours.</summary>
+        public GridViewAppearances PaintAppearance
+        {
+            get
+            {
+                var p = new GridViewAppearances();
+                void Fill(AppearanceObject target, AppearanceObject set, Color back, Color fore)
+                {
+                    target.Assign(set);
+                    if (set.BackColor.IsEmpty) target.BackColor = back;
+                    if (set.ForeColor.IsEmpty) target.ForeColor = fore;
+                }
+                Fill(p.Row, Appearance.Row, SystemColors.Window, SystemColors.WindowText);
+                Fill(p.FocusedRow, Appearance.FocusedRow, SystemColors.Highlight, SystemColors.HighlightText);
+                Fill(p.SelectedRow, Appearance.SelectedRow, SystemColors.Highlight, SystemColors.HighlightText);
+                Fill(p.Empty, Appearance.Empty, SystemColors.Window, SystemColors.WindowText);
+                Fill(p.ViewCaption, Appearance.ViewCaption, SystemColors.Control, SystemColors.ControlText);
+                return p;
+            }
+        }
 
         protected override bool AutoPopulates => true;
 
@@ -342,6 +369,11 @@ namespace DevExpress.XtraGrid.Views.Grid
                 };
                 _grid.CellMouseClick += (s, e) =>
                 {
+                    if (e.Button == MouseButtons.Right && e.ColumnIndex >= 0)
+                    {
+                        var r = _grid.GetCellDisplayRectangle(e.ColumnIndex, e.RowIndex, false);
+                        PopupMenuShowing?.Invoke(this, new PopupMenuShowingEventArgs(e.RowIndex < 0 ? GridMenuType.Column : GridMenuType.Row, HandleAt(e.RowIndex), new Point(r.X + e.X, r.Y + e.Y)));
+                    }
                     if (e.RowIndex < 0) { if (e.ColumnIndex >= 0 && e.Button == MouseButtons.Left) SortBy(e.ColumnIndex); return; }
                     int h = HandleAt(e.RowIndex);
                     var col = e.ColumnIndex >= 0 && e.ColumnIndex < _shown.Count ? _shown[e.ColumnIndex] : null;
@@ -376,6 +408,10 @@ namespace DevExpress.XtraGrid.Views.Grid
                     foreach (var fc in FormatConditions)
                         if (fc.Enabled && (fc.ApplyToRow || fc.Column == _shown[e.ColumnIndex]) && fc.Condition == FormatConditionEnum.Expression
                             && ExpressionEvaluator.Matches(fc.Expression, f => GetRowCellValue(h, f))) a.Assign(fc.Appearance);
+                    foreach (var fr in FormatRules)
+                        if (fr.Enabled && fr.Appearance != null && (fr.ApplyToRow || (fr.ColumnApplyTo ?? fr.Column) == _shown[e.ColumnIndex])
+                            && ExpressionEvaluator.Matches(fr.Expression, f => GetRowCellValue(h, f))) a.Assign(fr.Appearance);
+                    RowStyle?.Invoke(this, new RowStyleEventArgs(h, a));
                     RowCellStyle?.Invoke(this, new RowCellStyleEventArgs(h, _shown[e.ColumnIndex], a));
                     if (!a.ForeColor.IsEmpty) e.CellStyle.ForeColor = a.ForeColor;
                     if (!a.BackColor.IsEmpty) e.CellStyle.BackColor = a.BackColor;
@@ -502,6 +538,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                     gc.HeaderText = shown[i].Caption;
                     gc.ReadOnly = !OptionsBehavior.Editable || OptionsBehavior.ReadOnly || !shown[i].OptionsColumn.AllowEdit || shown[i].OptionsColumn.ReadOnly;
                     gc.SortMode = DataGridViewColumnSortMode.Programmatic;
+                    if (shown[i].Fixed == FixedStyle.Left) gc.Frozen = true;
                     gc.HeaderCell.SortGlyphDirection = shown[i].SortOrder == ColumnSortOrder.Ascending ? SortOrder.Ascending : shown[i].SortOrder == ColumnSortOrder.Descending ? SortOrder.Descending : SortOrder.None;
                 }
                 grid.AutoSizeColumnsMode = OptionsView.ColumnAutoWidth ? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.None;
@@ -515,6 +552,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
             finally { Syncing = false; }
             ShowSelection();
+            if (_lastRowCount != RowCount) { _lastRowCount = RowCount; RowCountChanged?.Invoke(this, EventArgs.Empty); }
         }
 
         private DataGridViewColumn CreateGridColumn(GridColumn c)

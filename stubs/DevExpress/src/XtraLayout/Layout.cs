@@ -67,7 +67,14 @@ namespace DevExpress.XtraLayout
     {
         private Control _control;
         public Control Control { get => _control; set { _control = value; RaiseChanged(); } }
+        /// <summary>When set, the control keeps its own size and sits at this place in the item's rectangle.</summary>
+        public ContentAlignment? ControlAlignment { get; set; }
+        /// <summary>CustomSize: the caption takes TextSize.Width, then TextToControlDistance before the control.</summary>
+        public TextAlignModeItem TextAlignMode { get; set; }
+        public int TextToControlDistance { get; set; } = 4;
     }
+
+    public enum TextAlignModeItem { UseParentOptions, CustomSize }
 
     public class EmptySpaceItem : BaseLayoutItem { public EmptySpaceItem() { TextVisible = false; } }
     public class SimpleLabelItem : BaseLayoutItem { }
@@ -146,11 +153,30 @@ namespace DevExpress.XtraLayout
                 int w = (int)Math.Round(item.Size.Width * sx), h = (int)Math.Round(item.Size.Height * sy);
                 if (item.MaxSize.Height > 0 && h > item.MaxSize.Height) h = item.MaxSize.Height;
                 if (item.MaxSize.Width > 0 && w > item.MaxSize.Width) w = item.MaxSize.Width;
-                int caption = item.TextVisible && !string.IsNullOrEmpty(item.Text) ? Math.Max(item.TextSize.Width, TextRenderer.MeasureText(item.Text, Font).Width) + 4 : 0;
+                int caption = !item.TextVisible || string.IsNullOrEmpty(item.Text) ? 0
+                    : item.TextAlignMode == TextAlignModeItem.CustomSize ? item.TextSize.Width + item.TextToControlDistance
+                    : Math.Max(item.TextSize.Width, TextRenderer.MeasureText(item.Text, Font).Width) + item.TextToControlDistance;
                 var p = item.Padding;
-                item.Control.Bounds = new Rectangle(margin + x + p.Left + caption, margin + y + p.Top, Math.Max(1, w - p.Left - p.Right - caption), Math.Max(1, h - p.Top - p.Bottom));
+                var cell = new Rectangle(margin + x + p.Left + caption, margin + y + p.Top, Math.Max(1, w - p.Left - p.Right - caption), Math.Max(1, h - p.Top - p.Bottom));
+                item.Control.Bounds = item.ControlAlignment == null ? cell : Align(cell, item.Control.Size, item.ControlAlignment.Value);
                 if (item.Control.Parent != this) Controls.Add(item.Control);
             }
+        }
+
+        private static Rectangle Align(Rectangle cell, Size size, ContentAlignment a)
+        {
+            int w = Math.Min(size.Width, cell.Width), h = Math.Min(size.Height, cell.Height);
+            int col = (a & (ContentAlignment.TopLeft | ContentAlignment.MiddleLeft | ContentAlignment.BottomLeft)) != 0 ? 0 : (a & (ContentAlignment.TopCenter | ContentAlignment.MiddleCenter | ContentAlignment.BottomCenter)) != 0 ? 1 : 2;
+            int row = (a & (ContentAlignment.TopLeft | ContentAlignment.TopCenter | ContentAlignment.TopRight)) != 0 ? 0 : (a & (ContentAlignment.MiddleLeft | ContentAlignment.MiddleCenter | ContentAlignment.MiddleRight)) != 0 ? 1 : 2;
+            return new Rectangle(cell.X + (cell.Width - w) * col / 2, cell.Y + (cell.Height - h) * row / 2, w, h);
+        }
+
+        /// <summary>The control with that name on the layout (held by an item or placed directly).</summary>
+        public Control GetControlByName(string name)
+        {
+            var found = Controls.Find(name, true);
+            if (found.Length > 0) return found[0];
+            return _root?.AllItems().OfType<LayoutControlItem>().Select(i => i.Control).FirstOrDefault(c => c != null && c.Name == name);
         }
 
         protected override void OnPaint(PaintEventArgs e)

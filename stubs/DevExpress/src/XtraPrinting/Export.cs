@@ -1,4 +1,4 @@
-// Stand-in for DevExpress WinForms (paid, not served): export of a grid view to an Excel workbook, written with the
+// Stand-in for DevExpress WinForms (paid, not served): export of a grid view to tab-separated text, or to an Excel workbook, written with the
 // served NPOI: a header row of the visible columns' captions, then one row per view row (numbers as numbers when the
 // mode is Value, otherwise the cells' display text).
 using System;
@@ -45,6 +45,18 @@ namespace DevExpress.XtraPrinting
                 }
             }
             using (var stream = File.Create(filePath)) book.Write(stream);
+        }
+
+        /// <summary>Tab-separated text: the visible columns' captions, then each row's cell texts.</summary>
+        internal static void WriteText(ColumnView view, string filePath)
+        {
+            var columns = view.Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).ToList();
+            using (var w = new StreamWriter(filePath, false, System.Text.Encoding.UTF8))
+            {
+                w.WriteLine(string.Join("\t", columns.Select(c => string.IsNullOrEmpty(c.Caption) ? c.FieldName : c.Caption)));
+                for (int h = 0; h < view.RowCount; h++)
+                    w.WriteLine(string.Join("\t", columns.Select(c => view.GetRowCellDisplayText(h, c))));
+            }
         }
     }
 }

@@ -23,6 +23,8 @@ namespace DevExpress.XtraTreeList
     public enum HitInfoType { None, Empty, Cell, Button, NodeCheckBox, StateImage, SelectImage, RowIndent, Row, Column, ColumnEdge }
     public enum DragNodesMode { None, Single, Multiple }
     public enum DragInsertPosition { None, AsChild, After, Before }
+    public enum TreeListMultiSelectMode { RowSelect, CellSelect }
+    public enum DrawFocusRectStyle { Default, None, CellFocus, RowFocus, RowFullFocus }
 
     public class TreeListOptionsBehavior
     {
@@ -46,11 +48,14 @@ namespace DevExpress.XtraTreeList
         public bool ShowIndentAsRowStyle { get; set; }
         public bool ShowFirstLines { get; set; } = true;
         public bool ShowSummaryFooter { get; set; }
+        public DefaultBoolean ColumnHeaderAutoHeight { get; set; }
+        public DrawFocusRectStyle FocusRectStyle { get; set; }
     }
 
     public class TreeListOptionsSelection
     {
         public bool MultiSelect { get; set; }
+        public TreeListMultiSelectMode MultiSelectMode { get; set; }
         public bool EnableAppearanceFocusedCell { get; set; } = true;
         public bool EnableAppearanceFocusedRow { get; set; } = true;
     }
@@ -258,6 +263,13 @@ namespace DevExpress.XtraTreeList
         public object MenuManager { get; set; }
         public Rectangle CustomizationFormBounds { get; set; }
         public TreeListColumn FocusedColumn { get; set; }
+        public object ColumnsImageList { get; set; }
+        public DevExpress.XtraEditors.Repository.RepositoryItemCollection RepositoryItems { get; } = new DevExpress.XtraEditors.Repository.RepositoryItemCollection();
+        public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel();
+        /// <summary>Tool tips asked through the controller's GetActiveObjectInfo as the mouse moves.</summary>
+        public ToolTipController ToolTipController { get; set; }
+        /// <summary>Height of a node row (the TreeView's item height).</summary>
+        public int RowHeight { get => ItemHeight; set { if (value > 0) ItemHeight = value; } }
         public new BorderStyles BorderStyle { get => _borderStyle; set { _borderStyle = value; base.BorderStyle = value == BorderStyles.NoBorder ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.Fixed3D; } }
 
         public event FocusedNodeChangedEventHandler FocusedNodeChanged;
@@ -275,6 +287,7 @@ namespace DevExpress.XtraTreeList
         public event CustomDrawNodeImagesEventHandler CustomDrawNodeImages;
         public event EventHandler SelectionChanged;
         public event EventHandler NodesReloaded;
+        public event CustomColumnDisplayTextEventHandler CustomColumnDisplayText;
 
         #region data
         /// <summary>Rows of a list or table; nodes are nested by KeyFieldName and ParentFieldName.</summary>
@@ -341,6 +354,7 @@ namespace DevExpress.XtraTreeList
         public object GetRow(int nodeId) => FindNodeByID(nodeId)?.DataRecord;
         public object GetFocusedRow() => _focused?.DataRecord;
         public object GetFocusedRowCellValue(object column) => _focused?.GetValue(column);
+        public object GetRowCellValue(TreeListNode node, TreeListColumn column) => node?.GetValue(column);
         #endregion
 
         #region nodes
@@ -356,7 +370,7 @@ namespace DevExpress.XtraTreeList
         public TreeListNode AppendNode(object nodeData, TreeListNode parentNode, object tag) => AppendNode(nodeData, parentNode, -1, -1, -1, CheckState.Unchecked, tag);
         public TreeListNode AppendNode(object nodeData, int parentNodeId, object tag) => AppendNode(nodeData, FindNodeByID(parentNodeId), tag);
         public TreeListNode AppendNode(object nodeData, int parentNodeId, int imageIndex, int selectImageIndex, int stateImageIndex) => AppendNode(nodeData, FindNodeByID(parentNodeId), imageIndex, selectImageIndex, stateImageIndex, CheckState.Unchecked, null);
-        public TreeListNode AppendNode(object nodeData, int parentNodeId, int imageIndex, int selectImageIndex, int stateImageIndex, object tag) => AppendNode(nodeData, FindNodeByID(parentNodeId), imageIndex, selectImageIndex, stateImageIndex, CheckState.Unchecked, tag);
+        public TreeListNode AppendNode(object nodeData, int parentNodeId = -1, int imageIndex = -1, int selectImageIndex = -1, int stateImageIndex = -1, object tag = null) => AppendNode(nodeData, FindNodeByID(parentNodeId), imageIndex, selectImageIndex, stateImageIndex, CheckState.Unchecked, tag);
         public TreeListNode AppendNode(object nodeData, int parentNodeId, int imageIndex, int selectImageIndex, int stateImageIndex, CheckState checkState, object tag) => AppendNode(nodeData, FindNodeByID(parentNodeId), imageIndex, selectImageIndex, stateImageIndex, checkState, tag);
 
         /// <summary>Adds a node with the given cell values (by column index) under the parent (null: at the top).</summary>
@@ -427,6 +441,9 @@ namespace DevExpress.XtraTreeList
 
         public TreeListNode FindNodeByKeyID(object keyValue) => FindNodeByFieldValue(KeyFieldName, keyValue);
 
+        /// <summary>First node (in tree order) that satisfies the condition.</summary>
+        public TreeListNode FindNode(Predicate<TreeListNode> match) => GetNodeList().FirstOrDefault(n => match(n));
+
         /// <summary>All nodes in tree order (parents before their children).</summary>
         public List<TreeListNode> GetNodeList()
         {
@@ -483,12 +500,20 @@ namespace DevExpress.XtraTreeList
             UpdateNodeView(node);
         }
 
+        /// <summary>The cell's text: the column's editor or format, then CustomColumnDisplayText.</summary>
         internal string GetNodeDisplayText(TreeListNode node, TreeListColumn column)
         {
             if (column == null) return "";
             var v = GetNodeValue(node, column, null);
-            return column.ColumnEdit != null ? column.ColumnEdit.GetDisplayText(v) : column.Format.GetDisplayText(v);
+            string text = column.ColumnEdit != null ? column.ColumnEdit.GetDisplayText(v) : column.Format.GetDisplayText(v);
+            if (CustomColumnDisplayText == null) return text;
+            var e = new CustomColumnDisplayTextEventArgs(node, column, v, text);
+            CustomColumnDisplayText(this, e);
+            return e.DisplayText ?? "";
         }
+
+        /// <summary>Writes a cell value of the node (same as node.SetValue).</summary>
+        public void SetRowCellValue(TreeListNode node, TreeListColumn column, object value) => node?.SetValue(column, value);
 
         private TreeListColumn FirstVisibleColumn() => Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).FirstOrDefault() ?? Columns.FirstOrDefault();
         #endregion
@@ -613,6 +638,12 @@ namespace DevExpress.XtraTreeList
             base.OnMouseDown(e);
         }
 
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            ToolTipController?.ProcessMouseMove(this, this, e.Location);
+        }
+
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
@@ -703,7 +734,7 @@ namespace DevExpress.XtraTreeList
                 if (row.Handled || cell.Handled) return;
                 bool selected = (e.State & TreeNodeStates.Selected) != 0 || Selection.Contains(node);
                 if (selected) e.Graphics.FillRectangle(SystemBrushes.Highlight, e.Bounds);
-                TextRenderer.DrawText(e.Graphics, cell.CellText, appearance.Font, e.Bounds, selected ? SystemColors.HighlightText : appearance.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
+                TextRenderer.DrawText(e.Graphics, cell.CellText, appearance.GetFont(), e.Bounds, selected ? SystemColors.HighlightText : appearance.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
             }
         }
 

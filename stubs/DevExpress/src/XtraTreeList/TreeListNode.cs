@@ -126,6 +126,8 @@ namespace DevExpress.XtraTreeList.Columns
         public int MinWidth { get; set; } = 20;
         public int MaxWidth { get; set; }
         public int AbsoluteIndex => TreeList?.Columns.IndexOf(this) ?? -1;
+        /// <summary>Index of the column in the tree's columns (its cell's place in a node's values).</summary>
+        public int ColumnIndex => AbsoluteIndex;
         public ColumnSortOrder SortOrder { get; set; }
         public RepositoryItem ColumnEdit { get; set; }
         public UnboundColumnType UnboundType { get; set; }

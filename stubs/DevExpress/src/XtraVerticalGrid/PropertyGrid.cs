@@ -32,12 +32,18 @@ namespace DevExpress.XtraVerticalGrid.Events
 
 namespace DevExpress.XtraVerticalGrid
 {
+    public class PGridOptionsBehavior
+    {
+        public bool ShowEditorOnMouseUp { get; set; }
+    }
+
     /// <summary>Edits SelectedObject; an edited property raises CellValueChanged with its row (FieldName = property name).</summary>
     public class PropertyGridControl : PropertyGrid
     {
         public PropertyGridControl() { HelpVisible = false; ToolbarVisible = false; }
 
         public event CellValueChangedEventHandler CellValueChanged;
+        public PGridOptionsBehavior OptionsBehavior { get; } = new PGridOptionsBehavior();
 
         protected override void OnPropertyValueChanged(PropertyValueChangedEventArgs e)
         {
