@@ -889,7 +889,7 @@ namespace DRAMELIO.RT.Result
             // gridColumn4
             // 
             this.gridColumn4.Caption = "检查内容";
-            this.gridColumn4.FieldName = "RuleId";
+            this.gridColumn4.FieldName = "RuleName";
             this.gridColumn4.Name = "gridColumn4";
             this.gridColumn4.OptionsColumn.AllowEdit = false;
             this.gridColumn4.Visible = true;

@@ -30,6 +30,7 @@ namespace DRAMELIO.Frame.Main
         private readonly LabelControl lblStatus = new LabelControl { Name = "lblStatus", Dock = DockStyle.Bottom, AutoSizeMode = LabelAutoSizeMode.None, Height = 22 };
         private readonly Dictionary<NavBarItem, Func<Control>> _creators = new Dictionary<NavBarItem, Func<Control>>();
         private readonly Dictionary<NavBarItem, Control> _screens = new Dictionary<NavBarItem, Control>();
+        private DRAMELIO.RT.OsgData.Scene _rtScene;
 
         public FrmMain()
         {
@@ -96,7 +97,59 @@ namespace DRAMELIO.Frame.Main
                 return map;
             });
             AddScreen("城市监测", "图斑汇总统计", () => new DRAMELIO.TS.Tools.UcFeatureStatistics());
+            AddCommand("城市监测", "检查与验收记录表", MakeTsReport);
             AddCommand("城市监测", "错漏统计", () => { using (var form = new DRAMELIO.TS.Evaluate.FrmFault()) form.ShowDialog(this); });
+            AddScreen("实景三维", "实景任务列表", () =>
+            {
+                var rtTaskList = new DRAMELIO.RT.Task.UcTaskList();
+                rtTaskList.TaskOpenedEvent += UcTaskList_TaskOpenedEvent;
+                return rtTaskList;
+            });
+            AddCommand("实景三维", "新建实景任务", () =>
+            {
+                using (var form = new XtraForm { Text = "新建任务", StartPosition = FormStartPosition.CenterParent })
+                {
+                    var uc = new DRAMELIO.RT.Task.UcNewTask { Dock = DockStyle.Fill };
+                    form.Size = uc.Size;
+                    form.Controls.Add(uc);
+                    form.ShowDialog(this);
+                }
+            });
+            AddScreen("实景三维", "三维浏览", CreateRt3DScreen);
+            AddScreen("实景三维", "数据列表", () =>
+            {
+                var ucDataView = new DRAMELIO.RT.Data.UcDataView();
+                ucDataView.LayerIsVisibleEvent = (name, sceneIndex) => _rtScene != null && _rtScene.ContainsLayer(name);
+                ucDataView.RefreshDataSource(AppInfo.CurCheckTask);
+                return ucDataView;
+            });
+            AddScreen("实景三维", "CAD视图", () => new DRAMELIO.RT.CAD.UcCadView());
+            AddCommand("实景三维", "打开CAD图纸", () =>
+            {
+                using (var dialog = new OpenFileDialog { Filter = "CAD图纸 (*.dwg;*.dxf)|*.dwg;*.dxf" })
+                {
+                    if (dialog.ShowDialog(this) != DialogResult.OK) return;
+                    var cad = (DRAMELIO.RT.CAD.UcCadView)ShowScreen("CAD视图");
+                    cad.CadView.Open(dialog.FileName);
+                    cad.CadView.ZoomToFull();
+                }
+            });
+            AddScreen("实景三维", "精度评价", () => new DRAMELIO.RT.Precision.UcPrecision());
+            AddScreen("实景三维", "实景检查意见", () =>
+            {
+                var ucRtResult = new DRAMELIO.RT.Result.UcResultList();
+                if (AppInfo.CurCheckTask != null) ucRtResult.LoadTask(AppInfo.CurCheckTask);
+                return ucRtResult;
+            });
+            AddCommand("实景三维", "属性表", () =>
+            {
+                var shp = AppInfo.CurCheckTask == null ? null : new DataManager().GetList(d => d.TaskId == AppInfo.CurCheckTask.Id)
+                    .Select(d => d.Path).FirstOrDefault(p => p.EndsWith(".shp", StringComparison.OrdinalIgnoreCase));
+                if (shp == null) return;
+                var form = new XtraForm { Text = "属性表", Size = new Size(800, 500) };
+                form.Controls.Add(new DRAMELIO.RT.Viewer.UcAttributeTable(shp) { Dock = DockStyle.Fill });
+                form.Show(this);
+            });
             AddScreen("统计", "图斑统计", () => new DRAMELIO.LM.Statistics.UcSpot());
             AddCommand("统计", "检查记录表", () => new DRAMELIO.NC.Statistics.FrmCheckRecord().Show());
             AddCommand("统计", "拓扑错误统计", () => new DRAMELIO.NC.Statistics.FrmTopologyStatistics());
@@ -188,6 +241,56 @@ namespace DRAMELIO.Frame.Main
             Text = AppInfo.Title + " " + AppInfo.ProductVersion + " - " + e.CheckTask.Name;
             var ruleList = _screens.Values.OfType<UcRuleList>().FirstOrDefault();
             if (ruleList != null) ruleList.RefreshDataSource(e.CheckTask);
+        }
+
+        /// <summary>
+        /// 三维浏览：三维视图、模型瓦片列表与量测工具，显示时载入当前任务的数据
+        /// </summary>
+        private Control CreateRt3DScreen()
+        {
+            var view3d = new DRAMELIO.RT.Viewer.Uc3DView { Dock = DockStyle.Fill };
+            var scene = new DRAMELIO.RT.OsgData.Scene(new DRAMELIO.RT.OsgData.Entity.OsgViewControl(view3d.Handle).MainViewer);
+            _rtScene = scene;
+            scene.IsLoadDataListEvent += n => scene.ContainsLayer(n);
+            view3d.Scene = scene;
+            var tiles = new DRAMELIO.RT.Viewer.UcModelTile { Dock = DockStyle.Left, Width = 260 };
+            tiles.DataIsLoadEvent += n => scene.ContainsLayer(n);
+            tiles.ShowHideLayerChildNodeEvent += scene.ShowHideChildNode;
+            tiles.ZoomToEvent += (n, t) => scene.ZoomToLayer(n, t);
+            var tools = new DRAMELIO.RT.Viewer.UcMeasureTools { Dock = DockStyle.Right, Width = 260 };
+            tools.EnabledMeatureToolsEvent += (m, c) => view3d.SwitchViewMouseMode(m);
+            tools.FinishMeasureEvent += view3d.StopMeasure;
+            view3d.UpdateMeasureResultEvent += tools.UpdateMeasureResult;
+            var screen = new XtraUserControl();
+            screen.Controls.AddRange(new Control[] { view3d, tiles, tools });
+            screen.VisibleChanged += (s, e) =>
+            {
+                if (!screen.Visible || AppInfo.CurCheckTask == null) return;
+                var paths = new DataManager().GetList(d => d.TaskId == AppInfo.CurCheckTask.Id).Select(d => d.Path)
+                    .Where(p => !scene.ContainsLayer(System.IO.Path.GetFileNameWithoutExtension(p))).ToList();
+                var model = scene.LoadData(paths).FirstOrDefault(l => l is DRAMELIO.RT.OsgData.Entity.ModelLayer);
+                if (model != null) tiles.SwitchModel(model);
+            };
+            return screen;
+        }
+
+        /// <summary>
+        /// 检查与验收记录表：按所选 Word 模板写入当前数据的检查意见
+        /// </summary>
+        private void MakeTsReport()
+        {
+            if (AppInfo.CurCheckTask == null) return;
+            var data = new DataManager().GetList(d => d.TaskId == AppInfo.CurCheckTask.Id);
+            var current = data.FirstOrDefault(d => d.Id == AppInfo.CurDataId) ?? data.FirstOrDefault();
+            if (current == null) return;
+            using (var open = new OpenFileDialog { Filter = "Word|*.docx;*.doc", Title = "选择记录表模板" })
+            using (var save = new SaveFileDialog { Filter = "Word|*.docx", FileName = current.Name + "检查与验收记录表.docx" })
+            {
+                if (open.ShowDialog(this) != DialogResult.OK || save.ShowDialog(this) != DialogResult.OK) return;
+                var results = new ResultManager().GetList(r => r.TaskId == AppInfo.CurCheckTask.Id && r.ObjectId == current.Id);
+                new DRAMELIO.TS.Report.ReportEdit(open.FileName, results, AppInfo.CurCheckTask.Name, current.Name).GenerateReport(save.FileName);
+                lblStatus.Text = "记录表已生成：" + save.FileName;
+            }
         }
 
         private void SelectData()

@@ -74,14 +74,16 @@ public class StartTests
             var screens = new Dictionary<string, string>
             {
                 { "全局参数", "UcGlobalParam" }, { "系统设置", "UcSystemSetting" }, { "模板管理", "UcTemplate" },
-                { "版本日志", "UcCheckLog" }, { "检查意见", "UcResultList" }, { "任务列表", "UcTaskList" }
+                { "版本日志", "UcCheckLog" }, { "检查意见", "UcResultList" }, { "任务列表", "UcTaskList" },
+                { "实景任务列表", "UcTaskList" }, { "三维浏览", "XtraUserControl" }, { "数据列表", "UcDataView" }, { "实景检查意见", "UcResultList" },
+                { "精度评价", "UcPrecision" }, { "CAD视图", "UcCadView" }
             };
             foreach (var screen in screens)
             {
                 click(screen.Key);
                 Assert.Equal(screen.Value, shown().GetType().Name);
             }
-            Assert.Equal(6, main.Controls.Count);   // each screen is made once and kept
+            Assert.Equal(12, main.Controls.Count);   // each screen is made once and kept
 
         });
     }

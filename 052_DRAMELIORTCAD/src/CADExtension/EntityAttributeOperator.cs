@@ -4,7 +4,6 @@ using System.Linq;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using DRAMELIO.Frame.UI.CADExtension;
-using DRAMELIO.Frame.UI.TypeConvert.ConvertExtension;
 using DRAMELIO.Frame.Utility.ZhEn;
 
 namespace DRAMELIO.RT.CAD.CADExtension

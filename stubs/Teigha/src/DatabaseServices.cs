@@ -1,14 +1,10 @@
 // Stand-in for the Teigha (ODA) CAD engine (not served): an in-memory drawing database (Teigha.DatabaseServices).
-// It cannot read real DWG files: ReadDwgFile reads a plain JSON text form of a drawing, and SaveAs writes it:
-// {"entities":[{"type":"Line|Polyline|DBPoint|Circle|DBText|MText|BlockReference","layer":"0","color":[r,g,b],
-//   "points":[[x,y],...],"closed":false,"text":"...","height":2.5,"radius":1,"name":"block","attributes":{"TAG":"value"},
-//   "xdata":[[1000,"value"]]}]}. A drawing can also be built in code (AppendEntity in a transaction).
+// It cannot read binary DWG: ReadDwgFile reads and SaveAs writes the drawing's DXF text form (Dxf.cs).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Newtonsoft.Json.Linq;
 using Teigha.Colors;
 using Teigha.Geometry;
 using Teigha.Runtime;
@@ -93,7 +89,6 @@ namespace Teigha.DatabaseServices
         private readonly List<TypedValue> values = new List<TypedValue>();
         public ResultBuffer(params TypedValue[] values) { this.values.AddRange(values); }
         public void Add(TypedValue value) { values.Add(value); }
-        public TypedValue[] AsArray() => values.ToArray();
         public IEnumerator<TypedValue> GetEnumerator() => values.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         public void Dispose() { }
@@ -173,10 +168,7 @@ namespace Teigha.DatabaseServices
         private List<Point3d> points = new List<Point3d>();
         public int NumberOfVertices => points.Count;
         public void AddVertexAt(int index, Point2d pt, double bulge, double startWidth, double endWidth) { points.Insert(index, new Point3d(pt.X, pt.Y, 0)); }
-        public void RemoveVertexAt(int index) { points.RemoveAt(index); }
-        public void SetPointAt(int index, Point2d pt) { points[index] = new Point3d(pt.X, pt.Y, 0); }
         public Point3d GetPoint3dAt(int index) => points[index];
-        public Point2d GetPoint2dAt(int index) => points[index].Convert2d();
         public override List<Point3d> Vertices => new List<Point3d>(points);
         public override object Clone() { var c = (Polyline)base.Clone(); c.points = new List<Point3d>(points); return c; }
     }
@@ -416,7 +408,7 @@ namespace Teigha.DatabaseServices
     }
     #endregion
 
-    public class Database : DisposableWrapper
+    public partial class Database : DisposableWrapper
     {
         internal readonly Dictionary<long, DBObject> Objects = new Dictionary<long, DBObject>();
         private long nextHandle = 1;
@@ -468,66 +460,5 @@ namespace Teigha.DatabaseServices
         }
         public Point3d Extmin => Extents.MinPoint;
         public Point3d Extmax => Extents.MaxPoint;
-
-        /// <summary>Reads the JSON text form of a drawing (see the top of this file) into model space.</summary>
-        public void ReadDwgFile(string fileName, FileOpenMode mode, bool allowCPConversion, string password)
-        {
-            JObject doc;
-            try { doc = JObject.Parse(File.ReadAllText(fileName)); }
-            catch (System.Exception ex) { throw new Teigha.Runtime.Exception("eBadDwgHeader: " + ex.Message); }
-            Filename = fileName;
-            var ms = (BlockTableRecord)Objects[CurrentSpaceId.Handle];
-            foreach (JObject j in doc["entities"] ?? new JArray())
-                ms.AppendEntity(ReadEntity(j));
-        }
-
-        private Entity ReadEntity(JObject j)
-        {
-            var pts = (j["points"] ?? new JArray()).Select(p => new Point3d((double)p[0], (double)p[1], p.Count() > 2 ? (double)p[2] : 0)).ToList();
-            Point3d first = pts.FirstOrDefault();
-            Entity e;
-            switch ((string)j["type"])
-            {
-                case "Line": e = new Line(pts[0], pts[1]); break;
-                case "Polyline":
-                    var pl = new Polyline { Closed = (bool?)j["closed"] ?? false };
-                    for (int i = 0; i < pts.Count; i++) pl.AddVertexAt(i, pts[i].Convert2d(), 0, 0, 0);
-                    e = pl; break;
-                case "Circle": e = new Circle(first, Vector3d.ZAxis, (double)j["radius"]); break;
-                case "DBText": e = new DBText { Position = first, TextString = (string)j["text"] ?? "", Height = (double?)j["height"] ?? 2.5 }; break;
-                case "MText": e = new MText { Location = first, Contents = (string)j["text"] ?? "", TextHeight = (double?)j["height"] ?? 2.5 }; break;
-                case "BlockReference":
-                    var br = new BlockReference(first, ObjectId.Null) { Name = (string)j["name"] ?? "" };
-                    foreach (var a in (JObject)j["attributes"] ?? new JObject())
-                        br.AttributeCollection.Add(Add(new AttributeReference { Tag = a.Key, TextString = (string)a.Value, Position = first }));
-                    e = br; break;
-                default: e = new DBPoint(first); break;
-            }
-            e.Layer = (string)j["layer"] ?? "0";
-            if (j["color"] is JArray c) e.Color = Color.FromRgb((byte)c[0], (byte)c[1], (byte)c[2]);
-            if (j["xdata"] is JArray x) e.XData = new ResultBuffer(x.Select(v => new TypedValue((int)v[0], (string)v[1])).ToArray());
-            return e;
-        }
-
-        /// <summary>Writes model space in the JSON text form.</summary>
-        public void SaveAs(string fileName, DwgVersion version)
-        {
-            var arr = new JArray();
-            foreach (var id in (BlockTableRecord)Objects[CurrentSpaceId.Handle])
-            {
-                var e = (Entity)Objects[id.Handle];
-                var j = new JObject { ["type"] = e.GetType().Name, ["layer"] = e.Layer, ["color"] = new JArray(e.Color.Red, e.Color.Green, e.Color.Blue) };
-                var pts = e is Circle ci ? new List<Point3d> { ci.Center } : e is MText mt ? new List<Point3d> { mt.Location } : e is DBText dt ? new List<Point3d> { dt.Position } : e.Vertices;
-                j["points"] = new JArray(pts.Select(p => new JArray(p.X, p.Y, p.Z)));
-                if (e is Polyline pl) j["closed"] = pl.Closed;
-                if (e is Circle c) j["radius"] = c.Radius;
-                if (e is DBText t) { j["text"] = t.TextString; j["height"] = t.Height; }
-                if (e is MText m) { j["text"] = m.Contents; j["height"] = m.TextHeight; }
-                if (e is BlockReference b) { j["name"] = b.Name; j["attributes"] = new JObject(b.AttributeCollection.Select(a => new JProperty(((AttributeReference)Objects[a.Handle]).Tag, ((AttributeReference)Objects[a.Handle]).TextString))); }
-                if (e.XData != null) j["xdata"] = new JArray(e.XData.Select(v => new JArray(v.TypeCode, v.Value?.ToString())));
-                arr.Add(j);
-            }
-            File.WriteAllText(fileName, new JObject { ["entities"] = arr }.ToString());
-        }
     }
 }

@@ -38,9 +38,11 @@ namespace DevExpress.XtraVerticalGrid
     }
 
     /// <summary>Edits SelectedObject; an edited property raises CellValueChanged with its row (FieldName = property name).</summary>
-    public class PropertyGridControl : PropertyGrid
+    public class PropertyGridControl : PropertyGrid, System.ComponentModel.ISupportInitialize
     {
         public PropertyGridControl() { HelpVisible = false; ToolbarVisible = false; }
+        public void BeginInit() { }
+        public void EndInit() { }
 
         public event CellValueChangedEventHandler CellValueChanged;
         public PGridOptionsBehavior OptionsBehavior { get; } = new PGridOptionsBehavior();

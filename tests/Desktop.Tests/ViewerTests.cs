@@ -8,7 +8,7 @@ using Osg;
 using OsgGA;
 using Xunit;
 
-/// <summary>3D views (054 scene layers, 059 Uc3DView) over the Osg stand-in: a model tile set the test writes.</summary>
+/// <summary>3D scene layers (054) over the Osg stand-in: a model tile set the test writes (059 measuring: RtTaskTests).</summary>
 public class ViewerTests
 {
     /// <summary>Writes root\Data\name\name.obj tiles: each a flat 10x10 square at (x0, 0) and height z.</summary>
@@ -64,39 +64,4 @@ public class ViewerTests
             Assert.False(scene.ComputeIntersections(15, 5, out hits));
         });
     }
-
-#if RT_VIEWER
-    [Fact]
-    public void MeasureDistanceAndAreaBetweenPickedPoints()
-    {
-        var root = TileSet(("Tile_+000_+000", 0, 10), ("Tile_+001_+000", 10, 20));
-        DesktopUi.Run(() =>
-        {
-            var scene = NewScene(out var view);
-            scene.LoadData(new[] { root }, false, false);
-            var uc = new DRAMELIO.RT.Viewer.Uc3DView { Scene = scene };
-            DesktopUi.Host(uc);
-            var results = new List<DRAMELIO.RT.Viewer.Util.MeasureResult>();
-            uc.UpdateMeasureResultEvent += r => results.Add(r);
-            Action<float, float> click = (x, y) =>
-            {
-                foreach (var t in new[] { GUIEventAdapter.EventType.PUSH, GUIEventAdapter.EventType.RELEASE })
-                    view.GUIEventHandler.Dispatch(new GUIEventAdapter { eventType = t, ButtonMask = GUIEventAdapter.MouseButtonMask.LEFT_MOUSE_BUTTON, X = x, Y = y }, new GUIActionAdapter());
-            };
-
-            uc.SwitchViewMouseMode(DRAMELIO.RT.Viewer.Enum.EnumMouseMode.DistanceMeasure);
-            click(2, 5); click(15, 5);
-            var d = results.Last();
-            Assert.Equal(Math.Sqrt(13 * 13 + 10 * 10), d.Distance, 6);
-            Assert.Equal(10, d.Height, 6);
-            Assert.Equal(13, d.HorizontalDistance, 6);
-
-            results.Clear();
-            uc.SwitchViewMouseMode(DRAMELIO.RT.Viewer.Enum.EnumMouseMode.AreaMeasure);
-            click(1, 1); click(5, 1); click(5, 4); click(1, 4);
-            Assert.Equal(12, results.Last().Area, 6);   // 4 x 3 rectangle on the z=10 tile
-            Assert.Equal(14, results.Last().Distance, 6);
-        });
-    }
-#endif
 }
