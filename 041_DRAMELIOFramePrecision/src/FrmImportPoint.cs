@@ -18,7 +18,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using DevExpress.Utils;
 using ESRI.ArcGIS.Geodatabase;
-using GeoAPI.Geometries;
 using Aspose.Cells;
 
 namespace DRAMELIO.Frame.Precision
@@ -180,7 +179,7 @@ namespace DRAMELIO.Frame.Precision
 
                 WaitDialogForm wait = new WaitDialogForm("请稍后...", "正在导入数据", new System.Drawing.Size(160, 40));
                 IFeatureClass featureClass = OpenData.OpenFeatureClass(openFileDialog.FileName);
-                DataTable dataTable = QueryData.GetDataTable(featureClass, null, true);
+                DataTable dataTable = QueryData.GetDataTable(featureClass, (string)null, true);
                 List<string> allColumns = new List<string>();
                 for (int i = 0; i < dataTable.Columns.Count; i++)
                 {
@@ -201,7 +200,7 @@ namespace DRAMELIO.Frame.Precision
 
                 // The feature class is a COM object and is released explicitly once its rows have
                 // been copied into the DataTable.
-                Marshal.ReleaseComObject(featureClass);
+                ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(featureClass);
             }
             catch (Exception ex)
             {
@@ -429,7 +428,7 @@ namespace DRAMELIO.Frame.Precision
             if (file.EndsWith(".shp", StringComparison.OrdinalIgnoreCase))
             {
                 var featureClass = DRAMELIO.Frame.GeoData.OpenData.OpenFeatureClass(file);
-                dataTable = QueryData.GetDataTable(featureClass, null, true);
+                dataTable = QueryData.GetDataTable(featureClass, (string)null, true);
                 allColumns = new List<string>();
                 for (int i = 0; i < dataTable.Columns.Count; i++)
                 {

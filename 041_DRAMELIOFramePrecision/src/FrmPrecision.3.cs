@@ -7,7 +7,6 @@ using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Controls;
 using ESRI.ArcGIS.Geometry;
-using GeoAPI.Geometries;
 using DRAMELIO.Frame.Base.Log;
 using DRAMELIO.Frame.Precision.Util;
 using DRAMELIO.Frame.UI;
@@ -181,7 +180,7 @@ namespace DRAMELIO.Frame.Precision
                     {
                         // The clicked checkbox's new state is applied to every selected row, so
                         // one click enables or disables the whole selection together.
-                        var isChecked = (bool)gridView.GetRowCellValue(e.RowClickEventArgs.RowHandle, AccuracyDataManager.EnabledPointColumn);
+                        var isChecked = (bool)gridView.GetRowCellValue(e.RowHandle, AccuracyDataManager.EnabledPointColumn);
                         isChecked = !isChecked;
                         var rowHandles = gridView.GetSelectedRows();
                         foreach (var rowHandle in rowHandles)
@@ -469,7 +468,7 @@ namespace DRAMELIO.Frame.Precision
                 for (int i = 0; i < pointCollection.PointCount; i++)
                 {
                     var t = pointCollection.Point[i];
-                    coordinates.Add(new Coordinate(t.X, t.Y, t.Z));
+                    coordinates.Add(new CoordinateZ(t.X, t.Y, t.Z));
                 }
                 // LinearRing requires a closed sequence of at least four points, which the
                 // simplified ArcObjects ring provides.

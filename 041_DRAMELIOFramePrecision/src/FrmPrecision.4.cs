@@ -76,7 +76,7 @@ namespace DRAMELIO.Frame.Precision
 					// Other vector formats are opened as a workspace and all their feature classes
 					// go into one group layer named after the file; a workspace that fails to open
 					// or holds no feature classes is skipped silently.
-					IWorkspace workspace = OpenData.OpenWorkspace(item, bEditable: false);
+					IWorkspace workspace = OpenData.OpenWorkspace(item);
 					if ((object)workspace == null)
 					{
 						continue;
@@ -246,7 +246,7 @@ namespace DRAMELIO.Frame.Precision
 						{
 						case EnumCollectMethod.Auto:
 						{
-							EnabledSameCollect(enable: false);
+							EnabledSameCollect(enabled: false);
 							WaitDialogForm planeWaitDialogForm = new WaitDialogForm("请稍后...", "正在采集点位", new Size(160, 40));
 							planeWaitDialogForm.Show();
 							NearestCollectPlane();
@@ -276,7 +276,7 @@ namespace DRAMELIO.Frame.Precision
 					}
 					if (sameCollect)
 					{
-						EnabledSameCollect(enable: true);
+						EnabledSameCollect(enabled: true);
 					}
 					btnCollect.Text = "4.停止采集";
 					EnabledSnapPoint();
@@ -355,20 +355,20 @@ namespace DRAMELIO.Frame.Precision
 					switch (AccuracySettingManager.HeightCollectMethod)
 					{
 						case EnumCollectMethod.Auto:
-							EnabledSameCollect(enable: false);
+							EnabledSameCollect(enabled: false);
 							waitDialogForm = new WaitDialogForm("请稍后...", "正在采集高程值", new Size(160, 40));
 							waitDialogForm.Show();
 							AutoCollectHeight();
 							break;
 						case EnumCollectMethod.Nearest:
-							EnabledSameCollect(enable: false);
+							EnabledSameCollect(enabled: false);
 							waitDialogForm = new WaitDialogForm("请稍后...", "正在采集高程值", new Size(160, 40));
 							waitDialogForm.Show();
 							NearestCollectHeight();
 							break;
 						default:
 							if(AccuracySettingManager.HeightCollectMethod==EnumCollectMethod.Manual){
-								EnabledSameCollect(enable: false);
+								EnabledSameCollect(enabled: false);
 								btnCollect.Text = "4.停止采集";
 								EnabledSnapPoint();
 								Cursor = Cursors.Cross;
@@ -383,7 +383,7 @@ namespace DRAMELIO.Frame.Precision
 								btnCollect.Text = "4.停止采集";
 								bool bothMapsVisible = splitContainerControl2.PanelVisibility == SplitPanelVisibility.Both;
 								btnImportPoint.Visible = false;
-								EnabledSameCollect(enable: true);
+								EnabledSameCollect(enabled: true);
 								EnabledSnapPoint();
 								Cursor = Cursors.Cross;
 								axMapControl1.MousePointer = esriControlsMousePointer.esriPointerCrosshair;

@@ -236,8 +236,8 @@ namespace DRAMELIO.Frame.Precision
                             : dtData.Rows[i][AccuracyDataManager.RemarkColumn])
                         : "粗差";
                 dtData.Rows[i][AccuracyDataManager.EnabledPointColumn] = true;
-                Marshal.ReleaseComObject(releasePoint);
-                Marshal.ReleaseComObject(referPoint);
+                ComReleaser.ReleaseCOMObject(releasePoint);
+                ComReleaser.ReleaseCOMObject(referPoint);
             }
 
             // Totals are recomputed from the updated rows first, then each changed cell is pushed
@@ -311,7 +311,7 @@ namespace DRAMELIO.Frame.Precision
                         // released right away.
                         if (referPoint != null)
                         {
-                            Marshal.ReleaseComObject(referPoint);
+                            ComReleaser.ReleaseCOMObject(referPoint);
                         }
                         referPoint = pProximityOperator.ReturnNearestPoint(point, esriSegmentExtension.esriNoExtension);
                     }
@@ -369,19 +369,19 @@ namespace DRAMELIO.Frame.Precision
                         minDistance = currentDistance;
                         if (referPoint != null)
                         {
-                            Marshal.ReleaseComObject(referPoint);
+                            ComReleaser.ReleaseCOMObject(referPoint);
                         }
                         referPoint = pProximityOperator.ReturnNearestPoint(point, esriSegmentExtension.esriNoExtension);
                     }
                     // Each feature and its proximity interface are released per iteration because
                     // the cursor is recycling.
-                    Marshal.ReleaseComObject(pProximityOperator);
-                    Marshal.ReleaseComObject(feature);
+                    ComReleaser.ReleaseCOMObject(pProximityOperator);
+                    ComReleaser.ReleaseCOMObject(feature);
                 }
-                Marshal.ReleaseComObject(cursor);
+                ComReleaser.ReleaseCOMObject(cursor);
             }
-            Marshal.ReleaseComObject(pSpatialFilter);
-            Marshal.ReleaseComObject(buffer);
+            ComReleaser.ReleaseCOMObject(pSpatialFilter);
+            ComReleaser.ReleaseCOMObject(buffer);
             return referPoint;
         }
         private ILayer QueryLayerByPointPlane(double x, double y, EnumDataType dataType)
@@ -502,8 +502,8 @@ namespace DRAMELIO.Frame.Precision
                             : dtData.Rows[i][AccuracyDataManager.RemarkColumn])
                         : "粗差";
                 dtData.Rows[i][AccuracyDataManager.EnabledPointColumn] = true;
-                Marshal.ReleaseComObject(point);
-                Marshal.ReleaseComObject(heightLayer);
+                ComReleaser.ReleaseCOMObject(point);
+                ComReleaser.ReleaseCOMObject(heightLayer);
             }
             RefreshCalculateResult(dtData);
 

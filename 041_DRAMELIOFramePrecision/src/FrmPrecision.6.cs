@@ -16,7 +16,6 @@ using ESRI.ArcGIS.Geometry;
 using DRAMELIO.Frame.Base;
 using DRAMELIO.Frame.Base.Extend;
 using DevExpress.Data;
-using DRAMELIO.Frame.GeoData.Data.Esri;
 using DRAMELIO.Frame.Precision.Enum;
 using DRAMELIO.Frame.Precision.Util;
 using DRAMELIO.Frame.Tools;
@@ -115,10 +114,10 @@ namespace DRAMELIO.Frame.Precision
                 z = ise.GetElevation(point);
             }
 
-            Marshal.ReleaseComObject(geoData);
-            Marshal.ReleaseComObject(sr);
-            Marshal.ReleaseComObject(rs);
-            Marshal.ReleaseComObject(ise);
+            ComReleaser.ReleaseCOMObject(geoData);
+            ComReleaser.ReleaseCOMObject(sr);
+            ComReleaser.ReleaseCOMObject(rs);
+            ComReleaser.ReleaseCOMObject(ise);
 
             return z;
         }
@@ -175,10 +174,10 @@ namespace DRAMELIO.Frame.Precision
             }
             //计算当前点的值，逐一比较取最小值并取值。
 
-            Marshal.ReleaseComObject(from);
-            Marshal.ReleaseComObject(to);
-            Marshal.ReleaseComObject(polygon);
-            Marshal.ReleaseComObject(pointCloud);
+            ComReleaser.ReleaseCOMObject(from);
+            ComReleaser.ReleaseCOMObject(to);
+            ComReleaser.ReleaseCOMObject(polygon);
+            ComReleaser.ReleaseCOMObject(pointCloud);
 
             return elevation;
 
@@ -273,8 +272,8 @@ namespace DRAMELIO.Frame.Precision
                 // kept as it was.
                 marks.Rows[i][AccuracyDataManager.RemarkColumn] = !string.IsNullOrWhiteSpace(he) && Math.Abs(_he) > Math.Abs(AccuracySettingManager.AllowMeanSquareError * AccuracySettingManager.MeanSquareErrorRate) ? "粗差" : marks.Rows[i][AccuracyDataManager.RemarkColumn]?.ToString() == "粗差" ? "" : marks.Rows[i][AccuracyDataManager.RemarkColumn];
 
-                Marshal.ReleaseComObject(newPoint);
-                Marshal.ReleaseComObject(layer);
+                ComReleaser.ReleaseCOMObject(newPoint);
+                ComReleaser.ReleaseCOMObject(layer);
             }
 
             // Totals are recalculated from the updated rows before each changed cell is copied to
@@ -427,7 +426,7 @@ namespace DRAMELIO.Frame.Precision
                 }
             }
 
-            Marshal.ReleaseComObject(point);
+            ComReleaser.ReleaseCOMObject(point);
 
             int selectRowIndex = -1;
 

@@ -6,21 +6,14 @@ using DRAMELIO.Frame.Base.Extend;
 using DRAMELIO.Frame.Base.Info;
 using DRAMELIO.Frame.Precision.Pages;
 using DRAMELIO.Frame.Precision.Util;
-using DRAMELIO.Frame.UI.Dialog;
-using DRAMELIO.Frame.UI.Helper;
-using DRAMELIO.Frame.UI.Util;
-using DRAMELIO.Frame.Utility.Common;
 using DRAMELIO.Frame.Utility.Helper;
 using System;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
-using DRAMELIO.Frame.UI.Tools;
-using DRAMELIO.Frame.GeoData.Util;
 using System.Collections.Generic;
 using ESRI.ArcGIS.Display;
-using DRAMELIO.Frame.GeoData.Common;
 
 namespace DRAMELIO.Frame.Precision
 {

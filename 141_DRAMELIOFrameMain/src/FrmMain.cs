@@ -153,6 +153,8 @@ namespace DRAMELIO.Frame.Main
             AddScreen("统计", "图斑统计", () => new DRAMELIO.LM.Statistics.UcSpot());
             AddCommand("统计", "检查记录表", () => new DRAMELIO.NC.Statistics.FrmCheckRecord().Show());
             AddCommand("统计", "拓扑错误统计", () => new DRAMELIO.NC.Statistics.FrmTopologyStatistics());
+            AddCommand("统计", "平面精度统计", () => new DRAMELIO.Frame.Precision.FrmPrecision(DRAMELIO.Frame.Precision.EnumPrecisionType.Plane).Show());
+            AddCommand("统计", "高程精度统计", () => new DRAMELIO.Frame.Precision.FrmPrecision(DRAMELIO.Frame.Precision.EnumPrecisionType.Elevation).Show());
             AddScreen("工具", "目录结构配置", () => new DRAMELIO.Tool.FileSystemCheck.UcEditors.UcEditConfig());
             AddScreen("工具", "目录结构检查", () => new DRAMELIO.Tool.FileSystemCheck.Result.UcCheckResult());
             AddCommand("工具", "接边数据生成", () => { using (var form = new DRAMELIO.Tool.BoundaryTable.FrmBoundaryTable()) form.ShowDialog(); });

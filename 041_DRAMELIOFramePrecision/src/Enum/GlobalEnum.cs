@@ -26,7 +26,22 @@ namespace DRAMELIO.Frame.Precision.Enum
         /// <summary>
         /// Lidar数据
         /// </summary>
-        LiDAR = 8
+        LiDAR = 8,
+
+        /// <summary>
+        /// 矢量图层（同DLG）
+        /// </summary>
+        Vector = DLG,
+
+        /// <summary>
+        /// 栅格图层（同DEM）
+        /// </summary>
+        Raster = DEM,
+
+        /// <summary>
+        /// 点云/TIN图层（同LiDAR）
+        /// </summary>
+        TIN = LiDAR
     }
 
     /// <summary>
@@ -78,7 +93,17 @@ namespace DRAMELIO.Frame.Precision.Enum
         /// <summary>
         /// 根据图层根据生成结果作为检查点
         /// </summary>
-        ByLayer
+        ByLayer,
+
+        /// <summary>
+        /// 按参考图层分幅（导入检查点时勾选“按图层分幅”，同ByLayer）
+        /// </summary>
+        RefM = ByLayer,
+
+        /// <summary>
+        /// 按坐标，不分幅（同None）
+        /// </summary>
+        XYM = None
     }
 
     /// <summary>

@@ -73,6 +73,18 @@ namespace DevExpress.Utils
         protected void OnChanged() => Changed?.Invoke(this, EventArgs.Empty);
 
         public Brush GetForeBrush(GraphicsCache cache) => cache.GetSolidBrush(_fore.IsEmpty ? SystemColors.ControlText : _fore);
+        /// <summary>Draws the text in the bounds with this font, fore colour and text alignment.</summary>
+        public void DrawString(GraphicsCache cache, string text, Rectangle bounds)
+        {
+            HorzAlignment h = TextOptions.HAlignment; VertAlignment v = TextOptions.VAlignment;
+            using (var format = new StringFormat
+            {
+                Alignment = h == HorzAlignment.Center ? StringAlignment.Center : h == HorzAlignment.Far ? StringAlignment.Far : StringAlignment.Near,
+                LineAlignment = v == VertAlignment.Top ? StringAlignment.Near : v == VertAlignment.Bottom ? StringAlignment.Far : StringAlignment.Center
+            })
+                cache.DrawString(text, GetFont(), GetForeBrush(cache), bounds, format);
+        }
+
         public Font GetFont() => _fontSizeDelta == 0 ? Font : new Font(Font.FontFamily, Math.Max(1f, Font.Size + _fontSizeDelta), Font.Style);
 
         public void Assign(AppearanceObject source)

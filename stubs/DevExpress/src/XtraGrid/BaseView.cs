@@ -135,6 +135,7 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         public string Name { get; set; }
+        public object Tag { get; set; }
         public BorderStyles BorderStyle { get; set; }
         public virtual object DataSource => _grid?.DataSource;
         public abstract int RowCount { get; }
@@ -265,6 +266,8 @@ namespace DevExpress.XtraGrid.Views.Base
         public object GetRowCellValue(int rowHandle, string fieldName) => GetValue(GetRow(rowHandle), fieldName);
         public object GetRowCellValue(int rowHandle, GridColumn column) => column == null ? null : GetRowCellValue(rowHandle, column.FieldName);
         public object GetFocusedRowCellValue(string fieldName) => GetRowCellValue(_focused, fieldName);
+        /// <summary>The value of the focused cell (focused row, focused column).</summary>
+        public object GetFocusedValue() => GetFocusedRowCellValue(FocusedColumn);
         public object GetFocusedRowCellValue(GridColumn column) => GetRowCellValue(_focused, column);
         public string GetRowCellDisplayText(int rowHandle, string fieldName) => GetRowCellDisplayText(rowHandle, Columns[fieldName] ?? new GridColumn { FieldName = fieldName });
 

@@ -48,6 +48,9 @@ namespace DevExpress.XtraGrid.Views.Base
         public AppearanceObject Appearance { get; }
         public object Info { get; }
         public bool Handled { get; set; }
+        internal Action DefaultPainter { get; set; }
+        /// <summary>Draws the element as the view would (background and border); the view then does not draw it again.</summary>
+        public void DefaultDraw() { DefaultPainter?.Invoke(); Handled = true; }
     }
 
     public delegate void RowObjectCustomDrawEventHandler(object sender, RowObjectCustomDrawEventArgs e);
@@ -76,7 +79,10 @@ namespace DevExpress.XtraGrid.Views.Grid
     public class GridOptionsView : ViewOptions
     {
         private bool _indicator = true, _headers = true;
+        private bool _footer;
         public bool ShowGroupPanel { get; set; } = true;
+        /// <summary>Shows the footer strip under the rows (drawn through GridView.CustomDrawFooter).</summary>
+        public bool ShowFooter { get => _footer; set { _footer = value; OnChanged(); } }
         public bool ShowIndicator { get => _indicator; set { _indicator = value; OnChanged(); } }
         public bool ShowColumnHeaders { get => _headers; set { _headers = value; OnChanged(); } }
         public DefaultBoolean ShowHorizontalLines { get; set; }
@@ -186,6 +192,8 @@ namespace DevExpress.XtraGrid.Views.Grid
         public event CustomColumnDataEventHandler CustomUnboundColumnData;
         public event RowIndicatorCustomDrawEventHandler CustomDrawRowIndicator;
         public event RowObjectCustomDrawEventHandler CustomDrawGroupRow;
+        /// <summary>Draws the footer strip shown under the rows when OptionsView.ShowFooter is set.</summary>
+        public event RowObjectCustomDrawEventHandler CustomDrawFooter;
         public event EventHandler TopRowChanged;
         public event CustomRowCellEditEventHandler CustomRowCellEdit;
         public event DevExpress.XtraEditors.Controls.BaseContainerValidateEditorEventHandler ValidatingEditor;
@@ -302,6 +310,38 @@ namespace DevExpress.XtraGrid.Views.Grid
             CustomDrawGroupRow?.Invoke(this, new RowObjectCustomDrawEventArgs(null, g.Handle, Rectangle.Empty, new AppearanceObject(), info));
             return g.Text = info.GroupText ?? "";
         }
+
+        #region footer
+        private Panel _footer;
+
+        /// <summary>Docks the footer strip at the bottom of the grid control while OptionsView.ShowFooter is set.</summary>
+        private void ShowFooterPanel()
+        {
+            if (_footer == null && (!OptionsView.ShowFooter || GridControl == null)) return;
+            if (_footer == null)
+            {
+                _footer = new Panel { Dock = DockStyle.Bottom };
+                _footer.Paint += (s, e) => PaintFooter(e.Graphics, _footer.ClientRectangle);
+            }
+            _footer.Height = FooterPanelHeight > 0 ? FooterPanelHeight : _grid.RowTemplate.Height + 4;
+            if (GridControl != null && _footer.Parent != GridControl) { GridControl.Controls.Add(_footer); _footer.SendToBack(); }
+            _footer.Visible = OptionsView.ShowFooter;
+            _footer.Invalidate();
+        }
+
+        /// <summary>Paints the footer: CustomDrawFooter, else the plain strip (background and top border).</summary>
+        private void PaintFooter(Graphics graphics, Rectangle bounds)
+        {
+            var appearance = new AppearanceObject { BackColor = SystemColors.Control, ForeColor = SystemColors.ControlText, Font = _grid.Font };
+            using (var cache = new GraphicsCache(graphics))
+            {
+                void Default() { cache.FillRectangle(cache.GetSolidBrush(appearance.BackColor), bounds); graphics.DrawLine(SystemPens.ControlDark, bounds.Left, bounds.Top, bounds.Right, bounds.Top); }
+                var args = new RowObjectCustomDrawEventArgs(cache, GridControl.InvalidRowHandle, bounds, appearance, null) { DefaultPainter = Default };
+                CustomDrawFooter?.Invoke(this, args);
+                if (!args.Handled) Default();
+            }
+        }
+        #endregion
 
         private int HandleAt(int displayIndex) => displayIndex >= 0 && displayIndex < _display.Count ? _display[displayIndex] : GridControl.InvalidRowHandle;
         private int DisplayIndexOf(int rowHandle) => _display.IndexOf(rowHandle);
@@ -547,11 +587,12 @@ namespace DevExpress.XtraGrid.Views.Grid
                 grid.ColumnHeadersVisible = OptionsView.ShowColumnHeaders;
                 grid.ReadOnly = !OptionsBehavior.Editable || OptionsBehavior.ReadOnly;
                 grid.MultiSelect = OptionsSelection.MultiSelect;
-                grid.RowCount = _display.Count;
+                grid.RowCount = shown.Count == 0 ? 0 : _display.Count; // no columns, no rows to show
                 grid.Invalidate();
             }
             finally { Syncing = false; }
             ShowSelection();
+            ShowFooterPanel();
             if (_lastRowCount != RowCount) { _lastRowCount = RowCount; RowCountChanged?.Invoke(this, EventArgs.Empty); }
         }
 

@@ -99,7 +99,7 @@ namespace ESRI.ArcGIS.Carto
         void AddLayer(ILayer layer);
         void DeleteLayer(ILayer layer);
         void ClearLayers();
-        IEnumLayer get_Layers(UID uid, bool recursive);
+        IEnumLayer get_Layers(UID uid = null, bool recursive = true);
     }
 
     internal class EnumLayerImpl : IEnumLayer
@@ -143,7 +143,7 @@ namespace ESRI.ArcGIS.Carto
         public void ClearLayers() { Layers.Clear(); Invalidate(); }
 
         /// <summary>All layers; recursive also lists the layers inside group layers.</summary>
-        public IEnumLayer get_Layers(UID uid, bool recursive)
+        public IEnumLayer get_Layers(UID uid = null, bool recursive = true)
         {
             var list = new List<ILayer>();
             Action<ILayer> add = null;

@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.XtraBars;
+using DevExpress.XtraGrid.Views.Grid;
+using DRAMELIO.Frame.Precision;
+using DRAMELIO.Frame.Precision.Enum;
+using DRAMELIO.Frame.Precision.Util;
+using DRAMELIO.Frame.Tools;
+using NetTopologySuite.Geometries;
+using NPOI.XSSF.UserModel;
+using Xunit;
+
+// Tests of 041 (DRAMELIO.Frame.Precision: FrmPrecision, the map precision window): check points imported from a workbook
+// (FrmImportPoint) against a map layer, the map points collected automatically, a point corrected by hand in the grid,
+// and the statistics read back; plus the scoring rules of the statistics.
+public class FramePrecisionTests
+{
+    private readonly string _root = DesktopEnv.Init();
+    private static readonly GeometryFactory Geo = new GeometryFactory();
+
+    private static void Click(FrmPrecision form, string element) =>
+        DesktopUi.Field<Button>(DesktopUi.Field<object>(form, element), "View").PerformClick();
+
+    private static string Caption(FrmPrecision form, string item) => DesktopUi.Field<BarItem>(form, item).Caption;
+
+    /// <summary>Answers an open file dialog with the file name and presses its open button.</summary>
+    private static void PickFile(string file) => DesktopUi.Expect<Form>(f =>
+    {
+        var dialog = DesktopUi.Field<FileDialog>(f, "owner");
+        DesktopUi.Field<ComboBox>(dialog, "fileNameComboBox").Text = file;
+        DesktopUi.Field<Button>(dialog, "openSaveButton").PerformClick();
+    });
+
+    /// <summary>Check points as handed in: header 点号, X, Y, then one row per point.</summary>
+    private string CheckPointBook(params object[][] rows)
+    {
+        var file = Path.Combine(_root, "检查点.xlsx");
+        using (var book = new XSSFWorkbook())
+        {
+            var sheet = book.CreateSheet("检查点");
+            var header = sheet.CreateRow(0);
+            var names = new[] { "点号", "X", "Y" };
+            for (int c = 0; c < names.Length; c++) header.CreateCell(c).SetCellValue(names[c]);
+            for (int r = 0; r < rows.Length; r++)
+            {
+                var row = sheet.CreateRow(r + 1);
+                row.CreateCell(0).SetCellValue((string)rows[r][0]);
+                for (int c = 1; c < rows[r].Length; c++)
+                    if (rows[r][c] != null) row.CreateCell(c).SetCellValue(Convert.ToDouble(rows[r][c]));
+            }
+            using (var fs = File.Create(file)) book.Write(fs);
+        }
+        return file;
+    }
+
+    /// <summary>
+    /// The job: the map layer (surveyed corners) added, check points imported from Excel (a row without Y is left
+    /// out), map points collected automatically (each check point takes the nearest map point; one with none nearby
+    /// becomes a gross error and fails the score), that point's map position typed into the grid, and the figures
+    /// read back from the grid and the statistics bar.
+    /// </summary>
+    [Fact]
+    public void CheckPointsAgainstLayer_CollectsNearestPointsAndScores()
+    {
+        var layerDir = Path.Combine(_root, "底图");
+        Findings.Layer(layerDir, "控制点",
+            (Geo.CreatePoint(new Coordinate(500000, 3000000)), new { NAME = "A" }),
+            (Geo.CreatePoint(new Coordinate(501000, 3000000)), new { NAME = "B" }),
+            (Geo.CreatePoint(new Coordinate(500000, 3001000)), new { NAME = "C" }),
+            (Geo.CreatePoint(new Coordinate(501000, 3001000)), new { NAME = "D" }));
+        // The path as picked on Windows (the data is opened by its backslash path).
+        var shp = Path.Combine(layerDir, "控制点.shp").Replace('/', '\\');
+        var book = CheckPointBook(
+            new object[] { "P1", 500000.3, 3000000.4 },
+            new object[] { "P2", 501000.6, 3000000.0 },
+            new object[] { "P3", 499999.94, 3001000.08 },
+            new object[] { "P4", 501000.12, 3000999.84 },
+            new object[] { "P5", 500500.0, 3000500.0 },
+            new object[] { "P6", 500600.0, null });
+        var texts = new List<string>();
+
+        DesktopUi.Run(() =>
+        {
+            var form = new FrmPrecision(EnumPrecisionType.Plane);
+            form.Show();
+            Application.DoEvents();
+            var view = DesktopUi.Field<GridView>(form, "gridView");
+
+            DesktopUi.Expect<FrmSelectData>(f => { f.FileName = shp; f.FileNames = new List<string> { shp }; f.DialogResult = DialogResult.OK; });
+            Click(form, "btnAddData");
+            Assert.Equal(1, DesktopUi.Field<ESRI.ArcGIS.Controls.AxMapControl>(form, "axMapControl1").LayerCount);
+
+            DesktopUi.Expect<FrmImportPoint>(f =>
+            {
+                PickFile(book);
+                DesktopUi.Field<BarItem>(f, "btnImportExcel").PerformClick();
+                Assert.Equal(6, DesktopUi.Field<GridView>(f, "gridViewPanel").RowCount);
+                DesktopUi.Field<BarItem>(f, "btnSave").PerformClick();
+            });
+            Click(form, "btnImportPoint");
+            Assert.Equal(new[] { "P1", "P2", "P3", "P4", "P5" }, Enumerable.Range(0, view.RowCount).Select(r => $"{view.GetRowCellValue(r, AccuracyDataManager.PointNumColumn)}"));
+
+            DesktopUi.Expect<FrmCollectPlaneMethod>(f =>
+            {
+                DesktopUi.Field<RadioButton>(f, "rdAuto").Checked = true;
+                DesktopUi.Field<DevExpress.XtraEditors.SimpleButton>(f, "btnOk").PerformClick();
+            });
+            DesktopUi.ExpectMessage(DialogResult.OK, texts);
+            Click(form, "btnCollect");
+            Assert.Equal(new[] { "采集完成!" }, texts);
+
+            string Cell(int r, string column) => $"{view.GetRowCellValue(r, column)}";
+            Assert.Equal(new[] { "500000", "501000", "500000", "501000", "0" }, Enumerable.Range(0, 5).Select(r => Cell(r, AccuracyDataManager.GraphicPointXCoordinateColumn)));
+            Assert.Equal(new[] { "0.5", "0.6", "0.1", "0.2" }, Enumerable.Range(0, 4).Select(r => Cell(r, AccuracyDataManager.ErrorValueColumn)));
+            Assert.Equal(new[] { "", "", "", "", "粗差" }, Enumerable.Range(0, 5).Select(r => Cell(r, AccuracyDataManager.RemarkColumn)));
+            // The gross error stays out of the mean error (0.35 over the four others) but fails the gross-error rate.
+            Assert.Equal(new[] { "5", "0.35", "1", "0.2", "不合格" },
+                new[] { "txtPointCount", "txtMeanSquareError", "txtGrossErrorCount", "txtGrossErrorRate", "txtScore" }.Select(i => Caption(form, i)));
+
+            // P5's map point measured by hand and typed into the grid: its error is worked out again and the score passes.
+            view.SetRowCellValue(4, AccuracyDataManager.GraphicPointXCoordinateColumn, "500500.15");
+            view.SetRowCellValue(4, AccuracyDataManager.GraphicPointYCoordinateColumn, "3000500.2");
+            Assert.Equal("0.25", Cell(4, AccuracyDataManager.ErrorValueColumn));
+            Assert.Equal("", Cell(4, AccuracyDataManager.RemarkColumn));
+            Assert.Equal(new[] { "5", "0.33", "0", "0", "79.43" },
+                new[] { "txtPointCount", "txtMeanSquareError", "txtGrossErrorCount", "txtGrossErrorRate", "txtScore" }.Select(i => Caption(form, i)));
+            var data = (DataTable)DesktopUi.Field<DevExpress.XtraGrid.GridControl>(form, "gridControl1").DataSource;
+            Assert.Equal(new object[] { 4, 1, 0 }, new[] { AccuracyDataManager.GrossErrorCount1Name, AccuracyDataManager.GrossErrorCount2Name, AccuracyDataManager.GrossErrorCount3Name }.Select(k => data.ExtendedProperties[k]));
+        });
+    }
+
+    /// <summary>Runs the statistics over the given errors (plane point errors or signed height differences).</summary>
+    private static string[] Statistics(EnumPrecisionType type, params string[] errors)
+    {
+        string[] figures = null;
+        DesktopUi.Run(() =>
+        {
+            var form = new FrmPrecision(type);
+            var table = type == EnumPrecisionType.Plane ? AccuracyDataManager.CreatePlaneDataTable() : AccuracyDataManager.CreateHeightDataTable();
+            var column = type == EnumPrecisionType.Plane ? AccuracyDataManager.ErrorValueColumn : AccuracyDataManager.HeightDifferenceColumn;
+            for (int i = 0; i < errors.Length; i++)
+            {
+                var row = table.NewRow();
+                row[AccuracyDataManager.PointNumColumn] = "P" + i;
+                row[column] = errors[i];
+                table.Rows.Add(row);
+            }
+            DesktopUi.Call(form, "RefreshCalculateResult", table);
+            figures = new[] { "txtPointCount", "txtMeanSquareError", "txtGrossErrorCount", "txtGrossErrorRate", "txtScore" }.Select(i => Caption(form, i)).ToArray();
+        });
+        return figures;
+    }
+
+    /// <summary>
+    /// The scoring rules (allowed mean error 0.5, gross errors beyond 2×0.5, at most 5% gross errors): the mean
+    /// absolute error up to 19 points and the root mean square beyond (divided by √2 for equal-precision checks),
+    /// the full-score band of each standard, a gross error at and beyond the limit, blank rows, and signed heights.
+    /// </summary>
+    [Fact]
+    public void Statistics_ScoreByStandardMethodAndGrossErrors()
+    {
+        var plane = EnumPrecisionType.Plane;
+        var many = Enumerable.Repeat("0.1", 10).Concat(Enumerable.Repeat("0.5", 10)).ToArray();
+        try
+        {
+            Assert.Equal(new[] { "2", "0.15", "0", "0", "100" }, Statistics(plane, "0.1", "0.2", ""));
+            Assert.Equal(new[] { "2", "0.5", "0", "0", "60" }, Statistics(plane, "0.5", "0.5"));
+            Assert.Equal(new[] { "2", "0.65", "0", "0", "不合格" }, Statistics(plane, "0.6", "0.7"));
+            // 1.0 is at the gross-error limit and still counts; 1.5 is a gross error, out of the mean and over the rate.
+            Assert.Equal(new[] { "3", "0.6", "1", "0.333", "不合格" }, Statistics(plane, "0.2", "1.0", "1.5"));
+            Assert.Equal(new[] { "1", "--", "1", "1", "不合格" }, Statistics(plane, "2"));
+            Assert.Equal(new[] { "20", "0.361", "0", "0", "75.94" }, Statistics(plane, many));
+            Assert.Equal(new[] { "2", "0.3", "0", "0", "82.86" }, Statistics(EnumPrecisionType.Elevation, "-0.2", "0.4"));
+            Assert.Equal(new[] { "1", "0.16", "0", "0", "100" }, Statistics(plane, "0.16"));
+
+            AccuracySettingManager.DetectionMethod = EnumDetectionMethod.GB18316;
+            Assert.Equal(new[] { "1", "0.16", "0", "0", "98.86" }, Statistics(plane, "0.16"));
+            Assert.Equal(new[] { "1", "0.15", "0", "0", "100" }, Statistics(plane, "0.15"));
+
+            AccuracySettingManager.EvaluationMethod = EnumEvaluationMethod.Equal;
+            Assert.Equal(new[] { "20", "0.255", "0", "0", "88.01" }, Statistics(plane, many));
+        }
+        finally
+        {
+            AccuracySettingManager.DetectionMethod = EnumDetectionMethod.GB24356;
+            AccuracySettingManager.EvaluationMethod = EnumEvaluationMethod.Height;
+        }
+    }
+}
