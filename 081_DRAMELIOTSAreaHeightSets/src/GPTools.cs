@@ -485,16 +485,14 @@ namespace DRAMELIO.TS.AreaHeightSets
         ///<param name="obj"></param>
         public static void Release(this Object obj)
         {
-            // The loop drops every reference count on the runtime callable wrapper; afterward any
+            // Every reference count on the runtime callable wrapper is dropped; afterward any
             // other .NET reference to the same COM object becomes unusable.
             if (obj == null)
                 return;
             if (!System.Runtime.InteropServices.Marshal.IsComObject(obj))
                 return;
             //一般来讲,若拉伸n此则需Release n次才能将其真正释放
-            while (System.Runtime.InteropServices.Marshal.ReleaseComObject(obj) > 0)
-            {
-            }
+            ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(obj);
         }
 
         #endregion

@@ -441,7 +441,7 @@ namespace DRAMELIO.TS.BuildingAreaComparison.Tools
             // zero, so any other reference to the same wrapper becomes unusable.
             if (obj == null) return;
             if (!Marshal.IsComObject(obj)) return;
-            while (Marshal.ReleaseComObject(obj) > 0) ;
+            ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(obj);
         }
     }
 }
