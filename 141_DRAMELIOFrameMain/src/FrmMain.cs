@@ -134,7 +134,7 @@ namespace DRAMELIO.Frame.Main
                     cad.CadView.ZoomToFull();
                 }
             });
-            AddScreen("实景三维", "精度评价", () => new DRAMELIO.RT.Precision.UcPrecision());
+            AddScreen("实景三维", "精度评价", CreateRtPrecisionScreen);
             AddScreen("实景三维", "实景检查意见", () =>
             {
                 var ucRtResult = new DRAMELIO.RT.Result.UcResultList();
@@ -224,6 +224,7 @@ namespace DRAMELIO.Frame.Main
             {
                 screen = _creators[item]();
                 screen.Dock = DockStyle.Fill;
+                screen.Visible = false;   // 下方切换为显示时触发 VisibleChanged，界面据此载入数据
                 _screens[item] = screen;
                 panelMain.Controls.Add(screen);
             }
@@ -250,11 +251,8 @@ namespace DRAMELIO.Frame.Main
         /// </summary>
         private Control CreateRt3DScreen()
         {
-            var view3d = new DRAMELIO.RT.Viewer.Uc3DView { Dock = DockStyle.Fill };
-            var scene = new DRAMELIO.RT.OsgData.Scene(new DRAMELIO.RT.OsgData.Entity.OsgViewControl(view3d.Handle).MainViewer);
-            _rtScene = scene;
-            scene.IsLoadDataListEvent += n => scene.ContainsLayer(n);
-            view3d.Scene = scene;
+            var view3d = NewRt3DView();
+            var scene = _rtScene = view3d.Scene;
             var tiles = new DRAMELIO.RT.Viewer.UcModelTile { Dock = DockStyle.Left, Width = 260 };
             tiles.DataIsLoadEvent += n => scene.ContainsLayer(n);
             tiles.ShowHideLayerChildNodeEvent += scene.ShowHideChildNode;
@@ -267,13 +265,57 @@ namespace DRAMELIO.Frame.Main
             screen.Controls.AddRange(new Control[] { view3d, tiles, tools });
             screen.VisibleChanged += (s, e) =>
             {
-                if (!screen.Visible || AppInfo.CurCheckTask == null) return;
-                var paths = new DataManager().GetList(d => d.TaskId == AppInfo.CurCheckTask.Id).Select(d => d.Path)
-                    .Where(p => !scene.ContainsLayer(System.IO.Path.GetFileNameWithoutExtension(p))).ToList();
-                var model = scene.LoadData(paths).FirstOrDefault(l => l is DRAMELIO.RT.OsgData.Entity.ModelLayer);
+                var model = LoadRtTaskData(screen, scene);
                 if (model != null) tiles.SwitchModel(model);
             };
             return screen;
+        }
+
+        /// <summary>
+        /// 精度评价：三维视图与精度点列表，开始采集后在视图中点取模型点，显示时载入当前任务的数据
+        /// </summary>
+        private Control CreateRtPrecisionScreen()
+        {
+            var view3d = NewRt3DView();
+            var scene = view3d.Scene;
+            var precision = new DRAMELIO.RT.Precision.UcPrecision { Dock = DockStyle.Bottom, Height = 300 };
+            precision.EnabledPrecisionEvent += on => view3d.SwitchViewMouseMode(on ? DRAMELIO.RT.Viewer.Enum.EnumMouseMode.AddPrecisionPoint : DRAMELIO.RT.Viewer.Enum.EnumMouseMode.Default);
+            view3d.AddPrecisionEvent += (n, x, y, z) => precision.CollectPointAction(n, x, y, z, 1);
+            precision.DrawCheckAndGraphicMarkEvent += infos => infos.ForEach(p => view3d.DrawPointMarker(p.CheckX, p.CheckY, p.CheckZ, SystemIcons.Warning.ToBitmap(), Color.Red, "", p.Id + "_C", p.Id));
+            precision.DrawCheckPointEvent += (x, y, z, n, text, i, add) => view3d.DrawPointMarker(x, y, z, SystemIcons.Warning.ToBitmap(), Color.Red, "", n, text, addToView: add);
+            precision.DrawModelPointEvent += (x, y, z, n, text, i, add) => view3d.DrawPointMarker(x, y, z, SystemIcons.Information.ToBitmap(), Color.Yellow, "", n, text, addToView: add);
+            precision.DeleteDrawPointEvent += (names, i) => scene.RemoveLayers(names);
+            precision.ZoomToLayerEvent += (n, d) => scene.ZoomToLayer(n, "", false, d);
+            precision.ZoomToPositionEvent += (x, y, z, d, i) => scene.ZoomToPosition(x, y, z, d);
+            precision.Update3DViewDistanceEvent += scene.UpdataViewDistance;
+            precision.GetPointVisibleSceneIndexEvent += n => 1;   // 单视图：点位都在视图1
+            var screen = new XtraUserControl();
+            screen.Controls.AddRange(new Control[] { view3d, precision });
+            screen.VisibleChanged += (s, e) => LoadRtTaskData(screen, scene);
+            return screen;
+        }
+
+        /// <summary>
+        /// 三维视图及其场景（场景建在共用的 OSG 视口上）
+        /// </summary>
+        private static DRAMELIO.RT.Viewer.Uc3DView NewRt3DView()
+        {
+            var view3d = new DRAMELIO.RT.Viewer.Uc3DView { Dock = DockStyle.Fill };
+            var scene = new DRAMELIO.RT.OsgData.Scene(new DRAMELIO.RT.OsgData.Entity.OsgViewControl(view3d.Handle).MainViewer);
+            scene.IsLoadDataListEvent += n => scene.ContainsLayer(n);
+            view3d.Scene = scene;
+            return view3d;
+        }
+
+        /// <summary>
+        /// 界面显示时在场景中载入当前任务尚未载入的数据，返回载入的模型图层
+        /// </summary>
+        private static DRAMELIO.RT.OsgData.Entity.IOsgLayer LoadRtTaskData(Control screen, DRAMELIO.RT.OsgData.Scene scene)
+        {
+            if (!screen.Visible || AppInfo.CurCheckTask == null) return null;
+            var paths = new DataManager().GetList(d => d.TaskId == AppInfo.CurCheckTask.Id).Select(d => d.Path)
+                .Where(p => !scene.ContainsLayer(System.IO.Path.GetFileNameWithoutExtension(p))).ToList();
+            return scene.LoadData(paths).FirstOrDefault(l => l is DRAMELIO.RT.OsgData.Entity.ModelLayer);
         }
 
         /// <summary>

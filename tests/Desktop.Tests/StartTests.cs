@@ -76,7 +76,7 @@ public class StartTests
                 { "全局参数", "UcGlobalParam" }, { "系统设置", "UcSystemSetting" }, { "模板管理", "UcTemplate" },
                 { "版本日志", "UcCheckLog" }, { "检查意见", "UcResultList" }, { "任务列表", "UcTaskList" },
                 { "实景任务列表", "UcTaskList" }, { "三维浏览", "XtraUserControl" }, { "数据列表", "UcDataView" }, { "实景检查意见", "UcResultList" },
-                { "精度评价", "UcPrecision" }, { "CAD视图", "UcCadView" }
+                { "精度评价", "XtraUserControl" }, { "CAD视图", "UcCadView" }
             };
             foreach (var screen in screens)
             {
