@@ -346,8 +346,8 @@ namespace DRAMELIO.Frame.Business
         public void LoadCheckObejctByTask(CheckTask checkTask)
         {
             List<CheckObject> checkObjects = ((UserDbContext<CheckObject>)new DataManager()).GetList(v => checkTask.Id.Equals(v.TaskId));
-            // Each object is loaded with clear set to true.
-            checkObjects.ForEach(v => { LoadCheckObject(v, true); });
+            // Only the first object clears the map, so every object of the task stays loaded.
+            checkObjects.ForEach(v => { LoadCheckObject(v, v == checkObjects[0]); });
             //缩放至全图
             this.btnFullExtend.PerformClick();
         }

@@ -602,10 +602,12 @@ namespace DRAMELIO.Frame.Config
                         {
                             string sourcePath = AppInfo.TemplateDir + @"\" + checkDictionary.Content;
                             string destPath = folderDialog.SelectedPath + @"\" + checkDictionary.Content;
-                            // File.Copy is called without overwrite, so an existing file of the
-                            // same name in the target folder raises an exception. The catch below
-                            // reports it, and files copied earlier in the loop stay in place.
-                            File.Copy(sourcePath, destPath);
+                            // A .gdb template is a folder and is copied as one. File.Copy is called
+                            // without overwrite, so an existing file of the same name in the target
+                            // folder raises an exception. The catch below reports it, and files
+                            // copied earlier in the loop stay in place.
+                            if (Directory.Exists(sourcePath)) FileHelper.CopyDirectory(sourcePath, destPath);
+                            else File.Copy(sourcePath, destPath);
                         }
                     }
                     // This message is shown only when every selected row was copied without an

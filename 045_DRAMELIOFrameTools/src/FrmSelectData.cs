@@ -359,6 +359,7 @@ namespace DRAMELIO.Frame.Tools
                 switch (DefaultSelectFilter)
                 {
                     case EnumFileType.Vector:
+                    case EnumFileType.esriDataTypeFileGDB:
                         navBarGroup1.SelectedLinkIndex = 0;
                         break;
                     case EnumFileType.Raster:

@@ -79,11 +79,11 @@ namespace DRAMELIO.TS.Report
                 // Each copy goes before the trailing row, so results keep their list order above
                 // it.
                 currentTable.InsertBefore(currentRow, row1);
-                var geo = checkResults[i].Entity.ToGeometry();
-                // If reading a geometry throws, X and Y keep their earlier values and the row is
-                // still written.
+                // If reading a geometry throws (a result without a location has no Entity), X and
+                // Y keep their earlier values and the row is still written.
                 try
                 {
+                    var geo = checkResults[i].Entity.ToGeometry();
                     if (geo is ESRI.ArcGIS.Geometry.Point)
                     {
                         checkResults[i].X = (geo as ESRI.ArcGIS.Geometry.IPoint).X;

@@ -8,7 +8,9 @@ using DevExpress.XtraNavBar;
 using DRAMELIO.Frame.Access.Manager;
 using DRAMELIO.Frame.Base.Enum;
 using DRAMELIO.Frame.Base.EventArgs;
+using DRAMELIO.Frame.Base.Extend;
 using DRAMELIO.Frame.Base.Info;
+using DRAMELIO.Frame.Base.Object;
 using DRAMELIO.Frame.Business;
 using DRAMELIO.Frame.Config;
 using DRAMELIO.Frame.Exporter.Result;
@@ -58,6 +60,17 @@ namespace DRAMELIO.Frame.Main
                 ucTaskList.TaskOpenedEvent += UcTaskList_TaskOpenedEvent;
                 return ucTaskList;
             });
+            AddCommand("任务", "新建任务", () =>
+            {
+                using (var form = new XtraForm { Text = "新建任务", StartPosition = FormStartPosition.CenterParent })
+                {
+                    // 新任务用本项目的首个方案（打开任务时校验方案属于本项目）
+                    var uc = new UcNewTask(new ServerSchemeManager().GetList(s => s.Project == AppInfo.ProjectType.GetDisplayName()).FirstOrDefault()?.Id) { Dock = DockStyle.Fill };
+                    form.Size = uc.Size;
+                    form.Controls.Add(uc);
+                    if (form.ShowDialog(this) == DialogResult.OK) _screens.Values.OfType<UcTaskList>().FirstOrDefault()?.RefreshTask();
+                }
+            });
             AddScreen("配置", "全局参数", () => new UcGlobalParam());
             AddScreen("配置", "系统设置", () => new UcSystemSetting());
             AddScreen("配置", "模板管理", () => new UcTemplate());
@@ -66,12 +79,23 @@ namespace DRAMELIO.Frame.Main
             AddScreen("检查", "检查意见", () =>
             {
                 var ucResultList = new UcResultList();
+                // 任务的各数据：选择一个数据即载入其检查意见
+                var cbxData = new LookUpEdit { Name = "cbxData", Dock = DockStyle.Top };
+                cbxData.Properties.DisplayMember = "Name";
+                cbxData.Properties.ValueMember = "Id";
+                cbxData.EditValueChanged += (s, e) =>
+                {
+                    if (cbxData.Properties.GetRowByKeyValue(cbxData.EditValue) is CheckObject checkObject) ucResultList.LoadCheckObject(checkObject);
+                };
+                ucResultList.Controls.Add(cbxData);
                 ucResultList.VisibleChanged += (s, e) =>
                 {
                     if (!ucResultList.Visible || AppInfo.CurCheckTask == null) return;
                     var data = new DataManager().GetList(d => d.TaskId == AppInfo.CurCheckTask.Id);
                     var current = data.FirstOrDefault(d => d.Id == AppInfo.CurDataId) ?? data.FirstOrDefault();
-                    if (current != null) ucResultList.LoadCheckObject(current);
+                    cbxData.Properties.DataSource = data;
+                    cbxData.EditValue = null;   // 每次显示都重新载入
+                    cbxData.EditValue = current?.Id;
                 };
                 return ucResultList;
             });
@@ -331,7 +355,7 @@ namespace DRAMELIO.Frame.Main
             using (var save = new SaveFileDialog { Filter = "Word|*.docx", FileName = current.Name + "检查与验收记录表.docx" })
             {
                 if (open.ShowDialog(this) != DialogResult.OK || save.ShowDialog(this) != DialogResult.OK) return;
-                var results = new ResultManager().GetList(r => r.TaskId == AppInfo.CurCheckTask.Id && r.ObjectId == current.Id);
+                var results = new ResultManager().GetList(r => r.TaskId == AppInfo.CurCheckTask.Id && r.ObjectId == current.Id && r.ResultType != EnumResultType.Info);
                 new DRAMELIO.TS.Report.ReportEdit(open.FileName, results, AppInfo.CurCheckTask.Name, current.Name).GenerateReport(save.FileName);
                 lblStatus.Text = "记录表已生成：" + save.FileName;
             }
