@@ -64,8 +64,8 @@ namespace DRAMELIO.Frame.Main
             {
                 using (var form = new XtraForm { Text = "新建任务", StartPosition = FormStartPosition.CenterParent })
                 {
-                    // 新任务用本项目的首个方案（打开任务时校验方案属于本项目）
-                    var uc = new UcNewTask(new ServerSchemeManager().GetList(s => s.Project == AppInfo.ProjectType.GetDisplayName()).FirstOrDefault()?.Id) { Dock = DockStyle.Fill };
+                    // 新任务用本项目的首个检查方案（检查方案界面首先显示的方案，方案库除外）
+                    var uc = new UcNewTask(new ServerSchemeManager().GetList(s => s.Project == AppInfo.ProjectType.GetDisplayName() && s.Extend != "0").FirstOrDefault()?.Id) { Dock = DockStyle.Fill };
                     form.Size = uc.Size;
                     form.Controls.Add(uc);
                     if (form.ShowDialog(this) == DialogResult.OK) _screens.Values.OfType<UcTaskList>().FirstOrDefault()?.RefreshTask();
