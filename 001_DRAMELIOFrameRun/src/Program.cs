@@ -113,7 +113,7 @@ namespace DRAMELIO.Frame.Run
         /// <returns></returns>
         public static DRAMELIO.Check.CheckOperator LoadDll(string filePath, EventHandler<DRAMELIO.Check.CheckStateChangedEventArgs> handler)
         {
-            var assembly = Assembly.LoadFile(filePath);
+            var assembly = Assembly.LoadFrom(filePath);
             List<Type> types = assembly.GetTypes().ToList();
             // Find returns null when no type carries the operator attribute, and CreateInstance
             // then throws; the per-rule catch turns that into a failed rule instead of ending the
@@ -144,12 +144,13 @@ namespace DRAMELIO.Frame.Run
                 DRAMELIO.Check.enumCheckDataSourceType type;
                 var format = c.Path.GetFormat();
                 // File geodatabases and GeoPackages are opened as workspaces; every other format
-                // is treated as a single file. The format name is passed upper-cased.
+                // is treated as a single file. The format name is passed upper-cased, a file
+                // geodatabase as GDB, the name the operators read.
                 if (format == EnumFileFormat.FileGDB || format == EnumFileFormat.Gpkg)
                     type = DRAMELIO.Check.enumCheckDataSourceType.ENSE_CHECK_DSTYPE_WORKSPACE;
                 else
                     type = DRAMELIO.Check.enumCheckDataSourceType.ENSE_CHECK_DBTYPE_FILE;
-                var dataSource = new DRAMELIO.Frame.Check.Instance.CheckDataSource(c.Id, c.Path, type, format.ToString().ToUpper());
+                var dataSource = new DRAMELIO.Frame.Check.Instance.CheckDataSource(c.Id, c.Path, type, format == EnumFileFormat.FileGDB ? "GDB" : format.ToString().ToUpper());
                 resList.Add(dataSource);
             }
             // Wraps all sources in one collection; an empty input list gives an empty collection.
@@ -170,7 +171,7 @@ namespace DRAMELIO.Frame.Run
                 type = DRAMELIO.Check.enumCheckDataSourceType.ENSE_CHECK_DSTYPE_WORKSPACE;
             else
                 type = DRAMELIO.Check.enumCheckDataSourceType.ENSE_CHECK_DBTYPE_FILE;
-            var dataSource = new DRAMELIO.Frame.Check.Instance.CheckDataSource(dataObject.Id, dataObject.Path, type, format.ToString().ToUpper());
+            var dataSource = new DRAMELIO.Frame.Check.Instance.CheckDataSource(dataObject.Id, dataObject.Path, type, format == EnumFileFormat.FileGDB ? "GDB" : format.ToString().ToUpper());
             return dataSource;
         }
 
@@ -249,8 +250,9 @@ namespace DRAMELIO.Frame.Run
                     DRAMELIO.Check.CheckOperator._LogParameterInformations = false;
                     // The plug-in assembly is loaded and a fresh operator instance created for
                     // every rule, even when several rules share one operator file;
-                    // Assembly.LoadFile returns the already loaded assembly for the same path
-                    // rather than loading it twice.
+                    // Assembly.LoadFrom returns the already loaded assembly for the same path
+                    // rather than loading it twice, and finds the operator libraries it uses
+                    // beside it.
                     var check = LoadDll(operatorInfo.FilePath, new EventHandler<DRAMELIO.Check.CheckStateChangedEventArgs>(CheckOperator_CheckStateChanged));
                     check.SetCheckRecordWriter(new CheckRecordWriter());
                     check.SetConfigValueParseTool(new ConfigValueConverter());

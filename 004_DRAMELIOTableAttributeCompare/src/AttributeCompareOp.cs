@@ -271,7 +271,7 @@ namespace DRAMELIO.Table.AttributeCompare
                 return false;
             }
             // 验证关键字字段
-            var keyStrArray = KeyFieldNamePairs.Split(",".ToArray());
+            var keyStrArray = string.IsNullOrEmpty(KeyFieldNamePairs) ? new string[0] : KeyFieldNamePairs.Split(",".ToArray());
             if(keyStrArray.Length<1)
             {
                 errorMsg = "匹配字段名称对应参数不能为空";

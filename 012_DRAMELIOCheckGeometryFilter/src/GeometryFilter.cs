@@ -158,8 +158,9 @@ namespace DRAMELIO.Check.GeometryFilter
                     return false;
                 // 大于最小面积且不大于最大面积则通过过滤检查
                 case EnumPolygonAreaFilterMode.Both:
-                    if (maxArea <= 0 && minArea <= 0) 
-                        return false;
+                    // An upper limit of zero sets none, so this mode then acts like MinArea.
+                    if (maxArea <= 0)
+                        goto case EnumPolygonAreaFilterMode.MinArea;
                     // With only the upper limit positive, this mode acts like MaxArea.
                     if (maxArea > 0 && minArea <= 0)
                     {
@@ -167,8 +168,6 @@ namespace DRAMELIO.Check.GeometryFilter
                             return true;
                         return false;
                     }
-                    if (maxArea <= 0 && minArea > 0)
-                        return false;
                     // An empty or inverted range, such as min 50 and max 50, rejects every
                     // polygon.
                     if (minArea >= maxArea) 
@@ -224,8 +223,8 @@ namespace DRAMELIO.Check.GeometryFilter
                 // 最小与最大宽度同时过滤检查
                 case EnumPolygonWidthFilterMode.Both:
                     // This follows the same limit rules as the area filter.
-                    if (minWidth <= 0 && maxWidth <= 0) 
-                        return false;
+                    if (maxWidth <= 0)
+                        goto case EnumPolygonWidthFilterMode.MinWidth;
                     if (maxWidth > 0 && minWidth <= 0)
                     {
                         if (polygon.WidthLargerThan(maxWidth)) 
@@ -233,8 +232,6 @@ namespace DRAMELIO.Check.GeometryFilter
                         bufferedPolygons.Add(polygon);
                         return true;
                     }
-                    if (maxWidth <= 0 && minWidth > 0)
-                        return false;
                     if (minWidth >= maxWidth) 
                         return false;
                     // The maximum is checked first, so pieces are gathered only for polygons that

@@ -261,6 +261,7 @@ namespace DRAMELIO.Table.AttributeRepeat
                         CheckRecord paramRecord = CheckRecord.Create(CurrentCheckDataSource,
                             CurrentCheckRule, enumRecordType.CheckException, 0, message, 1);
                         this.RecordCollection.Add(paramRecord);
+                        this.CheckRecordWriter.Write(this.RecordCollection);
                         this.Log(enumOperatorState.Complete, enumMessageType.Info, message, 100);
                         continue;
                     }

@@ -396,6 +396,7 @@ namespace DRAMELIO.Table.AttributeUnique
                         string message = "检查字段填写不规范，属性一致性检查算子无法检查。";
                         CheckRecord record = CheckRecord.Create(base.CurrentCheckDataSource, base.CurrentCheckRule, enumRecordType.RT_Error, enumFaultType.Default, message, 1, null);
                         RecordCollection.Add(record);
+                        CheckRecordWriter.Write(RecordCollection);
                         Log(enumOperatorState.OS_FINISH, enumMessageType.MT_Warning, message, 100);
                         continue;
                     }

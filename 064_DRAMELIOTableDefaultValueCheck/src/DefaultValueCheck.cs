@@ -123,8 +123,7 @@ namespace DRAMELIO.Table.DefaultValueCheck
                     string errInfo = "规则[" + rule.Name + "]执行异常:" + ex.Message + ", 位置:" + ex.StackTrace;
                     CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Other, enumFaultType.Other, errInfo, 0, null);
                     RecordCollection.Add(checkRecord);
-                    // After an exception OutputFinishMsg is not called for this rule, so its
-                    // records are only cleared when the next rule starts.
+                    CheckRecordWriter.Write(RecordCollection);
                     Log(enumOperatorState.Processing, enumMessageType.Message, errInfo, 100);
                 }
             }

@@ -186,6 +186,7 @@ namespace DRAMELIO.Table.EmptyValueCheck
                         null
                     );
                     RecordCollection.Add(record);
+                    CheckRecordWriter.Write(RecordCollection);
 
                     Log(enumOperatorState.WithLog, enumMessageType.CheckStart, errorMessage, 100);
                 }

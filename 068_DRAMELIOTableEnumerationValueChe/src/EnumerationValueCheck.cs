@@ -526,6 +526,7 @@ namespace DRAMELIO.Table.EnumerationValueCheck
                     CheckRecord refRecord = CheckRecord.Create(base.CurrentCheckDataSource, base.CurrentCheckRule, enumRecordType.CheckHasError, enumFaultType.NormalFault,
                         logStr, 0, null);
                     this.RecordCollection.Add(refRecord);
+                    base.CheckRecordWriter.Write(this.RecordCollection);
                     this.Log(enumOperatorState.Start, enumMessageType.Info, logStr, 100);
                 }
             }

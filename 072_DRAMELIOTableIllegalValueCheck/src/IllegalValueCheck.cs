@@ -163,6 +163,7 @@ namespace DRAMELIO.Table.IllegalValueCheck
                         null);
 
                     RecordCollection.Add(checkRecord);
+                    CheckRecordWriter.Write(RecordCollection);
                     Log(enumOperatorState.Prepare, enumMessageType.Info, errorMsg, 100);//完成检查
                 }
             }

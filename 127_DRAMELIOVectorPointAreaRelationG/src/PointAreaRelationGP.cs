@@ -405,6 +405,7 @@ namespace DRAMELIO.Vector.PointAreaRelationGP
                             var errorRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule,
                                 enumRecordType.System, enumFaultType.Other, msg, 0, null);
                             RecordCollection.Add(errorRecord);
+                            CheckRecordWriter.Write(RecordCollection);
                             Log(enumOperatorState.DoingCurrent, enumMessageType.Error, msg, 5);
                             continue;
                         }
@@ -420,6 +421,7 @@ namespace DRAMELIO.Vector.PointAreaRelationGP
                             var errorRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule,
                                 enumRecordType.System, enumFaultType.Other, msg, 0, null);
                             RecordCollection.Add(errorRecord);
+                            CheckRecordWriter.Write(RecordCollection);
                             Log(enumOperatorState.DoingCurrent, enumMessageType.Error, msg, 10);
                             continue;
                         }
@@ -434,6 +436,7 @@ namespace DRAMELIO.Vector.PointAreaRelationGP
                             var errorRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule,
                                 enumRecordType.System, enumFaultType.Other, msg, 0, null);
                             RecordCollection.Add(errorRecord);
+                            CheckRecordWriter.Write(RecordCollection);
                             Log(enumOperatorState.DoingCurrent, enumMessageType.Error, msg, 10);
                             continue;
                         }

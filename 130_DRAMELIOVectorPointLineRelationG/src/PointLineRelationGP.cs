@@ -550,9 +550,8 @@ namespace DRAMELIO.Vector.PointLineRelationGP
                             string tempStr = "图层" + CheckObject.DatasetObjects.First().Name + "打开异常或图层缺失。";
                             var cr = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Abnormity, enumFaultType.NoFault, tempStr, 0, null);
                             this.RecordCollection.Add(cr);
+                            CheckRecordWriter.Write(this.RecordCollection);
                             Log(enumOperatorState.Running, enumMessageType.Exception, tempStr, 5);
-                            // This continue skips CheckRecordWriter.Write, and the next rule
-                            // clears the collection first.
                             continue;
                         }
                         comReleaser.ManageLifetime(checkFeatureClass);
@@ -565,6 +564,7 @@ namespace DRAMELIO.Vector.PointLineRelationGP
                             string tempStr = "图层" + RelatedObject.DatasetObjects.First().Name + "打开异常或图层缺失。";
                             var cr = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Abnormity, enumFaultType.NoFault, tempStr, 0, null);
                             this.RecordCollection.Add(cr);
+                            CheckRecordWriter.Write(this.RecordCollection);
                             Log(enumOperatorState.Running, enumMessageType.Exception, tempStr, 10);
                             continue;
                         }

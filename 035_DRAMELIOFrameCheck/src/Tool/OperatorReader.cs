@@ -244,13 +244,27 @@ namespace DRAMELIO.Frame.Check.Tool
             // cache loads another copy into the current domain.
             var byteArr = File.ReadAllBytes(operatorInfo.FilePath);
             var assembly = Assembly.Load(byteArr);
-
-            List<Type> types = assembly.GetTypes().ToList();
-            // Only the first type carrying OperatorAttribute is used.
-            var type = types.Find(s => s.GetCustomAttributes(typeof(OperatorAttribute), true).Length >
-                                       0);
-            if (type == null) return null;
-            operatorInfo.ParamInfos = GetParamInfo(type);
+            // A library may use another operator library beside it (074 uses 075's classes); the
+            // bytes-loaded copy finds it there, loaded from bytes too.
+            ResolveEventHandler resolve = (s, e) =>
+            {
+                var file = Path.Combine(Path.GetDirectoryName(operatorInfo.FilePath), new AssemblyName(e.Name).Name + ".dll");
+                return File.Exists(file) ? Assembly.Load(File.ReadAllBytes(file)) : null;
+            };
+            AppDomain.CurrentDomain.AssemblyResolve += resolve;
+            try
+            {
+                List<Type> types = assembly.GetTypes().ToList();
+                // Only the first type carrying OperatorAttribute is used.
+                var type = types.Find(s => s.GetCustomAttributes(typeof(OperatorAttribute), true).Length >
+                                           0);
+                if (type == null) return null;
+                operatorInfo.ParamInfos = GetParamInfo(type);
+            }
+            finally
+            {
+                AppDomain.CurrentDomain.AssemblyResolve -= resolve;
+            }
             operatorInfo.LastModifyTime = fileInfo.LastWriteTime;
             return operatorInfo.ParamInfos;
         }
