@@ -29,7 +29,7 @@ public class GeometryFilterTests
         Assert.True(big.FilterByArea(EnumPolygonAreaFilterMode.General, 10, 200));
         Assert.False(small.FilterByArea(EnumPolygonAreaFilterMode.Both, 10, 200));
         Assert.False(big.FilterByArea(EnumPolygonAreaFilterMode.Both, 200, 10));
-        Assert.False(big.FilterByArea(EnumPolygonAreaFilterMode.Both, 0, 0));
+        Assert.True(big.FilterByArea(EnumPolygonAreaFilterMode.Both, 0, 0));
     }
 
     [Fact]
@@ -48,7 +48,7 @@ public class GeometryFilterTests
         Assert.True(strip.FilterByWidth(EnumPolygonWidthFilterMode.WidthBetweenMinWidthAndMaxWidth, 0.5, 5, out pieces));
         Assert.False(square.FilterByWidth(EnumPolygonWidthFilterMode.WidthBetweenMinWidthAndMaxWidth, 0.5, 5, out pieces));
         Assert.False(strip.FilterByWidth(EnumPolygonWidthFilterMode.General, 2, 5, out pieces));
-        Assert.False(strip.FilterByWidth(EnumPolygonWidthFilterMode.Both, 0, 0, out pieces));
+        Assert.True(strip.FilterByWidth(EnumPolygonWidthFilterMode.Both, 0, 0, out pieces));
         Assert.True(square.FilterByWidth(EnumPolygonWidthFilterMode.None, 0, 0, out pieces));
         Assert.Same(square, pieces[0]);
     }

@@ -24,16 +24,20 @@ namespace Checker.Tests
         {
             var gdb = NewGdb();
             Layer(gdb, "PARCEL", (Box(500000, 3000000, 1, 1), new { ID = 1 }), (Box(500010, 3000000, 2, 2), new { ID = 2 }), (Box(500020, 3000000, 10, 10), new { ID = 3 }));
-            var faults = Run(gdb, "46B82338DF144656BE0EA5AC4C16EF31", new { 检查对象 = "{\"PARCEL\":\"\"}", 极小值限差 = 5.0 }).Faults();
+            var faults = Run(gdb, "46B82338DF144656BE0EA5AC4C16EF31", new
+            {
+                检查对象 = "{\"PARCEL\":\"\"}", 极小值限差 = 5.0, 宽度过滤 = "WidthBetweenMinWidthAndMaxWidth", 最小宽度 = 0.0, 最大宽度 = 0.0
+            }).Faults();
             Assert.Equal(2, faults.Count);
             Assert.All(faults, f => Assert.NotNull(f.Entity));
         }
 
         [Fact]
-        public void TheOperatorTemplateReportsNoErrorForItsRule()
+        public void TheOperatorTemplateIsNotOffered()
         {
-            var results = Run(NewGdb(), "B660EF655D0449C7B125BC39230D1C09", new { 模板数据 = "*.gdb" });
-            Assert.Equal("没有错误", Assert.Single(results).Describe);
+            var lines = new List<string>();
+            Assert.Empty(Run(NewGdb(), "B660EF655D0449C7B125BC39230D1C09", new { 模板数据 = "*.gdb" }, lines));
+            Assert.Contains(lines, l => l.Contains("检查算子不存在"));
         }
 
         [Fact]

@@ -41,6 +41,16 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void AttributeCompareWithoutMatchFieldsSaysSo()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", (Line(500000, 3000000, 500010, 3000000), new { BSM = "1", NAME = "A" }));
+            var lines = new System.Collections.Generic.List<string>();
+            Run(gdb, "cc7a02eafb884299b1a93858423d1744", new { 检查对象 = "{\"ROAD\":\"\"}", 相关对象 = "{\"ROAD\":\"\"}", 匹配字段名称对应 = (string)null, 对比检查字段名称集 = "NAME=NAME" }, lines);
+            Assert.Contains(lines, l => l.Contains("匹配字段名称对应参数不能为空"));
+        }
+
+        [Fact]
         public void DatasetStructureReportsSurplusMissingAndRetypedLayers()
         {
             var template = NewGdb();

@@ -107,6 +107,17 @@ namespace Checker.Tests
             Assert.Contains("'A'有2条", faults[0].Describe);
         }
 
+        [Theory]
+        [InlineData("823f341ab3104b53a93b2027474f080f")]
+        [InlineData("a94b73a41ae34f44b56447b4d1ecd533")]
+        public void ABlankCheckFieldIsReported(string operatorId)
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", F(0, new { CODE = "A" }), F(1, new { CODE = "A" }));
+            var results = Run(gdb, operatorId, new { 检查对象 = "{\"ROAD\":\"\"}", 检查字段 = "" });
+            Assert.StartsWith("检查字段填写不规范", Assert.Single(results).Describe);
+        }
+
         [Fact]
         public void MergedLayersReportAValueRepeatedAcrossThem()
         {
@@ -193,6 +204,19 @@ namespace Checker.Tests
             Assert.Single(faults);
             Assert.Contains("值不能为NULL", faults[0].Describe);
             Assert.Contains("要素2", faults[0].Describe);
+        }
+
+        [Theory]
+        [InlineData("6b77d48d00cc449bb1f031f1d8965af4")]
+        [InlineData("27e6964e647b4e02bf5e101b8f77d634")]
+        public void AnUnreadableTemplateIsReported(string operatorId)
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", F(0, new { NAME = "无" }));
+            var template = Path.Combine(gdb, "template.xlsx");
+            File.WriteAllText(template, "no workbook");
+            var results = Run(gdb, operatorId, new { 默认值检查模板 = template, 空值检查模板 = template });
+            Assert.Contains("执行异常", Assert.Single(results).Describe);
         }
     }
 }

@@ -111,6 +111,19 @@ namespace Checker.Tests
             Assert.Contains("[MC=人民;路]存在非法字符;", faults[0].Describe);
         }
 
+        [Theory]
+        [InlineData("06debd7b05f947fca51099294d33f0dd")]
+        [InlineData("42bdf81b3d5f48ddb404588e1d0cafee")]
+        public void AnUnreadableTemplateIsReported(string operatorId)
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", F(0, new { MC = "人民;路" }));
+            var template = Path.Combine(gdb, "template.xlsx");
+            File.WriteAllText(template, "no workbook");
+            var results = Run(gdb, operatorId, new { 枚举值检查模板 = template, 非法符号检查模板 = template });
+            Assert.Contains("执行异常", Assert.Single(results).Describe);
+        }
+
         [Fact]
         public void RoadWidthsNotFittingTheirLanesAreReported()
         {
@@ -185,6 +198,20 @@ namespace Checker.Tests
             Assert.Equal(2, faults.Count);
             Assert.Contains(faults, f => f.Describe.Contains("[2.生产单位] '某院'与模板(某测绘院)不一致"));
             Assert.Contains(faults, f => f.Describe.Contains("未找到数据项[4.坐标系]"));
+        }
+
+        [Fact]
+        public void GansuMetadataReportsSurplusItems()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", F(0, null));
+            var folder = Path.Combine(Path.GetDirectoryName(gdb), "metadata");
+            Directory.CreateDirectory(folder);
+            File.Move(Template(("基本信息", new[] { R("数据名称", "生产单位", "备用"), R("ROAD", "某测绘院", "") })), Path.Combine(folder, "ROAD.xlsx"));
+            var template = Template(("Sheet1", new[] { R("序号", "数据项名称", "检查类型", "填写内容", "备注"), R("1", "数据名称", "D", "", ""), R("2", "生产单位", "E", "某测绘院", "") }),
+                ("Sheet2", new[] { R("基本信息"), R("数据名称"), R("生产单位") }));
+            var faults = Run(Path.Combine(gdb, "ROAD.shp"), "405C5DFF38A447529306B72FD12F34D3", new { 元数据表格类型 = "MetaDataFromExcel", 元数据表格文件夹 = folder, 元数据表格配置文件 = template }).Faults();
+            Assert.EndsWith("元数据[基本信息]中有多余项[备用]", Assert.Single(faults).Describe);
         }
     }
 }

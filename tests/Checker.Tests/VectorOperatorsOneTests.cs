@@ -171,12 +171,14 @@ namespace Checker.Tests
             return System.IO.Path.Combine(folder, a + ".gdb");
         }
 
-        [Fact]
-        public void RoadsThatDoNotMeetAcrossTheSheetEdgeAreReported()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void RoadsThatDoNotMeetAcrossTheSheetEdgeAreReported(bool withMapping)
         {
             var folder = NewFolder();
-            var mapping = System.IO.Path.Combine(folder, "map.json");
-            System.IO.File.WriteAllText(mapping, "[{\"Name\":\"A\",\"Value\":\"B\"}]");
+            var mapping = withMapping ? System.IO.Path.Combine(folder, "map.json") : "";
+            if (withMapping) System.IO.File.WriteAllText(mapping, "[{\"Name\":\"A\",\"Value\":\"B\"}]");
             var faults = Run(TwoSheets(folder, "A", "B"), "0f869bccf9be47a998e5547c05ee7e34", new
             {
                 边界来源类型 = "BoundaryFromDataFeatureClass", 边界对象 = "{\"BOUND\":\"\"}", 相邻数据源目录 = folder, 相邻数据映射模板文件 = mapping,
@@ -244,7 +246,7 @@ namespace Checker.Tests
             var faults = Run(gdb, "c1d2d2f5ab024e2b85ceb586b9380a70", new
             {
                 检查对象 = "{\"LCA\":\"\"}", 检查的重叠类型 = "Inner", 是否对比字段 = false, 检查字段 = "", 忽略字段 = "",
-                面积过滤 = "None", 最小面积 = 0.0, 最大面积 = 0.0, 宽度过滤 = "None", 最小宽度 = 0.0, 最大宽度 = 0.0
+                面积过滤 = "General", 最小面积 = 0.0, 最大面积 = 0.0, 宽度过滤 = "General", 最小宽度 = 8.983153E-08, 最大宽度 = 0.0
             }).Faults();
             Assert.Equal("图层[LCA]要素1和要素2此处存在面重叠。", Assert.Single(faults).Describe);
         }
@@ -259,7 +261,7 @@ namespace Checker.Tests
             var results = Run(gdb, "81ba5e2d65054e6b833ee235857d0243", new
             {
                 检查对象 = "{\"LCA\":\"\"}", 检查模式 = "Independent", 使用边界 = true, 边界来源类型 = "BoundaryFromCheckData", 边界对象 = "{\"BOUND\":\"\"}",
-                面积过滤 = "None", 最小面积 = 0.0, 最大面积 = 0.0, 宽度过滤 = "None", 最小宽度 = 0.0, 最大宽度 = 0.0
+                面积过滤 = "Both", 最小面积 = 0.0, 最大面积 = 0.0, 宽度过滤 = "Both", 最小宽度 = 8.983153E-08, 最大宽度 = 0.0
             });
             var gap = Assert.Single(results, r => r.Describe.Contains("面裂隙"));
             Assert.Equal("层[LCA]此处存在面裂隙", gap.Describe);

@@ -139,6 +139,17 @@ namespace Checker.Tests
             Assert.All(new[] { area, line }, results => Assert.Contains("Arcpy", Assert.Single(results).Describe));
         }
 
+        [Theory]
+        [InlineData("ab24611cdd5f49d0bd101135cf73383a")]
+        [InlineData("00ebc2f1057543abaddcce0884efc6f9")]
+        public void TheGeoprocessingRelationsReportAMissingLayer(string operatorId)
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "LAKE", (Sq(0, 0, 100), new { ID = 1 }));
+            var results = Run(gdb, operatorId, new { 检查对象 = "{\"BUOY\":\"\"}", 相关对象 = "{\"LAKE\":\"\"}" });
+            Assert.Equal("图层BUOY打开异常或图层缺失。", Assert.Single(results).Describe);
+        }
+
         [Fact]
         public void APointOffEveryLineIsReported()
         {
