@@ -40,7 +40,6 @@ namespace DRAMELIO.RT.CAD
             catch (Teigha.Runtime.Exception ex)
             {
                 Tdatabase?.Dispose();
-                // The setter ignores null, so this line leaves the field as it is.
                 Tdatabase = null;
                 XtraMessageBoxEx.ShowError($"数据[{path}]打开失败", ex);
             }

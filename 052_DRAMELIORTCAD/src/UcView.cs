@@ -234,14 +234,14 @@ namespace DRAMELIO.RT.CAD
         /// </summary>
         public Database Tdatabase
         {
-            // A null value is ignored. Setting a database rebuilds the graphics device and
-            // repaints, so clearing it means writing the field some other way.
+            // Null clears the drawing (after a close or a failed open). Setting a database
+            // rebuilds the graphics device and repaints.
             get => tDataBase;
             set
             {
+                tDataBase = value;
                 if (value == null) return;
 
-                tDataBase = value;
                 // This must run before InitializeGraphics, because the device setup reads
                 // Tdatabase and the current layout.
                 LayoutManager = LayoutManager.Current;

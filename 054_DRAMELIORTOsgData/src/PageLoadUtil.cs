@@ -1,6 +1,7 @@
 using Osg;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 
@@ -59,6 +60,9 @@ namespace DRAMELIO.RT.OsgData
             if (File.Exists(indexFile) && !overwrite) return indexFile;
             var files = GetTileFiles(path);
             progressOutput?.Invoke("共" + files.Count + "个瓦片");
+            // 瓦片坐标相对于元数据原点：索引首行为平移到原点的变换，读取后各瓦片置于其下
+            if (srsOrigin != null)
+                files.Insert(0, "MatrixTransform " + string.Join(" ", new[] { srsOrigin.X, srsOrigin.Y, srsOrigin.Z }.Select(v => v.ToString("R", CultureInfo.InvariantCulture))));
             File.WriteAllLines(indexFile, files);
             return indexFile;
         }

@@ -239,9 +239,7 @@ namespace DRAMELIO.RT.Precision
                     {
                         // The prompt is marshalled onto the main window's thread because picks can
                         // arrive from the 3D view on another thread.
-                        var process = Process.GetCurrentProcess();
-                        var nPtr = process.MainWindowHandle;
-                        Control mainForm = Control.FromHandle(nPtr);
+                        Control mainForm = FindForm();   // 所在主窗口（Mono 下进程没有主窗口句柄）
                         var dialogResult = DialogResult.OK;
                         mainForm.Invoke(new Action(() =>
                             {
@@ -276,9 +274,7 @@ namespace DRAMELIO.RT.Precision
                         CollectCheckPoint(x, y, z, true, sceneIndex);
                     else
                     {
-                        var process = Process.GetCurrentProcess();
-                        var nPtr = process.MainWindowHandle;
-                        Control mainForm = Control.FromHandle(nPtr);
+                        Control mainForm = FindForm();   // 所在主窗口（Mono 下进程没有主窗口句柄）
                         var dialogResult = DialogResult.OK;
                         mainForm.Invoke(new Action(() =>
                         {
@@ -311,9 +307,7 @@ namespace DRAMELIO.RT.Precision
                 // "自动跳转下一行" + "添加一个新的精度点"时，在用户点击精度点的时候
                 if (barCheckAutoJump.Checked && !lastSelectedIndex && hasChangeRow && gridView1.FocusedRowHandle == gridView1.RowCount - 1)
                 {
-                    var process = Process.GetCurrentProcess();
-                    var nPtr = process.MainWindowHandle;
-                    Control mainForm = Control.FromHandle(nPtr);
+                    Control mainForm = FindForm();
                     bool stopCollect = false;
                     mainForm.Invoke(new Action(() =>
                     {

@@ -115,9 +115,9 @@ namespace DRAMELIO.RT.Task
                     {
                         ParentForm.DialogResult = DialogResult.OK;
                     }
-                    ParentForm.Close();
-                    // The event is raised after the host form closes, so handlers run without the
-                    // list dialog open.
+                    // The event is raised after a modal host dialog closes (setting its result
+                    // closes it), so handlers run without the list dialog open; a main window
+                    // that embeds the list stays open.
                     TaskOpenedEvent?.Invoke(sender, new TaskOpenedEventArgs(task, null));
                 }
             }
@@ -176,7 +176,6 @@ namespace DRAMELIO.RT.Task
                 {
                     ParentForm.DialogResult = DialogResult.OK;
                 }
-                ParentForm.Close();
 
                 // 启动任务
                 TaskOpenedEvent?.Invoke(this, new TaskOpenedEventArgs(task, e.MouseInfo));
@@ -209,9 +208,10 @@ namespace DRAMELIO.RT.Task
             foreach(var checkObject in checkObjects)
             {
                 var b1 = new DataManager().DeleteById(checkObject.Id);
-                var b2 = new ResultManager().Delete(s => s.ObjectId == checkObject.Id);
+                // A data row without opinions deletes no result, which is no failure.
+                new ResultManager().Delete(s => s.ObjectId == checkObject.Id);
                
-                if(b1 && b2)
+                if(!b1)
                 {
                     return false;
                 }

@@ -1307,11 +1307,10 @@ namespace DRAMELIO.RT.Viewer
                         out string pickNodeName,
                         false);
 
-                    // A miss, or a hit with no layer name, ends handling, except in point-measure
-                    // and select modes. Point-measure mode then reads coordiateModel without a
-                    // null check.
-                    if ((coordiate == null || string.IsNullOrWhiteSpace(pickNodeName))
-                        && _mouseMode != Enum.EnumMouseMode.PickPointMeasure && _mouseMode != Enum.EnumMouseMode.SelectModel)
+                    // A miss ends handling except in select mode (a box drag); a hit with no layer
+                    // name ends it too, except in point-measure and select modes.
+                    if ((coordiate == null || string.IsNullOrWhiteSpace(pickNodeName) && _mouseMode != Enum.EnumMouseMode.PickPointMeasure)
+                        && _mouseMode != Enum.EnumMouseMode.SelectModel)
                         break;
 
                     // This is recorded before the mode switch so that marker placement and SRS

@@ -31,6 +31,8 @@ namespace DRAMELIO.Frame.Main
         private readonly Dictionary<NavBarItem, Func<Control>> _creators = new Dictionary<NavBarItem, Func<Control>>();
         private readonly Dictionary<NavBarItem, Control> _screens = new Dictionary<NavBarItem, Control>();
         private DRAMELIO.RT.OsgData.Scene _rtScene;
+        private DRAMELIO.RT.Viewer.Uc3DView _rtView;
+        private DRAMELIO.RT.Viewer.UcModelTile _rtTiles;
 
         public FrmMain()
         {
@@ -118,9 +120,19 @@ namespace DRAMELIO.Frame.Main
             AddScreen("实景三维", "三维浏览", CreateRt3DScreen);
             AddScreen("实景三维", "数据列表", () =>
             {
+                if (_rtScene == null) ShowScreen("三维浏览");   // 数据列表操作三维浏览的场景
                 var ucDataView = new DRAMELIO.RT.Data.UcDataView();
-                ucDataView.LayerIsVisibleEvent = (name, sceneIndex) => _rtScene != null && _rtScene.ContainsLayer(name);
+                ucDataView.LayerIsVisibleEvent = (name, sceneIndex) => _rtScene.ContainsLayer(name);
+                ucDataView.LoadDataEvent += (infos, zoomTo, sceneIndex) => _rtScene.LoadData(infos, false, zoomTo);
+                ucDataView.CloseCheckObjectEvent += (name, path, sceneIndex) => _rtScene.RemoveLayers(new List<string> { name });
+                ucDataView.ZoomToObjEvent += (name, path, tile, sceneIndex, highlight) => _rtScene.ZoomToLayer(name, tile, highlight);
+                ucDataView.LayerMouseClickEvent = (name, path, sceneIndex) =>
+                {
+                    if (_rtScene.GetLayer(name) is DRAMELIO.RT.OsgData.Entity.ModelLayer model) _rtTiles.SwitchModel(model);
+                };
+                ucDataView.ViewAttributeEvent = ShowRtAttributeTable;
                 ucDataView.RefreshDataSource(AppInfo.CurCheckTask);
+                ucDataView.ShowChildView = false;   // 显示列按场景中已载入的图层刷新
                 return ucDataView;
             });
             AddScreen("实景三维", "CAD视图", () => new DRAMELIO.RT.CAD.UcCadView());
@@ -138,6 +150,11 @@ namespace DRAMELIO.Frame.Main
             AddScreen("实景三维", "实景检查意见", () =>
             {
                 var ucRtResult = new DRAMELIO.RT.Result.UcResultList();
+                ucRtResult.ShowResultAddEvent += () =>   // 添加意见：在三维浏览中点取意见位置
+                {
+                    ShowScreen("三维浏览");
+                    _rtView.SwitchViewMouseMode(DRAMELIO.RT.Viewer.Enum.EnumMouseMode.AddMessagePoint);
+                };
                 if (AppInfo.CurCheckTask != null) ucRtResult.LoadTask(AppInfo.CurCheckTask);
                 return ucRtResult;
             });
@@ -145,10 +162,7 @@ namespace DRAMELIO.Frame.Main
             {
                 var shp = AppInfo.CurCheckTask == null ? null : new DataManager().GetList(d => d.TaskId == AppInfo.CurCheckTask.Id)
                     .Select(d => d.Path).FirstOrDefault(p => p.EndsWith(".shp", StringComparison.OrdinalIgnoreCase));
-                if (shp == null) return;
-                var form = new XtraForm { Text = "属性表", Size = new Size(800, 500) };
-                form.Controls.Add(new DRAMELIO.RT.Viewer.UcAttributeTable(shp) { Dock = DockStyle.Fill });
-                form.Show(this);
+                if (shp != null) ShowRtAttributeTable(shp);
             });
             AddScreen("统计", "图斑统计", () => new DRAMELIO.LM.Statistics.UcSpot());
             AddCommand("统计", "检查记录表", () => new DRAMELIO.NC.Statistics.FrmCheckRecord().Show());
@@ -244,6 +258,11 @@ namespace DRAMELIO.Frame.Main
             Text = AppInfo.Title + " " + AppInfo.ProductVersion + " - " + e.CheckTask.Name;
             var ruleList = _screens.Values.OfType<UcRuleList>().FirstOrDefault();
             if (ruleList != null) ruleList.RefreshDataSource(e.CheckTask);
+            if (e.CheckTask.TaskType == EnumProjectType.RT)   // 实景任务：当前数据为其三维模型（无模型时为首个数据）
+            {
+                var rtData = new DataManager().GetList(d => d.TaskId == e.CheckTask.Id);
+                AppInfo.CurDataId = (rtData.FirstOrDefault(d => DRAMELIO.Frame.Utility.Helper.FileHelper.Is3dModelData(d.Path)) ?? rtData.FirstOrDefault())?.Id;
+            }
         }
 
         /// <summary>
@@ -251,9 +270,9 @@ namespace DRAMELIO.Frame.Main
         /// </summary>
         private Control CreateRt3DScreen()
         {
-            var view3d = NewRt3DView();
+            var view3d = _rtView = NewRt3DView();
             var scene = _rtScene = view3d.Scene;
-            var tiles = new DRAMELIO.RT.Viewer.UcModelTile { Dock = DockStyle.Left, Width = 260 };
+            var tiles = _rtTiles = new DRAMELIO.RT.Viewer.UcModelTile { Dock = DockStyle.Left, Width = 260 };
             tiles.DataIsLoadEvent += n => scene.ContainsLayer(n);
             tiles.ShowHideLayerChildNodeEvent += scene.ShowHideChildNode;
             tiles.ZoomToEvent += (n, t) => scene.ZoomToLayer(n, t);
@@ -261,6 +280,7 @@ namespace DRAMELIO.Frame.Main
             tools.EnabledMeatureToolsEvent += (m, c) => view3d.SwitchViewMouseMode(m);
             tools.FinishMeasureEvent += view3d.StopMeasure;
             view3d.UpdateMeasureResultEvent += tools.UpdateMeasureResult;
+            view3d.AddMessagePointEvent += AddRtOpinion;
             var screen = new XtraUserControl();
             screen.Controls.AddRange(new Control[] { view3d, tiles, tools });
             screen.VisibleChanged += (s, e) =>
@@ -308,14 +328,42 @@ namespace DRAMELIO.Frame.Main
         }
 
         /// <summary>
-        /// 界面显示时在场景中载入当前任务尚未载入的数据，返回载入的模型图层
+        /// 界面显示时在场景中载入当前任务尚未载入的数据（每个任务一次，其后由数据列表开关），返回载入的模型图层
         /// </summary>
         private static DRAMELIO.RT.OsgData.Entity.IOsgLayer LoadRtTaskData(Control screen, DRAMELIO.RT.OsgData.Scene scene)
         {
-            if (!screen.Visible || AppInfo.CurCheckTask == null) return null;
+            if (!screen.Visible || AppInfo.CurCheckTask == null || Equals(screen.Tag, AppInfo.CurCheckTask.Id)) return null;
+            screen.Tag = AppInfo.CurCheckTask.Id;
             var paths = new DataManager().GetList(d => d.TaskId == AppInfo.CurCheckTask.Id).Select(d => d.Path)
                 .Where(p => !scene.ContainsLayer(System.IO.Path.GetFileNameWithoutExtension(p))).ToList();
             return scene.LoadData(paths).FirstOrDefault(l => l is DRAMELIO.RT.OsgData.Entity.ModelLayer);
+        }
+
+        /// <summary>
+        /// 矢量数据的属性表窗口
+        /// </summary>
+        private void ShowRtAttributeTable(string path)
+        {
+            var form = new XtraForm { Text = "属性表", Size = new Size(800, 500) };
+            form.Controls.Add(new DRAMELIO.RT.Viewer.UcAttributeTable(path) { Dock = DockStyle.Fill });
+            form.Show(this);
+        }
+
+        /// <summary>
+        /// 添加意见：三维浏览中点取的位置加上输入的意见，存为当前任务点取数据的检查意见
+        /// </summary>
+        private void AddRtOpinion(string dataName, double x, double y, double z)
+        {
+            _rtView.SwitchViewMouseMode(DRAMELIO.RT.Viewer.Enum.EnumMouseMode.Default);
+            var describe = XtraInputBox.Show("请输入检查意见：", "添加意见", "");
+            if (string.IsNullOrWhiteSpace(describe) || AppInfo.CurCheckTask == null) return;
+            var data = new DataManager().GetList(d => d.TaskId == AppInfo.CurCheckTask.Id).FirstOrDefault(d => d.Name == dataName);
+            new ResultManager().Insert(new DRAMELIO.Frame.Base.Object.CheckResult
+            {
+                Id = Guid.NewGuid().ToString("N"), TaskId = AppInfo.CurCheckTask.Id, ObjectId = data?.Id ?? AppInfo.CurDataId,
+                Describe = describe, ResultType = EnumResultType.Error, X = x, Y = y, Z = z
+            });
+            ((DRAMELIO.RT.Result.UcResultList)ShowScreen("实景检查意见")).LoadTask(AppInfo.CurCheckTask);
         }
 
         /// <summary>

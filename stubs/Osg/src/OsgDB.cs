@@ -1,5 +1,7 @@
-// Stand-in for the OpenSceneGraph C# wrapper (not available here): file reading. Reads Wavefront .obj vertices,
-// and text node lists (.osgt in this stand-in: one child file path per line, read as children of a Group).
+// Stand-in for the OpenSceneGraph C# wrapper (not available here): file reading. Reads Wavefront .obj vertices and
+// faces, shapefiles (as OSG's OGR reader does, through NetTopologySuite), and text node lists (.osgt in this stand-in:
+// one child file path per line, read as children of a Group; a line "MatrixTransform x y z" places the children after
+// it under a transform translating by x y z).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -47,16 +49,31 @@ namespace OsgDB
             if (ext == ".osgt")
             {
                 var g = new Group();
+                Matrixd origin = null;
                 foreach (var line in File.ReadAllLines(path))
                 {
                     var f = line.Trim();
                     if (f.Length == 0) continue;
+                    if (f.StartsWith("MatrixTransform "))
+                    {
+                        var t = f.Split(' ').Skip(1).Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+                        origin = new Matrixd();
+                        origin.M[3, 0] = t[0]; origin.M[3, 1] = t[1]; origin.M[3, 2] = t[2];
+                        continue;
+                    }
                     if (!Path.IsPathRooted(f)) f = Path.Combine(Path.GetDirectoryName(path), f);
                     var child = ReadNodeFile(f, f.EndsWith(".obj", StringComparison.OrdinalIgnoreCase));
+                    if (child != null && origin != null)
+                    {
+                        var mt = new MatrixTransform(origin) { Name = child.Name };
+                        mt.AddChild(child);
+                        child = mt;
+                    }
                     if (child != null) g.AddChild(child);
                 }
                 node = g;
             }
+            else if (ext == ".shp") node = ReadShapefile(path);
             else node = ReadPoints(path, "v ");
             node.Name = Path.GetFileNameWithoutExtension(path);
             var opt = Registry.Instance.Options;
@@ -75,6 +92,26 @@ namespace OsgDB
         public static Image ReadImage(string path)
         {
             return File.Exists(path) ? new Image { FileName = path } : null;
+        }
+
+        /// <summary>Shapefile (OSG's OGR reader): every part's vertices, lines and rings as line strips, points as points.</summary>
+        private static Geode ReadShapefile(string path)
+        {
+            var geo = new Geometry();
+            foreach (var shape in NetTopologySuite.IO.Esri.Shapefile.ReadAllGeometries(path))
+                for (int i = 0; i < shape.NumGeometries; i++)
+                {
+                    var part = shape.GetGeometryN(i);
+                    var lines = part is NetTopologySuite.Geometries.Polygon pg ? new NetTopologySuite.Geometries.Geometry[] { pg.Shell }.Concat(pg.Holes) : new[] { part };
+                    foreach (var l in lines)
+                    {
+                        geo.AddPrimitiveSet(new DrawArrays(l.Dimension == NetTopologySuite.Geometries.Dimension.Point ? PrimitiveSet.Mode.POINTS : PrimitiveSet.Mode.LINE_STRIP, geo.VertexArray.Count, l.NumPoints));
+                        foreach (var c in l.Coordinates) geo.AddVertex(c.X, c.Y, double.IsNaN(c.Z) ? 0 : c.Z);
+                    }
+                }
+            var g = new Geode();
+            g.AddDrawable(geo);
+            return g;
         }
 
         private static Geode ReadPoints(string path, string prefix)

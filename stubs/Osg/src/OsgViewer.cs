@@ -1,5 +1,5 @@
 // Stand-in for the OpenSceneGraph C# wrapper (not available here): the view and its control; nothing is drawn,
-// the view holds the scene, light, camera and manipulator, and picks model triangles.
+// the view holds the scene, light, camera and manipulator, and picks model triangles (placed by their MatrixTransforms).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -46,20 +46,22 @@ namespace OsgViewer
             if (!inv.Invert(Camera.ViewMatrix * Camera.ProjectionMatrix)) return false;
             var w = new Vec3d(x, y, 0) * inv;
             var hits = new List<KeyValuePair<double, List<Node>>>();
-            Walk(SceneData, new List<Node>(), w.X, w.Y, hits);
+            Walk(SceneData, new List<Node>(), new Matrixd(), w.X, w.Y, hits);
             foreach (var h in hits.OrderByDescending(h => h.Key))
                 intersections.Add(new LineSegmentIntersector.Intersection
                 { WorldIntersectPoint = new Vec3d(w.X, w.Y, h.Key), Node = h.Value.Last(), NodePath = h.Value });
             return intersections.Count > 0;
         }
 
-        private static void Walk(Node node, List<Node> path, double x, double y, List<KeyValuePair<double, List<Node>>> hits)
+        /// <summary>Hits under the node; toWorld maps the node's frame to the world (MatrixTransform nodes add theirs).</summary>
+        private static void Walk(Node node, List<Node> path, Matrixd toWorld, double x, double y, List<KeyValuePair<double, List<Node>>> hits)
         {
             if (node == null) return;
             var p = new List<Node>(path) { node };
+            if (node is MatrixTransform mt) toWorld = mt.Matrix * toWorld;
             if (node is Geometry geo && !geo.Hidden)
             {
-                var v = geo.Vertices;
+                var v = geo.Vertices.ConvertAll(q => q * toWorld);
                 foreach (var t in geo.Triangles)
                 {
                     var a = v[t[0]]; var b = v[t[1]]; var c = v[t[2]];
@@ -74,7 +76,7 @@ namespace OsgViewer
             }
             if (node is Group g)
                 for (uint i = 0; i < g.NumChildren; i++)
-                    if (!(g is Switch sw) || sw.GetValue(i)) Walk(g.GetChild(i), p, x, y, hits);
+                    if (!(g is Switch sw) || sw.GetValue(i)) Walk(g.GetChild(i), p, toWorld, x, y, hits);
         }
 
         public bool CompureIntersectionsPolytope(float xMin, float xMax, float yMin, float yMax, GUIActionAdapter aa, out List<Node> intersections)
