@@ -159,7 +159,6 @@ public class RtMainWindowTests
             var at = items.Items[0].Bounds;
             Mouse(items, "OnMouseDoubleClick", at.X + 2, at.Y + 2);
             Assert.Equal(new[] { "2个数据不存在，是否删除数据？" }, texts);
-            Assert.True(main.Visible);
             Assert.Same(main, Application.OpenForms.Cast<Form>().Single(f => f.Visible));
             Assert.Equal(task.Id, AppInfo.CurCheckTask.Id);
             Assert.Equal(new[] { "倾斜模型" }, new DataManager().GetList().Select(d => d.Name));
