@@ -138,7 +138,7 @@ namespace DRAMELIO.Frame.Main
                     var uc = new DRAMELIO.RT.Task.UcNewTask { Dock = DockStyle.Fill };
                     form.Size = uc.Size;
                     form.Controls.Add(uc);
-                    form.ShowDialog(this);
+                    if (form.ShowDialog(this) == DialogResult.OK) _screens.Values.OfType<DRAMELIO.RT.Task.UcTaskList>().FirstOrDefault()?.RefreshTask();
                 }
             });
             AddScreen("实景三维", "三维浏览", CreateRt3DScreen);

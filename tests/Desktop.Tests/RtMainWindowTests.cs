@@ -129,6 +129,7 @@ public class RtMainWindowTests
         DesktopUi.Run(() =>
         {
             var main = Main();
+            var list = Screen(main, "实景任务列表");   // an open task list shows the new task
             DesktopUi.Expect<XtraForm>(f =>
             {
                 var grid = DesktopUi.Field<GridControl>(All(f).OfType<DRAMELIO.RT.Task.UcNewTask>().Single(), "gridData");
@@ -137,6 +138,7 @@ public class RtMainWindowTests
                 All(f).OfType<SimpleButton>().Single(b => b.Name == "btnOk").PerformClick();
             });
             Command(main, "新建实景任务");
+            Assert.Equal(1, All(list).OfType<ListView>().Single().Items.Count);
         });
         var task = new TaskManager().GetList().Single();
         Assert.Equal(paths.OrderBy(p => p), new DataManager().GetList(d => d.TaskId == task.Id).Select(d => d.Path).OrderBy(p => p));
