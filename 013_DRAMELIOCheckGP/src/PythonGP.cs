@@ -33,7 +33,7 @@ namespace DRAMELIO.Check.GP
         /// <summary>
         ///  Python文件目录
         /// </summary>
-        public string PythonFilesFolder { get; set; } = System.IO.Path.GetDirectoryName(Application.ExecutablePath) + @"\Autobase\Python";
+        public string PythonFilesFolder { get; set; } = System.IO.Path.GetDirectoryName(Application.ExecutablePath) + @"\AutoBase\Python";
 
         /// <summary>
         /// Python执行文件路径

@@ -1,0 +1,62 @@
+# -*- coding: utf-8 -*-
+# 点点关系检查
+# One argument line, separated by spaces: database, check layer, check where clause, related layer, related where
+# clause, relation (重叠 / 相离), correspondence (一一对应 / 包含对应 / 被包含对应), check buffer, filter layers
+# ("name:where;name:where"), filter buffer, result limit. In a where clause "!?" stands for a space, "None" for no clause.
+# Printed: "检查图层意见OID" and the ids of the faulty check points, "相关图层意见OID" and those of the related points,
+# "错误意见" and the failure, if any.
+import sys
+import arcpy
+
+
+def where(token):
+    return None if token == "None" else token.replace("!?", " ")
+
+
+def drop_filtered(db, layer, filters, filter_buffer):
+    """Removes from the selection the points near a filter feature."""
+    if filters == "None":
+        return
+    for i, pair in enumerate(filters.split(";")):
+        name, clause = pair.split(":", 1)
+        filter_layer = arcpy.MakeFeatureLayer_management(db + "\\" + name, "filter_layer%d" % i, where(clause))
+        arcpy.SelectLayerByLocation_management(layer, "INTERSECT", filter_layer, filter_buffer, "REMOVE_FROM_SELECTION")
+
+
+def main(line):
+    (db, check_name, check_where, related_name, related_where, relation, condition, check_buffer, filters,
+     filter_buffer, limit) = line.split(" ")[:11]
+    check_layer = arcpy.MakeFeatureLayer_management(db + "\\" + check_name, "check_layer", where(check_where))
+    related_layer = arcpy.MakeFeatureLayer_management(db + "\\" + related_name, "related_layer", where(related_where))
+    check_ids, related_ids = [], []
+    if relation == "相离":
+        # A check point within the buffer of a related point breaks the relation.
+        arcpy.SelectLayerByLocation_management(check_layer, "INTERSECT", related_layer, float(check_buffer), "NEW_SELECTION")
+        drop_filtered(db, check_layer, filters, float(filter_buffer))
+        check_ids = [row[0] for row in arcpy.da.SearchCursor(check_layer, ["OID@"])]
+    else:
+        # 重叠: a point with no counterpart within the buffer; which layer must have counterparts follows the correspondence.
+        if condition in ("一一对应", "被包含对应"):
+            arcpy.SelectLayerByLocation_management(check_layer, "INTERSECT", related_layer, float(check_buffer), "NEW_SELECTION", "INVERT")
+            drop_filtered(db, check_layer, filters, float(filter_buffer))
+            check_ids = [row[0] for row in arcpy.da.SearchCursor(check_layer, ["OID@"])]
+        if condition in ("一一对应", "包含对应"):
+            arcpy.SelectLayerByLocation_management(related_layer, "INTERSECT", arcpy.MakeFeatureLayer_management(db + "\\" + check_name, "all_check_layer", where(check_where)),
+                                                   float(check_buffer), "NEW_SELECTION", "INVERT")
+            drop_filtered(db, related_layer, filters, float(filter_buffer))
+            related_ids = [row[0] for row in arcpy.da.SearchCursor(related_layer, ["OID@"])]
+    print("检查图层意见OID")
+    for oid in check_ids[:int(limit)]:
+        print(oid)
+    print("相关图层意见OID")
+    for oid in related_ids[:int(limit)]:
+        print(oid)
+    print("错误意见")
+
+
+if __name__ == "__main__":
+    try:
+        main(" ".join(sys.argv[1:]))
+    except Exception as e:
+        print("错误意见")
+        print("点点关系检查失败：%s" % e)
