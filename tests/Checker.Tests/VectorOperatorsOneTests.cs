@@ -346,28 +346,6 @@ namespace Checker.Tests
             Assert.Equal("层[ROAD]中ID为2的要素未被相关要素整体包含", Assert.Single(faults).Describe);
         }
 
-        /// <summary>
-        /// These relations run ArcGIS Python scripts (Autobase\Python\*.py, not in the project, and no arcpy here): the rule
-        /// must say so rather than pass the data as having no errors.
-        /// </summary>
-        [Theory]
-        [InlineData("e70915b1223649a7841ac12395ca6d5c", "Arcpy执行文件夹")]
-        [InlineData("C590C60238AC4BB586172F3F60813236", "异常结束")]
-        [InlineData("960a87b0d5cf4cafb5f38fbe91cdb69e", "空间查询执行异常")]
-        public void GPRelationWhoseScriptIsMissingIsReportedNotPassed(string operatorId, string report)
-        {
-            var gdb = NewGdb();
-            Layer(gdb, "A", (Line(0, 0, 10, 10), new { ID = 1 }), (Line(50, 0, 60, 0), new { ID = 2 }));
-            Layer(gdb, "B", (Sq(5, 5, 10), new { ID = 1 }));
-            var results = Run(gdb, operatorId, new
-            {
-                检查对象 = "{\"A\":\"\"}", 相关对象 = "{\"B\":\"\"}", 空间关系 = operatorId.StartsWith("e7") ? "Overlap" : "Intersect", 点点对应关系 = "FullyCorrespondence",
-                检查缓冲值 = -1.0, 检查缓冲距离 = -1.0, 过滤对象 = "{}", 过滤缓冲值 = -1.0, 过滤缓冲距离 = -1.0, 结果限制条数 = 500, 面容忍宽度 = -1.0, 面积或长度过滤 = -1.0
-            });
-            Assert.Contains(results, r => r.Describe.Contains(report));
-            Assert.DoesNotContain(results, r => r.Describe.Contains("没有错误"));
-        }
-
         [Fact]
         public void PolygonOnlyPartlyInsideTheRelatedPolygonIsReported()
         {

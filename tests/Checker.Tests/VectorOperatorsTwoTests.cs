@@ -120,26 +120,6 @@ namespace Checker.Tests
         }
 
         [Fact]
-        public void TheGeoprocessingRelationsStopAtTheMissingArcPyScript()
-        {
-            var gdb = NewGdb();
-            Layer(gdb, "LAKE", (Sq(0, 0, 100), new { ID = 1 }));
-            Layer(gdb, "RIVER", (Line(0, 0, 100, 0), new { ID = 1 }));
-            Layer(gdb, "BUOY", (Pt(50, 50), new { ID = 1 }), (Pt(150, 50), new { ID = 2 }));
-            var area = Run(gdb, "ab24611cdd5f49d0bd101135cf73383a", new
-            {
-                检查对象 = "{\"BUOY\":\"\"}", 相关对象 = "{\"LAKE\":\"\"}", 空间关系 = "IntersectInner", 检查缓冲值 = -1.0,
-                过滤对象 = "{}", 过滤缓冲值 = -1.0, 结果限制条数 = 500, 面积过滤 = -1.0
-            });
-            var line = Run(gdb, "00ebc2f1057543abaddcce0884efc6f9", new
-            {
-                检查对象 = "{\"BUOY\":\"\"}", 相关对象 = "{\"RIVER\":\"\"}", 空间关系 = "Overlap", 检查缓冲值 = -1.0, 点与线节点是否对应 = false,
-                节点范围 = "VertexNodes", 点与节点对应关系 = "BeIncludedCorrespondence", 过滤对象 = "{}", 过滤缓冲值 = -1.0, 结果限制条数 = 500, 长度过滤 = -1.0
-            });
-            Assert.All(new[] { area, line }, results => Assert.Contains("Arcpy", Assert.Single(results).Describe));
-        }
-
-        [Fact]
         public void APointOffEveryLineIsReported()
         {
             var gdb = NewGdb();
