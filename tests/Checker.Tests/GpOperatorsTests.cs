@@ -228,5 +228,47 @@ namespace Checker.Tests
             }).Faults();
             Assert.Equal("上一年度图层TESTP要素2疑似完全灭失，未在变化层DLTBBHP找到对应的要素。", Assert.Single(faults).Describe);
         }
+
+        [Fact]
+        public void RecordsOutsideTheBoundaryAreLeftOutBySpecialAttributeMatch()
+        {
+            var gdb = NewGdb();
+            (Geometry, object) F(int i, object attrs) => (Box(500000 + i * 20, 3000000, 10, 10), attrs);
+            Layer(gdb, "ROAD", F(0, new { DM = "1", MC = "甲" }), F(1, new { DM = "2", MC = "乙" }), F(2, new { DM = "3", MC = "戊" }));
+            Layer(gdb, "LCA", (Box(499995, 2999995, 40, 20), new { ID = 1 }));
+            var workbook = new NPOI.XSSF.UserModel.XSSFWorkbook();
+            var sheet = workbook.CreateSheet("道路");
+            var rows = new[] { new[] { "DM", "MC", "X", "Y" }, new[] { "1", "甲", "500005", "3000005" }, new[] { "2", "丙", "500025", "3000005" } };
+            for (int i = 0; i < rows.Length; i++) for (int j = 0; j < rows[i].Length; j++) (sheet.GetRow(i) ?? sheet.CreateRow(i)).CreateCell(j).SetCellValue(rows[i][j]);
+            var special = Path.Combine(Path.GetDirectoryName(gdb), "special.xlsx");
+            using (var file = File.Create(special)) workbook.Write(file);
+            var faults = Run(gdb, "92cc1c3352384b2aa6dab4713e21620e", new
+            {
+                检查对象 = "{\"ROAD\":\"\"}", 匹配字段 = "DM=DM", 对比字段 = "MC=MC", 匹配模式 = "Precise",
+                是否检查多余 = true, 是否检查缺失 = false, 专题资料来源类型 = "SpecialDataFromExcel", 专题数据 = special,
+                使用边界 = true, 边界来源类型 = "BoundaryFromCheckData", 边界对象 = "{\"LCA\":\"\"}"
+            }).Faults();
+            // Record 3 lies outside the boundary, so it is not reported as surplus.
+            Assert.Equal("图层[ROAD]要素2字段[mc=乙]与专题数据第2行（匹配字段：dm=2）字段[mc=丙]不一致。", Assert.Single(faults).Describe);
+        }
+
+        [Fact]
+        public void LinkedFeaturesWithDifferentAttributesAreReportedThroughAnExternalRelationTableByAttributeConsistency()
+        {
+            var gdb = NewGdb();
+            (Geometry, object) F(int i, object attrs) => (Box(500000 + i * 20, 3000000, 10, 10), attrs);
+            Layer(gdb, "ST", F(0, new { CID = "1", NAME = "河" }), F(1, new { CID = "2", NAME = "湖" }));
+            Layer(gdb, "ST_P", F(0, new { RID = "a", NAME = "河" }), F(1, new { RID = "b", NAME = "海" }));
+            var other = Path.Combine(Path.GetDirectoryName(gdb), "rel.gdb");
+            Directory.CreateDirectory(other);
+            Layer(other, "REL", F(0, new { CID = "1", RID = "a" }), F(1, new { CID = "2", RID = "b" }));
+            var faults = Run(gdb, "0e81e60f985f49ac88753e6eb685fd5a", new
+            {
+                LayerMatchRelation = "ST:ST_P", ConnectFieldByCheck = "CID", ConnectFieldByRelated = "RID",
+                RelationSourceType = "ExternalDatabase", RelationDatabasePath = other, RelationLayerName = "REL",
+                ConnectFieldInRelationByCheck = "CID", ConnectFieldInRelationByRelated = "RID"
+            }).Faults();
+            Assert.Equal("图层ST要素2与图层ST_P要素2字段“NAME”属性值不一致。", Assert.Single(faults).Describe);
+        }
     }
 }
