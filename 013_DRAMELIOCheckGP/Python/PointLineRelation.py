@@ -39,6 +39,7 @@ def write_nodes(db, line_layer, node_range, name):
 def main(line):
     (db, check_name, check_where, related_name, related_where, relation, node_range, condition, check_buffer, filters,
      filter_buffer, limit) = line.split(" ")[:12]
+    arcpy.env.overwriteOutput = True
     buffer = float(check_buffer)
 
     def layer(name, clause, alias):
