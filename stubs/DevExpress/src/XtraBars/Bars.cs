@@ -79,11 +79,13 @@ namespace DevExpress.XtraBars
         public bool UseWholeRow { get; set; }
     }
 
-    /// <summary>A tool bar: its links shown as a ToolStrip docked in the manager's dock control of the same side.</summary>
+    /// <summary>A tool bar: its links shown as a ToolStrip in the manager's dock control of the same side, which stacks its bars.</summary>
     public class Bar
     {
         private ToolStrip _strip;
         private bool _visible = true;
+        private BarDockStyle _dockStyle;
+        private StandaloneBarDockControl _standalone;
 
         public Bar() { ItemLinks.CollectionChanged += (s, e) => Rebuild(); }
         public Bar(BarManager manager, string name) : this() { Manager = manager; BarName = name; manager?.Bars.Add(this); }
@@ -94,30 +96,28 @@ namespace DevExpress.XtraBars
         public int DockCol { get; set; }
         public int DockRow { get; set; }
         public int Offset { get; set; }
-        public BarDockStyle DockStyle { get; set; }
+        public BarDockStyle DockStyle { get => _dockStyle; set { _dockStyle = value; Manager?.ShowBars(); } }
         public Point FloatLocation { get; set; }
-        public StandaloneBarDockControl StandaloneBarDockControl { get; set; }
+        public StandaloneBarDockControl StandaloneBarDockControl { get => _standalone; set { _standalone = value; Manager?.ShowBars(); } }
         public OptionsBar OptionsBar { get; } = new OptionsBar();
         public BarItemLinkCollection ItemLinks { get; } = new BarItemLinkCollection();
         public LinksInfo LinksPersistInfo => ItemLinks.PersistInfo;
-        public bool Visible { get => _visible; set { _visible = value; if (_strip != null) _strip.Visible = value; } }
+        public bool Visible { get => _visible; set { _visible = value; if (_strip != null) { _strip.Visible = value; _strip.Parent?.PerformLayout(); } } }
 
 
         /// <summary>The Windows Forms tool strip that shows the bar.</summary>
         public ToolStrip ToolStrip => _strip;
 
+        /// <summary>Puts the bar's strip into the dock control of its side (moving it when the side changed) and fills it.</summary>
         internal void Show()
         {
             Control host = DockStyle == BarDockStyle.Standalone ? (Control)StandaloneBarDockControl : Manager?.DockControlFor(DockStyle);
             if (host == null) return;
-            if (_strip == null)
-            {
-                _strip = new ToolStrip { Dock = System.Windows.Forms.DockStyle.Top, GripStyle = ToolStripGripStyle.Hidden, Visible = _visible, Text = Text };
-                if (DockStyle == BarDockStyle.Left || DockStyle == BarDockStyle.Right) { _strip.Dock = System.Windows.Forms.DockStyle.Left; _strip.LayoutStyle = ToolStripLayoutStyle.VerticalStackWithOverflow; }
-                host.Controls.Add(_strip);
-            }
+            if (_strip == null) _strip = new ToolStrip { AutoSize = false, GripStyle = ToolStripGripStyle.Hidden, Visible = _visible, Text = Text, Tag = this };
+            bool vertical = DockStyle == BarDockStyle.Left || DockStyle == BarDockStyle.Right;
+            _strip.LayoutStyle = vertical ? ToolStripLayoutStyle.VerticalStackWithOverflow : OptionsBar.MultiLine ? ToolStripLayoutStyle.Flow : ToolStripLayoutStyle.HorizontalStackWithOverflow;
+            if (_strip.Parent != host) host.Controls.Add(_strip);
             Rebuild();
-            if (host is BarDockControl dc) dc.FitToBars();
         }
 
         private void Rebuild()
@@ -128,6 +128,7 @@ namespace DevExpress.XtraBars
             _strip.Items.Clear();
             ItemLinks.Fill(_strip.Items, false);
             _strip.ResumeLayout();
+            _strip.Parent?.PerformLayout();
         }
     }
 
@@ -146,14 +147,23 @@ namespace DevExpress.XtraBars
         private void Init()
         {
             Items.ItemAdded = i => i.Manager = this;
-            Bars.ItemAdded = b => { b.Manager = this; if (!_initializing && Form != null) b.Show(); };
-            DockControls.ItemAdded = d => d.Manager = this;
+            Bars.ItemAdded = b => { b.Manager = this; ShowBars(); };
+            DockControls.ItemAdded = d => { d.Manager = this; ShowBars(); };
+        }
+
+        private Control _form;
+
+        /// <summary>Shows the bars once the manager has its form (and is not being initialized), whatever order the code sets things up in.</summary>
+        internal void ShowBars()
+        {
+            if (_initializing || _form == null) return;
+            foreach (var b in Bars) b.Show();
         }
 
         public Bars Bars { get; } = new Bars();
         public BarItems Items { get; } = new BarItems();
         public BarDockControls DockControls { get; } = new BarDockControls();
-        public Control Form { get; set; }
+        public Control Form { get => _form; set { _form = value; ShowBars(); } }
         public int MaxItemId { get; set; }
         public object Images { get; set; }
         public bool AllowCustomization { get; set; } = true;
@@ -191,16 +201,44 @@ namespace DevExpress.XtraBars
         public void EndUpdate() { }
     }
 
-    /// <summary>The strip along one side of the form that holds the bars docked there.</summary>
+    /// <summary>The strip along one side of the form that holds the bars docked there, stacked, and is as deep as they need.</summary>
     public class BarDockControl : Panel
     {
         public BarManager Manager { get; set; }
 
-        internal void FitToBars()
+        protected override void OnDockChanged(EventArgs e)
         {
+            base.OnDockChanged(e);
+            Manager?.ShowBars();
+        }
+
+        /// <summary>Lays the shown bars out one after another, each as deep as its items need at this width, and fits the dock to them.</summary>
+        protected override void OnLayout(LayoutEventArgs levent)
+        {
+            base.OnLayout(levent);
+            bool vertical = Dock == DockStyle.Left || Dock == DockStyle.Right;
+            if (vertical ? Height <= 0 : Width <= 0) return;
             int size = 0;
-            foreach (Control c in Controls) if (c.Visible) size += Dock == DockStyle.Left || Dock == DockStyle.Right ? c.Width : c.Height;
-            if (Dock == DockStyle.Left || Dock == DockStyle.Right) Width = size; else Height = size;
+            foreach (var strip in Controls.OfType<ToolStrip>().Where(t => (t.Tag as Bar)?.Visible ?? t.Visible))
+            {
+                if (vertical)
+                {
+                    strip.SetBounds(size, 0, strip.Width, Height);
+                    int w = Math.Max(strip.GetPreferredSize(new Size(0, Height)).Width, 25);
+                    strip.SetBounds(size, 0, w, Height);
+                    size += w;
+                }
+                else
+                {
+                    strip.SetBounds(0, size, Width, strip.Height);
+                    int items = strip.Items.Cast<ToolStripItem>().Where(i => i.Available).Select(i => i.GetPreferredSize(Size.Empty).Height + i.Margin.Vertical).DefaultIfEmpty(0).Max();
+                    int h = Math.Max(Math.Max(strip.GetPreferredSize(new Size(Width, 0)).Height, items + strip.Padding.Vertical), 25);
+                    strip.SetBounds(0, size, Width, h);
+                    size += h;
+                }
+            }
+            if (vertical) { if (Width != size) Width = size; }
+            else if (Height != size) Height = size;
         }
     }
 

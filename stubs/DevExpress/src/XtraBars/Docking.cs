@@ -191,7 +191,7 @@ namespace DevExpress.XtraBars
             var panel = new FlowLayoutPanel { AutoSize = true, WrapContents = false, BackColor = Color.Transparent, Margin = Padding.Empty };
             var label = new Label { AutoSize = true, Text = Caption, Anchor = AnchorStyles.Left, Margin = new Padding(3, 6, 3, 0) };
             var editor = BaseEdit.CreateEditor(_edit);
-            editor.Width = EditWidth;
+            editor.Width = Size.Width > 0 ? Size.Width : EditWidth;
             if (EditHeight > 0) editor.Height = EditHeight;
             editor.EditValue = _value;
             editor.EditValueChanged += (s, e) => EditValue = editor.EditValue;
@@ -200,7 +200,20 @@ namespace DevExpress.XtraBars
             editor.Disposed += (s, e) => _editors.Remove(editor);
             panel.Controls.Add(label);
             panel.Controls.Add(editor);
-            return new ToolStripControlHost(panel) { AutoSize = true };
+            return new EditHost(panel) { AutoSize = true };
+        }
+
+        /// <summary>Holds the caption and editor of an edit item on a bar at their full size (the tool strip would keep the panel's first size).</summary>
+        private class EditHost : ToolStripControlHost
+        {
+            internal EditHost(Control c) : base(c) { }
+
+            protected override void OnBoundsChanged()
+            {
+                base.OnBoundsChanged();
+                var size = Control.GetPreferredSize(Size.Empty);
+                Control.SetBounds(Bounds.X, Bounds.Y + Math.Max(0, (Bounds.Height - size.Height) / 2), size.Width, size.Height);
+            }
         }
 
         protected override void UpdateView(ToolStripItem view, BarItemLink link)

@@ -54,7 +54,7 @@ namespace ESRI.ArcGIS.Carto
     {
         private readonly List<ILayer> _layers = new List<ILayer>();
         public string Name { get; set; }
-        public bool Visible { get; set; }
+        public bool Visible { get; set; } = true;
         public bool Valid { get { return true; } }
         public IEnvelope AreaOfInterest
         {
@@ -144,7 +144,8 @@ namespace ESRI.ArcGIS.Carto
         internal HashSet<int> DefinitionIds;
 
         public string Name { get; set; }
-        public bool Visible { get; set; }
+        /// <summary>A new layer is visible, as in ArcGIS.</summary>
+        public bool Visible { get; set; } = true;
         public bool Valid { get { return _fc != null; } }
         public IEnvelope AreaOfInterest { get { return _fc == null ? new EnvelopeClass() : ((IGeoDataset)_fc).Extent; } }
         public ISpatialReference SpatialReference { get { return _fc == null ? null : ((IGeoDataset)_fc).SpatialReference; } set { } }
@@ -300,7 +301,8 @@ namespace ESRI.ArcGIS.Carto
                 case esriLayerSelectionMethod.esriLayerSelectCompletelyContains: return f.Contains(b) && !Outline(f).Intersects(b);
                 case esriLayerSelectionMethod.esriLayerSelectContainedBy: return b.Covers(f);
                 case esriLayerSelectionMethod.esriLayerSelectCompletelyWithin: return f.Within(b) && !Outline(b).Intersects(f);
-                case esriLayerSelectionMethod.esriLayerSelectBoundaryTouches: return Outline(f).Intersects(Outline(b));
+                // Lines touch when they meet and their interiors do not (an end on the other line), not when they cross.
+                case esriLayerSelectionMethod.esriLayerSelectBoundaryTouches: return f.Dimension == NG.Dimension.Curve && b.Dimension == NG.Dimension.Curve ? f.Touches(b) : Outline(f).Intersects(Outline(b));
                 default: return f.Intersects(b);
             }
         }

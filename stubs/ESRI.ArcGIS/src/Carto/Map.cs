@@ -215,7 +215,7 @@ namespace ESRI.ArcGIS.Carto
     public class RasterLayer : IRasterLayer, IDataLayer2
     {
         public string Name { get; set; }
-        public bool Visible { get; set; }
+        public bool Visible { get; set; } = true;
         public bool Valid { get { return FilePath != null && File.Exists(FilePath); } }
         public IEnvelope AreaOfInterest { get { return new EnvelopeClass(); } }
         public ISpatialReference SpatialReference { set { } }
@@ -252,7 +252,7 @@ namespace ESRI.ArcGIS.Carto
     public class CadLayerClass : ICadLayer
     {
         public string Name { get; set; }
-        public bool Visible { get; set; }
+        public bool Visible { get; set; } = true;
         public bool Valid { get { return CadDrawingDataset != null; } }
         public IEnvelope AreaOfInterest { get { return new EnvelopeClass(); } }
         public ISpatialReference SpatialReference { set { } }

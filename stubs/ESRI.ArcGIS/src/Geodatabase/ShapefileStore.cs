@@ -23,7 +23,8 @@ namespace ESRI.ArcGIS.Geodatabase
         #region reading
         internal static FeatureClassImpl LoadFeatureClass(WorkspaceImpl ws, string shpPath, bool gdb)
         {
-            using (var reader = Shapefile.OpenRead(shpPath, new ShapefileReaderOptions()))
+            // Shapes are read as stored, also when they are not valid (a self-crossing ring), as ArcGIS reads them.
+            using (var reader = Shapefile.OpenRead(shpPath, new ShapefileReaderOptions { GeometryBuilderMode = GeometryBuilderMode.IgnoreInvalidShapes }))
             {
                 var sr = SpatialReferences.FromWkt(reader.Projection);
                 var type = GeometryTypeOf(reader.ShapeType);

@@ -238,7 +238,13 @@ namespace ESRI.ArcGIS.Geodatabase
                     }
                     break;
                 case esriTopologyRuleType.esriTRTLineNoSelfIntersect:
-                    foreach (var f in origin) if (!f.Item2.IsSimple) result.Add(error(f.Item2.Centroid, f.Item1, 0));
+                    // One point error at each place where a line crosses or touches itself.
+                    foreach (var f in origin)
+                    {
+                        var op = new NetTopologySuite.Operation.Valid.IsSimpleOp(f.Item2) { FindAllLocations = true };
+                        if (op.IsSimple()) continue;
+                        foreach (var c in op.NonSimpleLocations.Distinct()) result.Add(error(Nts.Factory.CreatePoint(c), f.Item1, 0));
+                    }
                     break;
                 default:
                     var dest = TwoClassRule(rule.TopologyRuleType) ? Features(rule.DestinationClassID).ToList() : origin;

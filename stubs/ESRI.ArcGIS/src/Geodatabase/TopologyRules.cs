@@ -77,6 +77,16 @@ namespace ESRI.ArcGIS.Geodatabase
             return g != null && !g.IsEmpty && (dim == 2 ? g.Area > 0 : dim == 1 ? g.Length > 0 : true);
         }
 
+        /// <summary>The connected parts of a geometry of that dimension with a positive measure (line pieces merged where they meet).</summary>
+        private static List<NG.Geometry> Parts(NG.Geometry g, int dim)
+        {
+            var parts = Nts.Flatten(g).Where(p => (int)p.Dimension == dim && Positive(p, dim)).ToList();
+            if (dim != 1 || parts.Count < 2) return parts;
+            var merger = new NetTopologySuite.Operation.Linemerge.LineMerger();
+            merger.Add(parts);
+            return merger.GetMergedLineStrings().ToList();
+        }
+
         private static List<NG.Point> Ends(NG.Geometry g)
         {
             return Nts.Flatten(g).OfType<NG.LineString>().SelectMany(l => new[] { l.StartPoint, l.EndPoint }).ToList();
@@ -106,17 +116,22 @@ namespace ESRI.ArcGIS.Geodatabase
                 case esriTopologyRuleType.esriTRTAreaCoveredByAreaClass:
                 case esriTopologyRuleType.esriTRTLineCoveredByLineClass:
                 case esriTopologyRuleType.esriTRTLineInsideArea:
+                case esriTopologyRuleType.esriTRTLineNoCrossArea:
                 case esriTopologyRuleType.esriTRTAreaAreaCoverEachOther:
+                    // One error per part not covered (for lines in areas: per part outside), also when nothing covers the feature.
                     foreach (var o in origin)
-                    {
-                        var rest = o.Item2.Difference(UnionOf(near(o.Item2)));
-                        if (Positive(rest, (int)o.Item2.Dimension)) result.Add(e(type == esriTopologyRuleType.esriTRTLineInsideArea ? o.Item2 : rest, o.Item1, 0));
-                    }
+                        foreach (var part in Parts(o.Item2.Difference(UnionOf(near(o.Item2))), (int)o.Item2.Dimension)) result.Add(e(part, o.Item1, 0));
                     if (type == esriTopologyRuleType.esriTRTAreaAreaCoverEachOther)
                         foreach (var d in dest)
+                            foreach (var part in Parts(d.Item2.Difference(UnionOf(origin.Where(o => o.Item2.EnvelopeInternal.Intersects(d.Item2.EnvelopeInternal)))), 2)) result.Add(e(part, 0, d.Item1));
+                    break;
+                case esriTopologyRuleType.esriTRTAllVertexCoveredByAreaPartsOrLineOrPointPart:
+                    // One point error per vertex (per point of a point feature) that no destination feature covers.
+                    foreach (var o in origin)
+                        foreach (var c in o.Item2.Coordinates.Distinct())
                         {
-                            var rest = d.Item2.Difference(UnionOf(origin.Where(o => o.Item2.EnvelopeInternal.Intersects(d.Item2.EnvelopeInternal))));
-                            if (Positive(rest, 2)) result.Add(e(rest, 0, d.Item1));
+                            var p = Nts.Factory.CreatePoint(c);
+                            if (!near(p).Any(d => d.Item2.IsWithinDistance(p, tol))) result.Add(e(p, o.Item1, 0));
                         }
                     break;
                 case esriTopologyRuleType.esriTRTAreaCoveredByArea:
@@ -201,18 +216,11 @@ namespace ESRI.ArcGIS.Geodatabase
                 case esriTopologyRuleType.esriTRTLineNoIntersectLine:
                 case esriTopologyRuleType.esriTRTLineNoIntersectOrInteriorTouch:
                 case esriTopologyRuleType.esriTRTLineNoIntersectOrInteriorTouchLine:
-                case esriTopologyRuleType.esriTRTLineNoCrossArea:
                     bool touchAllowed = type == esriTopologyRuleType.esriTRTLineNoIntersection || type == esriTopologyRuleType.esriTRTLineNoIntersectLine;
                     foreach (var o in origin)
                         foreach (var d in near(o.Item2))
                         {
                             if (same && d.Item1 <= o.Item1) continue;
-                            if (type == esriTopologyRuleType.esriTRTLineNoCrossArea)
-                            {
-                                var inside = o.Item2.Intersection(d.Item2).Difference(d.Item2.Boundary);
-                                if (Positive(inside, 1) || o.Item2.Crosses(d.Item2)) result.Add(e(o.Item2.Intersection(d.Item2), o.Item1, d.Item1));
-                                continue;
-                            }
                             var x = o.Item2.Intersection(d.Item2);
                             foreach (var part in Nts.Flatten(x))
                             {

@@ -61,7 +61,7 @@ namespace ESRI.ArcGIS.DataSourcesRaster
     public interface IRaster2 : IRaster { void MapToPixel(double x, double y, out int column, out int row); }
 
     /// <summary>A TIFF raster read into memory (one array per band), with its extent and coordinate system.</summary>
-    internal class RasterDatasetImpl : IRasterDataset, IGeoDataset, IGeoDatasetSchemaEdit, IRasterBandCollection
+    internal class RasterDatasetImpl : IRasterDataset, IGeoDataset, IGeoDatasetSchemaEdit, IRasterBandCollection, IDataset
     {
         internal int Width, Height;
         internal double[][] Bands;
@@ -135,6 +135,20 @@ namespace ESRI.ArcGIS.DataSourcesRaster
                 return e;
             }
         }
+        /// <summary>The dataset's name is its file name; its workspace the folder that holds it.</summary>
+        public string Name { get { return Path.GetFileName(CompleteName); } }
+        public string BrowseName { get { return Name; } set { } }
+        public esriDatasetType Type { get { return esriDatasetType.esriDTRasterDataset; } }
+        public string Category { get { return "Raster Dataset"; } }
+        public IWorkspace Workspace { get { return new RasterWorkspaceImpl(Path.GetDirectoryName(CompleteName)); } }
+        public IName FullName { get { throw new NotSupportedException("raster dataset names are not supported by this stand-in"); } }
+        public IEnumDataset Subsets { get { return new EnumDatasetImpl(new IDataset[0]); } }
+        public bool CanCopy() { return false; }
+        public IDataset Copy(string copyName, IWorkspace copyWorkspace) { throw new NotSupportedException("copying a raster is not supported by this stand-in"); }
+        public bool CanDelete() { return false; }
+        public void Delete() { throw new NotSupportedException("deleting a raster is not supported by this stand-in"); }
+        public bool CanRename() { return false; }
+        public void Rename(string name) { throw new NotSupportedException("renaming a raster is not supported by this stand-in"); }
         public bool CanAlterSpatialReference { get { return true; } }
         public void AlterSpatialReference(ISpatialReference spatialReference)
         {
