@@ -36,8 +36,10 @@ namespace Checker.Tests
         {
             var gdb = NewGdb();
             Layer(gdb, "ROAD", (Line(0, 0, 10, 10, 10, 0, 0, 10), new { ID = 1 }), (Line(20, 0, 30, 0), new { ID = 2 }));
-            var faults = Run(gdb, "2a5c521e54292f5d813671b00f288847", new { 检查对象 = "{\"ROAD\":\"\"}", 是否输出自相交 = true, 是否输出短线段 = false, 自相交检查图层 = "", 使用算法 = algorithm }).Faults();
-            Assert.Equal("[ROAD]层要素[1]是自相交，请用ArcGIS的检查几何和修复几何工具处理。", Assert.Single(faults).Describe);
+            // A parcel whose ring crosses itself (a bow tie) beside a sound one: the layer opens as stored.
+            Layer(gdb, "LCA", (Geo.CreatePolygon(new[] { C(0, 0), C(10, 10), C(10, 0), C(0, 10), C(0, 0) }), new { ID = 1 }), (Sq(20, 0, 10), new { ID = 2 }));
+            var faults = Run(gdb, "2a5c521e54292f5d813671b00f288847", new { 检查对象 = "{\"ROAD\":\"\",\"LCA\":\"\"}", 是否输出自相交 = true, 是否输出短线段 = false, 自相交检查图层 = "", 使用算法 = algorithm }).Faults();
+            Assert.Equal(new[] { "[LCA]层要素[1]是自相交，请用ArcGIS的检查几何和修复几何工具处理。", "[ROAD]层要素[1]是自相交，请用ArcGIS的检查几何和修复几何工具处理。" }, faults.Select(f => f.Describe).OrderBy(d => d));
         }
 
         [Fact]
@@ -222,6 +224,8 @@ namespace Checker.Tests
             Layer(gdb, "ROAD", (Line(0, 0, 10, 10, 10, 0, 0, 10), new { ID = 1 }), (Line(20, 0, 30, 0, 30, 10), new { ID = 2 }));
             var faults = Run(gdb, "cf8551a9e8404d56a090ce727d5b7948", new { 检查对象 = "{\"ROAD\":\"\"}" }).Faults();
             Assert.Equal("层[ROAD]此处存在要素自相交", Assert.Single(faults).Describe);
+            // The finding lies where the line crosses itself.
+            Assert.Equal(C(5, 5), new NetTopologySuite.IO.WKBReader().Read(faults[0].Entity).Coordinate);
         }
 
         [Fact]
@@ -249,8 +253,10 @@ namespace Checker.Tests
             Assert.Equal("图层[LCA]要素1和要素2此处存在面重叠。", Assert.Single(faults).Describe);
         }
 
-        [Fact]
-        public void HoleLeftBetweenPolygonsInsideTheBoundaryIsAGap()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void HoleLeftBetweenPolygonsInsideTheBoundaryIsAGap(bool useBoundary)
         {
             var gdb = NewGdb();
             Layer(gdb, "LCA", (Box(500000, 3000000, 30, 10), new { ID = 1 }), (Box(500000, 3000020, 30, 10), new { ID = 2 }),
@@ -258,11 +264,13 @@ namespace Checker.Tests
             Layer(gdb, "BOUND", (Sq(0, 0, 30), new { ID = 1 }));
             var results = Run(gdb, "81ba5e2d65054e6b833ee235857d0243", new
             {
-                检查对象 = "{\"LCA\":\"\"}", 检查模式 = "Independent", 使用边界 = true, 边界来源类型 = "BoundaryFromCheckData", 边界对象 = "{\"BOUND\":\"\"}",
+                检查对象 = "{\"LCA\":\"\"}", 检查模式 = "Independent", 使用边界 = useBoundary, 边界来源类型 = "BoundaryFromCheckData", 边界对象 = "{\"BOUND\":\"\"}",
                 面积过滤 = "None", 最小面积 = 0.0, 最大面积 = 0.0, 宽度过滤 = "None", 最小宽度 = 0.0, 最大宽度 = 0.0
             });
+            // Without a boundary the layers' padded extent stands in; the area between it and the data is not a gap.
             var gap = Assert.Single(results, r => r.Describe.Contains("面裂隙"));
             Assert.Equal("层[LCA]此处存在面裂隙", gap.Describe);
+            Assert.Equal(100, new NetTopologySuite.IO.WKBReader().Read(gap.Entity).Area, 6);
         }
 
         [Fact]
@@ -283,12 +291,14 @@ namespace Checker.Tests
         {
             var gdb = NewGdb();
             Layer(gdb, "LCA", (Sq(10, 10, 20), new { ID = 1 }), (Sq(90, 40, 20), new { ID = 2 }));
+            Layer(gdb, "PT", (Pt(50, 50), new { ID = 1 }), (Pt(150, 50), new { ID = 2 }));
+            Layer(gdb, "ROAD", (Line(10, 50, 90, 50), new { ID = 1 }), (Line(120, 0, 120, 100), new { ID = 2 }));
             Layer(gdb, "BOUND", (Sq(0, 0, 100), new { ID = 1 }));
             var faults = Run(gdb, "25a627c305294ba1b042afb9e8f8c5b6", new
             {
-                检查对象 = "{\"LCA\":\"\"}", 边界缓冲距离 = 0.01, 是否使用边界 = true, 是否过滤与边界相交的错误 = false, 边界来源类型 = "BoundaryFromCheckData", 边界对象 = "{\"BOUND\":\"\"}"
+                检查对象 = "{\"LCA\":\"\",\"PT\":\"\",\"ROAD\":\"\"}", 边界缓冲距离 = 0.01, 是否使用边界 = true, 是否过滤与边界相交的错误 = false, 边界来源类型 = "BoundaryFromCheckData", 边界对象 = "{\"BOUND\":\"\"}"
             }).Faults();
-            Assert.Equal("图层[LCA]此处要素超出边界。", Assert.Single(faults).Describe);
+            Assert.Equal(new[] { "图层[LCA]此处要素超出边界。", "图层[PT]此处要素超出边界。", "图层[ROAD]此处要素超出边界。" }, faults.Select(f => f.Describe).OrderBy(d => d));
         }
 
         [Fact]
@@ -317,6 +327,20 @@ namespace Checker.Tests
                 检查对象 = "{\"ROAD\":\"\"}", 相关对象 = "{\"HYDL\":\"\"}", 空间关系 = "Intersect", 检查缓冲距离 = -1.0, 过滤对象 = "{}", 过滤缓冲距离 = -1.0, 结果限制条数 = 500, 长度过滤 = -1.0
             }).Faults();
             Assert.Equal("图层ROAD中ID为2的要素未在图层HYDL中找到相关要素", Assert.Single(faults).Describe);
+        }
+
+        [Fact]
+        public void LineEndingOnARelatedLineTouchesIt()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", (Line(0, 0, 50, 0), new { ID = 1 }), (Line(0, 20, 100, 20), new { ID = 2 }), (Line(0, 80, 30, 80), new { ID = 3 }));
+            Layer(gdb, "HYDL", (Line(50, -50, 50, 50), new { ID = 1 }));
+            var faults = Run(gdb, "49A488CEE9BB46E487707BD517E7D957", new
+            {
+                检查对象 = "{\"ROAD\":\"\"}", 相关对象 = "{\"HYDL\":\"\"}", 空间关系 = "TouchesDisjointIsRight", 检查缓冲距离 = -1.0, 过滤对象 = "{}", 过滤缓冲距离 = -1.0, 结果限制条数 = 500, 长度过滤 = -1.0
+            }).Faults();
+            // Road 1 ends on the river (touches), road 2 crosses it, road 3 is apart: only road 1 is in this relation.
+            Assert.Equal("图层ROAD中ID为1的要素未在图层HYDL中找到相关要素", Assert.Single(faults).Describe);
         }
 
         [Fact]
