@@ -111,5 +111,27 @@ namespace Checker.Tests
             Assert.All(faults, f => Assert.StartsWith("RIVER层", f.Describe));
             Assert.Contains(faults, f => f.Describe.Contains("投影中央经线不一致，应为117，错为120"));
         }
+
+        [Fact]
+        public void SpatialReferenceOfARasterOnAnotherCentralMeridianIsReported()
+        {
+            // A one-pixel 8-bit TIFF placed by its world file, its coordinate system (central meridian 120) in the .prj beside it.
+            var dir = Path.GetDirectoryName(NewGdb());
+            var tif = Path.Combine(dir, "DOM.tiff");
+            var w = new BinaryWriter(File.Create(tif));
+            w.Write(new byte[] { 0x49, 0x49, 42, 0 }); w.Write(8u); w.Write((ushort)8);
+            foreach (var (tag, value) in new (ushort, uint)[] { (256, 1), (257, 1), (258, 8), (259, 1), (262, 1), (273, 110), (278, 1), (279, 1) })
+            { w.Write(tag); w.Write((ushort)(tag == 273 || tag == 279 ? 4 : 3)); w.Write(1u); w.Write(value); }
+            w.Write(0u); w.Write((byte)7); w.Close();
+            File.WriteAllText(Path.Combine(dir, "DOM.tfw"), "1\n0\n0\n-1\n500000.5\n3000000.5\n");
+            File.WriteAllText(Path.Combine(dir, "DOM.prj"), Prj.Replace("CM_117E", "CM_120E").Replace("\"Central_Meridian\",117.0", "\"Central_Meridian\",120.0"));
+            var template = Path.Combine(dir, "template.prj");
+            File.WriteAllText(template, Prj);
+            var faults = Run(tif, "1E233DD79517448780BFBA52454D7D4B", new
+            {
+                空间参考定义源 = "TemplateFile", 模板数据 = template, 坐标系统类型 = "PCRS", 是否检查数据集的XY分辨率和拓扑容差 = false, 投影方式 = "GaussKruger_3"
+            }).Faults();
+            Assert.Contains(faults, f => f.Describe.StartsWith("DOM") && f.Describe.Contains("投影中央经线不一致，应为117，错为120"));
+        }
     }
 }
