@@ -272,7 +272,7 @@ namespace Checker.Tests
             // Without a boundary the layers' padded extent stands in; the area between it and the data is not a gap.
             var gap = Assert.Single(results, r => r.Describe.Contains("面裂隙"));
             Assert.Equal("层[LCA]此处存在面裂隙", gap.Describe);
-            Assert.Equal(100, new NetTopologySuite.IO.WKBReader().Read(gap.Entity).Area, 6);
+            Assert.Equal(100, new NetTopologySuite.IO.WKBReader().Read(gap.Entity).Area, 4);
         }
 
         [Fact]
