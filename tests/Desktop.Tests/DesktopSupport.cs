@@ -134,6 +134,29 @@ public static class DesktopUi
         catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
     }
 
+    /// <summary>The main window (141 FrmMain), built as Program.Main does after the licence check, and shown.</summary>
+    public static Form MainWindow()
+    {
+        var form = (Form)Activator.CreateInstance(Type.GetType("DRAMELIO.Frame.Main.FrmMain, DRAMELIO", true), true);
+        form.Show();
+        Application.DoEvents();
+        return form;
+    }
+
+    /// <summary>A screen of the main window by its navigation caption (FrmMain.ShowScreen, as its entry's click does).</summary>
+    public static Control ShowScreen(Form main, string caption) =>
+        (Control)main.GetType().GetMethod("ShowScreen", new[] { typeof(string) }).Invoke(main, new object[] { caption });
+
+    /// <summary>Presses a navigation command of the main window (its button in the navigation bar).</summary>
+    public static void Command(Form main, string caption)
+    {
+        Application.DoEvents();
+        All(main).OfType<RadioButton>().Single(b => b.Text == caption).PerformClick();
+    }
+
+    /// <summary>The control and every control inside it.</summary>
+    public static IEnumerable<Control> All(Control c) => new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(All));
+
     /// <summary>A shown host form holding the control (docked), as the main window would hold it.</summary>
     public static Form Host(Control control)
     {

@@ -23,6 +23,7 @@ using NPOI.XSSF.UserModel;
 using NPOI.XWPF.UserModel;
 using OsgGA;
 using Xunit;
+using static DesktopUi;
 
 // The real-scene 3D (RT) screens as a user reaches them in the main window (141 FrmMain, 实景三维), behind the licence
 // check: a tile set whose metadata.xml places it at EPSG:4547 (500000, 3000000, 0), a shapefile and drawings.
@@ -87,19 +88,8 @@ public class RtMainWindowTests
         view.ClearAll();
         // the 3D views of earlier tests' closed windows stay subscribed to the shared control's events: drop them
         typeof(FuncGUIEventHandler).GetField("EventHandle", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view.GUIEventHandler, null);
-        var form = (Form)Activator.CreateInstance(Type.GetType("DRAMELIO.Frame.Main.FrmMain, DRAMELIO", true), true);
-        form.Show();
-        Application.DoEvents();
-        return form;
+        return MainWindow();
     }
-
-    private static Control Screen(Form main, string caption) =>
-        (Control)main.GetType().GetMethod("ShowScreen", new[] { typeof(string) }).Invoke(main, new object[] { caption });
-
-    /// <summary>Presses a navigation command (its button in the navigation bar).</summary>
-    private static void Command(Form main, string caption) => All(main).OfType<RadioButton>().Single(b => b.Text == caption).PerformClick();
-
-    private static IEnumerable<Control> All(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
     /// <summary>A left click in the shared 3D view at window point (x, y) (window and world x, y coincide there).</summary>
     private static void Click(float x, float y)
@@ -129,7 +119,7 @@ public class RtMainWindowTests
         DesktopUi.Run(() =>
         {
             var main = Main();
-            var list = Screen(main, "实景任务列表");   // an open task list shows the new task
+            var list = ShowScreen(main, "实景任务列表");   // an open task list shows the new task
             DesktopUi.Expect<XtraForm>(f =>
             {
                 var grid = DesktopUi.Field<GridControl>(All(f).OfType<DRAMELIO.RT.Task.UcNewTask>().Single(), "gridData");
@@ -153,7 +143,7 @@ public class RtMainWindowTests
         DesktopUi.Run(() =>
         {
             var main = Main();
-            var list = (DRAMELIO.RT.Task.UcTaskList)Screen(main, "实景任务列表");
+            var list = (DRAMELIO.RT.Task.UcTaskList)ShowScreen(main, "实景任务列表");
             Application.DoEvents();
             var items = All(list).OfType<ListView>().Single();
             var texts = new List<string>();
@@ -175,7 +165,7 @@ public class RtMainWindowTests
         AppInfo.CurCheckTask = SaveTask(TileSet());
         DesktopUi.Run(() =>
         {
-            var screen = Screen(Main(), "三维浏览");
+            var screen = ShowScreen(Main(), "三维浏览");
             var tools = screen.Controls.OfType<UcMeasureTools>().Single();
             Mouse(DesktopUi.Field<SimpleButton>(tools, "btnPickCoordinate"), "OnMouseClick", 1, 1);
             Assert.Equal(EnumMouseMode.PickPointMeasure, screen.Controls.OfType<Uc3DView>().Single().MouseMode);
@@ -196,7 +186,7 @@ public class RtMainWindowTests
         DesktopUi.Run(() =>
         {
             var main = Main();
-            var list = (DRAMELIO.RT.Data.UcDataView)Screen(main, "数据列表");
+            var list = (DRAMELIO.RT.Data.UcDataView)ShowScreen(main, "数据列表");
             var scene = All(main).OfType<Uc3DView>().Single().Scene;
             var tree = DesktopUi.Field<TreeList>(list, "treeDataList");
             var colVisible = DesktopUi.Field<TreeListColumn>(list, "colVisible");
@@ -210,11 +200,11 @@ public class RtMainWindowTests
             DesktopUi.Call(list, "TreeDataList_RowCellClick", tree, new DevExpress.XtraTreeList.RowCellClickEventArgs(new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0), road, colVisible));
             Assert.Equal(2, road.GetValue(colVisible));
             Assert.False(scene.ContainsLayer("道路"));
-            Screen(main, "三维浏览");
+            ShowScreen(main, "三维浏览");
             Assert.False(scene.ContainsLayer("道路"));
 
             // 打开属性表 on the clicked row shows its attributes
-            Screen(main, "数据列表");
+            ShowScreen(main, "数据列表");
             var row = ((TreeView)tree).Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).Single(n => n.Tag == road).Bounds;
             Mouse(tree, "OnMouseUp", row.X + 2, row.Y + 2);
             DesktopUi.Field<BarItem>(list, "btnOpenAttrTable").PerformClick();
@@ -233,7 +223,7 @@ public class RtMainWindowTests
             var main = Main();
             ExpectFile(good);
             Command(main, "打开CAD图纸");
-            var cad = (DRAMELIO.RT.CAD.UcCadView)Screen(main, "CAD视图");
+            var cad = (DRAMELIO.RT.CAD.UcCadView)ShowScreen(main, "CAD视图");
             Assert.NotNull(cad.CadView.Tdatabase);
             var texts = new List<string>();
             ExpectFile(bad);
@@ -273,7 +263,7 @@ public class RtMainWindowTests
         AppInfo.CurCheckTask = SaveTask(TileSet());
         DesktopUi.Run(() =>
         {
-            var screen = Screen(Main(), "精度评价");
+            var screen = ShowScreen(Main(), "精度评价");
             var uc = screen.Controls.OfType<UcPrecision>().Single();
             ExpectFile(book);
             DesktopUi.Field<BarItem>(uc, "btnImportExcel").PerformClick();
@@ -318,16 +308,16 @@ public class RtMainWindowTests
         DesktopUi.Run(() =>
         {
             var main = Main();
-            var list = (DRAMELIO.RT.Task.UcTaskList)Screen(main, "实景任务列表");
+            var list = (DRAMELIO.RT.Task.UcTaskList)ShowScreen(main, "实景任务列表");
             Application.DoEvents();
             var items = All(list).OfType<ListView>().Single();
             Mouse(items, "OnMouseDoubleClick", items.Items[0].Bounds.X + 2, items.Items[0].Bounds.Y + 2);
 
-            var uc = Screen(main, "精度评价").Controls.OfType<UcPrecision>().Single();
+            var uc = ShowScreen(main, "精度评价").Controls.OfType<UcPrecision>().Single();
             ExpectFile(book);
             DesktopUi.Field<BarItem>(uc, "btnImportExcel").PerformClick();
             var results = new ResultManager().GetList(r => r.TaskId == task.Id);
-            var ucResult = (DRAMELIO.RT.Result.UcResultList)Screen(main, "实景检查意见");
+            var ucResult = (DRAMELIO.RT.Result.UcResultList)ShowScreen(main, "实景检查意见");
             foreach (var export in new[] { (uc, "btnExportReport", "平面.xlsx"), (uc, "btnExportElevation", "高程.xlsx"), ((Control)ucResult, "btnExportRecord", "记录.docx") })
             {
                 ExpectFile(Path.Combine(_root, export.Item3));
@@ -347,7 +337,7 @@ public class RtMainWindowTests
         DesktopUi.Run(() =>
         {
             var main = Main();
-            var results = (DRAMELIO.RT.Result.UcResultList)Screen(main, "实景检查意见");
+            var results = (DRAMELIO.RT.Result.UcResultList)ShowScreen(main, "实景检查意见");
             DesktopUi.Field<BarItem>(results, "btnAddRecord").PerformClick();
             var view3d = All(main).OfType<Uc3DView>().Single();
             Assert.True(view3d.Parent.Visible);   // the 3D view shows to pick the place

@@ -55,10 +55,8 @@ public class RtPrecisionScreenTests
             // the 3D views of earlier tests' closed windows stay subscribed to the shared control's events: drop them
             typeof(FuncGUIEventHandler).GetField("EventHandle", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view.GUIEventHandler, null);
             // Behind the licence check: the window is built directly, as Program.Main does after CheckLic.
-            var form = (Form)Activator.CreateInstance(Type.GetType("DRAMELIO.Frame.Main.FrmMain, DRAMELIO", true), true);
-            form.Show();
-            Application.DoEvents();
-            var screen = (Control)form.GetType().GetMethod("ShowScreen", new[] { typeof(string) }).Invoke(form, new object[] { "精度评价" });
+            var form = DesktopUi.MainWindow();
+            var screen = DesktopUi.ShowScreen(form, "精度评价");
             var uc = screen.Controls.OfType<UcPrecision>().Single();
             var view3d = screen.Controls.OfType<Uc3DView>().Single();
             Assert.True(view3d.Scene.ContainsLayer("倾斜模型"));   // the task's model loaded as the screen showed

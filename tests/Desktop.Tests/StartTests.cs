@@ -53,9 +53,7 @@ public class StartTests
         DesktopUi.Run(() =>
         {
             // Behind the licence check: the window is built directly, as Program.Main does after CheckLic.
-            var form = (Form)Activator.CreateInstance(Type.GetType("DRAMELIO.Frame.Main.FrmMain, DRAMELIO", true), true);
-            form.Show();
-            Application.DoEvents();
+            var form = DesktopUi.MainWindow();
             var nav = DesktopUi.Field<NavBarControl>(form, "navBar");
             var main = DesktopUi.Field<PanelControl>(form, "panelMain");
             Func<Control> shown = () => main.Controls.Cast<Control>().Single(c => c.Visible);
@@ -63,14 +61,14 @@ public class StartTests
             Action<string> click = caption =>
             {
                 Application.DoEvents();
-                var button = Controls(nav).OfType<RadioButton>().FirstOrDefault(b => b.Text == caption);
+                var button = DesktopUi.All(nav).OfType<RadioButton>().FirstOrDefault(b => b.Text == caption);
                 if (button != null) button.PerformClick();
-                else form.GetType().GetMethod("ShowScreen", new[] { typeof(string) }).Invoke(form, new object[] { caption });
+                else DesktopUi.ShowScreen(form, caption);
             };
 
             Assert.IsType<UcTaskList>(shown());   // the first screen opens with the window
             DesktopUi.Expect<FrmSelectData>(f => f.DialogResult = DialogResult.Cancel);
-            Controls(nav).OfType<RadioButton>().Single(b => b.Text == "选择数据").PerformClick();
+            DesktopUi.All(nav).OfType<RadioButton>().Single(b => b.Text == "选择数据").PerformClick();
             var screens = new Dictionary<string, string>
             {
                 { "全局参数", "UcGlobalParam" }, { "系统设置", "UcSystemSetting" }, { "模板管理", "UcTemplate" },
@@ -86,14 +84,5 @@ public class StartTests
             Assert.Equal(12, main.Controls.Count);   // each screen is made once and kept
 
         });
-    }
-
-    private static IEnumerable<Control> Controls(Control parent)
-    {
-        foreach (Control c in parent.Controls)
-        {
-            yield return c;
-            foreach (var d in Controls(c)) yield return d;
-        }
     }
 }

@@ -9,6 +9,7 @@ using DRAMELIO.LM.Statistics;
 using DRAMELIO.NC.Statistics;
 using DRAMELIO.Tool.FileSystemCheck.UcEditors;
 using Xunit;
+using static DesktopUi;
 
 // The tool bars of the screens, as a user meets them: each item the screen puts on a bar is seen whole inside the
 // window, nothing covers it, and a mouse press on it runs its command. 检查记录表 (051 FrmCheckRecord), 目录结构配置
@@ -17,8 +18,6 @@ using Xunit;
 public class ToolbarTests
 {
     private readonly string _root = DesktopEnv.Init(EnumProjectType.NC);
-
-    private static IEnumerable<Control> All(Control c) => new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(All));
 
     private static Control ControlAt(Control c, Point screen)
     {

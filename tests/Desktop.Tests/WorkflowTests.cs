@@ -25,6 +25,7 @@ using NetTopologySuite.Geometries;
 using NetTopologySuite.IO;
 using NPOI.XWPF.UserModel;
 using Xunit;
+using static DesktopUi;
 
 // A new user's check workflow from the main window (141 FrmMain), behind the licence check: a new task, a scheme made
 // with the rights the start gives, each data set's findings, white-roster import, template export, the map of a task
@@ -32,27 +33,6 @@ using Xunit;
 public class WorkflowTests
 {
     private readonly string _root = DesktopEnv.Init();
-
-    /// <summary>The main window, built as Program.Main does after CheckLic, and shown.</summary>
-    private static Form Main()
-    {
-        var form = (Form)Activator.CreateInstance(Type.GetType("DRAMELIO.Frame.Main.FrmMain, DRAMELIO", true), true);
-        form.Show();
-        Application.DoEvents();
-        return form;
-    }
-
-    private static Control Show(Form main, string caption) => (Control)main.GetType().GetMethod("ShowScreen", new[] { typeof(string) }).Invoke(main, new object[] { caption });
-
-    /// <summary>Presses a command of the navigation bar.</summary>
-    private static void Command(Form main, string caption)
-    {
-        Application.DoEvents();
-        Buttons(DesktopUi.Field<NavBarControl>(main, "navBar")).Single(b => b.Text == caption).PerformClick();
-    }
-
-    private static IEnumerable<RadioButton> Buttons(Control parent) =>
-        parent.Controls.Cast<Control>().SelectMany(c => Buttons(c).Concat(c is RadioButton b ? new[] { b } : new RadioButton[0]));
 
     /// <summary>A task of this project (and its scheme) with the data sets, opened in the main window as the task list opens it.</summary>
     private List<CheckObject> OpenTask(Form main, params string[] paths)
@@ -94,8 +74,8 @@ public class WorkflowTests
         File.WriteAllText(shp, "x");
         DesktopUi.Run(() =>
         {
-            var main = Main();
-            var list = (UcTaskList)Show(main, "任务列表");
+            var main = MainWindow();
+            var list = (UcTaskList)ShowScreen(main, "任务列表");
             DesktopUi.Expect<XtraForm>(f =>
             {
                 var uc = f.Controls.OfType<UcNewTask>().Single();
@@ -120,7 +100,7 @@ public class WorkflowTests
         {
             // Program.Main gives these rights after LicenseManager.CheckLic has passed.
             AppInfo.PermissionType = EnumPermissionType.Write | EnumPermissionType.Modify | EnumPermissionType.OnlyPermission;
-            var uc = (UcScheme)Show(Main(), "检查方案");
+            var uc = (UcScheme)ShowScreen(MainWindow(), "检查方案");
             DesktopUi.Expect<XtraForm>(f =>
             {
                 var newScheme = f.Controls.OfType<UcNewScheme>().Single();
@@ -146,11 +126,11 @@ public class WorkflowTests
     {
         DesktopUi.Run(() =>
         {
-            var main = Main();
+            var main = MainWindow();
             var data = OpenTask(main, Gdb("一区.gdb"), Gdb("二区.gdb"));
             Finding(data[0], "一区面积过小", Findings.Box(500000, 3000000, 1, 1));
             Finding(data[1], "二区悬挂点", Findings.Geo.CreatePoint(new Coordinate(500010, 3000010)));
-            var list = (UcResultList)Show(main, "检查意见");
+            var list = (UcResultList)ShowScreen(main, "检查意见");
             var view = DesktopUi.Field<GridView>(list, "gridView1");
             Func<string> shown = () => ((CheckResult)view.GetRow(0)).Describe;
             Assert.Equal((1, "一区面积过小"), (view.RowCount, shown()));
@@ -185,7 +165,7 @@ public class WorkflowTests
                 DesktopUi.Field<BarButtonItem>(roster, "btnImport").PerformClick();
                 roster.Close();
             });
-            Command(Main(), "白名单");
+            Command(MainWindow(), "白名单");
             Assert.Equal(("线自相交", "已核实"), new WhiteRosterManager().GetList().Select(w => (w.ResultDes, w.Remark)).Single());
         });
     }
@@ -198,7 +178,7 @@ public class WorkflowTests
         var target = Directory.CreateDirectory(Path.Combine(_root, "导出")).FullName;
         DesktopUi.Run(() =>
         {
-            var uc = Show(Main(), "模板管理");
+            var uc = ShowScreen(MainWindow(), "模板管理");
             DesktopUi.Expect<FrmSelectData>(f => { f.FileNames = new List<string> { gdb }; f.DialogResult = DialogResult.OK; });
             DesktopUi.Field<BarButtonItem>(uc, "btnImport").PerformClick();
             DesktopUi.Field<WinExplorerView>(uc, "winExplorerView1").SelectRow(0);
@@ -222,9 +202,9 @@ public class WorkflowTests
     {
         DesktopUi.Run(() =>
         {
-            var main = Main();
+            var main = MainWindow();
             OpenTask(main, Gdb("一区.gdb"), Gdb("二区.gdb"));
-            var map = DesktopUi.Field<ESRI.ArcGIS.Controls.AxMapControl>(Show(main, "地图"), "axMapControl1").Map;
+            var map = DesktopUi.Field<ESRI.ArcGIS.Controls.AxMapControl>(ShowScreen(main, "地图"), "axMapControl1").Map;
             Assert.Equal(new[] { "一区.gdb", "二区.gdb" }, Enumerable.Range(0, map.LayerCount).Select(i => map.get_Layer(i).Name).OrderBy(n => n, StringComparer.Ordinal));
         });
     }
@@ -241,7 +221,7 @@ public class WorkflowTests
         var saved = Path.Combine(_root, "记录表.docx");
         DesktopUi.Run(() =>
         {
-            var main = Main();
+            var main = MainWindow();
             var data = OpenTask(main, Gdb("一区.gdb"))[0];
             Finding(data, "字段DLMC为空", null);
             Finding(data, "没有错误。", null, EnumResultType.Success);
