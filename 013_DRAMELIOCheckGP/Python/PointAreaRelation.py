@@ -7,6 +7,7 @@
 # "错误意见" and the failure, if any.
 import sys
 import arcpy
+from gptools import where, drop_filtered, print_opinions
 
 # relation: (overlap type of the faults' test, uses the check buffer, faults are the features WITHOUT that relation)
 RELATIONS = {
@@ -18,10 +19,6 @@ RELATIONS = {
 }
 
 
-def where(token):
-    return None if token == "None" else token.replace("!?", " ")
-
-
 def main(line):
     (db, check_name, check_where, related_name, related_where, relation, check_buffer, filters, filter_buffer,
      limit) = line.split(" ")[:10]
@@ -30,17 +27,9 @@ def main(line):
     related_layer = arcpy.MakeFeatureLayer_management(db + "\\" + related_name, "related_layer", where(related_where))
     arcpy.SelectLayerByLocation_management(check_layer, overlap, related_layer, float(check_buffer) if buffered else None,
                                            "NEW_SELECTION", "INVERT" if invert else "NOT_INVERT")
-    if filters != "None":
-        for i, pair in enumerate(filters.split(";")):
-            name, clause = pair.split(":", 1)
-            filter_layer = arcpy.MakeFeatureLayer_management(db + "\\" + name, "filter_layer%d" % i, where(clause))
-            arcpy.SelectLayerByLocation_management(check_layer, "INTERSECT", filter_layer, float(filter_buffer), "REMOVE_FROM_SELECTION")
+    drop_filtered(db, check_layer, filters, float(filter_buffer))
     check_ids = [row[0] for row in arcpy.da.SearchCursor(check_layer, ["OID@"])]
-    print("检查图层意见OID")
-    for oid in check_ids[:int(limit)]:
-        print(oid)
-    print("相关图层意见OID")
-    print("错误意见")
+    print_opinions(check_ids, [], limit)
 
 
 if __name__ == "__main__":

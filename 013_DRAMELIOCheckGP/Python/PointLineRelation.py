@@ -9,10 +9,7 @@
 # checkPointFC (nodes of check lines) or relatedPointFC (nodes of related lines), written into the database.
 import sys
 import arcpy
-
-
-def where(token):
-    return None if token == "None" else token.replace("!?", " ")
+from gptools import where, drop_filtered, print_opinions
 
 
 def ids_of(layer, fields=("OID@",)):
@@ -45,16 +42,9 @@ def main(line):
     def layer(name, clause, alias):
         return arcpy.MakeFeatureLayer_management(db + "\\" + name, alias, where(clause))
 
-    def drop_filtered(lyr):
-        if filters == "None":
-            return
-        for i, pair in enumerate(filters.split(";")):
-            name, clause = pair.split(":", 1)
-            arcpy.SelectLayerByLocation_management(lyr, "INTERSECT", layer(name, clause, "filter_layer%d" % i), float(filter_buffer), "REMOVE_FROM_SELECTION")
-
     def unmatched(lyr, other, fields=("OID@",)):
         arcpy.SelectLayerByLocation_management(lyr, "INTERSECT", other, buffer, "NEW_SELECTION", "INVERT")
-        drop_filtered(lyr)
+        drop_filtered(db, lyr, filters, float(filter_buffer))
         return ids_of(lyr, fields)
 
     check_is_line = arcpy.Describe(db + "\\" + check_name).shapeType == "Polyline"
@@ -63,7 +53,7 @@ def main(line):
     if relation == "相离":
         check_layer = layer(check_name, check_where, "check_layer")
         arcpy.SelectLayerByLocation_management(check_layer, "INTERSECT", layer(related_name, related_where, "related_layer"), buffer, "NEW_SELECTION")
-        drop_filtered(check_layer)
+        drop_filtered(db, check_layer, filters, float(filter_buffer))
         check_ids = ids_of(check_layer)
     elif node_range == "None" or check_is_line == related_is_line:
         check_ids = unmatched(layer(check_name, check_where, "check_layer"), layer(related_name, related_where, "related_layer"))
@@ -86,13 +76,7 @@ def main(line):
                 related_ids = unmatched(nodes, layer(check_name, check_where, "check_layer2"), ("LINEOID", "OID@"))
             else:
                 related_ids = unmatched(layer(related_name, related_where, "related_layer2"), nodes)
-    print("检查图层意见OID")
-    for oid in check_ids[:int(limit)]:
-        print(oid)
-    print("相关图层意见OID")
-    for oid in related_ids[:int(limit)]:
-        print(oid)
-    print("错误意见")
+    print_opinions(check_ids, related_ids, limit)
 
 
 if __name__ == "__main__":

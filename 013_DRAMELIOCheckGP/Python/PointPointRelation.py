@@ -7,20 +7,7 @@
 # "错误意见" and the failure, if any.
 import sys
 import arcpy
-
-
-def where(token):
-    return None if token == "None" else token.replace("!?", " ")
-
-
-def drop_filtered(db, layer, filters, filter_buffer):
-    """Removes from the selection the points near a filter feature."""
-    if filters == "None":
-        return
-    for i, pair in enumerate(filters.split(";")):
-        name, clause = pair.split(":", 1)
-        filter_layer = arcpy.MakeFeatureLayer_management(db + "\\" + name, "filter_layer%d" % i, where(clause))
-        arcpy.SelectLayerByLocation_management(layer, "INTERSECT", filter_layer, filter_buffer, "REMOVE_FROM_SELECTION")
+from gptools import where, drop_filtered, print_opinions
 
 
 def main(line):
@@ -45,13 +32,7 @@ def main(line):
                                                    float(check_buffer), "NEW_SELECTION", "INVERT")
             drop_filtered(db, related_layer, filters, float(filter_buffer))
             related_ids = [row[0] for row in arcpy.da.SearchCursor(related_layer, ["OID@"])]
-    print("检查图层意见OID")
-    for oid in check_ids[:int(limit)]:
-        print(oid)
-    print("相关图层意见OID")
-    for oid in related_ids[:int(limit)]:
-        print(oid)
-    print("错误意见")
+    print_opinions(check_ids, related_ids, limit)
 
 
 if __name__ == "__main__":

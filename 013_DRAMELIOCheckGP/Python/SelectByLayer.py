@@ -9,6 +9,7 @@
 import sys
 import json
 import arcpy
+from gptools import add_trace_field
 
 
 def distance(text):
@@ -32,10 +33,7 @@ def main(argument_file):
     if export_db:
         out_fc = export_db + "\\" + in_layer_name
         arcpy.CopyFeatures_management(in_layer, out_fc)
-        arcpy.AddField_management(out_fc, trace_field, "LONG")
-        with arcpy.da.UpdateCursor(out_fc, [trace_field]) as cursor:
-            for row, oid in zip(cursor, ids):
-                cursor.updateRow([oid])
+        add_trace_field(out_fc, trace_field, ids)
     print("DATA" + "".join("%d;" % oid for oid in ids))
 
 

@@ -6,6 +6,7 @@
 import sys
 import json
 import arcpy
+from gptools import add_trace_field
 
 
 def main(argument_file):
@@ -18,10 +19,7 @@ def main(argument_file):
         out = output_db + "\\" + source["layerName"]
         arcpy.CopyRows_management(view, out)
         if trace_field:
-            arcpy.AddField_management(out, trace_field, "LONG")
-            with arcpy.da.UpdateCursor(out, [trace_field]) as cursor:
-                for row, oid in zip(cursor, ids):
-                    cursor.updateRow([oid])
+            add_trace_field(out, trace_field, ids)
 
 
 if __name__ == "__main__":

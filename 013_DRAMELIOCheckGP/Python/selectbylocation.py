@@ -7,6 +7,7 @@
 # <output workspace>\<output class> with the field checkFeaId holding the id of each input feature.
 import sys
 import arcpy
+from gptools import add_trace_field
 
 
 def value(token):
@@ -28,10 +29,7 @@ def main(line):
     out_fc = out_workspace + "\\" + out_class
     arcpy.CopyFeatures_management(in_layer, out_fc)
     if not traced:
-        arcpy.AddField_management(out_fc, "checkFeaId", "LONG")
-        with arcpy.da.UpdateCursor(out_fc, ["checkFeaId"]) as cursor:
-            for row, oid in zip(cursor, ids):
-                cursor.updateRow([oid])
+        add_trace_field(out_fc, "checkFeaId", ids)
 
 
 if __name__ == "__main__":
