@@ -64,14 +64,9 @@ namespace DRAMELIO.Frame.Main
             });
             AddCommand("任务", "新建任务", () =>
             {
-                using (var form = new XtraForm { Text = "新建任务", StartPosition = FormStartPosition.CenterParent })
-                {
-                    // 新任务用本项目的首个检查方案（检查方案界面首先显示的方案，方案库除外）
-                    var uc = new UcNewTask(new ServerSchemeManager().GetList(s => s.Project == AppInfo.ProjectType.GetDisplayName() && s.Extend != "0").FirstOrDefault()?.Id) { Dock = DockStyle.Fill };
-                    form.Size = uc.Size;
-                    form.Controls.Add(uc);
-                    if (form.ShowDialog(this) == DialogResult.OK) _screens.Values.OfType<UcTaskList>().FirstOrDefault()?.RefreshTask();
-                }
+                // 新任务用本项目的首个检查方案（检查方案界面首先显示的方案，方案库除外）
+                if (ShowNewTask(new UcNewTask(new ServerSchemeManager().GetList(s => s.Project == AppInfo.ProjectType.GetDisplayName() && s.Extend != "0").FirstOrDefault()?.Id)))
+                    _screens.Values.OfType<UcTaskList>().FirstOrDefault()?.RefreshTask();
             });
             AddScreen("配置", "全局参数", () => new UcGlobalParam());
             AddScreen("配置", "系统设置", () => new UcSystemSetting());
@@ -133,13 +128,8 @@ namespace DRAMELIO.Frame.Main
             });
             AddCommand("实景三维", "新建实景任务", () =>
             {
-                using (var form = new XtraForm { Text = "新建任务", StartPosition = FormStartPosition.CenterParent })
-                {
-                    var uc = new DRAMELIO.RT.Task.UcNewTask { Dock = DockStyle.Fill };
-                    form.Size = uc.Size;
-                    form.Controls.Add(uc);
-                    if (form.ShowDialog(this) == DialogResult.OK) _screens.Values.OfType<DRAMELIO.RT.Task.UcTaskList>().FirstOrDefault()?.RefreshTask();
-                }
+                if (ShowNewTask(new DRAMELIO.RT.Task.UcNewTask()))
+                    _screens.Values.OfType<DRAMELIO.RT.Task.UcTaskList>().FirstOrDefault()?.RefreshTask();
             });
             AddScreen("实景三维", "三维浏览", CreateRt3DScreen);
             AddScreen("实景三维", "数据列表", () =>
@@ -361,6 +351,19 @@ namespace DRAMELIO.Frame.Main
             var paths = new DataManager().GetList(d => d.TaskId == AppInfo.CurCheckTask.Id).Select(d => d.Path)
                 .Where(p => !scene.ContainsLayer(System.IO.Path.GetFileNameWithoutExtension(p))).ToList();
             return scene.LoadData(paths).FirstOrDefault(l => l is DRAMELIO.RT.OsgData.Entity.ModelLayer);
+        }
+
+        /// <summary>
+        /// 新建任务窗口：显示新建任务控件，任务创建后返回 true
+        /// </summary>
+        private bool ShowNewTask(Control uc)
+        {
+            using (var form = new XtraForm { Text = "新建任务", StartPosition = FormStartPosition.CenterParent, Size = uc.Size })
+            {
+                uc.Dock = DockStyle.Fill;
+                form.Controls.Add(uc);
+                return form.ShowDialog(this) == DialogResult.OK;
+            }
         }
 
         /// <summary>
