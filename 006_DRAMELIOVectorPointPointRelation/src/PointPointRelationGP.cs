@@ -175,6 +175,7 @@ namespace DRAMELIO.Vector.PointPointRelationGP
                             var record1 = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Execute, enumFaultType.System, info1, 0, null);
                             RecordCollection.Add(record1);
                             Log(enumOperatorState.Running, enumMessageType.Error, info1, 5);
+                            CheckRecordWriter.Write(RecordCollection);
                             continue;
                         }
 
@@ -190,6 +191,7 @@ namespace DRAMELIO.Vector.PointPointRelationGP
                             var record2 = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Execute, enumFaultType.System, info2, 0, null);
                             RecordCollection.Add(record2);
                             Log(enumOperatorState.Running, enumMessageType.Error, info2, 10);
+                            CheckRecordWriter.Write(RecordCollection);
                             continue;
                         }
 

@@ -386,9 +386,8 @@ namespace DRAMELIO.Table.AttributeRepeat
                     string msg = "规则[" + checkRule.Name + "]执行异常:" + ex.Message + ", 位置:" + ex.StackTrace;
                     CheckRecord paramRecord = CheckRecord.Create(CurrentCheckDataSource,
                         CurrentCheckRule, enumRecordType.CheckException, 0, msg, 0);
-                    // Records added here stay unwritten until the next rule clears them, so an
-                    // error on the last rule only shows in the log.
                     this.RecordCollection.Add(paramRecord);
+                    this.CheckRecordWriter.Write(this.RecordCollection);
                     this.Log(enumOperatorState.Running, enumMessageType.Important, msg, 100);
                 }
             }

@@ -449,10 +449,10 @@ namespace DRAMELIO.Table.AttributeUnique
                 catch (Exception ex)
                 {
                     // An exception ends only the current rule; the loop goes on to the next one.
-                    // The error record is added to the collection but is not written here.
                     string message = "规则[" + rule.Name + "]执行异常:" + ex.Message + ", 位置:" + ex.StackTrace;
                     CheckRecord record = CheckRecord.Create(base.CurrentCheckDataSource, base.CurrentCheckRule, enumRecordType.RT_Error, enumFaultType.Default, message, 0, null);
                     RecordCollection.Add(record);
+                    CheckRecordWriter.Write(RecordCollection);
                     Log(enumOperatorState.OS_RUNNING, enumMessageType.MT_Info, message, 100);
                 }
             }

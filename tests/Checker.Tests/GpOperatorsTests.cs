@@ -78,6 +78,22 @@ namespace Checker.Tests
             Assert.Contains("NOSUCH", results[0].Describe);
         }
 
+        [Theory]
+        [InlineData("{\"NOSUCH\":\"\"}", "{\"B\":\"\"}")]
+        [InlineData("{\"A\":\"\"}", "{\"NOSUCH\":\"\"}")]
+        public void AMissingLayerIsReportedByPointPointRelationGP(string checkObject, string relatedObject)
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "A", (Pt(0, 0), new { ID = 1 }));
+            Layer(gdb, "B", (Pt(0, 0), new { ID = 1 }));
+            var results = Run(gdb, "e70915b1223649a7841ac12395ca6d5c", new
+            {
+                检查对象 = checkObject, 相关对象 = relatedObject, 空间关系 = "Overlap", 点点对应关系 = "FullyCorrespondence",
+                检查缓冲值 = -1.0, 过滤对象 = "{}", 过滤缓冲值 = -1.0, 结果限制条数 = 500
+            });
+            Assert.Equal("图层NOSUCH打开异常或图层缺失。", Assert.Single(results).Describe);
+        }
+
         [Fact]
         public void PolygonsNotIntersectingTheRelatedLayerAreReportedByAreaAreaRelationGP()
         {

@@ -118,6 +118,18 @@ namespace Checker.Tests
             Assert.StartsWith("检查字段填写不规范", Assert.Single(results).Describe);
         }
 
+        [Theory]
+        [InlineData("823f341ab3104b53a93b2027474f080f", "{\"ROAD\":\"NOSUCH = 'A'\"}")]
+        [InlineData("a94b73a41ae34f44b56447b4d1ecd533", "{\"NOSUCH\":\"\"}")]
+        public void ARuleThatFailsIsReported(string operatorId, string checkObject)
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", F(0, new { CODE = "A" }), F(1, new { CODE = "A" }));
+            var results = Run(gdb, operatorId, new { 检查对象 = checkObject, 检查字段 = "CODE" });
+            Assert.StartsWith("规则[rule-" + operatorId + "]执行异常:", Assert.Single(results).Describe);
+            Assert.Contains("NOSUCH", results[0].Describe);
+        }
+
         [Fact]
         public void MergedLayersReportAValueRepeatedAcrossThem()
         {
