@@ -502,6 +502,9 @@ namespace LineAreaRelationGP
             #region 3、获取错误要素
             minProcess += _exportProcessInterval;
             Log(enumOperatorState.Ready, enumMessageType.Information, string.Format("开始获取错误要素..."), minProcess);
+            // Features apart from every related feature are right in this mode, so they are taken
+            // out before the output, which reports them whole.
+            _outputFeatureIds.RemoveAll(v => _outputFeatureIds2.Contains(v));
             OutputClipErrorAndEveryRelated(_outputFeatureIds, false, minProcess);
             #endregion
         }
@@ -1046,8 +1049,10 @@ namespace LineAreaRelationGP
                     if (!errorIds.Contains(string.Format("{0}", checkFeature.OID))) continue;
                     var errorFeatureIDTemp = string.Format("{0}", checkFeature.OID);
                     IGeometry checkGeometry = checkFeature.ShapeCopy;
+                    bool related = false;
                     SpatialQuery(relatedFeatureClass, relatedObject.Wherecause, checkGeometry, esriSpatialRelEnum.esriSpatialRelIntersects, (relatedFeature) =>
                     {
+                        related = true;
                         var relatedFeatureGeometry = relatedFeature.ShapeCopy;
                         // ReferenceEquals compares instances, so two equal spatial references held
                         // in different objects still trigger a projection of the check geometry.
@@ -1092,6 +1097,15 @@ namespace LineAreaRelationGP
                             RecordCollection.Add(recordInit);
                         }
                     });
+                    // A feature apart from every related feature meets none of them above, so its
+                    // whole shape is the part outside them.
+                    if (!related && !outPutIntersect && (MinAreaOrLength == -1 || ResultFilter.CalGeometryValue(checkGeometry) >= MinAreaOrLength))
+                    {
+                        RecordCollection.Add(CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.Error, enumFaultType._0, string.Format("图层{0}要素{1}与图层{2}不相关（{3}）。",
+                            checkObject.Name, checkFeature.OID, relatedObject.Name, EnumTool.GetDisplayName(SpatialRelation)), faultCount: 1, geometry: (checkGeometry as IClone).Clone() as IGeometry));
+                        if (++outputErrorCount >= MaxAllowResultNum)
+                            RecordCollection.Add(CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.Error, enumFaultType._0, $@"图层{checkObject.Name}与图层{relatedObject.Name}存在系统性的要素不相关({EnumTool.GetDisplayName(SpatialRelation)})错误，总错误个数为{errorIds.Count}。"));
+                    }
                     ComReleaser.ReleaseCOMObject(checkGeometry);
                     //输出的错误数目过多，不再输出
                     if (outputErrorCount >= MaxAllowResultNum) break;

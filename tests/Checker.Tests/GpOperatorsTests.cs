@@ -121,6 +121,23 @@ namespace Checker.Tests
             Assert.Equal("图层ROAD要素2与图层LCA中要素不相关(相交(含边界))。", Assert.Single(faults).Describe);
         }
 
+        [Theory]
+        [InlineData("BeWholeContainDisjointIsError", "被整体包含(相离错误,边界上错误)", new[] { 2, 3 })]
+        [InlineData("BeWholeContainDisjointIsRight", "被整体包含(相离正确,边界上错误)", new[] { 2 })]
+        public void LinesNotWhollyInsideTheAreasAreReportedByLineAreaRelationGPAndThoseApartOnlyWhenDisjointIsError(string relation, string label, int[] reported)
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", (Line(1, 1, 5, 5), new { ID = 1 }), (Line(5, 5, 20, 5), new { ID = 2 }), (Line(50, 0, 60, 0), new { ID = 3 }));
+            Layer(gdb, "LCA", (Sq(0, 0, 10), new { ID = 1 }));
+            var faults = Run(gdb, "960a87b0d5cf4cafb5f38fbe91cdb69e", new
+            {
+                检查对象 = "{\"ROAD\":\"\"}", 相关对象 = "{\"LCA\":\"\"}", 空间关系 = relation, 检查缓冲距离 = -1.0, 过滤对象 = "{}", 过滤缓冲距离 = -1.0,
+                结果限制条数 = 500, 面积或长度过滤 = -1.0
+            }).Faults();
+            Assert.Equal(reported.Select(id => "图层ROAD要素" + id + "与图层LCA不相关（" + label + "）。"),
+                faults.Select(f => f.Describe).OrderBy(d => d));
+        }
+
         [Fact]
         public void LinesNotIntersectingTheRelatedLinesAreReportedByLineLineRelationGP()
         {
