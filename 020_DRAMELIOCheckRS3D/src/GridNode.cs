@@ -134,10 +134,11 @@ namespace DRAMELIO.Check.RS3D
         /// <returns></returns>
         public string Coding(double x, double y, double startX, double startY,out long row,out long col)
         {
-            // These indices are 0-based and relative to the parent cell's origin. Both are
-            // returned so the caller can move the origin down one level.
-            row = (int)(Math.Abs(y - startY) / GridSizeY);
-            col = (int)(Math.Abs(x - startX) / GridSizeX);
+            // These indices are 0-based and relative to the parent cell's origin, measured on the
+            // absolute coordinate (the hemisphere gives the sign). Both are returned so the caller
+            // can move the origin down one level.
+            row = (int)((Math.Abs(y) - startY) / GridSizeY);
+            col = (int)((Math.Abs(x) - startX) / GridSizeX);
             return GridCoder.Code(row, col, NumRow, NumCol);
         } 
 

@@ -1,3 +1,4 @@
+using DRAMELIO.Check.RS3D;
 using DRAMELIO.Check.RS3D.Coder;
 using Xunit;
 
@@ -13,5 +14,13 @@ public class RS3DTests
         Assert.Equal("NE" + "1" + "04J" + "25251" + "44" + "00" + "000" + "00000000", BD2Coder.Coding(419040, 143640));
         // A 36 x 36 second extent from that corner: the levels down to the 5x5 cell are shared, finer ones are X.
         Assert.Equal("NE104J2525144XXXXXXXXXXXXX", BD2Coder.Coding(419040, 419076, 143640, 143676));
+    }
+
+    [Fact]
+    public void Coding_GivesASouthWestPointGivenNegativeTheCodeOfItsDistanceFromTheOrigin()
+    {
+        BD2Coder.Init(enumHemisphere.SW);
+        // 74.006W 40.7128S in arc seconds, given negative (left and south): the same cells as 74.006E 40.7128N.
+        Assert.Equal("SW012K02220021382120321443", BD2Coder.Coding(-266421.6, -146566.08));
     }
 }

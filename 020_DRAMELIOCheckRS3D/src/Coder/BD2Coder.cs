@@ -82,8 +82,8 @@ namespace DRAMELIO.Check.RS3D.Coder
 
             //中间编码
             double startX = col * RootNode.GridSizeX;
-            // Each level measures the point from the lower-left corner of the cell chosen at the
-            // level above.
+            // Each level measures the point from the corner nearest the origin of the cell chosen
+            // at the level above.
             double startY = row * RootNode.GridSizeY;
             // The code parts are added in order from the root downward, and this order gives the
             // code its layout.
