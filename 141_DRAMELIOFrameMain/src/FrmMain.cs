@@ -269,6 +269,7 @@ namespace DRAMELIO.Frame.Main
             AppInfo.CurCheckTask = e.CheckTask;
             AppInfo.CurTaskId = e.CheckTask.Id;
             AppInfo.CurTaskName = e.CheckTask.Name;
+            AppInfo.CurSchemeId = e.CheckTask.SchemeId;
             Text = AppInfo.Title + " " + AppInfo.ProductVersion + " - " + e.CheckTask.Name;
             var ruleList = _screens.Values.OfType<UcRuleList>().FirstOrDefault();
             if (ruleList != null) ruleList.RefreshDataSource(e.CheckTask);

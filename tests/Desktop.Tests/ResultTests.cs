@@ -57,7 +57,6 @@ public class Findings
         AppInfo.CurCheckTask = Task;
         AppInfo.CurTaskId = Task.Id;
         AppInfo.CurTaskName = Task.Name;
-        AppInfo.CurSchemeId = scheme.Id;
         AppInfo.CurDataId = null;
         AppInfo.CurRuleId = null;
 
@@ -102,6 +101,17 @@ public class Findings
         Shapefile.WriteAllFeatures(list, Path.Combine(folder, name + ".shp"), projection: Prj);
     }
 
+    /// <summary>Opens the task as the user does: the main window's 任务列表, the task chosen, 打开任务 pressed. Returns the main window.</summary>
+    public static Form Open(CheckTask task)
+    {
+        var main = DesktopUi.MainWindow();
+        var list = (DRAMELIO.Frame.Task.UcTaskList)DesktopUi.ShowScreen(main, "任务列表");
+        var view = DesktopUi.Field<DevExpress.XtraGrid.Views.Base.ColumnView>(list, "winViewTask");
+        view.FocusedRowHandle = Enumerable.Range(0, view.RowCount).Single(h => ((CheckTask)view.GetRow(h)).Id == task.Id);
+        DesktopUi.Field<BarButtonItem>(list, "btnOpenTask").PerformClick();
+        return main;
+    }
+
     /// <summary>Waits on the UI thread (windows keep running) until the condition holds.</summary>
     public static void WaitFor(Func<bool> done, int seconds = 30)
     {
@@ -132,6 +142,7 @@ public class ResultTests
     {
         DesktopUi.Run(() =>
         {
+            Findings.Open(_f.Task);   // its scheme's rules are what the rule tree is updated from
             var list = new UcResultList();
             DesktopUi.Host(list);
             list.LoadCheckObject(_f.Data);

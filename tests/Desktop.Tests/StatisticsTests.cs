@@ -8,6 +8,7 @@ using DevExpress.XtraBars;
 using DevExpress.XtraGrid.Views.Grid;
 using DRAMELIO.Frame.Access.Manager;
 using DRAMELIO.Frame.Base.Enum;
+using DRAMELIO.Frame.Base.Extend;
 using DRAMELIO.Frame.Base.Info;
 using DRAMELIO.Frame.Base.Object;
 using DRAMELIO.Frame.Tools;
@@ -78,15 +79,13 @@ public class StatisticsTests
         Assert.True(new ResultManager().Insert(result));
     }
 
-    /// <summary>A checked task of a new scheme, made the current one.</summary>
+    /// <summary>A checked task of a new scheme of this project.</summary>
     private static (CheckScheme scheme, CheckTask task) Task()
     {
-        var scheme = new CheckScheme { Id = NewId(), Name = "监测方案", Project = AppInfo.ProjectType.ToString() };
+        var scheme = new CheckScheme { Id = NewId(), Name = "监测方案", Project = AppInfo.ProjectType.GetDisplayName() };
         Assert.True(new ServerSchemeManager().Insert(scheme));
         var task = new CheckTask { Id = NewId(), Name = "监测检查", SchemeId = scheme.Id, TaskType = AppInfo.ProjectType, EditTime = DateTime.Now };
         Assert.True(new TaskManager().Insert(task));
-        AppInfo.CurTaskId = task.Id;
-        AppInfo.CurSchemeId = scheme.Id;
         return (scheme, task);
     }
 
@@ -161,8 +160,8 @@ public class StatisticsTests
         var overlap = Rule(scheme, "面重叠");
         var tiny = Rule(scheme, "监测极小面");
         var other = Rule(scheme, "属性值");
-        var county = Data(task, "SJ0101");
-        var elsewhere = Data(task, "SJ0202");
+        var county = Data(task, "SJ0101", _root);
+        var elsewhere = Data(task, "SJ0202", _root);
         Result(task, overlap, county, EnumResultType.Fault, Findings.Box(500000, 3000000, 10, 20));
         Result(task, overlap, county, EnumResultType.Warning, Findings.Box(500000, 3000000, 1, 1));
         Result(task, tiny, county, EnumResultType.Fault, Findings.Geo.CreatePoint(new Coordinate(500100.5, 3000200.25)));
@@ -174,6 +173,7 @@ public class StatisticsTests
 
         DesktopUi.Run(() =>
         {
+            Findings.Open(task);
             var form = new FrmCheckRecord { RuleNames = new List<string> { "面重叠", "监测极小面" }, PageSize = 1 };
             form.Show();
             DesktopUi.Field<BarEditItem>(form, "btnEdErrFolder").EditValue = Dir("错漏");
@@ -244,6 +244,7 @@ public class StatisticsTests
 
         DesktopUi.Run(() =>
         {
+            Findings.Open(task);
             var form = new FrmTopologyStatistics();
             Assert.True(form.Visible);
             var rows = Rows<CalculationResult>(View(form)).Select(r => (r.DataName, r.ToPuCount, r.GeoCount, r.Scale)).ToList();
