@@ -898,9 +898,9 @@ namespace DRAMELIO.Frame.GeoData
             DataName = null;
             Extension = null;
 
-            // Paths without a backslash stay Unknown with every part null, so relative bare names
+            // Paths without a backslash or slash stay Unknown with every part null, so relative bare names
             // are never classified.
-            if (string.IsNullOrWhiteSpace(fileName) || !fileName.Contains("\\"))
+            if (string.IsNullOrWhiteSpace(fileName) || fileName.IndexOfAny(new[] { '\\', '/' }) < 0)
             {
                 return;
             }

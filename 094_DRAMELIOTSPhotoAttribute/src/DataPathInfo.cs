@@ -57,9 +57,9 @@ namespace DRAMELIO.TS.PhotoAttribute
             DatasetPath = null;
             DataName = null;
             Extension = null;
-            // Only a path holding a backslash is parsed, so a bare name such as "layer" stays
+            // Only a path holding a backslash or slash is parsed, so a bare name such as "layer" stays
             // Unknown with a null DataName and WorkspacePath.
-            if (String.IsNullOrWhiteSpace(fileName) || !fileName.Contains("\\"))
+            if (String.IsNullOrWhiteSpace(fileName) || fileName.IndexOfAny(new[] { '\\', '/' }) < 0)
                 return;
             DataName = System.IO.Path.GetFileNameWithoutExtension(fileName);
             Extension = System.IO.Path.GetExtension(fileName);

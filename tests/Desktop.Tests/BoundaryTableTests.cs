@@ -44,14 +44,14 @@ public class BoundaryTableTests
             form.Show();
             Application.DoEvents();
             var btnShp = DesktopUi.Field<ButtonEdit>(form, "btnSHP");
-            // The path as typed on Windows (the form opens data by its backslash path).
-            btnShp.Text = shp.Replace('/', '\\');
+            // The path as the file dialog gives it (a plain Unix path under Mono).
+            btnShp.Text = shp;
             DesktopUi.Call(form, "btnSHP_LostFocus", btnShp, EventArgs.Empty);
             var txtField = DesktopUi.Field<ComboBoxEdit>(form, "txtField");
             fields = txtField.Properties.Items.Cast<object>().ToList();
             txtField.Text = "CODE";
             DesktopUi.Field<ComboBoxEdit>(form, "nameField").Text = "NAME";
-            DesktopUi.Field<ButtonEdit>(form, "btnPath").Text = json.Replace('/', '\\');
+            DesktopUi.Field<ButtonEdit>(form, "btnPath").Text = json;
 
             DesktopUi.ExpectMessage(DialogResult.OK, texts);
             // There is no Explorer to show the file in here, so opening it fails after the table is written.

@@ -26,7 +26,7 @@ public class ElevationPrecisionTests
     {
         var layerDir = Path.Combine(_root, "底图");
         Findings.Layer(layerDir, "高程面", (Findings.Box(500000, 3000000, 100, 100), new { GC = 100.0 }), (Findings.Box(500100, 3000000, 100, 100), new { GC = 120.0 }));
-        var shp = Path.Combine(layerDir, "高程面.shp").Replace('/', '\\');
+        var shp = Path.Combine(layerDir, "高程面.shp");
         var book = Path.Combine(_root, "检查点.xlsx");
         using (var workbook = new XSSFWorkbook())
         {
