@@ -92,6 +92,10 @@ namespace DRAMELIO.Frame.Precision
             this.barManager1.DockControls.Add(this.barDockControlBottom);
             this.barManager1.DockControls.Add(this.barDockControlLeft);
             this.barManager1.DockControls.Add(this.barDockControlRight);
+            this.barDockControlTop.Dock = System.Windows.Forms.DockStyle.Top;
+            this.barDockControlBottom.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.barDockControlLeft.Dock = System.Windows.Forms.DockStyle.Left;
+            this.barDockControlRight.Dock = System.Windows.Forms.DockStyle.Right;
             this.barManager1.DockControls.Add(this.standaloneBarDockControl2);
             this.barManager1.DockManager = this.dockManager1;
             this.barManager1.Form = this;

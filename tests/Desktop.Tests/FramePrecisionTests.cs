@@ -72,8 +72,8 @@ public class FramePrecisionTests
             (Geo.CreatePoint(new Coordinate(501000, 3000000)), new { NAME = "B" }),
             (Geo.CreatePoint(new Coordinate(500000, 3001000)), new { NAME = "C" }),
             (Geo.CreatePoint(new Coordinate(501000, 3001000)), new { NAME = "D" }));
-        // The path as picked on Windows (the data is opened by its backslash path).
-        var shp = Path.Combine(layerDir, "控制点.shp").Replace('/', '\\');
+        // The path as the file dialog gives it (a plain Unix path under Mono).
+        var shp = Path.Combine(layerDir, "控制点.shp");
         var book = CheckPointBook(
             new object[] { "P1", 500000.3, 3000000.4 },
             new object[] { "P2", 501000.6, 3000000.0 },
@@ -130,6 +130,26 @@ public class FramePrecisionTests
                 new[] { "txtPointCount", "txtMeanSquareError", "txtGrossErrorCount", "txtGrossErrorRate", "txtScore" }.Select(i => Caption(form, i)));
             var data = (DataTable)DesktopUi.Field<DevExpress.XtraGrid.GridControl>(form, "gridControl1").DataSource;
             Assert.Equal(new object[] { 4, 1, 0 }, new[] { AccuracyDataManager.GrossErrorCount1Name, AccuracyDataManager.GrossErrorCount2Name, AccuracyDataManager.GrossErrorCount3Name }.Select(k => data.ExtendedProperties[k]));
+        });
+    }
+
+    /// <summary>
+    /// 平面精度统计 opened from the main window shows its 地图工具 bar along the top, and pressing 放大 on it makes
+    /// zooming in the map's tool.
+    /// </summary>
+    [Fact]
+    public void MapToolBar_IsShownAndItsToolsPress()
+    {
+        DesktopUi.Run(() =>
+        {
+            DesktopUi.Command(DesktopUi.MainWindow(), "平面精度统计");
+            var form = Application.OpenForms.OfType<FrmPrecision>().Single();
+            Application.DoEvents();
+            var strip = DesktopUi.Field<Control>(form, "barDockControlTop").Controls.OfType<ToolStrip>().Single();
+            var shown = strip.Items.Cast<ToolStripItem>().Where(i => i.Visible && i.Text != "").ToList();
+            Assert.Equal(new[] { "打开地图文档", "添加数据", "平移", "放大", "缩小", "全图", "识别", "测量", "自动添加检查点", "导出" }, shown.Select(i => i.Text));
+            shown.Single(i => i.Text == "放大").PerformClick();
+            Assert.IsType<ESRI.ArcGIS.Controls.ControlsMapZoomInToolClass>(DesktopUi.Field<ESRI.ArcGIS.Controls.AxMapControl>(form, "axMapControl1").CurrentTool);
         });
     }
 
