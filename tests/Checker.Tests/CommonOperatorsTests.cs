@@ -122,12 +122,14 @@ namespace Checker.Tests
             Assert.Contains(faults, f => f.Describe.Contains("投影中央经线不一致，应为117，错为120"));
         }
 
-        [Fact]
-        public void SpatialReferenceOfARasterOnAnotherCentralMeridianIsReported()
+        [Theory]
+        [InlineData("DOM.tiff")] // format TIFF: opened as one raster by its file name
+        [InlineData("DOM.tif")] // format TIF: the rasters listed in its folder are checked
+        public void SpatialReferenceOfARasterOnAnotherCentralMeridianIsReported(string file)
         {
             // A one-pixel 8-bit TIFF placed by its world file, its coordinate system (central meridian 120) in the .prj beside it.
             var dir = Path.GetDirectoryName(NewGdb());
-            var tif = Path.Combine(dir, "DOM.tiff");
+            var tif = Path.Combine(dir, file);
             var w = new BinaryWriter(File.Create(tif));
             w.Write(new byte[] { 0x49, 0x49, 42, 0 }); w.Write(8u); w.Write((ushort)8);
             foreach (var (tag, value) in new (ushort, uint)[] { (256, 1), (257, 1), (258, 8), (259, 1), (262, 1), (273, 110), (278, 1), (279, 1) })

@@ -198,8 +198,18 @@ namespace ESRI.ArcGIS.DataSourcesRaster
         public esriWorkspaceType Type { get { return esriWorkspaceType.esriFileSystemWorkspace; } }
         public IWorkspaceFactory WorkspaceFactory { get { return new RasterWorkspaceFactoryClass(); } }
         public IPropertySet ConnectionProperties { get { var p = new PropertySetClass(); p.SetProperty("DATABASE", PathName); return p; } }
-        public IEnumDataset get_Datasets(esriDatasetType datasetType) { throw new NotSupportedException("listing rasters is not supported by this stand-in"); }
-        public IEnumDatasetName get_DatasetNames(esriDatasetType datasetType) { throw new NotSupportedException("listing rasters is not supported by this stand-in"); }
+        /// <summary>The folder's rasters are its TIFF files (the rasters this stand-in reads), named by file name.</summary>
+        private string[] RasterNames(esriDatasetType datasetType)
+        {
+            if (datasetType != esriDatasetType.esriDTAny && datasetType != esriDatasetType.esriDTRasterDataset) return new string[0];
+            return Directory.GetFiles(PathName).Select(Path.GetFileName).Where(f => new[] { ".tif", ".tiff" }.Contains(Path.GetExtension(f).ToLowerInvariant())).OrderBy(f => f, StringComparer.OrdinalIgnoreCase).ToArray();
+        }
+        public IEnumDataset get_Datasets(esriDatasetType datasetType) { return new EnumDatasetImpl(RasterNames(datasetType).Select(n => (IDataset)OpenRasterDataset(n))); }
+        public IEnumDatasetName get_DatasetNames(esriDatasetType datasetType)
+        {
+            var workspaceName = new WorkspaceNameClass { PathName = PathName, WorkspaceFactoryProgID = "esriDataSourcesRaster.RasterWorkspaceFactory" };
+            return new EnumDatasetNameImpl(RasterNames(datasetType).Select(n => (IDatasetName)new RasterDatasetNameImpl { Name = n, Category = "Raster Dataset", WorkspaceName = workspaceName }));
+        }
         public ESRI.ArcGIS.IndexedProperty<esriDatasetType, IEnumDataset> Datasets { get { return new ESRI.ArcGIS.IndexedProperty<esriDatasetType, IEnumDataset>(get_Datasets); } }
         public bool Exists() { return Directory.Exists(PathName); }
         public bool IsDirectory() { return true; }
@@ -212,6 +222,13 @@ namespace ESRI.ArcGIS.DataSourcesRaster
             if (!File.Exists(path)) throw new COMException("raster " + path + " does not exist");
             return new RasterDatasetImpl(path);
         }
+    }
+
+    /// <summary>The name of a raster in a folder workspace; opening it reads the raster.</summary>
+    internal class RasterDatasetNameImpl : DatasetNameBase
+    {
+        public override esriDatasetType Type { get { return esriDatasetType.esriDTRasterDataset; } }
+        public override object Open() { return ((IRasterWorkspace)((IName)WorkspaceName).Open()).OpenRasterDataset(Name); }
     }
 
     [ProgId("esriDataSourcesRaster.RasterWorkspaceFactory")]
