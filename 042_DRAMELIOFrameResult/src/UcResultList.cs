@@ -982,7 +982,7 @@ namespace DRAMELIO.Frame.Result
                     // A rule or object id with no match among the task's rules or objects gets a
                     // fixed placeholder name. Every such row then shares one summary entry and one
                     // group.
-                    t.RuleName = dicRule.TryGetValue(t.RuleId, out var value) ? value : "未知规则";
+                    t.RuleName = dicRule.TryGetValue(t.RuleId ?? "", out var value) ? value : "未知规则";
                     t.ObjectName = dicData.TryGetValue(t.ObjectId, out var value2) ? value2 : "未知数据";
                     if (!_ruleSummaryInfos.ContainsKey(t.RuleName))
                     {

@@ -351,4 +351,26 @@ public class RtMainWindowTests
             Assert.Equal("墙面纹理模糊", DesktopUi.Field<GridView>(results, "gridView2").GetRowCellDisplayText(0, "Describe"));
         });
     }
+
+    [Fact]
+    public void CheckOpinionsListTheOpinionsOfTheOpenTask()
+    {
+        var task = SaveTask(TileSet());
+        DesktopUi.Run(() =>
+        {
+            var main = Main();
+            var list = ShowScreen(main, "实景任务列表");
+            Application.DoEvents();
+            var items = All(list).OfType<ListView>().Single();
+            Mouse(items, "OnMouseDoubleClick", items.Items[0].Bounds.X + 2, items.Items[0].Bounds.Y + 2);
+            foreach (var (text, x) in new[] { ("墙面纹理模糊", 500025f), ("屋顶破洞", 500005f) })
+            {
+                DesktopUi.Field<BarItem>(ShowScreen(main, "实景检查意见"), "btnAddRecord").PerformClick();   // 添加意见 at a point of the model
+                DesktopUi.Expect<XtraInputBoxForm>(f => { f.Editor.EditValue = text; f.DialogResult = DialogResult.OK; });
+                Click(x, 3000005);
+            }
+            var grid = DesktopUi.Field<GridView>(ShowScreen(main, "检查意见"), "gridView1");
+            Assert.Equal(new[] { "墙面纹理模糊", "屋顶破洞" }, Enumerable.Range(0, grid.RowCount).Select(r => grid.GetRowCellDisplayText(r, "Describe")).OrderBy(t => t == "屋顶破洞"));
+        });
+    }
 }
