@@ -926,7 +926,7 @@ namespace DRAMELIO.Vector.LineAreaRelation
                       relatedObjectWhereCause,
                       checkObjectFeatureClass,
                       checkObjectWhereCause,
-                      esriSpatialRelEnum.esriSpatialRelRelation, "TT**F****");
+                      esriSpatialRelEnum.esriSpatialRelRelation, "TF*******");
                 comReleaser.ManageLifetime(checkObjectNegationSelectionSetOverlaps);
 
                 ISelectionSet checkObjectNegationSelectionSetIntersection = relatedObjectFeatureClass.GetSelectionSetByFeatureRelationForBigData(
@@ -936,8 +936,8 @@ namespace DRAMELIO.Vector.LineAreaRelation
                     esriLayerSelectionMethod.esriLayerSelectionMethodNewSelection, this.CheckBuffer);
                 comReleaser.ManageLifetime(checkObjectNegationSelectionSetIntersection);
 
-                // Features matching the matrix are removed from the intersecting set. Intersecting
-                // features that do not match it are errors, and disjoint features pass.
+                // Lines that cross (the error variant's matrix) are removed from the intersecting
+                // set. Intersecting lines that do not cross are errors, and disjoint lines pass.
                 checkObjectNegationSelectionSetIntersection.Combine(checkObjectNegationSelectionSetOverlaps, esriSetOperation.esriSetDifference, out checkObjectNegationSelectionSetIntersection);
                 comReleaser.ManageLifetime(checkObjectNegationSelectionSetIntersection);
 

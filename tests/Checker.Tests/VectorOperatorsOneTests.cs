@@ -373,6 +373,23 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void LinesIntersectingButNotCrossingThePolygonAreReportedWhereCrossingIsRight()
+        {
+            var gdb = NewGdb();
+            // Road 1 crosses the parcel, road 2 ends inside it, road 3 ends on its edge, road 4 lies inside it, road 5 is apart.
+            Layer(gdb, "ROAD", (Line(-5, 5, 15, 5), new { ID = 1 }), (Line(-5, 2, 5, 2), new { ID = 2 }), (Line(10, 5, 20, 5), new { ID = 3 }),
+                (Line(2, 2, 8, 8), new { ID = 4 }), (Line(50, 50, 60, 50), new { ID = 5 }));
+            Layer(gdb, "LCA", (Sq(0, 0, 10), new { ID = 1 }));
+            var faults = Run(gdb, "49ABA89E4C78466186BFFCA87BCA2A84", new
+            {
+                检查对象 = "{\"ROAD\":\"\"}", 相关对象 = "{\"LCA\":\"\"}", 空间关系 = "CrossDisjointIsRight", 检查缓冲距离 = -1.0,
+                过滤对象 = "{}", 过滤缓冲距离 = -1.0, 结果限制条数 = 500, 面积或长度过滤 = -1.0
+            }).Faults();
+            Assert.Equal(new[] { "图层ROAD中ID为2的要素未在图层LCA中找到相关要素", "图层ROAD中ID为3的要素未在图层LCA中找到相关要素", "图层ROAD中ID为4的要素未在图层LCA中找到相关要素" },
+                faults.Select(f => f.Describe).OrderBy(d => d));
+        }
+
+        [Fact]
         public void PolygonOnlyPartlyInsideTheRelatedPolygonIsReported()
         {
             var gdb = NewGdb();
