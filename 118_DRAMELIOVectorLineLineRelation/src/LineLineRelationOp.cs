@@ -739,10 +739,15 @@ namespace DRAMELIO.Vector.LineLineRelation
             {
                 Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Run, enumMessageType.Common, "开始获取与相关要素集边界相交的要素", 10);
 
-                // This selection is not negated. The lines that touch are the ones reported in
-                // this mode.
+                // Intersecting lines that only touch are taken out. The rest, which intersect in
+                // other ways, are errors, and disjoint lines pass.
                 ISelectionSet resultSelectionSet = FeatureClassExt.GetSelectionSetByFeatureRelationForBigData(relatedObjectFeatureClass, relatedObjectWhereCause,
                      checkObjectFeatureClass, checkObjectWhereCause, esriLayerSelectionMethod.esriLayerSelectionMethodBoundaryTouches, CheckBuffer);
+                comReleaser.ManageLifetime(resultSelectionSet);
+                ISelectionSet intersectSelectionSet = FeatureClassExt.GetSelectionSetByFeatureRelationForBigData(relatedObjectFeatureClass, relatedObjectWhereCause,
+                     checkObjectFeatureClass, checkObjectWhereCause, esriLayerSelectionMethod.esriLayerSelectionMethodIntersect, CheckBuffer);
+                comReleaser.ManageLifetime(intersectSelectionSet);
+                intersectSelectionSet.Combine(resultSelectionSet, esriSetOperation.esriSetDifference, out resultSelectionSet);
                 comReleaser.ManageLifetime(resultSelectionSet);
 
                 Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Run, enumMessageType.Common, "开始利用结果过滤条件对结果进行过滤", 60);

@@ -332,7 +332,7 @@ namespace Checker.Tests
         }
 
         [Fact]
-        public void LineEndingOnARelatedLineTouchesIt()
+        public void LineCrossingARelatedLineIsReportedWhereTouchingIsRight()
         {
             var gdb = NewGdb();
             Layer(gdb, "ROAD", (Line(0, 0, 50, 0), new { ID = 1 }), (Line(0, 20, 100, 20), new { ID = 2 }), (Line(0, 80, 30, 80), new { ID = 3 }));
@@ -341,8 +341,8 @@ namespace Checker.Tests
             {
                 检查对象 = "{\"ROAD\":\"\"}", 相关对象 = "{\"HYDL\":\"\"}", 空间关系 = "TouchesDisjointIsRight", 检查缓冲距离 = -1.0, 过滤对象 = "{}", 过滤缓冲距离 = -1.0, 结果限制条数 = 500, 长度过滤 = -1.0
             }).Faults();
-            // Road 1 ends on the river (touches), road 2 crosses it, road 3 is apart: only road 1 is in this relation.
-            Assert.Equal("图层ROAD中ID为1的要素未在图层HYDL中找到相关要素", Assert.Single(faults).Describe);
+            // Road 1 ends on the river (touches), road 2 crosses it, road 3 is apart: only road 2 breaks the relation.
+            Assert.Equal("图层ROAD中ID为2的要素未在图层HYDL中找到相关要素", Assert.Single(faults).Describe);
         }
 
         [Fact]
