@@ -54,7 +54,7 @@ namespace DRAMELIO.Vector.LineLineRelation
         [ParameterDefaultValue(-1.0)]
         public double CheckBuffer { get; set; }
 
-        [Parameter("过滤对象", typeof(GeoObjectValue), "过滤设置", "过滤检查结果的要素集", enumParameterType.Required,
+        [Parameter("过滤对象", typeof(GeoObjectValue), "过滤设置", "过滤检查结果的要素集", enumParameterType.IndustryDatasetObject,
             CategoryDisplayOrder = 2, DisplayOrder = 1)]
         [GeoObjectDefaultValue(true, true, enumDatasetType.Null)]
         public GeoObjectValue FilterObject { get; set; }
