@@ -130,6 +130,31 @@ public class SchemeTests
     }
 
     [Fact]
+    public void SchemeLookup_OpenedAgain_CopiesASchemeThroughItsCopyButton()
+    {
+        var scheme = SaveScheme("道路方案");
+        DesktopUi.Run(() =>
+        {
+            var uc = (UcScheme)DesktopUi.ShowScreen(DesktopUi.MainWindow(), "检查方案");
+            var lookup = (SearchLookUpEdit)DesktopUi.Field<BarEditItem>(uc, "cbxScheme").Editors.Single();
+            // The drop-down opened and closed, then opened again for its 复制 button.
+            lookup.ShowPopup();
+            Application.DoEvents();
+            lookup.ClosePopup();
+            Application.DoEvents();
+            lookup.ShowPopup();
+            DesktopUi.Expect<XtraForm>(f =>
+            {
+                var copy = f.Controls.OfType<UcCopyScheme>().Single();
+                DesktopUi.Field<LookUpEdit>(copy, "cbxSource").EditValue = scheme.Id;
+                DesktopUi.Field<SimpleButton>(copy, "btnOk").PerformClick();
+            });
+            DesktopUi.All(lookup.PopupWindow).OfType<Button>().Single(b => b.Text == "复制").PerformClick();
+            Assert.Equal(new[] { "道路方案", "道路方案_复制" }, new ServerSchemeManager().GetList().Select(s => s.Name).OrderBy(n => n));
+        });
+    }
+
+    [Fact]
     public void ExportAndImportScheme_CarryTheRulesAndTheGlobalParametersTheyUse()
     {
         Assert.True(new DictionaryManager().Insert(new CheckDictionary { Id = Guid.NewGuid().ToString("N"), Category = "参数值", Name = "面积阈值", Content = "5" }));

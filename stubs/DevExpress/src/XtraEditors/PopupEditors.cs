@@ -75,8 +75,14 @@ namespace DevExpress.XtraGrid.Editors
             Controls.Add(Layout);
             view.DoubleClick += OnPick;
             view.KeyDown += OnKey;
-            Disposed += (s, e) => { view.DoubleClick -= OnPick; view.KeyDown -= OnKey; Grid.MainView = null; Grid.ViewCollection.Remove(view); };
             Edit = edit;
+        }
+
+        /// <summary>Takes the view back before the grid disposes its control: the next drop-down shows the same view.</summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && Grid.MainView is Views.Base.BaseView view) { view.DoubleClick -= OnPick; view.KeyDown -= OnKey; Grid.MainView = null; Grid.ViewCollection.Remove(view); }
+            base.Dispose(disposing);
         }
 
         public XtraEditors.SearchLookUpEdit Edit { get; }
