@@ -148,6 +148,19 @@ public class StatisticsTests
     }
 
     [Fact]
+    public void UcSpot_PathEditorsAreHighEnoughForTheirText()
+    {
+        DesktopUi.Run(() =>
+        {
+            var uc = DesktopUi.ShowScreen(DesktopUi.MainWindow(), "图斑统计");
+            Application.DoEvents();
+            foreach (var item in new[] { "btnEditErrorMissData", "btnEditVectorData" })
+                foreach (var editor in DesktopUi.Field<BarEditItem>(uc, item).Editors.Cast<DevExpress.XtraEditors.TextEdit>())
+                    Assert.True(editor.Height >= editor.MaskBox.PreferredHeight, $"{item}: {editor.Height} px high, {editor.MaskBox.PreferredHeight} px text");
+        });
+    }
+
+    [Fact]
     public void CheckRecord_ListsFaultAreasAndTopologyFindingsOfTheCountiesAndExportsThem()
     {
         AppInfo.ConfigDir = Dir("Config") + Path.DirectorySeparatorChar;

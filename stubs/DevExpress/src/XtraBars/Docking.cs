@@ -193,6 +193,8 @@ namespace DevExpress.XtraBars
             var editor = BaseEdit.CreateEditor(_edit);
             editor.Width = Size.Width > 0 ? Size.Width : EditWidth;
             if (EditHeight > 0) editor.Height = EditHeight;
+            // Otherwise a text editor is as high as its text, also after the screen's font scaling (which would shrink it).
+            else if (editor is TextEdit text) { EventHandler fit = (s, e) => text.Height = text.MaskBox.PreferredHeight; text.Resize += fit; text.FontChanged += fit; fit(null, null); }
             editor.EditValue = _value;
             editor.EditValueChanged += (s, e) => EditValue = editor.EditValue;
             editor.Enter += (s, e) => ShowingEditor?.Invoke(this, EventArgs.Empty);
