@@ -133,6 +133,27 @@ public class FramePrecisionTests
         });
     }
 
+    [Fact]
+    public void ImportedCheckPoints_LabelCountsFromTheFirstPoint()
+    {
+        var book = CheckPointBook(new object[] { "P1", 500000.3, 3000000.4 }, new object[] { "P2", 501000.6, 3000000.0 });
+        DesktopUi.Run(() =>
+        {
+            DesktopUi.Command(DesktopUi.MainWindow(), "平面精度统计");
+            var form = Application.OpenForms.OfType<FrmPrecision>().Single();
+            var label = DesktopUi.Field<DevExpress.XtraEditors.LabelControl>(form, "labDataIndex");
+            DesktopUi.Expect<FrmImportPoint>(f =>
+            {
+                PickFile(book);
+                DesktopUi.Field<BarItem>(f, "btnImportExcel").PerformClick();
+                DesktopUi.Field<BarItem>(f, "btnSave").PerformClick();
+            });
+            Click(form, "btnImportPoint");
+            // The grid focuses the first imported point.
+            Assert.Equal("当前点数1 / 总点数2", label.Text);
+        });
+    }
+
     /// <summary>Runs the statistics over the given errors (plane point errors or signed height differences).</summary>
     private static string[] Statistics(EnumPrecisionType type, params string[] errors)
     {

@@ -352,7 +352,8 @@ namespace DevExpress.XtraGrid.Views.Base
             if (_updating > 0) return;
             object focusedRow = GetFocusedRow();
             var selectedRows = _selected.Select(GetRow).ToList();
-            _source = ResolveList(GridControl?.DataSource, GridControl?.DataMember);
+            // Only the grid's main view holds rows: its other views (a level template, a view switched away) show none.
+            _source = IsVisible ? ResolveList(GridControl.DataSource, GridControl.DataMember) : null;
             _rows.Clear();
             if (_source != null)
             {
@@ -366,7 +367,7 @@ namespace DevExpress.XtraGrid.Views.Base
             foreach (var r in selectedRows) { int h = _rows.IndexOf(r); if (h >= 0) _selected.Add(h); }
             int prev = _focused;
             _focused = focusedRow != null ? _rows.IndexOf(focusedRow) : prev;
-            if (!IsDataRow(_focused)) _focused = _rows.Count > 0 && prev != InvalidRowHandle ? Math.Min(Math.Max(prev, 0), _rows.Count - 1) : InvalidRowHandle;
+            if (!IsDataRow(_focused)) _focused = _rows.Count > 0 ? Math.Min(Math.Max(prev, 0), _rows.Count - 1) : InvalidRowHandle;
             if (_focused != InvalidRowHandle && _selected.Count == 0 && !OptionsSelection.MultiSelect) _selected.Add(_focused);
             ShowRows();
             if (prev != _focused) FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs(prev, _focused));
