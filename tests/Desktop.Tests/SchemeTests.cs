@@ -17,6 +17,7 @@ using DRAMELIO.Frame.Exporter;
 using DRAMELIO.Frame.Scheme;
 using DRAMELIO.Frame.Scheme.Class;
 using DRAMELIO.Frame.Scheme.RuleUI;
+using DRAMELIO.Frame.Scheme.Select;
 using Newtonsoft.Json;
 using Xunit;
 
@@ -151,6 +152,43 @@ public class SchemeTests
             });
             DesktopUi.All(lookup.PopupWindow).OfType<Button>().Single(b => b.Text == "复制").PerformClick();
             Assert.Equal(new[] { "道路方案", "道路方案_复制" }, new ServerSchemeManager().GetList().Select(s => s.Name).OrderBy(n => n));
+        });
+    }
+
+    [Fact]
+    public void LayerSelectorTemplateLookup_OpenedAgain_PicksATemplateDatabase()
+    {
+        var gdb = Path.Combine(_root, "地类库.gdb");
+        NcData.Layer(gdb, "PARCEL", (NcData.Box(0, 0, 0.01, 0.01), new { DLBM = "0101" }));
+        var template = new CheckDictionary { Id = Guid.NewGuid().ToString("N"), Category = "模板文件", Name = "地类库", Format = "gdb", Content = gdb };
+        var operatorInfo = OperatorReader.OperatorInfos.Single(o => o.Id == MiniAreaId);
+        var ruleInfo = new RuleInfo { Id = "r1", Name = "极小面", OperatorId = MiniAreaId, ParamInfos = operatorInfo.GetParamInfos(), RuleValues = new List<RuleValue>() };
+        DesktopUi.Run(() =>
+        {
+            var ui = new UcRuleUi(ruleInfo, new List<CheckDictionary> { template }, operatorInfo.Name, operatorInfo.FileName);
+            DesktopUi.Host(ui);
+            // The 检查对象 button opens the layer selector; its 模板 drop-down is opened, closed, opened again and a template picked.
+            DesktopUi.Expect<XtraForm>(f =>
+            {
+                var selector = f.Controls.OfType<UcLayerSelector>().Single();
+                var item = DesktopUi.Field<BarEditItem>(selector, "barItemTemplateFile");
+                var lookup = (TreeListLookUpEdit)item.Editors.Single();
+                lookup.ShowPopup();
+                Application.DoEvents();
+                lookup.ClosePopup();
+                Application.DoEvents();
+                lookup.ShowPopup();
+                var tree = lookup.Properties.TreeList;
+                Assert.True(lookup.IsPopupOpen && !tree.IsDisposed);
+                tree.FocusedNode = tree.Nodes.Single();
+                DesktopUi.Call(tree, "OnDoubleClick", EventArgs.Empty);
+                Assert.False(lookup.IsPopupOpen);
+                Assert.Equal(gdb, item.EditValue);
+                Assert.NotNull(DesktopUi.Field<TreeList>(selector, "treeSourceLayers").FindNodeByFieldValue("Name", "PARCEL"));
+                f.Close();
+            });
+            // The stand-in's ButtonEdit shows no default button (the real one has an ellipsis), so its press is raised here.
+            ((ButtonEdit)Editor(ui, "CheckObject")).PerformClick(new DevExpress.XtraEditors.Controls.EditorButton());
         });
     }
 

@@ -490,7 +490,8 @@ namespace DevExpress.XtraEditors
             tree.Dock = DockStyle.Fill;
             void Pick(object s, EventArgs e) { var row = tree.FocusedNode?.DataRecord; if (row == null) return; EditValue = Properties.GetKeyValue(row); ClosePopup(); }
             tree.DoubleClick += Pick;
-            host.Disposed += (s, e) => { tree.DoubleClick -= Pick; host.Controls.Remove(tree); };
+            // Taken back when the drop-down closes, before its dispose would dispose the tree: the next drop-down shows the same tree.
+            PopupWindow.FormClosed += (s, e) => { tree.DoubleClick -= Pick; host.Controls.Remove(tree); };
             return host;
         }
     }
