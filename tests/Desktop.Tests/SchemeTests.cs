@@ -187,8 +187,8 @@ public class SchemeTests
                 Assert.NotNull(DesktopUi.Field<TreeList>(selector, "treeSourceLayers").FindNodeByFieldValue("Name", "PARCEL"));
                 f.Close();
             });
-            // The stand-in's ButtonEdit shows no default button (the real one has an ellipsis), so its press is raised here.
-            ((ButtonEdit)Editor(ui, "CheckObject")).PerformClick(new DevExpress.XtraEditors.Controls.EditorButton());
+            var ellipsis = DesktopUi.All(Editor(ui, "CheckObject")).OfType<Label>().Single(l => l.Text == "...");
+            DesktopUi.Call(ellipsis, "OnClick", EventArgs.Empty);
         });
     }
 

@@ -251,8 +251,8 @@ namespace DevExpress.XtraEditors
 
         protected virtual void OnButtonClick(ButtonPressedEventArgs e) { }
 
-        /// <summary>Buttons shown when Properties.Buttons is empty.</summary>
-        protected virtual IList<EditorButton> DefaultButtons => new EditorButton[0];
+        /// <summary>Buttons shown when Properties.Buttons is empty: a button editor made in code has its ellipsis button.</summary>
+        protected virtual IList<EditorButton> DefaultButtons { get; } = new[] { new EditorButton() };
 
         protected override void OnPropertiesChanged()
         {
