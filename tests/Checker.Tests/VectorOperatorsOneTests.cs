@@ -324,9 +324,10 @@ namespace Checker.Tests
             var gdb = NewGdb();
             Layer(gdb, "ROAD", (Line(0, 0, 100, 0), new { ID = 1 }), (Line(0, 80, 30, 80), new { ID = 2 }));
             Layer(gdb, "HYDL", (Line(50, -50, 50, 50), new { ID = 1 }));
+            // 过滤对象 "" is what the rule editor stores when no filter layer is picked.
             var faults = Run(gdb, "49A488CEE9BB46E487707BD517E7D957", new
             {
-                检查对象 = "{\"ROAD\":\"\"}", 相关对象 = "{\"HYDL\":\"\"}", 空间关系 = "Intersect", 检查缓冲距离 = -1.0, 过滤对象 = "{}", 过滤缓冲距离 = -1.0, 结果限制条数 = 500, 长度过滤 = -1.0
+                检查对象 = "{\"ROAD\":\"\"}", 相关对象 = "{\"HYDL\":\"\"}", 空间关系 = "Intersect", 检查缓冲距离 = -1.0, 过滤对象 = "", 过滤缓冲距离 = -1.0, 结果限制条数 = 500, 长度过滤 = -1.0
             }).Faults();
             Assert.Equal("图层ROAD中ID为2的要素未在图层HYDL中找到相关要素", Assert.Single(faults).Describe);
         }
@@ -342,20 +343,6 @@ namespace Checker.Tests
                 检查对象 = "{\"ROAD\":\"\"}", 相关对象 = "{\"HYDL\":\"\"}", 空间关系 = "TouchesDisjointIsRight", 检查缓冲距离 = -1.0, 过滤对象 = "{}", 过滤缓冲距离 = -1.0, 结果限制条数 = 500, 长度过滤 = -1.0
             }).Faults();
             // Road 1 ends on the river (touches), road 2 crosses it, road 3 is apart: only road 2 breaks the relation.
-            Assert.Equal("图层ROAD中ID为2的要素未在图层HYDL中找到相关要素", Assert.Single(faults).Describe);
-        }
-
-        [Fact]
-        public void LineRuleWithNoFilterLayerPickedStillReports()
-        {
-            var gdb = NewGdb();
-            Layer(gdb, "ROAD", (Line(0, 0, 100, 0), new { ID = 1 }), (Line(0, 80, 30, 80), new { ID = 2 }));
-            Layer(gdb, "HYDL", (Line(50, -50, 50, 50), new { ID = 1 }));
-            // "" is what the rule editor stores when no filter layer is picked.
-            var faults = Run(gdb, "49A488CEE9BB46E487707BD517E7D957", new
-            {
-                检查对象 = "{\"ROAD\":\"\"}", 相关对象 = "{\"HYDL\":\"\"}", 空间关系 = "Intersect", 检查缓冲距离 = -1.0, 过滤对象 = "", 过滤缓冲距离 = -1.0, 结果限制条数 = 500, 长度过滤 = -1.0
-            }).Faults();
             Assert.Equal("图层ROAD中ID为2的要素未在图层HYDL中找到相关要素", Assert.Single(faults).Describe);
         }
 
