@@ -103,6 +103,8 @@ public class FramePrecisionTests
             });
             Click(form, "btnImportPoint");
             Assert.Equal(new[] { "P1", "P2", "P3", "P4", "P5" }, Enumerable.Range(0, view.RowCount).Select(r => $"{view.GetRowCellValue(r, AccuracyDataManager.PointNumColumn)}"));
+            // The grid focuses the first imported point.
+            Assert.Equal("当前点数1 / 总点数5", DesktopUi.Field<DevExpress.XtraEditors.LabelControl>(form, "labDataIndex").Text);
 
             DesktopUi.Expect<FrmCollectPlaneMethod>(f =>
             {
@@ -150,28 +152,6 @@ public class FramePrecisionTests
             Assert.Equal(new[] { "打开地图文档", "添加数据", "平移", "放大", "缩小", "全图", "识别", "测量", "自动添加检查点", "导出" }, shown.Select(i => i.Text));
             shown.Single(i => i.Text == "放大").PerformClick();
             Assert.IsType<ESRI.ArcGIS.Controls.ControlsMapZoomInToolClass>(DesktopUi.Field<ESRI.ArcGIS.Controls.AxMapControl>(form, "axMapControl1").CurrentTool);
-        });
-    }
-
-    /// <summary>Check points imported on 平面精度统计 opened from the main window: the label counts from the first one.</summary>
-    [Fact]
-    public void ImportedCheckPoints_LabelCountsFromTheFirstPoint()
-    {
-        var book = CheckPointBook(new object[] { "P1", 500000.3, 3000000.4 }, new object[] { "P2", 501000.6, 3000000.0 });
-        DesktopUi.Run(() =>
-        {
-            DesktopUi.Command(DesktopUi.MainWindow(), "平面精度统计");
-            var form = Application.OpenForms.OfType<FrmPrecision>().Single();
-            var label = DesktopUi.Field<DevExpress.XtraEditors.LabelControl>(form, "labDataIndex");
-            DesktopUi.Expect<FrmImportPoint>(f =>
-            {
-                PickFile(book);
-                DesktopUi.Field<BarItem>(f, "btnImportExcel").PerformClick();
-                DesktopUi.Field<BarItem>(f, "btnSave").PerformClick();
-            });
-            Click(form, "btnImportPoint");
-            // The grid focuses the first imported point.
-            Assert.Equal("当前点数1 / 总点数2", label.Text);
         });
     }
 

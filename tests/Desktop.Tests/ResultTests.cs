@@ -106,10 +106,16 @@ public class Findings
     {
         var main = DesktopUi.MainWindow();
         var list = (DRAMELIO.Frame.Task.UcTaskList)DesktopUi.ShowScreen(main, "任务列表");
-        var view = DesktopUi.Field<DevExpress.XtraGrid.Views.Base.ColumnView>(list, "winViewTask");
-        view.FocusedRowHandle = Enumerable.Range(0, view.RowCount).Single(h => ((CheckTask)view.GetRow(h)).Id == task.Id);
+        Focus(list, task);
         DesktopUi.Field<BarButtonItem>(list, "btnOpenTask").PerformClick();
         return main;
+    }
+
+    /// <summary>Chooses the task's row in the task list.</summary>
+    public static void Focus(DRAMELIO.Frame.Task.UcTaskList list, CheckTask task)
+    {
+        var view = DesktopUi.Field<DevExpress.XtraGrid.Views.Base.ColumnView>(list, "winViewTask");
+        view.FocusedRowHandle = Enumerable.Range(0, view.RowCount).Single(h => ((CheckTask)view.GetRow(h)).Id == task.Id);
     }
 
     /// <summary>Waits on the UI thread (windows keep running) until the condition holds.</summary>

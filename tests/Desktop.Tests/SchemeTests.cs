@@ -130,6 +130,16 @@ public class SchemeTests
         });
     }
 
+    /// <summary>Opens the drop-down, closes it and opens it again, as a user going back to it.</summary>
+    private static void OpenAgain(PopupBaseEdit lookup)
+    {
+        lookup.ShowPopup();
+        Application.DoEvents();
+        lookup.ClosePopup();
+        Application.DoEvents();
+        lookup.ShowPopup();
+    }
+
     [Fact]
     public void SchemeLookup_OpenedAgain_CopiesASchemeThroughItsCopyButton()
     {
@@ -139,11 +149,7 @@ public class SchemeTests
             var uc = (UcScheme)DesktopUi.ShowScreen(DesktopUi.MainWindow(), "检查方案");
             var lookup = (SearchLookUpEdit)DesktopUi.Field<BarEditItem>(uc, "cbxScheme").Editors.Single();
             // The drop-down opened and closed, then opened again for its 复制 button.
-            lookup.ShowPopup();
-            Application.DoEvents();
-            lookup.ClosePopup();
-            Application.DoEvents();
-            lookup.ShowPopup();
+            OpenAgain(lookup);
             DesktopUi.Expect<XtraForm>(f =>
             {
                 var copy = f.Controls.OfType<UcCopyScheme>().Single();
@@ -173,11 +179,7 @@ public class SchemeTests
                 var selector = f.Controls.OfType<UcLayerSelector>().Single();
                 var item = DesktopUi.Field<BarEditItem>(selector, "barItemTemplateFile");
                 var lookup = (TreeListLookUpEdit)item.Editors.Single();
-                lookup.ShowPopup();
-                Application.DoEvents();
-                lookup.ClosePopup();
-                Application.DoEvents();
-                lookup.ShowPopup();
+                OpenAgain(lookup);
                 var tree = lookup.Properties.TreeList;
                 Assert.True(lookup.IsPopupOpen && !tree.IsDisposed);
                 tree.FocusedNode = tree.Nodes.Single();

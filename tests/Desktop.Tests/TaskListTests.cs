@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using DRAMELIO.Frame.Access.Manager;
 using DRAMELIO.Frame.Base.Enum;
@@ -48,12 +47,6 @@ public class TaskListTests
     }
 
     private static List<CheckTask> Listed(UcTaskList list) => (List<CheckTask>)DesktopUi.Field<GridControl>(list, "gridTask").DataSource;
-
-    private static void Focus(UcTaskList list, CheckTask task)
-    {
-        var view = DesktopUi.Field<ColumnView>(list, "winViewTask");
-        view.FocusedRowHandle = Enumerable.Range(0, view.RowCount).Single(h => ((CheckTask)view.GetRow(h)).Id == task.Id);
-    }
 
     private static void Press(UcTaskList list, string button) => DesktopUi.Field<BarButtonItem>(list, button).PerformClick();
 
@@ -160,7 +153,7 @@ public class TaskListTests
             var host = DesktopUi.Host(list);
             TaskOpenedEventArgs opened = null;
             list.TaskOpenedEvent += (s, e) => opened = e;
-            Focus(list, task);
+            Findings.Focus(list, task);
             Press(list, "btnOpenTask");
             Assert.Equal(task.Id, opened.CheckTask.Id);
             Assert.Equal(DialogResult.OK, host.DialogResult);
@@ -179,11 +172,11 @@ public class TaskListTests
             DesktopUi.Host(list);
             var texts = new List<string>();
             DesktopUi.ExpectMessage(DialogResult.OK, texts);
-            Focus(list, missing);
+            Findings.Focus(list, missing);
             Press(list, "btnOpenTask");
 
             DesktopUi.ExpectMessage(DialogResult.Yes, texts);
-            Focus(list, orphan);
+            Findings.Focus(list, orphan);
             Press(list, "btnOpenTask");
 
             Assert.Equal(new[] { "数据源中有1个数据不存在，请在数据列表中修复！", "该任务的方案不存在，是否删除此任务？" }, texts);
@@ -216,7 +209,7 @@ public class TaskListTests
                 DesktopUi.ExpectMessage(DialogResult.OK);
                 Press(uc, "btnOk");
             });
-            Focus(list, task);
+            Findings.Focus(list, task);
             Press(list, "btnEditTask");
 
             Assert.Equal("新名", new TaskManager().GetList().Single().Name);
@@ -238,12 +231,12 @@ public class TaskListTests
             var list = new UcTaskList();
             DesktopUi.Host(list);
             DesktopUi.ExpectMessage(DialogResult.Cancel);
-            Focus(list, gone);
+            Findings.Focus(list, gone);
             Press(list, "btnDeleteTask");
             Assert.Equal(2, new TaskManager().GetList().Count);
 
             DesktopUi.ExpectMessage(DialogResult.OK);
-            Focus(list, gone);
+            Findings.Focus(list, gone);
             Press(list, "btnDeleteTask");
             Assert.Equal(new[] { "保留" }, new TaskManager().GetList().Select(t => t.Name));
             Assert.Equal(new[] { keep.Id }, new DataManager().GetList().Select(o => o.TaskId));
