@@ -70,7 +70,7 @@ namespace DRAMELIO.Frame.Run
                 WriteMessage("检查器执行正常结束。");
                 // Exit is skipped when running inside a host so the host process keeps running; as
                 // a standalone process it exits with code 0 after a normal finish.
-                if (!UserInfo.IsSingleThread)
+                if (!IsSingleThread)
                     Environment.Exit(0);
             }
             catch (Exception ex)
