@@ -20,7 +20,7 @@ namespace Check.Tool.FileSystem
             // For ".gitignore" the first non-empty piece is "gitignore", so the extension returned
             // is the leading "." only.
             var s1 = t.Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries)[0];
-            return t.Substring(s1.Length ,t.Length - s1.Length);
+            return t.Remove(t.IndexOf(s1, StringComparison.Ordinal), s1.Length);
         }
 
         public static string CreateRegex(string patternStr, IEnumerable<PreDefinedString> preDefinedStrings, MatchTypeEnum mte)
