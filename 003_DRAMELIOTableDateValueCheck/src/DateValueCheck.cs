@@ -147,6 +147,8 @@ namespace DRAMELIO.Table.DateValueCheck
                 if (table.HasOID)
                     queryFilter.AddField(table.OIDFieldName);
                 queryFilter.AddField(field.Name);
+                if (table is IFeatureClass)
+                    queryFilter.AddField((table as IFeatureClass).ShapeFieldName);
                 string notNullClause = fieldName + " IS NOT NULL";
                 queryFilter.WhereClause = notNullClause;
                 foreach (DataRow rule in rows)
@@ -164,7 +166,7 @@ namespace DRAMELIO.Table.DateValueCheck
                     }
                     string dateRule = rule["内容"].ToString();
                                                   
-                    // Only the OID and the checked field are requested, so the fault message must
+                    // Only the OID, the checked field and the shape are requested, so the fault message must
                     // read the value through fieldIndex. With recycling on, aRow is reused between
                     // iterations and must not be kept after its turn.
                     foreach (IRow aRow in table.QueryRow(queryFilter, true)) //遍历要素
@@ -183,7 +185,7 @@ namespace DRAMELIO.Table.DateValueCheck
                           
                             IGeometry geometry = null;
                             if (aRow is IFeature)
-                                geometry = (aRow as IFeature).Shape;
+                                geometry = (aRow as IFeature).ShapeCopy;
                             //添加质检记录
                             recordCollection.Add(CheckRecord.Create(CurrentCheckDataSource,
                                                                   CurrentCheckRule,
@@ -228,29 +230,28 @@ namespace DRAMELIO.Table.DateValueCheck
         //执行检查
         public override void Execute(ICheckDataSource checkDataSource, ICheckDataSourceCollection allCheckDataSources, ICheckRuleCollection ruleCollection)
         {
-            // Records are cleared both before and inside the loop, so each rule starts with an
-            // empty collection.
+            // Records are cleared before the loop, so all rules of one call share one
+            // collection.
             RecordCollection.Clear();
             CurrentCheckDataSource = checkDataSource;
             bool success = false;
             try
             {
-                // Only the last rule's records and success flag reach the summary and writer
-                // below; records from earlier rules are cleared at the top of the next pass.
+                // Every rule's records and the combined success flag reach the summary and
+                // writer below.
+                success = true;
                 foreach (var checkRule in ruleCollection)
                 {
-                    success = true;
                     CurrentCheckRule = checkRule;
                     CurrentCheckDataSource = checkDataSource;
-                    RecordCollection.Clear();
                     Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Other, enumMessageType.Transfer, "规则" + CurrentCheckRule.Name + "开始检查...", 1);
                     string errorMsg = null;
-                    // When parameter parsing fails, success stays true from the line above, so
-                    // this path still ends in the success branch; the parse record it adds keeps
+                    // When parameter parsing fails, success keeps its earlier value, so
+                    // this path may still end in the success branch; the parse record it adds keeps
                     // the "no errors" record from being written.
                     if (ParseRuleParameter(checkRule, out errorMsg))
                     {
-                        success = CheckDateValue();
+                        success = CheckDateValue() && success;
                     }
                     else
                     {
