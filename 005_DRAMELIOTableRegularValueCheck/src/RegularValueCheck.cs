@@ -26,8 +26,8 @@ namespace DRAMELIO.Table.RegularValueCheck
         public string DefineTemplateFile { get; set; }
 
         /// <summary>
-        /// These are filled from the template's field-rule and regex sheets. They stay as they are
-        /// across calls when the file is missing.
+        /// These are filled from the template's field-rule and regex sheets. They are set to null
+        /// when the file is missing.
         /// </summary>
         DataTable mAllFieldConfigTable;
         DataTable mRegularValueConfigTable;
@@ -48,8 +48,7 @@ namespace DRAMELIO.Table.RegularValueCheck
                 this.Log(enumOperatorState.开始, enumMessageType.提示, "开始读取字段配置...", 5);
                 ReadCheckConfigSheet();
                 // The sheets are loaded only when the template file exists. A missing file leaves
-                // these tables as they are, null on the first run or from a previous run after
-                // that.
+                // these tables null.
                 if (mAllFieldConfigTable == null)
                 {
                     this.Log(enumOperatorState.开始, enumMessageType.错误, "图层字段配置读取失败", 5);
@@ -251,6 +250,7 @@ namespace DRAMELIO.Table.RegularValueCheck
         /// <returns></returns>
         public void ReadCheckConfigSheet()
         {
+            mAllFieldConfigTable = null;
             if (File.Exists(DefineTemplateFile))
             {
                 // The sheet name must match exactly. The true argument is passed to ExcelHelper as
@@ -265,6 +265,7 @@ namespace DRAMELIO.Table.RegularValueCheck
         /// <returns></returns>
         public void ReadRegularConfigSheet()
         {
+            mRegularValueConfigTable = null;
             if (File.Exists(DefineTemplateFile))
             {
                 // In this sheet, 规则 names a pattern, 内容 holds the regex text, and 过滤条件 holds an
@@ -286,8 +287,8 @@ namespace DRAMELIO.Table.RegularValueCheck
 
         public override void Execute(ICheckDataSource checkDataSource, ICheckDataSourceCollection allCheckDataSources, ICheckRuleCollection ruleCollection)
         {
-            // RecordCollection is cleared again for each rule, so only the last rule's records
-            // survive to be written below.
+            // RecordCollection is cleared once here, so the records of all rules are kept and
+            // written below.
             this.RecordCollection.Clear();
             CurrentCheckDataSource = checkDataSource;
             bool flag = false;
@@ -300,7 +301,6 @@ namespace DRAMELIO.Table.RegularValueCheck
                     flag = true;
                     CurrentCheckRule = rule;
                     CurrentCheckDataSource = checkDataSource;
-                    RecordCollection.Clear();
                     this.Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.开始, enumMessageType.提示, "规则" + CurrentCheckRule.Name + "开始检查...", 1);
                     string errMsg;
 
