@@ -68,8 +68,8 @@ namespace DRAMELIO.Check.AttributeCompare
                 IFields checkDatasetFields = null;
                 IFields relateDatasetFields = null;
 
-                // Each pass overwrites the field set, so only the last dataset object's fields are
-                // used for field lookup.
+                // Only the first dataset object's fields are used for field lookup, matching the
+                // dataset that CacheRecords reads.
                 foreach (GeoObjectValue.DatasetObjectValue item in checkObjectValue.DatasetObjects)
                 {
                     if (item.Type == enumDatasetType.esriDTTable)
@@ -100,6 +100,7 @@ namespace DRAMELIO.Check.AttributeCompare
                             }
                         }
                     }
+                    break;
                 }
 
                 foreach (GeoObjectValue.DatasetObjectValue item in relateObjectValue.DatasetObjects)
@@ -130,6 +131,7 @@ namespace DRAMELIO.Check.AttributeCompare
                             }
                         }
                     }
+                    break;
                 }
 
                 // Field indexes can only be resolved when both sides yielded a field set.
