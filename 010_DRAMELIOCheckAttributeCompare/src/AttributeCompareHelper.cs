@@ -219,24 +219,35 @@ namespace DRAMELIO.Check.AttributeCompare
                     throw new Exception("相关数据对象中不存在字段" + relateName);
                 }
 
+                // A pair with a float field on either side is compared within a tolerance, or
+                // by text against the other type, so its values cannot take part in the hash.
+                bool isFloat = IsFloatField(checkFields.Field[checkIndex]) || IsFloatField(relateFields.Field[relateIndex]);
+
                 CompareFieldName checkFieldStruct = new CompareFieldName
                 {
                     CompareName = checkName + "@" + relateName,
                     OriginalName = checkName,
-                    OriginalIndex = checkIndex
+                    OriginalIndex = checkIndex,
+                    IsFloat = isFloat
                 };
 
                 CompareFieldName relateFieldStruct = new CompareFieldName
                 {
                     CompareName = checkName + "@" + relateName,
                     OriginalName = relateName,
-                    OriginalIndex = relateIndex
+                    OriginalIndex = relateIndex,
+                    IsFloat = isFloat
                 };
 
                 checkCompareFieldNames.Add(checkFieldStruct);
 
                 relateCompareFieldNames.Add(relateFieldStruct);
             }
+        }
+
+        private static bool IsFloatField(IField field)
+        {
+            return field.Type == esriFieldType.esriFieldTypeDouble || field.Type == esriFieldType.esriFieldTypeSingle;
         }
 
         /// <summary>

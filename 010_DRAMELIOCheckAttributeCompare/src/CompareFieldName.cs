@@ -24,6 +24,11 @@ namespace DRAMELIO.Check.AttributeCompare
         /// </summary>
         public string CompareName { get; set; }
 
+        /// <summary>
+        /// 比较字段对中是否有浮点型字段(按误差比较，不参与Hash)
+        /// </summary>
+        public bool IsFloat { get; set; }
+
 
 
         /// <summary>

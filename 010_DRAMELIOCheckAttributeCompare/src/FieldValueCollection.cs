@@ -139,7 +139,8 @@ namespace DRAMELIO.Check.AttributeCompare
             else if (obj is FieldValueCollection)
             {
                 string msg;
-                return this.Equals(obj as FieldValueCollection, out msg);
+                return (obj as FieldValueCollection).mFieldValueDictionary.Count == mFieldValueDictionary.Count
+                    && this.Equals(obj as FieldValueCollection, out msg);
             }
             else return false;
         }
@@ -155,7 +156,8 @@ namespace DRAMELIO.Check.AttributeCompare
 
             var keyList = mFieldValueDictionary.Keys.ToList();
             // Keys are sorted by CompareName so that insertion order does not change the hash. For
-            // example, A@X=1 and B@Y=2 always give "A@X:1B@Y:2".
+            // example, A@X=1 and B@Y=2 always give "A@X:1B@Y:2". A float pair adds its name only,
+            // since values within the tolerance are equal but their text may differ.
             keyList.Sort(delegate(CompareFieldName v1, CompareFieldName v2)
                 {
                     return v1.CompareName.CompareTo(v2.CompareName);
@@ -163,7 +165,8 @@ namespace DRAMELIO.Check.AttributeCompare
             var sb = new StringBuilder();
             foreach (var key in keyList)
             {
-                sb.Append(key.CompareName + ":" + this.mFieldValueDictionary[key].ValueString);
+                sb.Append(key.CompareName);
+                if (!key.IsFloat) sb.Append(":" + this.mFieldValueDictionary[key].ValueString);
             }
 
             return sb.ToString().GetHashCode();
