@@ -457,9 +457,9 @@ namespace DRAMELIO.Check.BoundaryApplyCheckOperator
                     GeometryEnvironmentClass geoEnvClass = new GeometryEnvironmentClass();
                     geoEnvClass.CreateEmptyGeometryByType(boundFeatureClass.ShapeType, out var unionGeometry);
                     ((ITopologicalOperator)unionGeometry).ConstructUnion(enumgeo);
-                    // The last district's union overwrites the cached outline. The cache flag set
-                    // after the loop then makes GetUnionBoundaryLine and GetUnionBoundaryPolygon
-                    // return that single district, not the whole boundary.
+                    // The last district's union overwrites the cached outline. The cache flag is
+                    // cleared after the loop, so GetUnionBoundaryLine and GetUnionBoundaryPolygon
+                    // rebuild the whole boundary instead of using this single district.
                     _unionGeometry = (IGeometry)((IClone)unionGeometry).Clone();
                     var boundaryLine = (_unionGeometry as ITopologicalOperator).Boundary as IPolyline;
                     boundaryLine.SpatialReference = (ISpatialReference)((IClone)_unionGeometry.SpatialReference).Clone();
@@ -469,9 +469,9 @@ namespace DRAMELIO.Check.BoundaryApplyCheckOperator
                     ComReleaser.ReleaseCOMObject(boundarySelectionSet);
                     ComReleaser.ReleaseCOMObject(enumgeoBind);
                 }
-                // The flag is set only after every district has been unioned. A failure inside the
-                // loop leaves it false through the catch below.
-                _isInitialUnionGeometry = true;
+                // The flag is cleared because the cached outline now holds only one district. A
+                // failure inside the loop also leaves it false through the catch below.
+                _isInitialUnionGeometry = false;
 
                 // An empty bag means no code matched whereCause, so there are no shared borders to
                 // build.
@@ -578,7 +578,7 @@ namespace DRAMELIO.Check.BoundaryApplyCheckOperator
                 var boundaryFeatureCount = boundFeatureClass?.FeatureCount(queryFilter);
                 if (boundaryFeatureCount < 1) throw new Exception("数据[" + workspaceFullPath + "]要素类[" + featureClassName + "]中没有符合[" + whereCause + "]的边界几何要素");
                 IEnumerable<IFeature> boundaryFeatures = boundFeatureClass?.QueryFeature(queryFilter, true);
-                var boundaryGeometris = boundaryFeatures?.Select(f => f.Shape);
+                var boundaryGeometris = boundaryFeatures?.Select(f => f.ShapeCopy).ToList();
                 return boundaryGeometris;
             }
             catch (Exception e)
