@@ -17,7 +17,7 @@ namespace DRAMELIO.Check.GP.Enum
         /// <summary>
         /// PYTHON
         /// </summary>
-        [Display(Name = "PYTHON ")]
+        [Display(Name = "PYTHON")]
         PYTHON = 2,
 
         /// <summary>
