@@ -23,7 +23,7 @@ namespace DRAMELIO.Check.GP.Enum
           /// <summary>
           /// 从现有选择内容中移除
           /// </summary>
-          [Display(Name = "REMOVE_FROM_SELECTION ", Description = "从现有选择内容中移除")]
+          [Display(Name = "REMOVE_FROM_SELECTION", Description = "从现有选择内容中移除")]
           Remove_From_Selection = 4,
 
           /// <summary>
