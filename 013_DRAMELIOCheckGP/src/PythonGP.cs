@@ -371,6 +371,7 @@ namespace DRAMELIO.Check.GP
             List<GeoObjectValue> filterGeoDatas = null, double filterBuffer = -1)
         {
             LogMsg.Clear();
+            _lastOutputMsgIndex = 0;
             featureIdsBySelected = new List<string>();
             // SelectByLayer does not delete its argument file afterwards, unlike the other jobs.
             string argumentFile = _tempFolder + @"\SelectByLayer_" + Guid.NewGuid().ToString().Replace("-", "") + ".txt";
@@ -413,6 +414,7 @@ namespace DRAMELIO.Check.GP
             List<GeoObjectValue> filterGeoDatas = null, double filterBuffer = -1)
         {
             LogMsg.Clear();
+            _lastOutputMsgIndex = 0;
             // The output name is based on whole Unix seconds, so two exports started within the
             // same second share one .gdb path.
             exportFile = $"{_tempFolder}\\SelectByLayer_{(int)(DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalSeconds}.gdb";
@@ -511,6 +513,7 @@ namespace DRAMELIO.Check.GP
         public bool ClipAnalysis(GeoObjectValue inputGeoData, GeoObjectValue relatedGeoData, out string outputGeoDatabase, out string outputLayerName, float xyTolerance = -1)
         {
             LogMsg.Clear();
+            _lastOutputMsgIndex = 0;
             string argumentFile = _tempFolder + @"\ClipAnalysis_" + Guid.NewGuid().ToString().Replace("-", "") + ".txt";
             outputGeoDatabase = $"{_tempFolder}\\Clip_{(int)(DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalSeconds}.gdb";
             outputLayerName = "";
@@ -563,6 +566,7 @@ namespace DRAMELIO.Check.GP
             List<string> dissolveFields = null, List<string> statisticsFields = null, bool multiPart = true, bool unSplitLines = true)
         {
             LogMsg.Clear();
+            _lastOutputMsgIndex = 0;
             // This argument file uses the "ClipAnalysis_" prefix even though the job is a
             // dissolve. The GUID part still keeps the name unique.
             string argumentFile = _tempFolder + @"\ClipAnalysis_" + Guid.NewGuid().ToString().Replace("-", "") + ".txt";
@@ -614,6 +618,7 @@ namespace DRAMELIO.Check.GP
         public bool ExportLayersTo(List<GeoObjectValue> inputObjects, ref string outputGeoDatabase, string traceFieldName = "")
         {
             LogMsg.Clear();
+            _lastOutputMsgIndex = 0;
             string argumentFile = _tempFolder + @"\ExportLayersTo_" + Guid.NewGuid().ToString().Replace("-", "") + ".txt";
             // An output path supplied by the caller is reused, and the chosen path is returned
             // through the ref parameter.
@@ -775,10 +780,10 @@ namespace DRAMELIO.Check.GP
 
         /// <summary>
         /// This is the index of the next LogMsg entry OutPutLogMsg() will forward to LogEvent. It
-        /// is never reset by LogMsg.Clear() in the public methods, so after a clear it can be
-        /// larger than Count and nothing is reported until the list grows past it.
+        /// is reset to 0 whenever the public methods call LogMsg.Clear().
         /// </summary>
         private int _lastOutputMsgIndex = 0;
+        private readonly object _logMsgLock = new object();
         private void Process_OutputDataReceived(object sender, DataReceivedEventArgs e)
         {
             if (e.Data != null)
@@ -796,7 +801,7 @@ namespace DRAMELIO.Check.GP
                 }
                 // This handler runs on a thread-pool thread while the stderr handler may run at
                 // the same moment, and both add to the same LogMsg list.
-                LogMsg.Add(txt);
+                lock (_logMsgLock) LogMsg.Add(txt);
             }
         }
         private void Process_ErrorDataReceived(object sender, DataReceivedEventArgs e)
@@ -809,7 +814,7 @@ namespace DRAMELIO.Check.GP
                     var msg = txt.Length > 200 ? txt.Substring(0, 200) + "..." : txt;
                     LogEvent?.Invoke(enumOperatorState.Error, enumMessageType.Debug, msg, MinProcess);
                 }
-                LogMsg.Add(txt);
+                lock (_logMsgLock) LogMsg.Add(txt);
             }
         }
 
