@@ -86,7 +86,7 @@ namespace DRAMELIO.Check.GP
 
             try
             {
-                if (!Directory.Exists(Path.GetDirectoryName(outputTable))) Directory.CreateDirectory(Path.GetDirectoryName(outputTable));
+                if (!Directory.Exists(outputTable)) Directory.CreateDirectory(outputTable);
 
                 //创建输入图层ValueTable
                 inputLayersValueTableObject = new GpValueTableObjectClass();
@@ -1025,9 +1025,9 @@ namespace DRAMELIO.Check.GP
             // Empty input counts as success, and nothing is created on disk.
             if (inputGeoData.DatasetObjCount < 1) return true; //如果输入无数据，则视为执行成功
 
-            // If outputData names a folder that already exists, the copy is sent to a new
-            // timestamped temp gdb instead of that folder.
-            outputData = Directory.Exists(outputData) ? $@"{_tempFolder}\CopyTo_{Convert.ToInt32((DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalSeconds)}.gdb" : outputData;
+            // If outputData names an existing folder that is neither a gdb nor a feature dataset
+            // in one, the copy is sent to a new timestamped temp gdb instead of that folder.
+            outputData = Directory.Exists(outputData) && string.IsNullOrWhiteSpace(Path.GetExtension(outputData)) && string.IsNullOrWhiteSpace(Path.GetExtension(Path.GetDirectoryName(outputData))) ? $@"{_tempFolder}\CopyTo_{Convert.ToInt32((DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalSeconds)}.gdb" : outputData;
             LogMsg = LogMsg ?? new List<string>();
             LogMsg.Clear();
 
@@ -1056,7 +1056,7 @@ namespace DRAMELIO.Check.GP
                 else
                 {
                     //如果输出路径是数据库，则需要新建GDB
-                    CreateGeoDataBase(outputData);
+                    if (!Directory.Exists(outputData)) CreateGeoDataBase(outputData);
                 }
 
                 // A single dataset is copied straight by its source path. The filter clause of the
@@ -1198,6 +1198,9 @@ namespace DRAMELIO.Check.GP
 
                         var newDataValue = new GeoObjectValue(true, true, enumDatasetType.FEATURECLASS_ALL);
                         newDataValue.DefineDataFullPath = dataValue.DefineDataFullPath;
+                        var copyValue = new GeoObjectValue(true, true, enumDatasetType.FEATURECLASS_ALL);
+                        copyValue.DefineDataFullPath = dataValue.DefineDataFullPath;
+                        var copyNames = new Dictionary<string, string>();
 
                         foreach (var fcName in dataValue.DatasetNames)
                         {
@@ -1209,13 +1212,15 @@ namespace DRAMELIO.Check.GP
                             // The renamed dataset still takes its type from the original name in
                             // the source data.
                             newDataValue.AddDatasetObjValue(newFcName, dataValue[fcName].Type);
+                            copyValue.AddDatasetObjValue(fcName, dataValue[fcName].Type);
+                            copyNames[fcName] = newFcName;
                         }
 
                         newKey.Add(newDataValue);
 
                         // Each input is copied into the Topu feature dataset, because topology
                         // tools only work on feature classes that share one dataset.
-                        if (!CopyTo(newDataValue, outputData)) //如果执行失败
+                        if (!CopyTo(copyValue, outputData, copyNames)) //如果执行失败
                         {
                             return false;
                         }
