@@ -166,6 +166,7 @@ namespace DRAMELIO.Check.MapEdgeMatch
             int xBackground = 0, yBackground = 0;//背景点坐标
             int currentDir = 0;//当前方向
             int xTemp = 0;//背景方向
+            int xSecond = -1, ySecond = -1;//first step taken out of the start point
             bool firstInto = true;
             int forCount;
             for (int y = 0; y < sizeY; y++)
@@ -179,9 +180,12 @@ namespace DRAMELIO.Check.MapEdgeMatch
                     xCurrent = xStart;
                     yCurrent = yStart;
                     firstInto = true;
-                    // firstInto lets the loop run once even though the current point starts equal
-                    // to the start point. The trace ends when it comes back to the start.
-                    while (xCurrent != xStart || yCurrent != yStart || firstInto)
+                    xSecond = -1;
+                    ySecond = -1;
+                    currentDir = 0;
+                    // The trace ends when it is back at the start and its next step repeats the
+                    // first step taken out of the start.
+                    while (true)
                     {
                         firstInto = false; //当上了起始像素的时候，将firstInto设为false
                         xNext = xCurrent + offest[currentDir, 0];
@@ -196,11 +200,22 @@ namespace DRAMELIO.Check.MapEdgeMatch
                                 currentDir -= 8;
                             xNext = xCurrent + offest[currentDir, 0];
                             yNext = yCurrent + offest[currentDir, 1];
-                            if (++forCount >= 8)
+                            if (++forCount > 8)
                             {
                                 xNext = xCurrent;
                                 yNext = yCurrent;
                                 break;
+                            }
+                        }
+
+                        if (xCurrent == xStart && yCurrent == yStart)
+                        {
+                            if (xNext == xSecond && yNext == ySecond)
+                                break;
+                            if (xSecond < 0)
+                            {
+                                xSecond = xNext;
+                                ySecond = yNext;
                             }
                         }
 
@@ -368,7 +383,7 @@ namespace DRAMELIO.Check.MapEdgeMatch
         /// (col,row) offsets. Entries 0 to 3 are the directions named LeftDown, Down, LeftUp and
         /// Left.
         /// </summary>
-        static int[,] Direction = new int[8, 2] { { 1, -1 }, { 0, -1 }, { -1, -1 }, { -1, 0 }, { -1, 1 }, { 0, 1 }, { 1, 1 }, { 1, 0 } };
+        static int[,] Direction = new int[8, 2] { { -1, -1 }, { 0, -1 }, { -1, 1 }, { -1, 0 }, { 1, 1 }, { 0, 1 }, { 1, -1 }, { 1, 0 } };
         /// <summary>
         /// Only four of the eight directions are looked up, so each adjacent pair can be reached
         /// from one of its sheets.
