@@ -47,7 +47,7 @@ namespace DRAMELIO.Check.MapNameRef
 
         //1、国际百万分之一分幅
         //(NA01,NA/SA01,SA) (1-60, 0-6) 行列号(1-60) 比例尺(B) 主体行（1-4） （1-12）（1000行列）
-        private const string rule1 = @"(N|S)[A-V]\d{2}[B-K]\d{3}\d{3}";
+        private const string rule1 = @"(N|S)[A-V]\d{2}[B-K]\d{3}\d{3}(?!\d)";
 
         //2、国际五十万分之一分幅
         //(NA01,NA/SA01,SA) (1-60, 0-6) 行列号(1-60) 比例尺(C) 主体行（1-4） （1-12）（10000行列）
@@ -55,7 +55,7 @@ namespace DRAMELIO.Check.MapNameRef
 
         //3、百万分之一国家基本比例尺地图分幅
         //(NA01,NA/SA01,SA) (1-60, 0-6) 行列号(1-60) 比例尺(B) 主体行（1-4） （1-12）（1000行列）
-        private const string rule3 = @"[A-V]\d{2}[B-K]\d{3}\d{3}";
+        private const string rule3 = @"[A-V]\d{2}[B-K]\d{3}\d{3}(?!\d)";
 
         //4、五十万分之一国家基本比例尺地图分幅
         //(NA01,NA/SA01,SA) (1-60, 0-6) 行列号(1-60) 比例尺(C) 主体行（1-4） （1-12）（10000行列）
@@ -747,8 +747,8 @@ namespace DRAMELIO.Check.MapNameRef
                 mapNameParam.B = Convert.ToInt32(mapName.Substring(2, 2));
                 mapNameParam.Scale = MapScale(mapName.Substring(4, 1));
                 mapNameParam.C = Convert.ToInt32(mapName.Substring(5, 4));
-                // The D field here takes only 3 digits, although rule2 matches 4.
-                mapNameParam.D = Convert.ToInt32(mapName.Substring(9, 3));
+                // The D field here takes 4 digits, as rule2 matches.
+                mapNameParam.D = Convert.ToInt32(mapName.Substring(9, 4));
             }
             else if (new Regex(rule3).IsMatch(mapName))
             {
