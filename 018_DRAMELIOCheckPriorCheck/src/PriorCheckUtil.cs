@@ -144,7 +144,7 @@ namespace DRAMELIO.Check.PriorCheck
             out CheckRecordCollection checkRecordCollection)
         {
             IWorkspaceFactory workspaceFactory = WorkspaceFactoryUtil.CreateFromPath(checkDataSource.FullPath);
-            IWorkspace workspace = workspaceFactory.CreateWorkspace(checkDataSource.FullPath);
+            IWorkspace workspace = workspaceFactory.OpenWorkspace(checkDataSource.FullPath);
             checkRecordCollection = new CheckRecordCollection();
             foreach (GeoObjectValue.DatasetObjectValue objValue in geoObjectValue.DatasetObjects)
             {
