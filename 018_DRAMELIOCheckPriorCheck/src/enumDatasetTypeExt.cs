@@ -6,10 +6,10 @@ namespace DRAMELIO.Check.PriorCheck
     {
         public static esriDatasetType ToEsriDatasetType(this enumDatasetType datasetType)
         {
-            // Maps to a feature class only when datasetType carries all three of the point, line
-            // and polygon bits. A value holding a single geometry flag is compared against the
+            // Maps to a feature class when datasetType carries any of the point, line
+            // and polygon bits. Any other value is compared against the
             // exact TABLE and RASTER values, and otherwise falls through to esriDTAny.
-            if ((datasetType | (enumDatasetType.FEATURECLASSPOINT | enumDatasetType.FEATURECLASSLINE | enumDatasetType.FEATURECLASSPOLYGON)) == datasetType)
+            if ((datasetType & (enumDatasetType.FEATURECLASSPOINT | enumDatasetType.FEATURECLASSLINE | enumDatasetType.FEATURECLASSPOLYGON)) != 0)
                 return esriDatasetType.esriDTFeatureClass;
             else if (datasetType == enumDatasetType.TABLE)
                 return esriDatasetType.esriDTTable;
