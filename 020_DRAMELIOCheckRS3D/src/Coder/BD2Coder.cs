@@ -166,11 +166,13 @@ namespace DRAMELIO.Check.RS3D.Coder
             // even level 0 is too small.
             int level = Level(xsize, ysize);
 
-            // The corners are compared one level coarser than the fitted level.
-            string code1 = Coding(xMax, yMax, level - 1);
-            string code2 = Coding(xMax, yMin, level - 1);
-            string code3 = Coding(xMin, yMin, level - 1);
-            string code4 = Coding(xMin, yMax, level - 1);
+            // The corners are compared one level coarser than the fitted level, but no coarser
+            // than the root alone.
+            int coarseLevel = Math.Max(level - 1, -1);
+            string code1 = Coding(xMax, yMax, coarseLevel);
+            string code2 = Coding(xMax, yMin, coarseLevel);
+            string code3 = Coding(xMin, yMin, coarseLevel);
+            string code4 = Coding(xMin, yMax, coarseLevel);
 
             // If the corners land in different cells, the centre point is coded at the fitted
             // level instead.
