@@ -388,13 +388,16 @@ namespace DRAMELIO.Check.SpatialRef
             // A template name holding a %CM% or %ZN% placeholder means the central meridian varies
             // per sheet, so it is parsed from the data; otherwise the template's own value is
             // used.
-            double CM = (templateDataPCS.Name.Contains("%CM%") || templateDataPCS.Name.Contains("%ZN%")) ? ParseCentralMeridian(checkDataSource, templateDataPCS) : templateDataPCS.get_CentralMeridian(true);
+            double CM = templateDataPCS.get_CentralMeridian(true);
 
-            // A parse failure is thrown here lazily in the call above, so that call must sit
-            // inside this try if warnings rather than crashes are wanted; as it stands, only the
-            // name, projection and meridian checks are skipped by the catch.
+            // A parse failure is caught below and recorded as a warning; only the name,
+            // projection and meridian checks are skipped by the catch.
             try
             {
+                if (templateDataPCS.Name.Contains("%CM%") || templateDataPCS.Name.Contains("%ZN%"))
+                {
+                    CM = ParseCentralMeridian(checkDataSource, templateDataPCS);
+                }
                 double centralMeridian = checkDataPCS.get_CentralMeridian(true);
                 //如果配置模板的空间参考包含命名信息，且检查数据集提取的命名信息不为空，则提取检查数据集的命名信息，替换掉配置模板的命名信息，专门用于比较检查
                 //如果配置模板的空间参考不包含命名信息，或者检查数据集提取到的命名信息为空，则会对默认存在的命名信息不进行校正，直接用于检查匹配
