@@ -125,9 +125,8 @@ namespace DRAMELIO.Check.TestLib
         /// <returns>转得的字符串</returns>
         public string ConvertToString(GeoObjectValue obj, ITypeDescriptorContext context)
         {
-            // A null value or one with no datasets always gives an empty string, even in the
-            // non-UI form, so the defined name and path are not written.
-            if (obj == null||obj.DatasetObjCount<1) return "";
+            // A null value always gives an empty string.
+            if (obj == null) return "";
             // A property descriptor whose text is "UI" gets a short display form, name or
             // name:where. Any other context gets the full round-trip form.
             if (context!=null&&context.PropertyDescriptor.ToString().Equals("UI"))
