@@ -106,9 +106,10 @@ namespace DRAMELIO.Check.ValueOrLocationContrast
 
                     //空间关系判断
                     IRelationalOperator relationalOp = pChkFeature.Shape as IRelationalOperator;
-                    // Disjoint pairs cannot match and are skipped before the more costly location
-                    // test runs.
-                    if (relationalOp.Disjoint(pStdFeature.Shape)) continue;
+                    // Disjoint pairs without a point shape are skipped before the more costly
+                    // location test runs.
+                    if (pChkFeature.Shape.GeometryType != esriGeometryType.esriGeometryPoint && pStdFeature.Shape.GeometryType != esriGeometryType.esriGeometryPoint
+                        && relationalOp.Disjoint(pStdFeature.Shape)) continue;
                     try
                     {
                         // A pair matches only if the test passes in both directions: check against
