@@ -145,9 +145,11 @@ namespace DRAMELIO.Check.VectorEdgeMatch
                 if (double.TryParse(elev, out elevDouble))  //过滤0值等高线
                     if (elevDouble > 0)
                     {
-                        // Exact floating-point remainder, so with an interval of 2.5 a value of
+                        // Quotient compared with its nearest whole number within a small tolerance,
+                        // so with an interval of 2.5 a value of
                         // 7.5 is kept and 8 is removed.
-                        if (!(elevDouble % neighborInterval == 0))
+                        double ratio = elevDouble / neighborInterval;
+                        if (Math.Abs(ratio - Math.Round(ratio)) > 1e-6)
                         {
                             removeResult.Add(mcf);
                         }
