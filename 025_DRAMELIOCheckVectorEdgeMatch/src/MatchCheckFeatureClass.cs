@@ -106,7 +106,7 @@ namespace DRAMELIO.Check.VectorEdgeMatch
             double distanceAlongCurve = 0;
             double distanceFromCurve = 0;
             bool bRightSideIn111 = false;
-            IPoint pNeighbourPoint = null;
+            IPoint pNeighbourPoint = new PointClass();
 
             // The right-side flag is relative to the edge's digitised direction, so reversing the
             // edge swaps Left and Right.
