@@ -123,14 +123,14 @@ namespace DRAMELIO.Check.VectorEdgeMatch
                     // marks the ones whose TouchBoundary is false.
                     foreach (MatchCheckPoint point in geometry.UnMatchedPoints)
                     {
-                        CheckRecord record = CheckRecord.Create(CurrentCheckDataSource, currentRule, enumRecordType.属性不符, enumFaultType.错误, string.Format("{0},成果数据{1}要素{2}位置不接边{3}", MatchDataTag, (checkFeatureClass as IDataset).Name, geometry.Feature.OID, point.TouchBoundary ? "" : "(未到接边线)"), 1, point.Point);
+                        CheckRecord record = CheckRecord.Create(CurrentCheckDataSource, currentRule, enumRecordType.地理位置不符, enumFaultType.错误, string.Format("{0},成果数据{1}要素{2}位置不接边{3}", MatchDataTag, (checkFeatureClass as IDataset).Name, geometry.Feature.OID, point.TouchBoundary ? "" : "(未到接边线)"), 1, point.Point);
                         records.Add(record);
                     }
 
                     // Edge points that no point of the neighbour came within tolerance of.
                     foreach (MatchCheckPoint point in geometry.CheckPointCollection.Where(r => r.Matched == false))
                     {
-                        CheckRecord record = CheckRecord.Create(CurrentCheckDataSource, currentRule, enumRecordType.属性不符, enumFaultType.错误, string.Format("{0},成果数据{1}要素{2}位置不接边", MatchDataTag, (checkFeatureClass as IDataset).Name, geometry.Feature.OID), 1, point.Point);
+                        CheckRecord record = CheckRecord.Create(CurrentCheckDataSource, currentRule, enumRecordType.地理位置不符, enumFaultType.错误, string.Format("{0},成果数据{1}要素{2}位置不接边", MatchDataTag, (checkFeatureClass as IDataset).Name, geometry.Feature.OID), 1, point.Point);
                         records.Add(record);
                     }
                 }
@@ -144,13 +144,13 @@ namespace DRAMELIO.Check.VectorEdgeMatch
 
                 foreach (MatchCheckPoint point in geometry.UnMatchedPoints)
                 {
-                    CheckRecord record = CheckRecord.Create(CurrentCheckDataSource, currentRule, enumRecordType.属性不符, enumFaultType.错误, string.Format("{0},接边数据{1}要素{2}位置不接边{3}", MatchDataTag, (checkFeatureClass as IDataset).Name, geometry.Feature.OID, point.TouchBoundary ? "" : "(未到接边线)"), 1, point.Point);
+                    CheckRecord record = CheckRecord.Create(CurrentCheckDataSource, currentRule, enumRecordType.地理位置不符, enumFaultType.错误, string.Format("{0},接边数据{1}要素{2}位置不接边{3}", MatchDataTag, (checkFeatureClass as IDataset).Name, geometry.Feature.OID, point.TouchBoundary ? "" : "(未到接边线)"), 1, point.Point);
                     records.Add(record);
                 }
 
                 foreach (MatchCheckPoint point in geometry.CheckPointCollection.Where(r => r.Matched == false))
                 {
-                    CheckRecord record = CheckRecord.Create(CurrentCheckDataSource, currentRule, enumRecordType.属性不符, enumFaultType.错误, string.Format("{0},接边数据{1}要素{2}位置不接边", MatchDataTag, (checkFeatureClass as IDataset).Name, geometry.Feature.OID), 1, point.Point);
+                    CheckRecord record = CheckRecord.Create(CurrentCheckDataSource, currentRule, enumRecordType.地理位置不符, enumFaultType.错误, string.Format("{0},接边数据{1}要素{2}位置不接边", MatchDataTag, (checkFeatureClass as IDataset).Name, geometry.Feature.OID), 1, point.Point);
                     records.Add(record);
                 }
             }
