@@ -144,7 +144,7 @@ namespace DRAMELIO.Common.FindFieldsIllegalValue
                 }
                 //写入数据
                 CheckRecordWriter.Write(RecordCollection);
-                recordCollection.Clear();
+                RecordCollection.Clear();
             }
         }
         protected virtual CheckRecordCollection CheckTextIllFieldValue(ICheckDataSource checkDataSource, ICheckDataSourceCollection checkDataCollection, ICheckRule checkRule)
@@ -184,9 +184,9 @@ namespace DRAMELIO.Common.FindFieldsIllegalValue
                 ProgressValue = 100;
                 //记录检查日志
                 Log(enumOperatorState.Success, enumMessageType.Normal, "字段非法值检查完成", ProgressValue);
-                // The distinct records are added back to the same collection they were taken from.
+                // The distinct records replace the contents of the collection they were taken from.
                 var checkArear = recordCollection.Distinct().ToList();
-
+                recordCollection.Clear();
                 recordCollection.Add(checkArear);
                 return recordCollection;
             }
@@ -336,7 +336,7 @@ namespace DRAMELIO.Common.FindFieldsIllegalValue
                 //记录检查日志
                 Log(enumOperatorState.Success, enumMessageType.Normal, "字段非法值检查完成", ProgressValue);
                 var checkArear = recordCollection.Distinct().ToList();
-
+                recordCollection.Clear();
                 recordCollection.Add(checkArear);
                 return recordCollection;
             }
