@@ -258,9 +258,10 @@ namespace DRAMELIO.Common.SpatialReference
             // When the template name carries a %CM% or %ZN% placeholder, the expected central
             // meridian comes from the data itself (its name or an external tool) rather than from
             // the template. Otherwise the template's own central meridian is the expected value.
-            double cenMer = (templateDataPCS.Name.Contains("%CM%") || templateDataPCS.Name.Contains("%ZN%")) ? ParseCentralMeridian(checkDataSource, templateDataPCS) : templateDataPCS.CentralMeridian[true];
+            double cenMer = templateDataPCS.CentralMeridian[true];
             try
             {
+                if (templateDataPCS.Name.Contains("%CM%") || templateDataPCS.Name.Contains("%ZN%")) cenMer = ParseCentralMeridian(checkDataSource, templateDataPCS);
                 double checkDataCRSCenMer = checkDataPCS.CentralMeridian[true];
                 //投影坐标系名称
                 //检查数据名称
@@ -816,6 +817,7 @@ namespace DRAMELIO.Common.SpatialReference
                             // dataset in the reference database.
                             datasetTemplateSRS = (templateDatasetName as IGeoDataset).SpatialReference;
                         }
+                        mCurrentDatasetIsRasterDataset = dataset is IRasterDataset;
                         ISpatialReference checkDataSRS = (dataset as IGeoDataset).SpatialReference;
                         //202365 判断若检查数据为栅格且空间参考为未定义，则读取当前栅格路径下的相同名字的点文件
                         if (checkDataSRS is IUnknownCoordinateSystem && dataset.Workspace is IRasterWorkspace)
