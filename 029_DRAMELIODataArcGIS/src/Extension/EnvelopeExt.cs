@@ -26,8 +26,9 @@ namespace DRAMELIO.Data.ArcGIS.Extension
                 //把Envelope转换成Polygon
                 segments.SetRectangle(envelope);
                 // The spatial reference is cloned so the polygon does not share it with the
-                // envelope; a null reference makes the cast fail and throw.
-                p.SpatialReference = ((envelope.SpatialReference as IClone).Clone()) as ISpatialReference;
+                // envelope; a null reference is left unset on the polygon.
+                if (envelope.SpatialReference != null)
+                    p.SpatialReference = ((envelope.SpatialReference as IClone).Clone()) as ISpatialReference;
                 // Close and simplify run after the spatial reference is set so simplify uses its
                 // tolerance.
                 p.Close();
