@@ -33,7 +33,8 @@ namespace DRAMELIO.Data.ArcGIS.Extension
                 }
                 // The spatial reference is cloned so the polygon does not share the same object
                 // with the source line.
-                poPolygon.SpatialReference = (polyline.SpatialReference as ESRI.ArcGIS.esriSystem.IClone).Clone() as ISpatialReference;
+                if (polyline.SpatialReference != null)
+                    poPolygon.SpatialReference = (polyline.SpatialReference as ESRI.ArcGIS.esriSystem.IClone).Clone() as ISpatialReference;
                 poPolygon.Close();
                 // Closing before simplifying makes the ring end where it started; simplifying
                 // keeps each segment's from/to direction while fixing ring orientation and
