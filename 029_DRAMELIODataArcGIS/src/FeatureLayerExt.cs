@@ -141,9 +141,11 @@ namespace DRAMELIO.Data.ArcGIS
                     //选取所有
                     layerFeatureSeletion.SelectFeatures(null, esriSelectionResultEnum.esriSelectionResultNew, false);
                 }
-                // The result starts as the layer's current selection set and each batch is unioned
-                // into it.
-                ISelectionSet resultSelectionSet = layerFeatureSeletion.SelectionSet;
+                // The batches are taken from this starting selection (the caller's, or all features).
+                ISelectionSet baseSelectionSet = layerFeatureSeletion.SelectionSet;
+                // The result starts as an empty selection set on the queried layer's feature class
+                // and each batch is unioned into it.
+                ISelectionSet resultSelectionSet = fromFeatureLayer.FeatureClass.Select(null, esriSelectionType.esriSelectionTypeIDSet, esriSelectionOption.esriSelectionOptionEmpty, (fromFeatureLayer.FeatureClass as IDataset).Workspace);
                 // Polygons are batched at 1000 per query once there are more than 1000 of them;
                 // polylines at 20000 once there are more than 20000.
                 if (byFeatureLayer.FeatureClass.ShapeType == esriGeometryType.esriGeometryPolygon && featureCount > 1000)
@@ -158,19 +160,26 @@ namespace DRAMELIO.Data.ArcGIS
                 }
                 if (LoadOnce)
                 {
-                    // Batches step through OID ranges from 0 up to the feature count, so with 2500
-                    // polygons the ranges are [0,1000), [1000,2000), [2000,3000). OIDs above the
-                    // count are never covered by a range.
-                    for (int i = 0; i < byFeatureLayer.FeatureClass.FeatureCount(null); i = i + eachLoadCount)
+                    // Batches step through OID ranges from 0 up to the highest OID, so with a
+                    // highest OID of 2500 the ranges are [0,1000), [1000,2000), [2000,3000).
+                    IQueryFilter oidFilter = new QueryFilterClass();
+                    oidFilter.SubFields = byFeatureLayer.FeatureClass.OIDFieldName;
+                    ICursor oidCursor = byFeatureLayer.FeatureClass.Search(oidFilter, false) as ICursor;
+                    IDataStatistics dataStatistics = new DataStatisticsClass();
+                    dataStatistics.Field = byFeatureLayer.FeatureClass.OIDFieldName;
+                    dataStatistics.Cursor = oidCursor;
+                    int maxOID = Convert.ToInt32(dataStatistics.Statistics.Maximum);
+                    ComReleaser.ReleaseCOMObject(oidCursor);
+                    for (int i = 0; i <= maxOID; i = i + eachLoadCount)
                     {
                         IQueryFilter queryFilter = new QueryFilterClass();
                         // Quoting is not applied; the OID field name and numbers are joined
                         // directly into the where clause.
                         queryFilter.WhereClause = byFeatureLayer.FeatureClass.OIDFieldName + " >= " + i.ToString() + " AND " + byFeatureLayer.FeatureClass.OIDFieldName + " < " + (i + eachLoadCount).ToString();
-                        // Subtract removes the batch's OID range from the layer selection before
-                        // the query runs against what remains selected.
-                        layerFeatureSeletion.SelectFeatures(queryFilter, esriSelectionResultEnum.esriSelectionResultSubtract, false);
-                        ISelectionSet eachSelectionSet = QueryToSelectionSet(byFeatureLayer, fromFeatureLayer, selectionMethod, bufferDistance, useSelectedFeatures);
+                        // Only the batch's OID range of the starting selection is selected before
+                        // the query runs against what is selected.
+                        layerFeatureSeletion.SelectionSet = baseSelectionSet.Select(queryFilter, esriSelectionType.esriSelectionTypeIDSet, esriSelectionOption.esriSelectionOptionNormal, null);
+                        ISelectionSet eachSelectionSet = QueryToSelectionSet(byFeatureLayer, fromFeatureLayer, selectionMethod, bufferDistance, true);
                         // Combine returns the union through the out parameter, replacing
                         // resultSelectionSet on each pass.
                         resultSelectionSet.Combine(eachSelectionSet, esriSetOperation.esriSetUnion, out resultSelectionSet);
@@ -346,8 +355,16 @@ namespace DRAMELIO.Data.ArcGIS
                 bool inputOnlySel = false;
                 if ((inputFeatureLayer as IFeatureSelection).SelectionSet.Count > 0) inputOnlySel = true; 
 
-                // For dissolveField "CODE" the summary string is "Dissolve.Shape,Average.CODE".
-                var dissolveResultClass = basicGeoprocessor.Dissolve(inputFeatureLayer as ITable, inputOnlySel, dissolveField, "Dissolve.Shape,Average." + dissolveField, datasetName);
+                // Without summaryFields, for dissolveField "CODE" the summary string is
+                // "Dissolve.Shape,Average.CODE", or "Dissolve.Shape" alone for a text field, which
+                // cannot be averaged.
+                string summary = summaryFields;
+                if (String.IsNullOrEmpty(summary))
+                {
+                    IField dissolveFieldObj = inputFeatureLayer.FeatureClass.Fields.get_Field(inputFeatureLayer.FeatureClass.FindField(dissolveField));
+                    summary = "Dissolve.Shape" + (dissolveFieldObj.Type == esriFieldType.esriFieldTypeString ? "" : ",Average." + dissolveField);
+                }
+                var dissolveResultClass = basicGeoprocessor.Dissolve(inputFeatureLayer as ITable, inputOnlySel, dissolveField, summary, datasetName);
                 if (basicGeoprocessor != null) ComReleaser.ReleaseCOMObject(basicGeoprocessor);
                 if (workspaceName != null) ComReleaser.ReleaseCOMObject(workspaceName);
                 if (featureClassName != null) ComReleaser.ReleaseCOMObject(featureClassName);
