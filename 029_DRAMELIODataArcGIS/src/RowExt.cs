@@ -70,15 +70,14 @@ namespace DRAMELIO.Data.ArcGIS
                     return typeof(System.String);
 
                 case ESRI.ArcGIS.Geodatabase.esriFieldType.esriFieldTypeGeometry:
-                    // Type.GetType with a name that has no assembly searches only the calling
-                    // assembly and mscorlib, so these interop type lookups may return null.
-                    return System.Type.GetType("ESRI.ArcGIS.Geometry.IGeometry");
+                    // These interop interface types are resolved at compile time.
+                    return typeof(ESRI.ArcGIS.Geometry.IGeometry);
 
                 case ESRI.ArcGIS.Geodatabase.esriFieldType.esriFieldTypeBlob:
-                    return System.Type.GetType("ESRI.ArcGIS.esriSystem.IMemoryBlobStream");
+                    return typeof(ESRI.ArcGIS.esriSystem.IMemoryBlobStream);
 
                 case ESRI.ArcGIS.Geodatabase.esriFieldType.esriFieldTypeRaster:
-                    return System.Type.GetType("ESRI.ArcGIS.Geodatabase.IRasterValue");
+                    return typeof(ESRI.ArcGIS.Geodatabase.IRasterValue);
 
                 // XML fields, and any type not listed above, return null, so callers must handle a
                 // null Type.

@@ -25,6 +25,7 @@ namespace ESRI.ArcGIS.Geodatabase
         IPixelBlock CreatePixelBlock(IPnt size);
         void Read(IPnt tlc, IPixelBlock block);
     }
+    public interface IRasterValue { }
     public interface IRasterProps { int Width { get; } int Height { get; } ESRI.ArcGIS.Geometry.IPoint MeanCellSize(); }
     public interface IRasterBandCollection { int Count { get; } }
     public interface IAttributeRule { }
