@@ -263,6 +263,7 @@ namespace DRAMELIO.Data.ArcGIS
                 IGeometryDef geoDef = field.GeometryDef;
                 IGeometryDefEdit geoDefEdit = geoDef as IGeometryDefEdit;
 
+                bool noSpatialReference = spatialReference == null;
                 if (spatialReference == null)
                 {
                     //创建数据集时，如果采用的空间参考并非非常重要，可以不指定，如只是用于工作空间集中管理的数据集，可以不指定空间参考
@@ -318,12 +319,13 @@ namespace DRAMELIO.Data.ArcGIS
                         ISpatialReference featureDatasetSpatialRef = (featureDataset as IGeoDataset).SpatialReference;
                         IClone cloneIDatasetSpatialRef = featureDatasetSpatialRef as IClone;
                         IClone cloneSpatialReference = spatialReference as IClone;
-                        // An existing dataset must have an equal spatial reference; a mismatch is
-                        // refused because a feature class inside a dataset shares its reference.
-                        if (cloneIDatasetSpatialRef.IsEqual(cloneSpatialReference))
+                        // An existing dataset must have an equal spatial reference unless none was
+                        // given; a mismatch is refused because a feature class inside a dataset shares its reference.
+                        if (noSpatialReference || cloneIDatasetSpatialRef.IsEqual(cloneSpatialReference))
                         {
                             try
                             {
+                                if (noSpatialReference) geoDefEdit.SpatialReference_2 = featureDatasetSpatialRef;
                                 return featureDataset.CreateFeatureClass(featureClassName, fields, ocDesc.InstanceCLSID, ocDesc.ClassExtensionCLSID, esriFeatureType.esriFTSimple, shapefieldName, "");
                             }
                             catch (COMException ex)
