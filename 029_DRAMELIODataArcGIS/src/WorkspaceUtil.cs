@@ -17,9 +17,9 @@ namespace DRAMELIO.Data.ArcGIS
         /// <returns>查询是用的通配符</returns>
         public static string GetQueryWildcard(string workspaceFullName)
         {
-            // A path without an extension yields an empty string and Substring(1) throws.
+            // A path without an extension yields an empty string, so Substring is skipped for it.
             string extension = System.IO.Path.GetExtension(workspaceFullName);
-            string format = extension.Substring(1);
+            string format = string.IsNullOrEmpty(extension) ? "" : extension.Substring(1);
             enumDataSourceFormat f;
             if (Enum.TryParse<enumDataSourceFormat>(format.ToUpper(), out f))
             {
