@@ -58,18 +58,18 @@ namespace DRAMELIO.Data.Office
                 IRow _headerRow = _ws.GetRow(0);
                 if (firstRowIsHeader)
                 {
-                    // The loop runs from FirstCellNum up to the count of physical cells, so a
-                    // header row with gaps or a nonzero first cell covers fewer columns than the
-                    // row spans.
-                    for (int j = _headerRow.FirstCellNum; j < _headerRow.Cells.Count; ++j)
+                    // The loop runs from FirstCellNum up to LastCellNum (one past the last cell),
+                    // so a header row with gaps or a nonzero first cell covers every column it
+                    // spans.
+                    for (int j = _headerRow.FirstCellNum; j < _headerRow.LastCellNum; ++j)
                     {
-                        DataColumn column = new DataColumn(_headerRow.GetCell(j).StringCellValue);
+                        DataColumn column = new DataColumn(_headerRow.GetCell(j) == null ? string.Empty : _headerRow.GetCell(j).StringCellValue);
                         _DT.Columns.Add(column);
                     }
                 }
                 else
                 {
-                    for (int j = _headerRow.FirstCellNum; j < _headerRow.Cells.Count; ++j)
+                    for (int j = _headerRow.FirstCellNum; j < _headerRow.LastCellNum; ++j)
                     {
                         DataColumn column = new DataColumn(string.Format("Column{0}", j));
                         _DT.Columns.Add(column);
@@ -87,13 +87,13 @@ namespace DRAMELIO.Data.Office
                     IRow row = _ws.GetRow(i);
                     if (row == null) continue;
 
-                    for (int j = 0; j < _headerRow.Cells.Count; ++j)
+                    for (int j = _headerRow.FirstCellNum; j < _headerRow.LastCellNum; ++j)
                     {
                         ICell cell = row.GetCell(j);
-                        dataRow[j] = GetCellValue(cell);
+                        dataRow[j - _headerRow.FirstCellNum] = GetCellValue(cell);
                         // A row is kept only if at least one cell converts to non-empty text, so
                         // whitespace counts as content but blanks do not.
-                        if (dataRow[j].ToString() != "")
+                        if (dataRow[j - _headerRow.FirstCellNum].ToString() != "")
                         {
                             _isNotEmpty = true;
                         }
@@ -142,7 +142,7 @@ namespace DRAMELIO.Data.Office
                 case CellType.Formula:
                     try
                     {
-                        HSSFFormulaEvaluator e = new HSSFFormulaEvaluator(cell.Sheet.Workbook);
+                        IFormulaEvaluator e = cell.Sheet.Workbook.GetCreationHelper().CreateFormulaEvaluator();
                         // EvaluateInCell replaces the formula with its cached result type, so the
                         // cell no longer holds a formula afterwards.
                         e.EvaluateInCell(cell);
@@ -150,7 +150,7 @@ namespace DRAMELIO.Data.Office
                     }
                     catch
                     {
-                        return cell.NumericCellValue.ToString();
+                        return cell.ToString();
                     }
                 case CellType.Boolean:
                     return cell.BooleanCellValue.ToString();
