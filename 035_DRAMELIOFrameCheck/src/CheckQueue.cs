@@ -35,9 +35,12 @@ namespace DRAMELIO.Frame.Check
                 CheckRules = checkRules,
                 AllCheckObject = AllCheckObject
             };
-            // Enqueue runs without ObjLock while GetRow takes it, so adding is not serialized
+            // Enqueue runs under ObjLock, as GetRow does, so adding is serialized
             // against removing.
-            Queue.Enqueue(checkInfo);
+            lock (ObjLock)
+            {
+                Queue.Enqueue(checkInfo);
+            }
         }
 
         /// <summary>
