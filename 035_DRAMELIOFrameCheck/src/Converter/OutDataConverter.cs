@@ -154,7 +154,7 @@ namespace DRAMELIO.Frame.Check.Converter
                         }
 
                         //如果相对路径与当前路径不同，再查找一次
-                        if (rootFolder != curDataFolder)
+                        if (rootFolder != curDataFolder && !string.IsNullOrEmpty(curDataFolder))
                         {
                             //从当前打开的gdb数据库中搜索
                             files = this.GetOutFiles(dataMaps, curDataFolder, formatList);
