@@ -125,9 +125,9 @@ namespace DRAMELIO.Frame.Check.Tool
                     }
                     catch
                     {
-                        // checkResult is still null when CreateCheckResult itself threw, so a null
-                        // entry can reach the retry list.
-                        checkResults.Add(checkResult);
+                        // checkResult is still null when CreateCheckResult itself threw, so only
+                        // results that were created reach the retry list.
+                        if (checkResult != null) checkResults.Add(checkResult);
                     }
                 }
                 resultManager.Db.Ado.CommitTran();
