@@ -184,9 +184,9 @@ namespace DRAMELIO.Frame.Config
             content = content ?? "";
             // Dots are stripped from both sides, so a Format of ".gdb" or "gdb" both match a path
             // ending in ".gdb". A null Format becomes "", so it only matches paths that have no
-            // extension at all. Because of that, plain values and folders without an extension
-            // pass this step, while "a.txt" against Format "txt" also passes.
-            if (!Path.GetExtension(content).Replace(".", "").Equals((checkDictionary.Format ?? "").Replace(".", "")))
+            // extension at all. Only file parameters are checked here, so plain values and folders
+            // skip this step, while "a.txt" against Format "txt" passes.
+            if (checkDictionary.Category == EnumGlobalParamCategory.文件参数.DisplayName() && !Path.GetExtension(content).Replace(".", "").Equals((checkDictionary.Format ?? "").Replace(".", "")))
             {
                 return -2;
             }
