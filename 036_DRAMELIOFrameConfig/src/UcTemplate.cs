@@ -48,7 +48,7 @@ namespace DRAMELIO.Frame.Config
             winExplorerView1.CustomDrawItem += WinExplorerView1_CustomDrawItem;
             // This runs after InitializeComponent, so it overrides the designer setting for the
             // Name column.
-            winExplorerView1.Columns["Name"].OptionsColumn.AllowEdit = false;
+            winExplorerView1.Columns["Name"].OptionsColumn.AllowEdit = true;
         }
 
         private void ToolTipController1_GetActiveObjectInfo(object sender, DevExpress.Utils.ToolTipControllerGetActiveObjectInfoEventArgs e)
@@ -262,7 +262,7 @@ namespace DRAMELIO.Frame.Config
                         if (!File.Exists(file) && !file.EndsWith(".gdb")) continue;
                         string fileName = System.IO.Path.GetFileNameWithoutExtension(file);
                         //模板已存在
-                        var exit = templates.Find(s => s.Name.Equals(fileName, StringComparison.CurrentCultureIgnoreCase));
+                        var exit = templates.Find(s => string.Equals(s.Content, Path.GetFileName(file), StringComparison.CurrentCultureIgnoreCase));
                         if (exit != null)
                         {
                             //提示是否需要替换模板
@@ -425,14 +425,18 @@ namespace DRAMELIO.Frame.Config
                     if (frmDataSource.ShowDialog() != DialogResult.OK) return;
                     if (frmDataSource.FileNames != null && frmDataSource.FileNames.Count > 0)
                     {
-                        // The old file is deleted before the new one is inserted. When the
+                        // The old file is deleted after the new one is inserted. When the
                         // replacement has a different extension, Content changes and no file under
                         // the old name is left behind.
                         string templatePath = AppInfo.TemplateDir + @"\" + checkDictionary.Content;
-                        templatePath.Delete();
+                        string oldContent = checkDictionary.Content;
                         // Only the first picked file is used. The record keeps its Id and Name but
                         // takes the new file's Format and Content.
                         InsertTemplate(checkDictionary, frmDataSource.FileNames[0]);
+                        if (!string.Equals(oldContent, checkDictionary.Content, StringComparison.OrdinalIgnoreCase))
+                        {
+                            templatePath.Delete();
+                        }
                     }
                 }
                 // This runs even when the dialog picked nothing, so the grid is rebuilt in every
