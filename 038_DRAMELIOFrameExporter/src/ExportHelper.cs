@@ -53,6 +53,7 @@ namespace DRAMELIO.Frame.Exporter
                 }
                 catch (Exception ex)
                 {
+                    currentManager.Db.Ado.RollbackTran();
                     throw ex;
                 }
             }
