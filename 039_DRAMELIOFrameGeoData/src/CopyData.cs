@@ -339,7 +339,8 @@ namespace DRAMELIO.Frame.GeoData
             }
 
             // When the name's extension marks a workspace type, it is cut at the first dot, so
-            // "a.b.tif" becomes "a". The save-as step below then sees no extension and uses GRID.
+            // "a.b.tif" becomes "a". The save-as step below picks its format from the original name.
+            var originalName = rename;
             if (rename.Contains("."))
             {
                 var info2 = new DataPathInfo(System.IO.Path.Combine(toWorkspace.PathName, rename));
@@ -380,11 +381,11 @@ namespace DRAMELIO.Frame.GeoData
                 // GRID is the default format; only a .tif or .img ending picks TIFF or IMG.
                 var format = "GRID";
 
-                if (rename.ToLower().EndsWith(".tif"))
+                if (originalName.ToLower().EndsWith(".tif"))
                 {
                     format = "TIFF";
                 }
-                else if (rename.ToLower().EndsWith(".img"))
+                else if (originalName.ToLower().EndsWith(".img"))
                 {
                     format = "IMG";
                 }
@@ -395,7 +396,7 @@ namespace DRAMELIO.Frame.GeoData
 
                     try
                     {
-                        toDataset = saveAs.SaveAs(rename, toWorkspace, format);
+                        toDataset = saveAs.SaveAs(format == "GRID" ? rename : originalName, toWorkspace, format);
                     }
                     catch
                     {
