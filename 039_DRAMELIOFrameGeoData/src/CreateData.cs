@@ -18,9 +18,9 @@ namespace DRAMELIO.Frame.GeoData
         /// <returns>ESRI.ArcGIS.ESRI.ArcGIS.Geodatabase.IWorkspace</returns>
         public static IWorkspace CreateGeoDb(string filePath)
         {
-            // An existing file is opened, not recreated, so calling this again is harmless. A file
-            // geodatabase folder fails File.Exists and goes on to Create.
-            if (System.IO.File.Exists(filePath))
+            // An existing file or file geodatabase folder is opened, not recreated, so calling
+            // this again is harmless.
+            if (System.IO.File.Exists(filePath) || System.IO.Directory.Exists(filePath))
             {
                 return OpenData.OpenWorkspace(filePath, false);
             }
@@ -113,6 +113,12 @@ namespace DRAMELIO.Frame.GeoData
 
             for (int i = 0; i < fields.FieldCount; i++)
             {
+                // The caller's own OID and shape fields, e.g. the one CreateField adds, would
+                // duplicate the required ones, so they are left out.
+                if (fields.get_Field(i).Type == esriFieldType.esriFieldTypeOID || fields.get_Field(i).Type == esriFieldType.esriFieldTypeGeometry)
+                {
+                    continue;
+                }
                 fieldsEdit.AddField(fields.get_Field(i));
             }
 
@@ -137,10 +143,9 @@ namespace DRAMELIO.Frame.GeoData
             fieldChecker.ValidateWorkspace = (IWorkspace)featureWorkspace;
             IEnumFieldError enumFieldError;
             IFields fields2;
-            // The original fields are checked, not requiredFields, so the edited geometry
-            // definition and the required OID/shape are not in fields2 unless the caller's fields
-            // hold them.
-            fieldChecker.Validate(fields, out enumFieldError, out fields2);
+            // requiredFields is checked, so the edited geometry definition and the required
+            // OID/shape are carried into fields2.
+            fieldChecker.Validate(requiredFields, out enumFieldError, out fields2);
 
             if (enumFieldError != null)
             {
