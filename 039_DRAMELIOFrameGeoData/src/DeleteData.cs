@@ -1,6 +1,7 @@
 using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.Geodatabase;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -250,8 +251,8 @@ namespace DRAMELIO.Frame.GeoData
             StringBuilder strBuilder = new StringBuilder(fieldName + " in (");
             foreach (double value in inValues)
             {
-                // Values are truncated toward zero before matching: 3.7 and -3.7 become 3 and -3.
-                int newValue = (int)value;
+                // Values are written in full with invariant formatting, so 3.7 stays 3.7.
+                string newValue = value.ToString("R", CultureInfo.InvariantCulture);
                 strBuilder.AppendFormat("{0},", newValue);
             }
             strBuilder[strBuilder.Length - 1] = ')';
