@@ -291,6 +291,8 @@ namespace DRAMELIO.Frame.GeoData
             // only after every row has been written.
             workspaceEdit.StartEditing(true);
             workspaceEdit.StartEditOperation();
+            try
+            {
             foreach (DataRow dataRow in exportData.Rows)
             {
                 // Progress is reported before each row with a running count. For example,
@@ -322,6 +324,20 @@ namespace DRAMELIO.Frame.GeoData
                 {
                     InsertITable(errorTable, dataRow);
                 }
+            }
+
+            }
+            catch
+            {
+                workspaceEdit.AbortEditOperation();
+                workspaceEdit.StopEditing(false);
+                ComReleaser.ReleaseCOMObject(featureClassPoint);
+                ComReleaser.ReleaseCOMObject(featureClassPolygon);
+                ComReleaser.ReleaseCOMObject(featureClassPolyline);
+                ComReleaser.ReleaseCOMObject(errorTable);
+                ComReleaser.ReleaseCOMObject(workspaceEdit);
+                ComReleaser.ReleaseCOMObject(workspace);
+                throw;
             }
 
             workspaceEdit.StopEditOperation();
@@ -638,9 +654,9 @@ namespace DRAMELIO.Frame.GeoData
             ISchemaLock schemaLock = (ISchemaLock)featureClass;
             try
             {
-                // The shared lock is held only during the load. The finally block then switches it
-                // to exclusive whether the load succeeded or failed.
-                schemaLock.ChangeSchemaLock(esriSchemaLock.esriSharedSchemaLock);
+                // The exclusive lock is held only during the load. The finally block then switches it
+                // back to shared whether the load succeeded or failed.
+                schemaLock.ChangeSchemaLock(esriSchemaLock.esriExclusiveSchemaLock);
                 using (ComReleaser comReleaser = new ComReleaser())
                 {
                     IFeatureBuffer featureBuffer = featureClass.CreateFeatureBuffer();
@@ -668,13 +684,13 @@ namespace DRAMELIO.Frame.GeoData
             }
             catch (Exception ex)
             {
-                // Failures are logged and not rethrown, so the caller cannot tell a partial load
-                // from a full one.
+                // Failures are logged and rethrown to the caller.
                 Base.Log.LogHelper.Error("写入要素异常:", ex, "Error");
+                throw;
             }
             finally
             {
-                schemaLock.ChangeSchemaLock(esriSchemaLock.esriExclusiveSchemaLock);
+                schemaLock.ChangeSchemaLock(esriSchemaLock.esriSharedSchemaLock);
             }
         }
 
@@ -704,7 +720,7 @@ namespace DRAMELIO.Frame.GeoData
             ISchemaLock schemaLock = (ISchemaLock)table;
             try
             {
-                schemaLock.ChangeSchemaLock(esriSchemaLock.esriSharedSchemaLock);
+                schemaLock.ChangeSchemaLock(esriSchemaLock.esriExclusiveSchemaLock);
                 using (ComReleaser comReleaser = new ComReleaser())
                 {
                     IRowBuffer rowBuffer = table.CreateRowBuffer();
@@ -727,12 +743,13 @@ namespace DRAMELIO.Frame.GeoData
             }
             catch (Exception ex)
             {
-                // As in InsertFeatures, errors are logged and swallowed.
+                // As in InsertFeatures, errors are logged and rethrown.
                 Base.Log.LogHelper.Error("写入表异常:", ex, "Error");
+                throw;
             }
             finally
             {
-                schemaLock.ChangeSchemaLock(esriSchemaLock.esriExclusiveSchemaLock);
+                schemaLock.ChangeSchemaLock(esriSchemaLock.esriSharedSchemaLock);
             }
         }
 
