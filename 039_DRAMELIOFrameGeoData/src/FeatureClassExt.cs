@@ -118,10 +118,10 @@ namespace DRAMELIO.Frame.GeoData
         /// <returns></returns>
         private static IGeometry GeometryMerge(IGeometryCollection geometryCollection, esriGeometryType geometryType)
         {
-            // Points union into a multipoint and lines into a polyline; any other type, including
-            // multipoint input, is built as a polygon.
+            // Points and multipoints union into a multipoint and lines into a polyline; any other
+            // type is built as a polygon.
             ITopologicalOperator to = null;
-            if (geometryType == esriGeometryType.esriGeometryPoint)
+            if (geometryType == esriGeometryType.esriGeometryPoint || geometryType == esriGeometryType.esriGeometryMultipoint)
             {
                 to = new MultipointClass() as ITopologicalOperator;
                 // The bag is passed as IEnumGeometry, which the geometry bag also implements.
