@@ -78,7 +78,7 @@ namespace DRAMELIO.Frame.GeoData
                 finally
                 {
                     // Geoprocessor messages are collected even when the execution threw.
-                    if (gp.MessageCount > 0)
+                    if (gp != null && gp.MessageCount > 0)
                     {
                         for (int k = 0; k < gp.MessageCount; k++)
                         {
