@@ -90,7 +90,7 @@ namespace DRAMELIO.Frame.GeoData
                     // Personal geodatabases use Access wildcards, so the direction is reversed:
                     // NAME LIKE 'A%' becomes NAME LIKE 'A*'. Unknown workspace types keep the
                     // clause unchanged.
-                    queryFilter.WhereClause = queryFilter.WhereClause.Replace('_', '?');
+                    queryFilter.WhereClause = ReplaceInLiterals(queryFilter.WhereClause, '_', '?');
                     queryFilter.WhereClause = queryFilter.WhereClause.Replace('%', '*');
                 }
             }
@@ -179,7 +179,7 @@ namespace DRAMELIO.Frame.GeoData
                 }
                 else if (pathInfo.WorkspaceType == WorkspaceType.Mdb)//mdb数据库中
                 {
-                    queryFilter.WhereClause = queryFilter.WhereClause.Replace('_', '?');
+                    queryFilter.WhereClause = ReplaceInLiterals(queryFilter.WhereClause, '_', '?');
                     queryFilter.WhereClause = queryFilter.WhereClause.Replace('%', '*');
                 }
             }
@@ -263,9 +263,9 @@ namespace DRAMELIO.Frame.GeoData
                 return null;
             }
 
-            // The search runs with a recycling cursor, and the features are collected across calls
-            // to NextFeature.
-            IFeatureCursor featureCursor = featureClass.Search(queryFilter, true);
+            // The search runs with a non-recycling cursor, so each feature collected across calls
+            // to NextFeature is a separate object.
+            IFeatureCursor featureCursor = featureClass.Search(queryFilter, false);
             List<IFeature> features = new List<IFeature>();
             IFeature feature = null;
             while ((feature = featureCursor.NextFeature()) != null)
@@ -557,6 +557,27 @@ namespace DRAMELIO.Frame.GeoData
             ComReleaser.ReleaseCOMObject(enumDatasetName);
 
             return rasterDs;
+        }
+
+        /// <summary>
+        /// Replaces a character only inside single-quoted string literals of a where clause.
+        /// </summary>
+        private static string ReplaceInLiterals(string clause, char oldChar, char newChar)
+        {
+            char[] chars = clause.ToCharArray();
+            bool inLiteral = false;
+            for (int i = 0; i < chars.Length; i++)
+            {
+                if (chars[i] == '\'')
+                {
+                    inLiteral = !inLiteral;
+                }
+                else if (inLiteral && chars[i] == oldChar)
+                {
+                    chars[i] = newChar;
+                }
+            }
+            return new string(chars);
         }
 
         /// <summary>
