@@ -98,12 +98,12 @@ namespace DRAMELIO.Frame.GeoData
         private static IList<T> GetObjectClass<T>(this IWorkspace workspace, esriDatasetType esriDatasetType)
         {
             IList<T> list = new List<T>();
-            IEnumDataset enumeDataset = workspace.get_Datasets(esriDatasetType);
+            IEnumDataset enumeDataset = workspace.get_Datasets(esriDatasetType == esriDatasetType.esriDTFeatureClass ? esriDatasetType.esriDTAny : esriDatasetType);
             IDataset dataset = enumeDataset.Next();
             while (dataset != null)
             {
                 // Feature datasets are opened and their subsets added, so classes nested one level
-                // deep are included. The dataset itself is also tested against T afterwards.
+                // deep are included. The dataset itself is also tested against T and the requested type afterwards.
                 IFeatureDataset featureDataset = dataset as IFeatureDataset;
                 if (featureDataset != null)
                 {
@@ -125,7 +125,7 @@ namespace DRAMELIO.Frame.GeoData
                     }
                 }
 
-                if (dataset is T)
+                if (dataset is T && dataset.Type == esriDatasetType)
                 {
                     var tdataset = (T)dataset;
                     list.Add(tdataset);
