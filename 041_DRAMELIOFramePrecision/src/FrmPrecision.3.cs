@@ -156,10 +156,11 @@ namespace DRAMELIO.Frame.Precision
                     var dataTable = (DataTable)gridControl1.DataSource;
                     // double.Parse throws on an empty or bad coordinate; the catch below shows it
                     // as a message box.
-                    var x = double.Parse($"{dataTable.Rows[e.RowHandle][AccuracyDataManager.CheckPointXCoordinateColumn]}");
-                    var y = double.Parse($"{dataTable.Rows[e.RowHandle][AccuracyDataManager.CheckPointYCoordinateColumn]}");
+                    var dataRowIndex = gridView.GetDataSourceRowIndex(e.RowHandle);
+                    var x = double.Parse($"{dataTable.Rows[dataRowIndex][AccuracyDataManager.CheckPointXCoordinateColumn]}");
+                    var y = double.Parse($"{dataTable.Rows[dataRowIndex][AccuracyDataManager.CheckPointYCoordinateColumn]}");
                     PanMapToPoint(x, y);
-                    var list = (List<IElement>)dataTable.Rows[e.RowHandle][AccuracyDataManager.CheckPointElementColumn];
+                    var list = (List<IElement>)dataTable.Rows[dataRowIndex][AccuracyDataManager.CheckPointElementColumn];
                     // Only the first element of the check point graphics is flashed.
                     FlashShape(list[0]);
                 }
@@ -204,7 +205,7 @@ namespace DRAMELIO.Frame.Precision
                 var dataTable = (DataTable)gridControl1.DataSource;
                 // The handle is converted once here and that index is used both for the associated
                 // table and for the data source rows below.
-                var rowHandle = gridView.GetRowHandle(e.RowHandle);
+                var rowHandle = gridView.GetDataSourceRowIndex(e.RowHandle);
                 SynchronizeDataTable(e.Column.FieldName, e.Value, rowHandle);
                 if (e.Column.FieldName.Equals(AccuracyDataManager.GraphicPointXCoordinateColumn) ||
                     e.Column.FieldName.Equals(AccuracyDataManager.GraphicPointYCoordinateColumn) ||
@@ -237,22 +238,22 @@ namespace DRAMELIO.Frame.Precision
                     gridView.BeginUpdate();
                     if (_precisionType == EnumPrecisionType.Plane)
                     {
-                        dataTable1.Rows[e.RowHandle][AccuracyDataManager.GraphicPointXCoordinateColumn] = "";
-                        dataTable1.Rows[e.RowHandle][AccuracyDataManager.GraphicPointYCoordinateColumn] = "";
-                        dataTable1.Rows[e.RowHandle][AccuracyDataManager.XDifferenceColumn] = "";
-                        dataTable1.Rows[e.RowHandle][AccuracyDataManager.YDifferenceColumn] = "";
-                        dataTable1.Rows[e.RowHandle][AccuracyDataManager.ErrorValueColumn] = "";
+                        dataTable1.Rows[rowHandle][AccuracyDataManager.GraphicPointXCoordinateColumn] = "";
+                        dataTable1.Rows[rowHandle][AccuracyDataManager.GraphicPointYCoordinateColumn] = "";
+                        dataTable1.Rows[rowHandle][AccuracyDataManager.XDifferenceColumn] = "";
+                        dataTable1.Rows[rowHandle][AccuracyDataManager.YDifferenceColumn] = "";
+                        dataTable1.Rows[rowHandle][AccuracyDataManager.ErrorValueColumn] = "";
                     }
                     else
                     {
-                        dataTable1.Rows[e.RowHandle][AccuracyDataManager.GraphicPointHCoordinateColumn] = "";
-                        dataTable1.Rows[e.RowHandle][AccuracyDataManager.HeightDifferenceColumn] = "";
+                        dataTable1.Rows[rowHandle][AccuracyDataManager.GraphicPointHCoordinateColumn] = "";
+                        dataTable1.Rows[rowHandle][AccuracyDataManager.HeightDifferenceColumn] = "";
                     }
-                    dataTable1.Rows[e.RowHandle][AccuracyDataManager.RemarkColumn] =
-                        $"{dataTable1.Rows[e.RowHandle][AccuracyDataManager.RemarkColumn]}".Equals("粗差") ? "" :
-                        dataTable1.Rows[e.RowHandle][AccuracyDataManager.RemarkColumn];
+                    dataTable1.Rows[rowHandle][AccuracyDataManager.RemarkColumn] =
+                        $"{dataTable1.Rows[rowHandle][AccuracyDataManager.RemarkColumn]}".Equals("粗差") ? "" :
+                        dataTable1.Rows[rowHandle][AccuracyDataManager.RemarkColumn];
                     //删除图形
-                    var list = dataTable1.Columns.Contains(AccuracyDataManager.GraphicPointElementColumn) ? dataTable1.Rows[e.RowHandle][AccuracyDataManager.GraphicPointElementColumn] as List<IElement> : null;
+                    var list = dataTable1.Columns.Contains(AccuracyDataManager.GraphicPointElementColumn) ? dataTable1.Rows[rowHandle][AccuracyDataManager.GraphicPointElementColumn] as List<IElement> : null;
                     if (list != null)
                     {
                         var mapControls = new List<AxMapControl> { axMapControl1 };
@@ -264,7 +265,7 @@ namespace DRAMELIO.Frame.Precision
                             // Deletion errors are swallowed per element so that a graphic already
                             // gone from one map does not stop removal from the other map.
                             list.ForEach(t => { try { graphicsContainer.DeleteElement(t); } catch { } });
-                            dataTable1.Rows[e.RowHandle][AccuracyDataManager.GraphicPointElementColumn] = new List<IElement>();
+                            dataTable1.Rows[rowHandle][AccuracyDataManager.GraphicPointElementColumn] = new List<IElement>();
                             mapControl.ActiveView.Refresh();
                         }
                     }
@@ -358,17 +359,18 @@ namespace DRAMELIO.Frame.Precision
 
                 var dataTable = (DataTable)gridControl1.DataSource;
                 var errorValue = 0d;
+                var dataRowIndex = gridView.GetDataSourceRowIndex(e.RowHandle);
                 if (_precisionType == EnumPrecisionType.Plane)
                 {
-                    double.TryParse($"{dataTable.Rows[e.RowHandle][AccuracyDataManager.ErrorValueColumn]}", out errorValue);
+                    double.TryParse($"{dataTable.Rows[dataRowIndex][AccuracyDataManager.ErrorValueColumn]}", out errorValue);
                     // Rows with no measured coordinate keep the default colour, since there is no
                     // error to grade yet.
-                    if (dataTable.Rows[e.RowHandle][AccuracyDataManager.GraphicPointXCoordinateColumn].Equals(DBNull.Value)) return;
+                    if (dataTable.Rows[dataRowIndex][AccuracyDataManager.GraphicPointXCoordinateColumn].Equals(DBNull.Value)) return;
                 }
                 else
                 {
-                    double.TryParse($"{dataTable.Rows[e.RowHandle][AccuracyDataManager.HeightDifferenceColumn]}", out errorValue);
-                    if (dataTable.Rows[e.RowHandle][AccuracyDataManager.GraphicPointHCoordinateColumn].Equals(DBNull.Value)) return;
+                    double.TryParse($"{dataTable.Rows[dataRowIndex][AccuracyDataManager.HeightDifferenceColumn]}", out errorValue);
+                    if (dataTable.Rows[dataRowIndex][AccuracyDataManager.GraphicPointHCoordinateColumn].Equals(DBNull.Value)) return;
                 }
                 errorValue = Math.Abs(errorValue);
                 // Black below the allowed error, orange up to rate times that limit, red beyond
