@@ -35,7 +35,7 @@ namespace DRAMELIO.Frame.Precision
                     elements = dtData.Rows[i][AccuracyDataManager.GraphicPointElementColumn] is DBNull ? null : (List<IElement>)dtData.Rows[i][AccuracyDataManager.GraphicPointElementColumn];
                 }
 
-                if (elements == null) continue;
+                if (elements == null || elements.Count < 2) continue;
 
                 // This relies on the order DrawPoint then DrawText, used by every writer of these
                 // lists: index 0 is the marker and index 1 is its label.
@@ -442,7 +442,7 @@ namespace DRAMELIO.Frame.Precision
         {
             DataTable dtData = (DataTable)gridControl1.DataSource;
             // When CollectSelectPoint is set, only the selected grid rows are sampled.
-            List<int> lstRowIndex = ((GridView)gridView).GetSelectedRows().ToList();
+            List<int> lstRowIndex = ((GridView)gridView).GetSelectedRows().Select(h => ((GridView)gridView).GetDataSourceRowIndex(h)).ToList();
             for (int i = 0; i < dtData.Rows.Count; i++)
             {
                 if (AccuracySettingManager.CollectSelectPoint && !lstRowIndex.Contains(i)) continue;
