@@ -136,9 +136,8 @@ namespace DRAMELIO.Frame.Precision
             PointClass from = new PointClass() { X = x - delta, Y = y - delta };
             PointClass to = new PointClass() { X = x + delta, Y = y + delta };
 
-            IPolygon polygon = new PolygonClass();
-            polygon.FromPoint = from;
-            polygon.ToPoint = to;
+            IEnvelope polygon = new EnvelopeClass();
+            polygon.PutCoords(from.X, from.Y, to.X, to.Y);
             ILasPointCloud pointCloud = lasDataset as ILasPointCloud;
             // The LAS query works on the envelope of the polygon, which is the square from the two
             // corner points.
@@ -255,6 +254,12 @@ namespace DRAMELIO.Frame.Precision
                 if (layer is IFeatureLayer dlg)
                 {
                     z = GetFeatureLayerPointHeight(dlg, newPoint, AccuracySettingManager.HeightFieldName, AccuracySettingManager.NearPointSearchDistance);
+                    if (z == -1)
+                    {
+                        ComReleaser.ReleaseCOMObject(newPoint);
+                        ComReleaser.ReleaseCOMObject(layer);
+                        continue;
+                    }
                 }
 
                 marks.Rows[i][AccuracyDataManager.GraphicPointHCoordinateColumn] = $"{Math.Round(z, 3)}";
@@ -675,7 +680,7 @@ namespace DRAMELIO.Frame.Precision
                     int indexH = feature.Fields.FindField(selectFieldName);
                     object value = feature.get_Value(indexH);
 
-                    if (value == null)
+                    if (value == null || value == DBNull.Value)
                         continue;
 
                     // A value that does not parse as a number leaves h at 0, and that 0 is still
