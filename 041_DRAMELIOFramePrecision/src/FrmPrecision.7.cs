@@ -581,10 +581,10 @@ namespace DRAMELIO.Frame.Precision
                     }
                     else if (tempMeanSquareErrorValue > limit2_3 && tempMeanSquareErrorValue <= enabledMeanSquareError)
                     {
-                        // Linear scoring: 60 + 40·(allowed − m)/(0.7·allowed). For example,
-                        // allowed 0.5 and m 0.3 gives 60 + 8/0.35 ≈ 82.86. Near the lower bound
-                        // the result can exceed 100.
-                        scoreValue = 60.0 + 40.0 * (enabledMeanSquareError - tempMeanSquareErrorValue) / (0.7 * enabledMeanSquareError);
+                        // Linear scoring: 60 + 40·(allowed − m)/((2/3)·allowed). For example,
+                        // allowed 0.5 and m 0.3 gives 60 + 8/(1/3) = 84. At the lower bound
+                        // the result meets 100.
+                        scoreValue = 60.0 + 40.0 * (enabledMeanSquareError - tempMeanSquareErrorValue) / (2.0 / 3.0 * enabledMeanSquareError);
                         scoreValue = Math.Round(scoreValue, 2);
                     }
                     else if (tempMeanSquareErrorValue > enabledMeanSquareError || tempMeanSquareErrorValue < 0)
