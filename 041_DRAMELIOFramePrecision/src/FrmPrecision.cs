@@ -383,7 +383,7 @@ namespace DRAMELIO.Frame.Precision
                             // element columns keep the values from the new import. Every other
                             // column is copied from the old row. If several old rows match, the
                             // last one's values are the ones kept.
-                            if (!column.ColumnName.Equals(AccuracyDataManager.PointNumColumn) &&
+                            if (!(!column.ColumnName.Equals(AccuracyDataManager.PointNumColumn) &&
                                 !column.ColumnName.Equals(
                                     AccuracyDataManager.CheckPointXCoordinateColumn) &&
                                 !column.ColumnName.Equals(
@@ -395,7 +395,7 @@ namespace DRAMELIO.Frame.Precision
                                 !column.ColumnName.Equals(
                                     AccuracyDataManager.CheckPointElementColumn) &&
                                 !column.ColumnName.Equals(
-                                    AccuracyDataManager.GraphicPointElementColumn)) continue;
+                                    AccuracyDataManager.GraphicPointElementColumn))) continue;
                             row[column.ColumnName] = oldRow[column.ColumnName];
                         }
                     }
