@@ -135,9 +135,14 @@ namespace DRAMELIO.Frame.Precision.Util
 
             //Set the Snapping Environment
             IExtension extension = extManager.FindExtension(uid);
-            // FindExtension returns null when the snapping extension is not loaded, so m_SnapEnv
-            // would be null and the next line would throw.
+            // FindExtension returns null when the snapping extension is not loaded, so the tool
+            // is disabled in that case.
             m_SnapEnv = extension as ISnappingEnvironment;
+            if (m_SnapEnv == null)
+            {
+                m_enabled = false;
+                return;
+            }
             // The flags are combined with a bitwise or so that points, edges, vertices and
             // intersections are all tried in a single Snap call.
             m_SnapEnv.SnappingType = (esriSnappingType.esriSnappingTypePoint | esriSnappingType.esriSnappingTypeEdge | esriSnappingType.esriSnappingTypeVertex | esriSnappingType.esriSnappingTypeIntersection);
