@@ -375,16 +375,19 @@ namespace DRAMELIO.Frame.Result
         /// </summary>
         private int CalcIndicatorWidth(GridView view)
         {
-            Graphics gfx = new Control().CreateGraphics();
-            SizeF size;
-            // The largest visible row number is the top row index plus the visible row count; for
-            // example top 100 with 25 visible rows measures the text "125".
-            var maxVisibleRowsNum = view.TopRowIndex + ((GridViewInfo)view.GetViewInfo()).RowsInfo.Count;
-            // With no rows shown, "30" is measured so the column still has a usable width.
-            if (maxVisibleRowsNum == 0) maxVisibleRowsNum = 30;
-            size = gfx.MeasureString(maxVisibleRowsNum.ToString(), view.Appearance.Row.Font);
-            // 40 pixels of padding are added to the measured text width.
-            return Convert.ToInt32(size.Width) + 40;
+            using (Control ctl = new Control())
+            using (Graphics gfx = ctl.CreateGraphics())
+            {
+                SizeF size;
+                // The largest visible row number is the top row index plus the visible row count; for
+                // example top 100 with 25 visible rows measures the text "125".
+                var maxVisibleRowsNum = view.TopRowIndex + ((GridViewInfo)view.GetViewInfo()).RowsInfo.Count;
+                // With no rows shown, "30" is measured so the column still has a usable width.
+                if (maxVisibleRowsNum == 0) maxVisibleRowsNum = 30;
+                size = gfx.MeasureString(maxVisibleRowsNum.ToString(), view.Appearance.Row.Font);
+                // 40 pixels of padding are added to the measured text width.
+                return Convert.ToInt32(size.Width) + 40;
+            }
         }
 
         /// <summary>
@@ -427,7 +430,7 @@ namespace DRAMELIO.Frame.Result
             {
                 if (e.KeyCode != Keys.Delete)
                     return;
-                DeleteDataBySelected(this.gridView1.GetSelectedRows().ToList());
+                DeleteDataBySelected(GetGroupRows(this.gridView1.GetSelectedRows()));
             }
             catch (Exception ex)
             {
