@@ -183,7 +183,8 @@ namespace DRAMELIO.Frame.Result
             var view = sender as GridView;
             if (view == null) return;
 
-            Graphics graphics = new Control().CreateGraphics();
+            var measureControl = new Control();
+            Graphics graphics = measureControl.CreateGraphics();
 
             // Rows that reach the bottom of the view give the widest number to fit. With
             // TopRowIndex 95 and 12 visible rows the indicator must hold "107".
@@ -197,6 +198,8 @@ namespace DRAMELIO.Frame.Result
             }
             //计算当前行数的宽度
             SizeF sizeF = graphics.MeasureString(count.ToString(), view.Appearance.Row.Font);
+            graphics.Dispose();
+            measureControl.Dispose();
             // 40 pixels of padding are added to the measured text, matching the starting
             // IndicatorWidth set in the constructor.
             int width = Convert.ToInt32(sizeF.Width) + 40;//对计算后的sizeF进行转换
@@ -742,7 +745,7 @@ namespace DRAMELIO.Frame.Result
             {
                 AppInfo.CurRule = null;
                 AppInfo.CurRuleId = null;
-                if (_checkResults == null || _checkResults.Count < 1) return;
+                if (_checkResults == null) return;
                 LoadResultByPage(0);
                 btnClearFilter.Visibility = BarItemVisibility.Never;
             }
