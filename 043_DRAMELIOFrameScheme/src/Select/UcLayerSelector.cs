@@ -604,19 +604,29 @@ namespace DRAMELIO.Frame.Scheme.Select
         private void GridLayers_DragDrop(object sender, DragEventArgs e)
         {
             List<LayerInfo> layers = (List<LayerInfo>)e.Data.GetData(typeof(List<LayerInfo>));
+            if (layers == null) return;
             // The grid's own data source is appended to, so dropped layers land in the list it is
             // bound to.
             List<LayerInfo> layers1 = (List<LayerInfo>)treeSelectLayers.DataSource ?? new List<LayerInfo>();
+            if (_isOneLayer && layers.Count > 0)
+            {
+                layers = layers.Take(1).ToList();
+                _unSelectLayers.AddRange(layers1);
+                layers1.Clear();
+            }
             foreach (LayerInfo layerInfo in layers)
             {
                 // A dropped layer is skipped when a layer with the same name (case-sensitive) is
                 // already in the grid. Repeated drops therefore add nothing.
                 if (layers1.FindIndex(s => s.Name == layerInfo.Name) == -1)//判断是否已经存在
                 {
+                    _unSelectLayers.Remove(layerInfo);
                     layers1.Add(layerInfo);
                 }
             }
             treeSelectLayers.DataSource = layers1;
+            treeSelectLayers.RefreshDataSource();
+            BindSourceLayers();
         }
 
         private void TreeSourceLayers_DoubleClick(object sender, EventArgs e)
@@ -679,6 +689,12 @@ namespace DRAMELIO.Frame.Scheme.Select
                     layerInfos.Add(layerInfo);
                 }
                 if (layerInfos.Count < 1) return;
+                if (_isOneLayer)
+                {
+                    layerInfos = layerInfos.Take(1).ToList();
+                    _unSelectLayers.AddRange(_selectLayers);
+                    _selectLayers.Clear();
+                }
                 foreach (LayerInfo layerInfo in layerInfos)
                 {
                     _unSelectLayers.Remove(layerInfo);
@@ -860,9 +876,9 @@ namespace DRAMELIO.Frame.Scheme.Select
                 List<DomainInfo> domainInfos = new List<DomainInfo>();
                 if (info.Domain.Type == esriDomainType.esriDTCodedValue)
                 {
-                    // The coded values come from the workspace's domain of the same name, not from
-                    // the field's own domain object.
-                    IDomain domain = _domains.ToList().Find(s => s.Name == info.Domain.Name);
+                    // The coded values come from the workspace's domain of the same name; the
+                    // field's own domain object is used when the workspace has none of that name.
+                    IDomain domain = _domains?.ToList().Find(s => s.Name == info.Domain.Name) ?? info.Domain;
                     ICodedValueDomain codedValueDomain = (ICodedValueDomain)domain;
                     for (int i = 0; i < codedValueDomain.CodeCount; i++)
                     {
@@ -1046,6 +1062,7 @@ namespace DRAMELIO.Frame.Scheme.Select
                         IsDataset = true,
                         Data = featureDataset
                     };
+                    layerInfos.Add(datasetInfo);
 
                     IEnumDataset subDataset = featureDataset.Subsets;
                     IDataset childDataset;
