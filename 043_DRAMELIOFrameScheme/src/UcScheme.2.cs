@@ -127,11 +127,20 @@ namespace DRAMELIO.Frame.Scheme
 
                 bool result = XtraMessageBoxEx.ShowQuestion("确定删除[" + checkScheme.Name + "]及规则吗？");
                 if (!result) return;
-                // Rules are deleted before the scheme that owns them. The changed event is raised
-                // only when both calls report success.
+                // Rules are deleted before the scheme that owns them. The scheme is deleted only
+                // when none of its rules remain, and the changed event is raised when that succeeds.
                 result = new ServerRuleManager().Delete(s => s.SchemeId == checkScheme.Id);
+                if (!result)
+                {
+                    var remaining = new ServerRuleManager().GetList(s => s.SchemeId == checkScheme.Id);
+                    if (remaining != null && remaining.Count > 0)
+                    {
+                        XtraMessageBoxEx.ShowError("删除规则失败！", true);
+                        return;
+                    }
+                }
                 var deleted = new ServerSchemeManager().DeleteById(checkScheme.Id);
-                if (result && deleted)
+                if (deleted)
                 {
                     UpdateSchemeList();
                     // 通知主界面方案已删除
