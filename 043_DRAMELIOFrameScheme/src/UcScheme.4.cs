@@ -384,7 +384,7 @@ namespace DRAMELIO.Frame.Scheme
 
             // The paste target is the focused node of the user's own tree, not the base tree.
             var parentNode = this.treeRules.FocusedNode;
-            var parent = parentNode.Tag as CheckRule;
+            var parent = parentNode?.Tag as CheckRule;
             if (parent == null)
                 return;
 
@@ -502,7 +502,7 @@ namespace DRAMELIO.Frame.Scheme
                 int r = operatorInfos.FindIndex(t => t.Id == s.OperatorId);
                 // Invalid is set from the position of the rule's operator in the operator list
                 // bound to treeOperator.
-                s.Invalid = r > 0 ? true : false;
+                s.Invalid = r < 0 ? true : false;
             });
             // Ordering by SortField shows rules in insertion-time order.
             List<CheckRule> tempRules = curRules.OrderBy(s => s.SortField).ToList();
