@@ -201,10 +201,9 @@ namespace DRAMELIO.Frame.Scheme {
                     }
                     var fs = operatorInfos.FindAll(s => s.Category == category);
                     foreach (var f in fs) {
-                        // Operators point to the category name, not to newCategory.Id. When the
-                        // GUID branch above was taken, these operators no longer share a key with
-                        // their category row.
-                        f.Pid = category;
+                        // Operators point to newCategory.Id, so they stay under their category
+                        // row even when the GUID branch above was taken.
+                        f.Pid = newCategory.Id;
                     }
                     // The caption shows the member count. For example, category "Topology" with 3
                     // operators displays as "Topology (3)".
