@@ -24,6 +24,8 @@ namespace DRAMELIO.Frame.Task
 
         public event TaskOpenedEventRequest TaskOpenedEvent;
 
+        private bool openTaskValid;
+
         public UcTaskList()
         {
             InitializeComponent();
@@ -84,6 +86,7 @@ namespace DRAMELIO.Frame.Task
                 if (checkTask != null)
                 {
                     OpenTaskValidate(checkTask);
+                    if (!openTaskValid) return;
 
                     if (ParentForm != null)
                     {
@@ -114,6 +117,7 @@ namespace DRAMELIO.Frame.Task
                 // menu command, which opens the task anyway.
                 if (ParentForm == null) return;
                 OpenTaskValidate(checkTask);
+                if (!openTaskValid) return;
 
                 if (ParentForm != null)
                 {
@@ -131,11 +135,12 @@ namespace DRAMELIO.Frame.Task
         /// <summary>
         /// Asks to delete the task when its scheme is missing from the current project's schemes,
         /// and otherwise only warns about data sources whose path is neither an existing directory
-        /// nor an existing file. It never throws or returns a result, so callers go on to open the
-        /// task in every case, even right after it was deleted here.
+        /// nor an existing file. It never throws or returns a result; it records in openTaskValid
+        /// whether the task was deleted here, and callers open the task only when it was not.
         /// </summary>
         private void OpenTaskValidate(CheckTask checkTask)
         {
+            openTaskValid = true;
             var sm = new ServerSchemeManager();
             var schemes = sm.GetList(s => s.Project == AppInfo.ProjectType.GetDisplayName());
             var objects = new DataManager().GetList(s => s.TaskId == checkTask.Id);
@@ -147,6 +152,7 @@ namespace DRAMELIO.Frame.Task
                 if (XtraMessageBox.Show("该任务的方案不存在，是否删除此任务？", "提示", MessageBoxButtons.YesNo,
                                         MessageBoxIcon.Question) == DialogResult.Yes)
                 {
+                    openTaskValid = false;
                     var isSucceed = DeleteTaskDataOpinion(checkTask);
                     if (isSucceed)
                     {
@@ -269,9 +275,9 @@ namespace DRAMELIO.Frame.Task
 
             try
             {
-                // This list is not filtered by project type, so every saved task is removed,
-                // including ones that RefreshTask never shows.
-                var tasks = new TaskManager().GetList();
+                // This list is filtered by project type, so only the tasks that RefreshTask shows
+                // are removed.
+                var tasks = new TaskManager().GetList(s => s.TaskType == AppInfo.ProjectType);
 
                 foreach (var checkTask in tasks)
                 {
