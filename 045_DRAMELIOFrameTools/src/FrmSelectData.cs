@@ -951,7 +951,7 @@ namespace DRAMELIO.Frame.Tools
                     if (_extensionTemp.Contains(".*") || _extensionTemp.Count < 1) //全部绘制或没有过滤条件
                     {
                         bool isFile = File.Exists(entry.Path);
-                        bool isFolder = Directory.Exists(entry.Path) && _gridFolderNames.FindIndex(v => Path.GetFileName(entry.Path).Equals(v, StringComparison.OrdinalIgnoreCase)) > -1;
+                        bool isFolder = Directory.Exists(entry.Path) && _gridFolderNames?.FindIndex(v => Path.GetFileName(entry.Path).Equals(v, StringComparison.OrdinalIgnoreCase)) > -1;
                         bool isGdb = Directory.Exists(entry.Path) && ".gdb".Equals(ext, StringComparison.OrdinalIgnoreCase);
                         if (!isFile && !isFolder && !isGdb) continue;
                     }
@@ -964,7 +964,7 @@ namespace DRAMELIO.Frame.Tools
                     else if (_extensionTemp.Contains(".png")) //特殊：栅格目录数据 
                     {
                         bool isExtension = _extensionTemp.FindIndex(v => ext.Equals(v, StringComparison.OrdinalIgnoreCase)) > -1;
-                        bool isFolder = Directory.Exists(entry.Path) && _gridFolderNames.FindIndex(v => Path.GetFileName(entry.Path).Equals(v, StringComparison.OrdinalIgnoreCase)) > -1;
+                        bool isFolder = Directory.Exists(entry.Path) && _gridFolderNames?.FindIndex(v => Path.GetFileName(entry.Path).Equals(v, StringComparison.OrdinalIgnoreCase)) > -1;
                         if (!isExtension && !isFolder) continue;
                     }
                     else if (_extensionTemp.Contains(".gdb"))
@@ -980,10 +980,9 @@ namespace DRAMELIO.Frame.Tools
                         bool isExtension = _extensionTemp.FindIndex(v => ext.Equals(v, StringComparison.OrdinalIgnoreCase)) > -1;
                         if (!isExtension) continue;
                     }
-                    // FileName is only set while blank, so it keeps the first path accepted since
-                    // the dialog opened or was cancelled. It is not cleared here, while FileNames
-                    // is rebuilt on every call.
-                    FileName = string.IsNullOrWhiteSpace(FileName) ? entry.Path : FileName;
+                    // FileName takes the first path accepted in the current selection, while
+                    // FileNames is rebuilt on every call.
+                    FileName = FileNames.Count < 1 ? entry.Path : FileName;
                     // In single-select mode only the first accepted entry is kept. Entries are
                     // sorted first, so the sort order decides which one.
                     if (!AllowMultiSelect && FileNames.Count > 0) break;
@@ -1171,12 +1170,13 @@ namespace DRAMELIO.Frame.Tools
             // that to show drives instead.
             files = null;
             if (string.IsNullOrWhiteSpace(folder) || !Directory.Exists(folder)) return;
-            // Under the folder filter, opening a folder also records it as the result. FileName is
-            // set if blank and FileNames if empty, so OK can return the folder being viewed.
+            // Under the folder filter, opening a folder also records it as the result. FileName and
+            // FileNames are set to it, so OK can return the folder being viewed.
             if (navBar.SelectedLink != null && navBar.SelectedLink.Caption.Equals(navFolder.Caption))
             {
-                if (string.IsNullOrWhiteSpace(FileName)) FileName = folder;
-                if (!FileNames.Contains(folder) && FileNames.Count() < 1) FileNames.Add(folder);
+                FileName = folder;
+                FileNames.Clear();
+                FileNames.Add(folder);
             }
             files = FileUtil.GetFileSystemEntries(folder, GetItemSizeType(ViewStyle), GetItemSize(ViewStyle));
             files.ShowExtensions = true;
@@ -1260,10 +1260,18 @@ namespace DRAMELIO.Frame.Tools
             // depends on enumeration order: "o1001c1" is excluded only if "o1001" was registered
             // earlier in the same pass.
             if (string.IsNullOrWhiteSpace(filePath)) return false;
-            bool isGrid = Directory.Exists(filePath)
+            bool isGrid;
+            try
+            {
+                isGrid = Directory.Exists(filePath)
                           && Directory.GetFiles(filePath, "*.adf", SearchOption.TopDirectoryOnly).Length != 0
                           && !filePath.EndsWith(".gdb", StringComparison.OrdinalIgnoreCase)
                           && gridFolder.FindIndex(v => Regex.IsMatch(Path.GetFileName(filePath).ToLower(), "^(" + v.ToLower() + "c\\d)$")) < 0;
+            }
+            catch (UnauthorizedAccessException)
+            {
+                isGrid = false;
+            }
             // Registers the grid name through the ref list. This list is what later marks entries
             // for grid icons, selection and cleanup.
             if (isGrid) gridFolder.Add(Path.GetFileNameWithoutExtension(filePath));
