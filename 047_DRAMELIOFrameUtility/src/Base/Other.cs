@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Runtime.Serialization;
 
 namespace DRAMELIO.Frame.Utility.Base
 {
@@ -11,8 +12,19 @@ namespace DRAMELIO.Frame.Utility.Base
             //如果是字符串或值类型则直接返回
             if (obj is string || obj == null || obj.GetType().IsValueType) return obj;
 
-            var target = Activator.CreateInstance(obj.GetType());
-            var fields = obj.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static);
+            if (obj is Array array)
+            {
+                var copy = (Array)array.Clone();
+                if (array.Rank == 1)
+                    for (var i = array.GetLowerBound(0); i <= array.GetUpperBound(0); i++)
+                        copy.SetValue(DeepCopy(array.GetValue(i)), i);
+                return (T)(object)copy;
+            }
+
+            var target = obj.GetType().GetConstructor(Type.EmptyTypes) != null
+                ? Activator.CreateInstance(obj.GetType())
+                : FormatterServices.GetUninitializedObject(obj.GetType());
+            var fields = obj.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
             foreach (var field in fields)
             {
                 try
