@@ -81,6 +81,7 @@ namespace DRAMELIO.Frame.Utility.Helper
 
         public static void GetDirectorySize(string directory, ref long directorySize)
         {
+            var startSize = directorySize;
             try
             {
                 if (!System.IO.Directory.Exists(directory)) return;
@@ -95,7 +96,7 @@ namespace DRAMELIO.Frame.Utility.Helper
             catch (Exception ex)
             {
                 LogHelper.Error("获取文件夹" + directory + "大小失败", ex);
-                directorySize = 0;
+                directorySize = startSize;
             }
         }
     }
