@@ -54,7 +54,6 @@ namespace DRAMELIO.Frame.Utility.Helper
             catch (Exception ex)
             {
                 LogHelper.Error("获取文件夹" + directory + "大小失败", ex);
-                directorySize = 0;
             }
         }
     }
