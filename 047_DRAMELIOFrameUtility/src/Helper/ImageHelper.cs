@@ -184,7 +184,7 @@ namespace DRAMELIO.Frame.Utility.Helper
                 //将图片转换为字节
                 Byte[] byteData = Convert.FromBase64String(base64String);//Convert.FromBase64String将base64字符串转换成byte数组
                 //字节数组转换为流
-                using (MemoryStream memStream = new MemoryStream(byteData, 0, byteData.Length))
+                MemoryStream memStream = new MemoryStream(byteData, 0, byteData.Length);
                 {
                     memStream.Write(byteData, 0, byteData.Length);
                     Image img = Image.FromStream(memStream, false, true);
