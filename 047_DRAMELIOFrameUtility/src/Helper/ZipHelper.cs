@@ -71,6 +71,10 @@ namespace DRAMELIO.Frame.Utility.Helper
                     else//如果是文件夹
                     {
                         List<string> files = Directory.GetFiles(sourceFileLists[i], "*", SearchOption.AllDirectories).ToList();
+                        if (files.Count == 0)
+                        {
+                            continue;
+                        }
                         foreach (string file in files)
                         {
                             //相对路径
