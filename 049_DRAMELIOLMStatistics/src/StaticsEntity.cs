@@ -124,10 +124,10 @@ namespace DRAMELIO.LM.Statistics
                 {
                     IQueryFilter qf = new QueryFilterClass();
                     comReleaser.ManageLifetime(qf);
+                    qf.WhereClause = where ?? "";
                     //如果featureClass没有AreaField字段时，会发生异常
                     if (featureClass.AreaField != null)
                     {
-                        qf.WhereClause = where ?? "";                  
                         qf.SubFields = featureClass.AreaField.Name + "," + featureClass.OIDFieldName + "," + featureClass.ShapeFieldName;
                     }
                     IList<IFeature> features = Frame.GeoData.QueryData.GetFeatures(featureClass, qf);
