@@ -339,9 +339,9 @@ namespace DRAMELIO.LM.Statistics
                     StaticsResult(tempStaInfo, ref dataTable);
                     _staticsTables.Add(GetDicKey(_staticsTables, errorMissFeatureClass.AliasName),
                         dataTable);
-                    // Only the first feature class that opens is processed; the loop stops after
-                    // it, so a workspace with several classes still yields one table.
-                    break;
+                    // Each feature class that opens is processed in turn, so a workspace with
+                    // several classes yields one table per class.
+                    continue;
                 }
             }
 
