@@ -193,7 +193,7 @@ namespace DRAMELIO.NC.Evaluate
                 IQueryFilter filter = new QueryFilterClass(); cr.ManageLifetime(filter);
                 // A numeric TAG column cannot be compared with '', so the empty-string test is
                 // added only for text fields.
-                var tagExpression = FieldExt.IsNumeric(dataFeatureClass.Fields.Field[dataFeatureClass.FindField("TAG")]) ? "TAG IS NOT NULL" : "TAG IS NOT NULL OR TAG <> ''";
+                var tagExpression = FieldExt.IsNumeric(dataFeatureClass.Fields.Field[dataFeatureClass.FindField("TAG")]) ? "TAG IS NOT NULL" : "TAG IS NOT NULL AND TAG <> ''";
                 // A unioned piece counts as changed when it has a non-empty NCC, or when it has a
                 // TAG and its OCC differs from the issued OCC. Pieces whose DLBM starts with "01"
                 // are always excluded.
