@@ -82,9 +82,9 @@ namespace DRAMELIO.NC.Evaluate
             }
             catch (Exception ex)
             {
-                // An error part-way through is logged, and the partial sum accumulated so far is
-                // returned.
+                // An error part-way through is logged and passed on to the caller.
                 Logger.Log("计算面积异常:" + ex.Message + ", 位置:" + ex.StackTrace);
+                throw;
             }
             return Area;
         }
