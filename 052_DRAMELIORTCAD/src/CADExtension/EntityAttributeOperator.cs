@@ -421,11 +421,19 @@ namespace DRAMELIO.RT.CAD.CADExtension
             // Explode fills the collection with the pieces of the region's boundary, and their
             // points are merged into one coordinate list.
             rec.Explode(doc);
+            var trans = rec.Database.TransactionManager.StartTransaction();
+            BlockTableRecord owner = trans.GetObject(rec.OwnerId, OpenMode.ForWrite) as BlockTableRecord;
             foreach (var item in doc)
             {
                 bool isChange = false;
                 Entity entity = item as Entity;
                 if (entity == null) continue;
+                if (owner != null && entity.ObjectId.IsNull)
+                {
+                    owner.AppendEntity(entity);
+                    trans.AddNewlyCreatedDBObject(entity, true);
+                    isChange = true;
+                }
                 // Each exploded piece is read back through the same dispatch, so its coordinates
                 // come from the handler for its own type.
                 var list1 = entity.ObjectId.EntityAttributes();
@@ -444,6 +452,8 @@ namespace DRAMELIO.RT.CAD.CADExtension
                 if (isChange)
                     entity.Erase(true);
             }
+            trans.Commit();
+            trans.Dispose();
 
             var list = Attribute(objectId);
             list.AddRange(tmpList);

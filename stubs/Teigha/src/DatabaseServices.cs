@@ -57,6 +57,8 @@ namespace Teigha.DatabaseServices
     {
         public ObjectId ObjectId { get; internal set; }
         public ObjectId Id => ObjectId;
+        /// <summary>The block table record the entity was appended to.</summary>
+        public ObjectId OwnerId { get; internal set; }
         public Database Database => ObjectId.Database;
         public bool IsErased { get; private set; }
         public ResultBuffer XData { get; set; }
@@ -67,7 +69,7 @@ namespace Teigha.DatabaseServices
         public virtual object Clone()
         {
             var c = (DBObject)MemberwiseClone();
-            c.ObjectId = ObjectId.Null; c.IsErased = false;
+            c.ObjectId = ObjectId.Null; c.OwnerId = ObjectId.Null; c.IsErased = false;
             return c;
         }
     }
@@ -326,6 +328,7 @@ namespace Teigha.DatabaseServices
         public ObjectId AppendEntity(Entity entity)
         {
             var id = Database.Add(entity);
+            entity.OwnerId = ObjectId;
             Entities.Add(id);
             return id;
         }
