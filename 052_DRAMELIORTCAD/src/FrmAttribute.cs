@@ -203,14 +203,13 @@ namespace DRAMELIO.RT.CAD
                         {
                             continue;
                         }
-                        this.DeleteTreeNodeByNode(treeList1.Nodes[i], id, false);
-                        // The whole layer node is removed once the matching id has been handled
-                        // under it.
-                        this.treeList1.Nodes.Remove(node);
+                        this.DeleteTreeNodeByNode(treeList1.Nodes[i], id);
+                        // The layer node is removed once no rows remain under it.
+                        if (node.Nodes.Count == 0)
+                            this.treeList1.Nodes.Remove(node);
                     }
-                    // The key is built from OldIdPtr here, while LoadAttribute builds keys from
-                    // the ObjectId itself.
-                    this.SelectedDic.Remove(id.OldIdPtr.ToString());
+                    // The key is built from the ObjectId itself, as LoadAttribute does.
+                    this.SelectedDic.Remove(id.ToString());
                 }
                 this.propertyGridControl1.SelectedObject = null;
                 this.Selected = new ObjectId();
@@ -222,7 +221,7 @@ namespace DRAMELIO.RT.CAD
         /// </summary>
         /// <param name="listNode"></param>
         /// <param name="objectId"></param>
-        /// <param name="tagId">是否通过objectId的OldIdPtr属性判断</param>
+        /// <param name="tagId">是否通过objectId的字符串判断</param>
         private void DeleteTreeNodeByNode(TreeListNode listNode, ObjectId objectId, bool tagId = true)
         {
             // Erased or unreadable ids stop the search, because the layer name or key cannot be
@@ -233,8 +232,8 @@ namespace DRAMELIO.RT.CAD
             if (entity == null)
                 return;
             // With tagId false the node text is matched against the entity's layer, which is used
-            // for top-level layer nodes; with tagId true it is matched against the OldIdPtr text.
-            string layerName = tagId ? objectId.OldIdPtr.ToString() : entity.Layer;
+            // for top-level layer nodes; with tagId true it is matched against the ObjectId text.
+            string layerName = tagId ? objectId.ToString() : entity.Layer;
             entity.Dispose();
             if ((listNode.GetDisplayText(0) ?? "").Equals(layerName))
             {
@@ -246,15 +245,15 @@ namespace DRAMELIO.RT.CAD
                     BlockReference blockReference = obj as BlockReference;
                     var blockIds = objectId.ReadBlockReference();
                     // Each id inside the block is searched for starting from this same node, and
-                    // each is matched by OldIdPtr.
+                    // each is matched by its ObjectId text.
                     foreach (var blockId in blockIds)
                     {
                         this.DeleteTreeNodeByNode(listNode, blockId, true);
                     }
                     blockReference.Dispose();
                 }
-                this.SelectedDic.Remove(objectId.OldIdPtr.ToString());
-                this.treeList1.Nodes.Remove(listNode);
+                this.SelectedDic.Remove(objectId.ToString());
+                this.treeList1.DeleteNode(listNode);
                 obj.Dispose();
             }
             else
