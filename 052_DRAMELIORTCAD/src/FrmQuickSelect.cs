@@ -223,6 +223,7 @@ namespace DRAMELIO.RT.CAD
             // When valueCB has no items, the type filter is used directly instead of the value
             // filter. That happens for text content, which is typed in, and for a type with no
             // readable entities.
+            if (!this.FilterResults.ContainsKey("entityTypeCB")) { return; }
             ObjectIdCollection outFilter = this.valueCB.Properties.Items.Count < 1 ? this.FilterResults["entityTypeCB"] : this.FilterResults["valueCB"];
             string entityType = this.EntityTypeDicCE.ContainsKey(string.Format("{0}", this.entityTypeCB.SelectedItem)) ? this.EntityTypeDicCE[string.Format("{0}", this.entityTypeCB.SelectedItem)] : "other";
             int focusIndex = this.gridView1.GetFocusedDataSourceRowIndex();
@@ -242,7 +243,7 @@ namespace DRAMELIO.RT.CAD
             {
                 Entity resultEntity = resultId.ReadObjectId(OpenMode.ForRead, false, true) as Entity;
                 if (resultEntity == null) { continue; }
-                if ("= 等于".Equals(operatorStr) && entityType.Equals(resultEntity.GetType().Name.ToLower()) && this.AttributeVerify(resultEntity, selectedAttribute, valueAtt))
+                if ("= 等于".Equals(operatorStr) && ("other".Equals(entityType) || entityType.Equals(resultEntity.GetType().Name.ToLower())) && this.AttributeVerify(resultEntity, selectedAttribute, valueAtt))
                 {
                     resultIds.Add(resultId);
                     resultEntity.Dispose();
@@ -250,7 +251,7 @@ namespace DRAMELIO.RT.CAD
                 else { 
                     // With "not equals", an entity is selected if either its type differs or its
                     // attribute differs. With "equals", both must match.
-                    if ((!entityType.Equals(resultEntity.GetType().Name.ToLower()) || !this.AttributeVerify(resultEntity, selectedAttribute, valueAtt)) && "<> 不等于".Equals(operatorStr))
+                    if ((!("other".Equals(entityType) || entityType.Equals(resultEntity.GetType().Name.ToLower())) || !this.AttributeVerify(resultEntity, selectedAttribute, valueAtt)) && "<> 不等于".Equals(operatorStr))
                     {
                         resultIds.Add(resultId);
                     }
@@ -308,6 +309,7 @@ namespace DRAMELIO.RT.CAD
             // After the form closes, attributeDisplay is null, which makes Clear do nothing.
             if (this.attributeDisplay == null) { return; }
             this.selectRangeCB.Properties.Items.Clear();
+            this.selectRangeCB.Properties.Items.AddRange(new object[] { "所有图形", "所选图形" });
             this.selectRangeCB.SelectedIndex = 0;
         }
 
