@@ -50,9 +50,9 @@ namespace DRAMELIO.RT.CAD
                     {
                         foreach (ObjectId id in Newids)
                         {
-                            // ForNotify with openErased true lets an added entity that undo erased
+                            // ForWrite with openErased true lets an added entity that undo erased
                             // be opened and brought back with Erase(false).
-                            Entity ent = id.ReadObjectId(OpenMode.ForNotify,true,true) as Entity;
+                            Entity ent = id.ReadObjectId(OpenMode.ForWrite,true,true) as Entity;
                             if (ent == null)
                             {
                                 continue;
@@ -142,9 +142,13 @@ namespace DRAMELIO.RT.CAD
                             {
                                 continue;
                             }
-                            Entity ent = id.ReadObjectId(OpenMode.ForNotify,true,true) as Entity;
-                            // Unlike the other branches, a null result here is not checked and the
-                            // entity is not disposed.
+                            Entity ent = id.ReadObjectId(OpenMode.ForWrite,true,true) as Entity;
+                            // A null result is skipped; unlike the other branches, the entity is
+                            // not disposed.
+                            if (ent == null)
+                            {
+                                continue;
+                            }
                             ent.Erase(false);
                         }
                     }
