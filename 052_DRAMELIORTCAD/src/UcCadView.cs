@@ -110,17 +110,22 @@ namespace DRAMELIO.RT.CAD
                 //实例化属性表
                 if (AttributeControl == null || AttributeControl.IsDisposed)
                 {
+                    if (AttributeControl != null)
+                    {
+                        CadView.AttributeClearEvent -= AttributeControl.ClearAttributes;
+                        CadView.AttributeLoadEvent -= AttributeControl.LoadAttribute;
+                    }
                     // An open window is reused. A new one is built only when none exists or the
                     // previous one was disposed, for example after the user closed it.
                     AttributeControl = new FrmAttribute
                     {
                         TopMost = true,
                     };
+                    //加载相关事件
+                    CadView.AttributeClearEvent += AttributeControl.ClearAttributes;    //属性清空事件
+                    CadView.AttributeLoadEvent += AttributeControl.LoadAttribute;       //属性加载事件
+                    AttributeControl.ZoomToEntityEvent += CadView.ZoomToEntity; //选择对象缩放至对象事件
                 }
-                //加载相关事件
-                CadView.AttributeClearEvent += AttributeControl.ClearAttributes;    //属性清空事件
-                CadView.AttributeLoadEvent += AttributeControl.LoadAttribute;       //属性加载事件
-                AttributeControl.ZoomToEntityEvent += CadView.ZoomToEntity; //选择对象缩放至对象事件
                 //如果存在已选择的对象，则执行属性加载操作
                 if (CadView.Selected?.Count > 0)
                 {
@@ -267,15 +272,19 @@ namespace DRAMELIO.RT.CAD
                 //快速选择控件
                 if (QuickSelect == null || QuickSelect.IsDisposed)
                 {
+                    if (QuickSelect != null)
+                    {
+                        CadView.QuickClearEvent -= QuickSelect.Clear;
+                    }
                     // The window receives this control rather than CadView, so it works through
                     // this control's public members.
                     QuickSelect = new FrmQuickSelect(this)
                     {
                         TopMost = true
                     };
+                    //快速选择事件
+                    CadView.QuickClearEvent += QuickSelect.Clear;
                 }
-                //快速选择事件
-                CadView.QuickClearEvent += QuickSelect.Clear;
                 QuickSelect.Show();
             }
             catch (Exception ex)
