@@ -215,18 +215,17 @@ namespace DRAMELIO.RT.CAD
             PointF point3DTemp = CatchPoint.Count == 2 ? EntityExtension.ToScreen(((Point3d)CatchPoint[1]).X, ((Point3d)CatchPoint[1]).Y, GetView(), true) : PointF.Empty;
             // If the existing catch point is still within tolerance, it is kept without running a
             // new hit test.
-            maxDistance = mousePosition.DistanceToPF(point3DTemp);
+            maxDistance = CatchPoint.Count == 2 ? mousePosition.DistanceToPF(point3DTemp) : double.MaxValue;
             //查找坐标点集合
             if (maxDistance > CatchTolerance)
             {
                 var tView = LayoutHelper.ActiveView;
                 //选择集合：获得临时图形，主体图形的ObjectIdCollection
                 var idsTemp = new ObjectIdCollection();
-                // The box corners are (X,X) and (X,Y), so the hit box depends on both coordinates
-                // of the mouse.
+                // The box spans CatchTolerance pixels on each side of the mouse position.
                 tView.Select(
                     new Point2dCollection(new Point2d[]
-                        {new Point2d(mousePosition.X, mousePosition.X),new Point2d(mousePosition.X, mousePosition.Y)}),
+                        {new Point2d(mousePosition.X - CatchTolerance, mousePosition.Y - CatchTolerance),new Point2d(mousePosition.X + CatchTolerance, mousePosition.Y + CatchTolerance)}),
                     new Selector(idsTemp, Tdatabase.CurrentSpaceId),
                     Teigha.GraphicsSystem.SelectionMode.Box);
                 tView.Dispose();
@@ -381,7 +380,7 @@ namespace DRAMELIO.RT.CAD
         public ObjectId DrawPoint3dPt(double x, double y, double z, System.Drawing.Color color, bool add = true,string layerName="")
         {
             DrawObjectId = add;
-            if (Tdatabase == null || Tdatabase.IsDisposed) return ObjectId.Null;
+            if (!add || Tdatabase == null || Tdatabase.IsDisposed) return ObjectId.Null;
             ObjectId objectId;
             using (Transaction trans = Tdatabase.TransactionManager.StartTransaction())
             {
@@ -624,8 +623,8 @@ namespace DRAMELIO.RT.CAD
             }
             else
             {
-                // This reports the perimeter (Length) rounded to 3 decimals, not the area.
-                LoadHouseAreaEvent?.Invoke(new List<object> { polylineDraw.Length.DecimalNum(3) });
+                // This reports the area rounded to 3 decimals.
+                LoadHouseAreaEvent?.Invoke(new List<object> { polylineDraw.Area.DecimalNum(3) });
             }
 
             if (polylineDraw is not null && polylineDraw.GetPoint3dAt(0).Equals(polylineDraw.GetPoint3dAt(polylineDraw.NumberOfVertices - 1)))
