@@ -394,7 +394,7 @@ namespace DRAMELIO.RT.CAD
                 }
 
                 _layoutManager = value;
-                if (_layoutManager != null && _layoutManager.IsDisposed)
+                if (_layoutManager != null && !_layoutManager.IsDisposed)
                 {
                     _layoutManager.LayoutSwitched += LayoutManager_LayoutSwitched;
                 }
@@ -913,11 +913,10 @@ namespace DRAMELIO.RT.CAD
                 //矩形框绘制，判断除开始点所在象限
                 var width = Math.Abs(e.X - rectanglePTS.X);
                 var height = Math.Abs(e.Y - rectanglePTS.Y);
-                // The box origin moves to the cursor only when the drag goes both up and left. In
-                // the other quadrants the box grows from the start point, so the drawn box can be
-                // offset from the pointer.
-                rectangle.X = e.X < rectanglePTS.X && e.Y < rectanglePTS.Y ? e.X : rectanglePTS.X;
-                rectangle.Y = e.X < rectanglePTS.X && e.Y < rectanglePTS.Y ? e.Y : rectanglePTS.Y;
+                // The box origin is the top-left corner of the start point and the cursor, so the
+                // drawn box follows the pointer in every quadrant.
+                rectangle.X = Math.Min(e.X, rectanglePTS.X);
+                rectangle.Y = Math.Min(e.Y, rectanglePTS.Y);
                 rectangle.Width = width;
                 rectangle.Height = height;
             }
