@@ -86,7 +86,7 @@ namespace DRAMELIO.RT.Data
             this.colRightOpen});
             this.treeDataList.ColumnsImageList = this.svgImageCollection1;
             this.treeDataList.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.treeDataList.Font = new System.Drawing.Font("Tahoma", 35F);
+            this.treeDataList.Font = new System.Drawing.Font("Tahoma", 9F);
             this.treeDataList.Location = new System.Drawing.Point(0, 0);
             this.treeDataList.Margin = new System.Windows.Forms.Padding(3, 2, 3, 2);
             this.treeDataList.MinWidth = 17;
