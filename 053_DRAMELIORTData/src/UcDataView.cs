@@ -386,7 +386,8 @@ namespace DRAMELIO.RT.Data
                 var node = treeDataList.FocusedNode;
                 if (node == null || (node.Level != 1 && node.Level != 2)) return;
 
-                bool flag = (int.Parse($"{node.GetValue(e.Column)}") == 1);
+                var cellCode = int.Parse($"{node.GetValue(e.Column)}");
+                bool flag = (cellCode == 1 || cellCode == 4);
                 var zoomInfos = new Dictionary<string, string>();
                 treeDataList.BeginUpdate();
                 var nodes = treeDataList.Selection.ToList();
