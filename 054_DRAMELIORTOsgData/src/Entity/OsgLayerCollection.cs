@@ -173,6 +173,8 @@ namespace DRAMELIO.RT.OsgData.Entity
                     progressOutputIsNull = true;
                 }
                 
+                try
+                {
                 progressOutput?.Invoke("元数据读取成功，开始创建索引文件...");
 
                 // Builds an index file over the tile folder; reading it gives the group whose
@@ -212,10 +214,13 @@ namespace DRAMELIO.RT.OsgData.Entity
                     osgLayerModelLayer.WaitLoadNodesName = waitLoaded;
                 }
 
-                // An exception before this line leaves the splash form open.
-                if (progressOutputIsNull && SplashScreenManager.Default != null) SplashScreenManager.CloseForm();
-
                 return osgLayerModelLayer;
+                }
+                finally
+                {
+                    // The splash form is closed even when loading throws.
+                    if (progressOutputIsNull && SplashScreenManager.Default != null) SplashScreenManager.CloseForm();
+                }
             }
         }
 
