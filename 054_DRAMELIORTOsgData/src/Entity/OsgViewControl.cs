@@ -32,7 +32,7 @@ namespace DRAMELIO.RT.OsgData.Entity
         /// <param name="controlHandle"></param>
         public OsgViewControl(IntPtr controlHandle)
         {
-            // The viewer control is static and created once; later instances reuse it and only
+            // The viewer control is static and created once until released; later instances reuse it and only
             // reapply the settings below.
             _osgViewCtrl = _osgViewCtrl ?? new OsgViewCtrl(controlHandle, true, true, false, true);
 
@@ -80,8 +80,9 @@ namespace DRAMELIO.RT.OsgData.Entity
         /// </summary>
         public void Release()
         {
-            // Disposes the shared static control while the static field still points to it.
+            // Disposes the shared static control and clears the static field.
             _osgViewCtrl.Dispose();
+            _osgViewCtrl = null;
         }
 
         public static void Resize()
