@@ -68,9 +68,9 @@ namespace DRAMELIO.RT.OsgData
             get
             {
                 Vec4f ambient = _view.Light.Ambient;
-                // Reads back on the 0-1 ambient scale, not the 0-100 setter scale. For example,
-                // setting 50 stores ambient 0.5, and this returns 0.5.
-                return (ambient.X + ambient.Y + ambient.Z) / 3;
+                // Reads back on the 0-100 setter scale. For example, setting 50 stores ambient
+                // 0.5, and this returns 50.
+                return (ambient.X + ambient.Y + ambient.Z) / 3 * 100;
             }
             set
             {
@@ -423,7 +423,7 @@ namespace DRAMELIO.RT.OsgData
                             // Auto-named layers get numbered suffixes until free. For example,
                             // "pipe" becomes "pipe_1", then "pipe_2", checking both earlier items
                             // in this call and the callback.
-                            while (nameMark.Contains(name) || IsLoadDataListEvent(name))
+                            while (nameMark.Contains(name) || IsLoadDataListEvent?.Invoke(name) == true)
                             {
                                 name = $"{tempName}_{num}";
                                 num++;
@@ -643,12 +643,12 @@ namespace DRAMELIO.RT.OsgData
             Vec3d viewDirection = new Vec3d(0, 0, 1);
             orbitManip.GetTransformation(ref eye, ref center, ref up);
             // Standard views keep the current orbit center and distance and change only the
-            // direction. Up stays +Z.
+            // direction. Up stays +Z, except for the top and bottom views.
             double d = orbitManip.Distance;
             eye = center + viewDirection * d;
-            // Looking straight down along Z with up also +Z makes the two vectors parallel. The
-            // manipulator then has to pick the orientation itself.
-            up = new Vec3d(0, 0, 1);
+            // Looking straight down along Z, up is taken as +Y so it is not parallel to the
+            // view direction.
+            up = new Vec3d(0, 1, 0);
             orbitManip.SetTransformation(eye, center, up);
         }
 
@@ -662,7 +662,7 @@ namespace DRAMELIO.RT.OsgData
             orbitManip.GetTransformation(ref eye, ref center, ref up);
             double d = orbitManip.Distance;
             eye = center + viewDirection * d;
-            up = new Vec3d(0, 0, 1);
+            up = new Vec3d(0, 1, 0);
             orbitManip.SetTransformation(eye, center, up);
         }
         public void ToLeftView()
