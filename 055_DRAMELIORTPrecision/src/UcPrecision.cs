@@ -436,8 +436,7 @@ namespace DRAMELIO.RT.Precision
                     return;
 
                 var precisionInfos = new List<PrecisionInfo>();
-                // Declining the overwrite prompt leaves the list empty, and the empty list is
-                // still bound. That clears the grid.
+                // Declining the overwrite prompt leaves the current grid untouched.
                 if (gridView1.RowCount > 0)
                 {
                     if (XtraMessageBoxEx.ShowQuestion(
@@ -446,6 +445,10 @@ namespace DRAMELIO.RT.Precision
                         "取消"))
                     {
                         precisionInfos = GetTxtData(openFileDlg.FileName);
+                    }
+                    else
+                    {
+                        return;
                     }
                 }
                 else
