@@ -544,7 +544,7 @@ namespace DRAMELIO.RT.Result
         {
             try
             {
-                CheckResult checkResult = gridView2.GetFocusedRow() as CheckResult;
+                CheckResult checkResult = gridView2.GetRow(e.RowHandle) as CheckResult;
                 if (checkResult == null)
                     return;
 
@@ -772,10 +772,10 @@ namespace DRAMELIO.RT.Result
                 {
                     return;
                 }
-                // The screenshot items follow the focused row's Img. This overrides the
+                // The screenshot items follow the focused row's screenshot flag. This overrides the
                 // multi-select setting above whenever a row is focused.
-                btnViewImg.Enabled = selectedRow.Img != null;
-                btnDeleteImg.Enabled = selectedRow.Img != null;
+                btnViewImg.Enabled = selectedRow.Img != null || selectedRow.Image == 0;
+                btnDeleteImg.Enabled = selectedRow.Img != null || selectedRow.Image == 0;
 
             }
             catch (Exception ex)
