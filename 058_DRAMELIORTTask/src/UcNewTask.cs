@@ -149,9 +149,9 @@ namespace DRAMELIO.RT.Task
 
                 if (_formType == FormType.NewTask)
                 {
-                    // CreateTask sets SchemeId to an empty string, whatever value the constructor
-                    // received.
-                    if (CreateTask(CurCheckTask, "", taskName, checkObjects))
+                    // CreateTask keeps the SchemeId the constructor received; without one it is
+                    // stored as an empty string.
+                    if (CreateTask(CurCheckTask, CurCheckTask.SchemeId ?? "", taskName, checkObjects))
                     {
                         LogHelper.Info("创建任务成功:" + CurCheckTask.Name);
                         if (ParentForm != null) ParentForm.DialogResult = DialogResult.OK;
@@ -162,7 +162,7 @@ namespace DRAMELIO.RT.Task
                     CurCheckTask.Name = taskName;
                     CurCheckTask.EditTime = DateTime.Now;
 
-                    // Review comments of removed data are deleted before the task itself is
+                    // Review comments of removed data are deleted only after the task itself is
                     // updated. If the user declines, the method returns and nothing is saved.
                     if (_deleteCheckObjects != null && _deleteCheckObjects.Count > 0)
                     {
@@ -171,17 +171,7 @@ namespace DRAMELIO.RT.Task
                         {
                             msg = $"保存任务将删除'{_deleteCheckObjects[0].Name}'的检查意见，是否继续？";
                         }
-                        if (XtraMessageBoxEx.ShowQuestion(msg))
-                        {
-                            var resultManager = new ResultManager();
-                            foreach (var deleteCheckObject in _deleteCheckObjects)
-                            {
-                                // Comments are deleted one removed object at a time, matched by
-                                // ObjectId.
-                                resultManager.Delete(s => s.ObjectId == deleteCheckObject.Id);
-                            }
-                        }
-                        else
+                        if (!XtraMessageBoxEx.ShowQuestion(msg))
                         {
                             return;
                         }
@@ -192,6 +182,16 @@ namespace DRAMELIO.RT.Task
                     // id is deleted, then every grid row is inserted again.
                     if (UpdateTask(CurCheckTask, checkObjects))
                     {
+                        if (_deleteCheckObjects != null && _deleteCheckObjects.Count > 0)
+                        {
+                            var resultManager = new ResultManager();
+                            foreach (var deleteCheckObject in _deleteCheckObjects)
+                            {
+                                // Comments are deleted one removed object at a time, matched by
+                                // ObjectId.
+                                resultManager.Delete(s => s.ObjectId == deleteCheckObject.Id);
+                            }
+                        }
                         LogHelper.Info("保存任务成功:" + CurCheckTask.Name);
                         if (ParentForm != null) ParentForm.DialogResult = DialogResult.OK;
                     }
@@ -696,7 +696,7 @@ namespace DRAMELIO.RT.Task
                 btnAddFolder.PerformClick();
                 return true;
             }
-            if (keyData == Keys.Delete)
+            if (keyData == Keys.Delete && !txtName.ContainsFocus)
             {
                 btnRemove.PerformClick();
                 return true;
