@@ -174,6 +174,7 @@ namespace DRAMELIO.RT.Viewer
             _mouseMode = Enum.EnumMouseMode.Default;
             _tempLine = null;
             _tempClickPoints.Clear();
+            _tempClickModelPoints.Clear();
             _tempMovePoint = null;
             _tempPolygon = null;
 
@@ -600,10 +601,9 @@ namespace DRAMELIO.RT.Viewer
             var payload = new List<Vec3d>() { clickPoints[0], clickPoints[clickPoints.Count-1] };
             var zValues = payload.ConvertAll(v => v.Z);
             zValues.Sort();
-            // If both ends have the same Z, Find returns the first point for both start and end,
-            // so HorizontalDistance is 0 even when the points are far apart.
+            // The end point is the other end, even when both ends have the same Z.
             var startPoint = payload.Find(v => v.Z.Equals(zValues[zValues.Count - 1]));
-            var endPoint = payload.Find(v => v.Z.Equals(zValues[0]));
+            var endPoint = ReferenceEquals(startPoint, payload[0]) ? payload[1] : payload[0];
             result.Height = (clickPoints.Count < 2 ? 0 : zValues[zValues.Count - 1] - zValues[0]);
             result.HorizontalDistance = (clickPoints.Count < 2 ? 0 : System.Math.Sqrt(System.Math.Pow(startPoint.X - endPoint.X, 2) + System.Math.Pow(startPoint.Y - endPoint.Y, 2)));
 
