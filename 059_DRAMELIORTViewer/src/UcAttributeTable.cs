@@ -38,6 +38,13 @@ namespace DRAMELIO.RT.Viewer
             }
             //打开数据
             DataSource oDS = oDriver.Open(shpPath, 0);
+            if (oDS == null)
+            {
+                string Error = "打开shp失败：" + shpPath;
+                LogHelper.Error(Error, "Error");
+                XtraMessageBoxEx.ShowError(Error, true);
+                return;
+            }
             // Only the first layer is read.
             Layer oLayer = oDS.GetLayerByIndex(0);
 
@@ -54,13 +61,13 @@ namespace DRAMELIO.RT.Viewer
             {
                 Dictionary<string, string> item = new Dictionary<string, string>();
                 string fid = feat.GetFID().ToString();
-                // "FID" is added before the field values, so a field literally named "FID" makes
-                // Dictionary.Add throw for a duplicate key.
+                // "FID" is added before the field values, so a field literally named "FID"
+                // replaces that value under the same key.
                 item.Add("FID", fid);
                 foreach (string key in valueKey)
                 {
                     string value = feat.GetFieldAsString(key);
-                    item.Add(key, value);
+                    item[key] = value;
                 }
                 valueList.Add(item);
             }
