@@ -333,7 +333,7 @@ namespace DRAMELIO.RT.Viewer
         {
             // The coordinate tool is reset first. The caller's mode and cursor are applied after
             // it, so they take effect last.
-            this.btnPickCoordinate.PerformClick();
+            BtnPickCoordinate_MouseClick(this.btnPickCoordinate, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
             EnabledMeatureToolsEvent?.Invoke(mouseMode, cursor);
         }
 
