@@ -130,6 +130,7 @@ namespace DRAMELIO.Table.AttributeConsistency
                     comReleaser.ManageLifetime(table);
 
                     oidField = table.OIDFieldName;
+                    var traceFieldIndex = RelationSourceType == EnumRelationSourceType.CheckData ? -1 : table.FindField(RelationLayerName + "_OID");
                     var connectFieldIndex = table.FindField(ConnectFieldInRelationByCheck);
                     if (connectFieldIndex < 0) throw new Exception($"关联表{inputLayer}中检查数据连接字段“{ConnectFieldInRelationByCheck}”不存在");
                     var relatedConnectFieldIndex = table.FindField(ConnectFieldInRelationByRelated);
@@ -149,7 +150,7 @@ namespace DRAMELIO.Table.AttributeConsistency
                     // nothing.
                     if (!CheckMissAndSuperfluous) return true;
                     IQueryFilter queryFilter = new QueryFilterClass();
-                    queryFilter.SubFields = $"{table.OIDFieldName},{ConnectFieldInRelationByCheck},{ConnectFieldInRelationByRelated}";
+                    queryFilter.SubFields = $"{table.OIDFieldName},{ConnectFieldInRelationByCheck},{ConnectFieldInRelationByRelated}" + (traceFieldIndex > -1 ? $",{table.Fields.Field[traceFieldIndex].Name}" : "");
                     comReleaser.ManageLifetime(queryFilter);
                     // This is a recycling cursor, so the row object is reused. Each value is
                     // therefore read into a string before the next NextRow call.
@@ -163,10 +164,12 @@ namespace DRAMELIO.Table.AttributeConsistency
                         // Rows with a blank value on either side cannot join to anything, so they
                         // are left out. They count as neither linked nor missing.
                         if (string.IsNullOrWhiteSpace(connectFieldValueByCheck) || string.IsNullOrWhiteSpace(connectFieldValueByRelated)) continue;
-                        // The link row's OID is stored as text so it can be matched against the
+                        // The link row's id (its OID, or the source OID from the trace field for an
+                        // exported table) is stored as text so it can be matched against the
                         // relation ids collected from the join results in
                         // CheckAttributeConsistency.
-                        connectAttribute.Add(new RelationConnectFieldValue($"{row.OID}", connectFieldValueByCheck, connectFieldValueByRelated));
+                        var rowId = traceFieldIndex > -1 ? $"{row.Value[traceFieldIndex]}" : $"{row.OID}";
+                        connectAttribute.Add(new RelationConnectFieldValue(rowId, connectFieldValueByCheck, connectFieldValueByRelated));
                     }
                 }
 
@@ -618,6 +621,7 @@ namespace DRAMELIO.Table.AttributeConsistency
                     #region 检查过滤表
                     // Filter conditions are keyed by dataset name. CheckMissDataAndSuperfluous
                     // looks them up by the exact layer name.
+                    _filterInfoByMissAndSuperfluousCheck.Clear();
                     var filterObjects = MissAndSuperfluousFilter?.DatasetObjects?.GetEnumerator();
                     if (filterObjects != null)
                     {
