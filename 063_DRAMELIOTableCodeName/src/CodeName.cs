@@ -422,6 +422,10 @@ namespace DRAMELIO.Table.CodeName
                 pQueryFilter.WhereClause = whereClause;
                 pQueryFilter.AddField(featureClass.OIDFieldName);
                 pQueryFilter.AddField(featureClass.ShapeFieldName);
+                pQueryFilter.AddField(codeField);
+                pQueryFilter.AddField(nameField);
+                foreach (var name in arrayNames)
+                    pQueryFilter.AddField(name);
                 // When nothing matches the where clause, the layer is logged as a warning and
                 // produces no finding.
                 int fCount = featureClass.FeatureCount(pQueryFilter);
@@ -543,9 +547,10 @@ namespace DRAMELIO.Table.CodeName
                             // Extended value indexes are 1-based positions in the comma-split
                             // "扩展值" cell. For example, indexes "1,2" with a template cell "A,B"
                             // compare the first extended field with "A" and the second with "B".
-                            if (!extendedValues[i].Equals(values[arrayIndexesInt[i] - 1]))
+                            string expectedValue = arrayIndexesInt[i] > 0 && arrayIndexesInt[i] <= values.Length ? values[arrayIndexesInt[i] - 1] : "空文本";
+                            if (!extendedValues[i].Equals(expectedValue))
                             {
-                                string msg = string.Format("{0}图层要素{1}扩展字段{2}值为“{3}”与“{4}”不一致，请排查。", (featureClass as IDataset)?.Name, feature.OID, arrayNames[i], extendedValues[i], values[arrayIndexesInt[i] - 1]);
+                                string msg = string.Format("{0}图层要素{1}扩展字段{2}值为“{3}”与“{4}”不一致，请排查。", (featureClass as IDataset)?.Name, feature.OID, arrayNames[i], extendedValues[i], expectedValue);
                                 var record = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule,
                                                    enumRecordType.Confirm1, enumFaultType.Custom, msg, 1);
                                 RecordCollection.Add(record);
