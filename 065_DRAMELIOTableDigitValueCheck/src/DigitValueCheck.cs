@@ -282,6 +282,7 @@ namespace DRAMELIO.Table.DigitValueCheck
         /// </summary>
         public void ReadCheckConfigSheet()
         {
+            this.mAllFieldConfigTable = null;
             if (File.Exists(this.DefineTemplateFile))
             {
                 this.mAllFieldConfigTable = ExcelHelper.ImportExcel(this.DefineTemplateFile, "图层字段", true);
