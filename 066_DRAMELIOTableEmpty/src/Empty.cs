@@ -164,8 +164,10 @@ namespace DRAMELIO.Table.Empty
                     CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error, enumFaultType.None, description, 0);
 
                     RecordCollection.Add(checkRecord);
+                    this.CheckRecordWriter.Write(RecordCollection);
+                    RecordCollection.Clear();
 
-                    Log(enumOperatorState.Running, enumMessageType.Information, description, 100);
+                    Log(enumOperatorState.Error, enumMessageType.Error, description, 100);
                 }
             }
         }
