@@ -119,9 +119,9 @@ namespace DRAMELIO.Table.EmptyValueCheck
                     {
                         Log(enumOperatorState.WithLog, enumMessageType.Tips, "未获取到需要检查的图层字段。", 2);
                         OutputFinishMsg(checkRule.Name);
-                        // return leaves Execute, so later rules in the collection are not run
-                        // either.
-                        return;
+                        // continue skips only this rule, so later rules in the collection still
+                        // run.
+                        continue;
                     }
 
                     //读取空值信息
@@ -131,7 +131,7 @@ namespace DRAMELIO.Table.EmptyValueCheck
                     {
                         Log(enumOperatorState.WithLog, enumMessageType.Tips, "未获取到空值规则信息。", 2);
                         OutputFinishMsg(checkRule.Name);
-                        return;
+                        continue;
                     }
                     #endregion
 
@@ -139,6 +139,7 @@ namespace DRAMELIO.Table.EmptyValueCheck
                     //加载待检查数据
                     IWorkspaceFactory workspaceFactory = WorkspaceFactoryUtil.CreateFromPath(checkDataSource.FullPath);
                     IWorkspace workspace = workspaceFactory.OpenWorkspace(checkDataSource.FullPath);
+                    _isPersonalDatabase = string.Equals(Path.GetExtension(checkDataSource.FullPath), ".mdb", StringComparison.OrdinalIgnoreCase);
 
                     //检查空值规则
                     CheckEmptyValue(fieldInfos, emptyInfos, workspace);
@@ -488,7 +489,7 @@ namespace DRAMELIO.Table.EmptyValueCheck
                         {
                             continue;
                         }
-                        whereClause = string.Concat(" (", fieldInfo.FieldName, " is NULL) OR (", fieldInfo.FieldName, " = '')");
+                        whereClause = string.Concat(" ((", fieldInfo.FieldName, " is NULL) OR (", fieldInfo.FieldName, " = ''))");
                         msg = "值不能为NULL或空文本";
                     }
                     else if (info.RuleContent == "首尾非空格")
