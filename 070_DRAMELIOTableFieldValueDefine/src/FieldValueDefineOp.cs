@@ -61,6 +61,7 @@ namespace DRAMELIO.Table.FieldValueDefine
                 if (!CheckRuleValidity(r, allCheckDataSources, out string msg))
                 {
                     RecordCollection.Add(CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Fatal, enumFaultType.Required, "解析规则失败，原因：" + msg + "。"));
+                    CheckRecordWriter.Write(RecordCollection);
                     continue;
                 }
                 Log(enumOperatorState.Running, enumMessageType.Process, "开始检查...", 10);
