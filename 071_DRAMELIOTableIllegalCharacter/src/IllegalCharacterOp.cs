@@ -213,7 +213,7 @@ namespace DRAMELIO.Table.IllegalCharacter
                         var illegalCharacters = illegalCharacter.Split(new char[] { ';', '；' }, StringSplitOptions.RemoveEmptyEntries).ToList();
                         // The field gets an illegal-character item only if at least one character
                         // remains, or if an escaped semicolon was found.
-                        if (illegalCharacters.Count > 0)
+                        if (illegalCharacters.Count > 0 || illegalCharacterCheckItem.IllegalCharacters.Count > 0)
                         {
                             illegalCharacterCheckItem.IllegalCharacters.AddRange(illegalCharacters);
                             checkItems.Add(illegalCharacterCheckItem);
@@ -337,13 +337,12 @@ namespace DRAMELIO.Table.IllegalCharacter
 
                     IQueryFilter queryFilter = new QueryFilterClass();
                     releaser.ManageLifetime(queryFilter);
-                    //直接循环图层进行检查，不需要查所有属性值
-                    GetRowFromLayer(featureClassOrTable, queryFilter, (row) =>
+                    //按字段进行正则检查，并应用各检查项的过滤条件
+                    foreach (var fieldDefineInfo in fieldDefineInfos)
                     {
-                        // Here the item's filter condition is not applied. Every row is tested
-                        // against every regex item of every field.
-                        RegexCheck(row, featureClassOrTable, fieldDefineInfos, minProgress);
-                    });
+                        if (featureClassOrTable.FindField(fieldDefineInfo.FieldName) < 0) continue;
+                        RegexCheckByField(featureClassOrTable, fieldDefineInfo, minProgress, maxProgress);
+                    }
                 }
                 return true;
             }
@@ -379,6 +378,7 @@ namespace DRAMELIO.Table.IllegalCharacter
             #region 生成空白值判断的SQL
             string sqlWhere = "";
             List<EnumBlankCheckCategory> blankCheckCategories = new List<EnumBlankCheckCategory>();
+            var isStringField = featureClassOrTable.Fields.get_Field(featureClassOrTable.FindField(fieldDefineInfo.FieldName)).Type == esriFieldType.esriFieldTypeString;
             List<string> describes = new List<string>();
             foreach (var blankSpaceCheckItem in blankSpaceCheckItems)
             {
@@ -391,6 +391,8 @@ namespace DRAMELIO.Table.IllegalCharacter
                 foreach (EnumBlankCheckCategory category in checkCategories)
                 {
                     var conditionByCatogory = "";
+                    if (!isStringField && category != EnumBlankCheckCategory.Null)
+                        continue;
                     switch (category)
                     {
                         case EnumBlankCheckCategory.StartEnd:
@@ -415,6 +417,8 @@ namespace DRAMELIO.Table.IllegalCharacter
                     // returned.
                     condition = string.IsNullOrWhiteSpace(condition) ? $"({conditionByCatogory})" : $"{condition} OR ({conditionByCatogory})";
                 }
+                if (string.IsNullOrWhiteSpace(condition))
+                    continue;
                 //去除无效条件
                 condition = isExistEmptyAndNonefoundAndOutOfRange? condition.Replace($"AND ({fieldDefineInfo.FieldName} <> ' ')", ""):condition;
 
@@ -439,11 +443,11 @@ namespace DRAMELIO.Table.IllegalCharacter
             //非字符串字段且检查项为空是
             var fieldIndex = featureClassOrTable.FindField(fieldDefineInfo.FieldName);
             var field = featureClassOrTable.Fields.get_Field(fieldIndex);
-            // Non-string fields go on only when Null is the single collected category, since the
-            // LIKE and '' conditions make sense only for text. For example, a numeric field with
-            // "3" is checked, but one with "0;3" is skipped.
+            // Non-string fields go on only when Null is among the collected categories, and only
+            // their Null conditions are queried, since the LIKE and '' conditions make sense only
+            // for text. For example, a numeric field with "0;3" is checked for null only.
             if (field.Type != esriFieldType.esriFieldTypeString
-                && (blankCheckCategories.Count != 1 || !blankCheckCategories.Contains(EnumBlankCheckCategory.Null)))
+                && !blankCheckCategories.Contains(EnumBlankCheckCategory.Null))
             {
                 return;
             }
@@ -655,6 +659,8 @@ namespace DRAMELIO.Table.IllegalCharacter
                             if (illegalCharacterTemps.Count < 1) continue;
                             illegalCharacterStr= string.IsNullOrWhiteSpace(illegalCharacterStr)? $"{ string.Join(", ", illegalCharacterTemps)}" : $"{illegalCharacterStr}、{string.Join(", ", illegalCharacterTemps)}";
                         }
+                        if (string.IsNullOrEmpty(illegalCharacterStr))
+                            return;
 
                         //错误定位点
                         object geometry = null;
