@@ -161,7 +161,7 @@ namespace DRAMELIO.Table.Lane
                         else
                         {
                             //计算车道数是否与道路宽带理论值匹配
-                            int laneNum = Convert.ToInt32(laneNumValue);
+                            int laneNum = Convert.ToInt32(Convert.ToDouble(laneNumValue));
 
 
                             //奇数车道的检查
@@ -232,6 +232,7 @@ namespace DRAMELIO.Table.Lane
                             $@"规则参数解析失败，原因:{errorMessage}", 100);
                         var record = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.警告, enumFaultType.图形错误, $"规则参数解析失败，原因:{errorMessage}");
                         this.RecordCollection.Add(record);
+                        this.CheckRecordWriter.Write(this.RecordCollection);
                         continue;
                     }
                     using (ComReleaser comReleaser = new ComReleaser())
@@ -245,6 +246,7 @@ namespace DRAMELIO.Table.Lane
                             this.Log(enumOperatorState.警告, enumMessageType.信息, ErrorString, 100);
                             var record = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.警告, enumFaultType.图形错误, ErrorString);
                             this.RecordCollection.Add(record);
+                            this.CheckRecordWriter.Write(this.RecordCollection);
                             continue;
                         }
                         comReleaser.ManageLifetime(workspaceFactory);
