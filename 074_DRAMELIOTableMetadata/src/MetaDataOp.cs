@@ -683,7 +683,7 @@ namespace DRAMELIO.Table.Metadata
                     {
                         Id = data[0]?.ToString(),
                         Name = data[1]?.ToString(),
-                        Content = line.Substring(line.IndexOf(data[2].ToString())),
+                        Content = line.Substring(line.IndexOf(data[2].ToString(), line.IndexOf(data[1].ToString(), line.IndexOf(data[0].ToString()) + data[0].Length) + data[1].Length)),
                     };
                     listInfos.Add(info);
                 }
@@ -734,8 +734,8 @@ namespace DRAMELIO.Table.Metadata
         }
 
         /// <summary>
-        /// Runs every rule against one data source. Records are cleared at the start of each rule,
-        /// so only the last rule's records are written.
+        /// Runs every rule against one data source. The records of each earlier rule are written
+        /// before they are cleared at the start of the next rule.
         /// </summary>
         public override void Execute(ICheckDataSource checkDataSource, ICheckDataSourceCollection allCheckDataSources, ICheckRuleCollection ruleCollection)
         {
@@ -751,6 +751,7 @@ namespace DRAMELIO.Table.Metadata
                     flag = true;
                     this.CurrentCheckRule = current;
                     this.CurrentCheckDataSource = checkDataSource;
+                    if (this.RecordCollection.RecordCount > 0) this.CheckRecordWriter.Write(this.RecordCollection);
                     this.RecordCollection.Clear();
                     this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Running, enumMessageType.Information, "规则" + this.CurrentCheckRule.Name + "开始检查...", 0);
                     string msg;
