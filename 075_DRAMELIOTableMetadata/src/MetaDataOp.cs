@@ -105,6 +105,7 @@ namespace DRAMELIO.Table.Metadata
                     List<string> errors = new List<string>();
                     foreach (var excelMetaFile in excelMetaFiles)
                     {
+                        dataInfos.Clear();
                         // The sheet layout is read again from the template for each metadata file.
                         // Each key is a sheet name and its value is the list of item names
                         // expected on that sheet.
@@ -123,9 +124,8 @@ namespace DRAMELIO.Table.Metadata
                             }
                             else
                             {
-                                // dataInfos is cleared only after the last file, so the template
-                                // lookup below searches items gathered from every file and sheet
-                                // handled so far.
+                                // dataInfos is cleared for each file, so the template lookup
+                                // below searches items gathered from every sheet of this file.
                                 dataInfos.AddRange(infos);
                                 // Template items that are absent from this sheet.
                                 foreach (var key in sheetname.Value)
