@@ -137,6 +137,18 @@ namespace DRAMELIO.Table.NameValid
                         IFeatureWorkspace featureWorkspace = WorkspaceFactoryExt.OpenWorkspace(workspaceFactory, checkDataSource.FullPath) as IFeatureWorkspace;
                         if (featureWorkspace == null)
                         {
+                            string message = $"数据源'{checkDataSource.FullPath}'无法打开为要素工作空间。";
+                            Log(enumOperatorState.EndError, enumMessageType.Error, message, 10);
+
+                            // 记录工作空间打开失败
+                            CheckRecord checkRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Exception, enumFaultType.None, message, 0, null);
+                            this.RecordCollection.Add(checkRecord); // 添加错误记录
+
+                            // 输出错误记录
+                            this.CheckRecordWriter.Write(this.RecordCollection);
+                            // 清除错误记录缓存
+                            this.RecordCollection.Clear();
+                            this.Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.AllEnd, enumMessageType.Info, "完成" + rule.Name + "的执行。", 100);
                             continue;
                         }
                         releaser.ManageLifetime(workspaceFactory);
