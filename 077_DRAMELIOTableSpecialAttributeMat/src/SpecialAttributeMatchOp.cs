@@ -350,7 +350,7 @@ namespace DRAMELIO.Table.SpecialAttributeMatch
                     //合并所有图层检查后再检查缺失要素
                     if (!IsCheckMissing || !IsMergeCheckObject)
                     {
-                        return;
+                        continue;
                     }
 
                     Log(enumOperatorState.Runing, enumMessageType.Information, "开始检查缺失要素...", maxProcess + 2);
@@ -390,6 +390,7 @@ namespace DRAMELIO.Table.SpecialAttributeMatch
                     if (null != _boundaryPolygon)
                     {
                         ComReleaser.ReleaseCOMObject(_boundaryPolygon);
+                        _boundaryPolygon = null;
                     }
                 }
             }
@@ -595,6 +596,7 @@ namespace DRAMELIO.Table.SpecialAttributeMatch
                     return false;
                 }
                 //验证X、Y是否存在
+                _isContainXY = false;
                 if (ExcelHelper.ContainColumns(filePath, ref tableName, new List<string>() { _specialTopicTableXColumn, _specialTopicTableYColumn }, out _))
                 {
                     columns.Add(_specialTopicTableXColumn);
@@ -873,6 +875,12 @@ namespace DRAMELIO.Table.SpecialAttributeMatch
                     }
 
                     var geometry = GetGeometryCenter(specialTopicFeature.Shape);
+                    if (null == geometry)
+                    {
+                        RecordCollection.Add(CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error, enumFaultType.Other, $"专题数据要素[{specialTopicFeature.OID}]无法获取位置。"));
+                        ComReleaser.ReleaseCOMObject(specialTopicFeature);
+                        continue;
+                    }
                     row.X = geometry.X;
                     row.Y = geometry.Y;
                     row.Data = dataRow;
@@ -963,7 +971,8 @@ namespace DRAMELIO.Table.SpecialAttributeMatch
                     var filterIds = new List<string>();
                     // If boundary filtering fails, only a warning is logged and filterIds stays
                     // empty.
-                    if (IsUseBoundary && !FilterCheckDataByBoundary(layer, whereClause, out filterIds, minProcess))
+                    var boundaryFiltered = IsUseBoundary && FilterCheckDataByBoundary(layer, whereClause, out filterIds, minProcess);
+                    if (IsUseBoundary && !boundaryFiltered)
                     {
                         Log(enumOperatorState.Runing, enumMessageType.Warning, "边界数据过滤失败。", minProcess);
                     }
@@ -976,11 +985,12 @@ namespace DRAMELIO.Table.SpecialAttributeMatch
                         queryFilter.WhereClause = whereClause;
                     }
                     filterIds.RemoveAll(string.IsNullOrWhiteSpace);
-                    // An empty id list adds no OID condition. When it is not empty, the layer's
+                    // An empty id list adds no OID condition, unless the boundary filter succeeded,
+                    // in which case no feature is selected. When it is not empty, the layer's
                     // own where clause and the OID list are joined with "and".
                     var idWhereClause = filterIds.Count > 0
                         ? $"{featureClass.OIDFieldName} in ({string.Join(",", filterIds)})"
-                        : "";
+                        : boundaryFiltered ? $"{featureClass.OIDFieldName} < 0" : "";
                     queryFilter.WhereClause = string.IsNullOrWhiteSpace(queryFilter.WhereClause)
                         ? idWhereClause
                         : string.IsNullOrWhiteSpace(idWhereClause)
@@ -1079,7 +1089,7 @@ namespace DRAMELIO.Table.SpecialAttributeMatch
                                    EnumMatchMethod.Precise.Equals(MatchMethod)
                                        ? (specialTopicRow.Data[match.Value] ?? "").Equals(matchedData[match.Key])//精确匹配
                                        :(specialTopicRow.Data[match.Value]??"").Contains(matchedData[match.Key]) //模糊匹配
-                                        || (matchedData[match.Key] ?? "").Contains(specialTopicRow.Data[match.Value]);
+                                        || (matchedData[match.Key] ?? "").Contains(specialTopicRow.Data[match.Value] ?? "");
                                 // Whitespace or empty on both sides always counts as a match, in
                                 // both modes. A null special value is treated as "". In fuzzy mode
                                 // the test is a substring test in either direction, so "12" and
@@ -1561,7 +1571,7 @@ namespace DRAMELIO.Table.SpecialAttributeMatch
             }
             catch
             {
-                return null;
+                throw;
             }
             finally
             {
