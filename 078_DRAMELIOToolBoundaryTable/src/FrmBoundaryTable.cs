@@ -100,7 +100,7 @@ namespace DRAMELIO.Tool.BoundaryTable
       catch (System.Exception ex)
       {
         DevExpress.XtraEditors.XtraMessageBox.Show("获取字段异常:" + ex.Message, "提示", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
-        throw;
+        return;
       }
     }
 
