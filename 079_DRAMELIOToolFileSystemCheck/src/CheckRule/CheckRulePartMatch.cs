@@ -216,9 +216,13 @@ namespace DRAMELIO.Tool.FileSystemCheck.CheckRule
 
                 int beginIndex = int.Parse(subItem[0]);
                 int endIndex = ParseEndIndex(content, subItem[1]);
+                if (subItem[1].Contains("?") || subItem[1].Contains("？"))
+                {
+                    endIndex -= beginIndex;
+                }
                 // The computed end is checked against the text length before it is passed to
                 // Substring.
-                if (content.Length < endIndex)
+                if (endIndex < 0 || content.Length < beginIndex + endIndex)
                 {
                     exceptionInfo.Add("[" + path + "]，参数：" + parseParam + "配置错误或文件命名错误，未能正确获取检查部分");
                     OutLogAction?.Invoke("【警告】：[" + path + "]，参数：" + parseParam + "配置错误或文件命名错误，未能正确获取检查部分");
@@ -234,7 +238,11 @@ namespace DRAMELIO.Tool.FileSystemCheck.CheckRule
                 string[] subItem = parseParam.Split(new string[] { "-" }, StringSplitOptions.RemoveEmptyEntries);
                 int beginIndex = int.Parse(subItem[0]);
                 int endIndex = ParseEndIndex(pathName, subItem[1]);
-                if (pathName.Length < endIndex)
+                if (subItem[1].Contains("?") || subItem[1].Contains("？"))
+                {
+                    endIndex -= beginIndex;
+                }
+                if (endIndex < 0 || pathName.Length < beginIndex + endIndex)
                 {
                     exceptionInfo.Add("[" + path + "]，参数：" + parseParam + "配置错误，未能正确获取检查部分");
                     OutLogAction?.Invoke("【警告】：[" + path + "]，参数：" + parseParam + "配置错误，未能正确获取检查部分");
@@ -255,6 +263,12 @@ namespace DRAMELIO.Tool.FileSystemCheck.CheckRule
                         return false;
                     }
                     PathNameStructure pathNameStructure = pathNameStructures.Find(v => v.StructureIndex.Equals(part));
+                    if (pathNameStructure == null)
+                    {
+                        exceptionInfo.Add("[" + path + "]，参数：" + parseParam + "配置错误，未能正确获取检查部分");
+                        OutLogAction?.Invoke("【警告】：[" + path + "]，参数：" + parseParam + "配置错误，未能正确获取检查部分");
+                        return false;
+                    }
                     parseResult += pathNameStructure.Content;
                 }
                 return true;
@@ -356,7 +370,8 @@ namespace DRAMELIO.Tool.FileSystemCheck.CheckRule
             {
                 path = Path.GetDirectoryName(path);
                 string compareStr = lowCheck ? comparePath : checkPath;
-                for (int j = 0; j < compareStr?.Split(new char[] { '\\' }).Length; j++)
+                int compareLevel = compareStr.Split(new char[] { '\\' }).Length;
+                for (int j = 0; j < compareLevel; j++)
                 {
                     // At the first step an existing directory is compared as itself rather than by
                     // its parent.
