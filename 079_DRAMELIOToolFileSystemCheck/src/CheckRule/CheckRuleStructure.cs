@@ -51,7 +51,7 @@ namespace DRAMELIO.Tool.FileSystemCheck.CheckRule
                 var matchedText = "";
                 var entryPathNames = new List<PathNameStructure>();
                 if (PathStructure.ContainsKey(p))
-                    entryPathNames = PathStructure[p];
+                    entryPathNames = new List<PathNameStructure>(PathStructure[p]);
 
                 int i = 1;
                 bool match = true;
@@ -95,7 +95,7 @@ namespace DRAMELIO.Tool.FileSystemCheck.CheckRule
                 // path.
                 if (PathStructure.ContainsKey(p))
                 {
-                    PathStructure[p].AddRange(entryPathNames);
+                    PathStructure[p] = entryPathNames;
                 }
                 else
                 {
@@ -114,7 +114,7 @@ namespace DRAMELIO.Tool.FileSystemCheck.CheckRule
                 return false;
             // Rejects whitespace anywhere in the parameter, since every character must be matched
             // by \S or "|".
-            var pattern = @"^(([|]?\S+[|]?)+)$";
+            var pattern = @"^\S+$";
             if (!Regex.IsMatch(param, pattern))
                 return false;
             _sections = param.Split(new[] { "/" }, System.StringSplitOptions.RemoveEmptyEntries).ToList();
