@@ -195,7 +195,7 @@ namespace DRAMELIO.Tool.FileSystemCheck.Entity.MatchRules
                     matchRuleBase1 =
                         _matchRuleBasesAll.Find(v => v.Name.Equals(matchRuleBase.Name));
                     gridView.SetRowCellValue(gridView.FocusedRowHandle, gridView.Columns["RuleParameter"],
-                        matchRuleBase1.RuleParameter);
+                        matchRuleBase1?.RuleParameter ?? "");
                     gridView.RefreshData();
                     propertyGridControl.Refresh();
                 }
