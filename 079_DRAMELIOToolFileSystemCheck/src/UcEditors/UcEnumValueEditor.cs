@@ -63,8 +63,8 @@ namespace DRAMELIO.Tool.FileSystemCheck.UcEditors
                 ? gridView1.GetDataRowHandleByGroupRowHandle(gridView1.FocusedRowHandle)
                 : gridView1.FocusedRowHandle;
             DataRow dr = dt.NewRow();
-            dr["枚举值名称"] = gridView1.GetGroupRowValue(targetRowHandle);
-            dt.Rows.InsertAt(dr, targetRowHandle);
+            dr["枚举值名称"] = gridView1.GetRowCellValue(targetRowHandle, "枚举值名称");
+            dt.Rows.InsertAt(dr, gridView1.GetDataSourceRowIndex(targetRowHandle));
             gridControl1.DataSource = dt;
             gridControl1.RefreshDataSource();
         }
@@ -86,7 +86,7 @@ namespace DRAMELIO.Tool.FileSystemCheck.UcEditors
             int targetRowHandle = gridView1.FocusedRowHandle < 0
                 ? gridView1.GetDataRowHandleByGroupRowHandle(gridView1.FocusedRowHandle)
                 : gridView1.FocusedRowHandle;
-            object enumvalue = gridView1.GetGroupRowValue(targetRowHandle);
+            object enumvalue = gridView1.GetRowCellValue(targetRowHandle, "枚举值名称");
             string result = "";
             //添加列名
             foreach (var column in dt.Columns)
@@ -290,9 +290,10 @@ namespace DRAMELIO.Tool.FileSystemCheck.UcEditors
                     continue;
                 }
                 var dr = dt.NewRow();
-                var values = line.Split(new string[] { ",", "，", ";", "；" }, StringSplitOptions.RemoveEmptyEntries).ToList();
+                var values = line.Split(new string[] { ",", "，", ";", "；" }, StringSplitOptions.None).ToList();
                 for (int i = 0; i < values.Count; i++)
                 {
+                    if (!collumnDir.ContainsKey(i)) continue;
                     dr[collumnDir[i]] = values[i];
                 }
                 dt.Rows.Add(dr);
