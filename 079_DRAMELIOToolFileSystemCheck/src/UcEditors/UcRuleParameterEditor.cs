@@ -35,6 +35,11 @@ namespace DRAMELIO.Tool.FileSystemCheck.UcEditors
         public bool ModifyValue = false;
 
         /// <summary>
+        ///     列表选择后追加枚举值
+        /// </summary>
+        private bool _appendPick;
+
+        /// <summary>
         ///     枚举值定义
         /// </summary>
         private Dictionary<string, EnumValue> _enumValues;
@@ -120,9 +125,9 @@ namespace DRAMELIO.Tool.FileSystemCheck.UcEditors
                 return;
             // Appending happens only once per list selection. SelectedIndexChanged sets the flag,
             // and it is cleared here, so typing in the editor replaces the value as usual.
-            if (!ModifyValue)
+            if (!_appendPick)
                 return;
-            ModifyValue = false;
+            _appendPick = false;
             var checkType = (EnumMatchRuleParameter) gridView1.GetRowCellValue(gridView1.FocusedRowHandle,
                 gridView1.Columns["CheckType"]);
             if (EnumMatchRuleParameter.EnumValue.Equals(checkType) || EnumMatchRuleParameter.KayValue.Equals(checkType))
@@ -181,6 +186,7 @@ namespace DRAMELIO.Tool.FileSystemCheck.UcEditors
 
         private void RepositoryItemComboBox1_SelectedIndexChanged(object sender, EventArgs e)
         {
+            _appendPick = true;
             ModifyValue = true;
         }
 
@@ -214,7 +220,9 @@ namespace DRAMELIO.Tool.FileSystemCheck.UcEditors
           var ids= new List<string>();
             foreach (var selectRow in selectRows)
             {
-                var ruleTemp = ruleParams[selectRow];
+                var ruleTemp = gridView1.GetRow(selectRow) as RuleParam;
+                if (ruleTemp == null)
+                    continue;
                 // A rule counts as in use when a config's MatchedParameter has the same Name and a
                 // RuleType equal to the rule type's DisplayName. This is the same text the save
                 // writes to the sheet.
