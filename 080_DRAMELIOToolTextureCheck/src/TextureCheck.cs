@@ -174,11 +174,11 @@ namespace DRAMELIO.Tool.TextureCheck
                 {
                     for (int i = 0; i < images.Count; i++)
                     {
-                        if (images[i].Width > MaxWidth)
+                        if (MaxWidth != 0 && images[i].Width > MaxWidth)
                         {
                             resultMessageList.Add(string.Format("{0}文件尺寸宽{1}大于{2}像素。", checkFilePathList[i], images[i].Width, MaxWidth));
                         }
-                        if (images[i].Height > MaxHeight)
+                        if (MaxHeight != 0 && images[i].Height > MaxHeight)
                         {
                             resultMessageList.Add(string.Format("{0}文件尺寸高{1}大于{2}像素。", checkFilePathList[i], images[i].Height, MaxHeight));
                         }
