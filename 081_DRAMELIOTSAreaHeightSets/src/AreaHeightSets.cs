@@ -464,17 +464,22 @@ namespace DRAMELIO.TS.AreaHeightSets
                 {
                     Log(enumOperatorState.Fail, enumMessageType.Normal, $"开始获取检查数据对应的本底数据...", minProcess);
                     bool isAllDataBase = false;
-                    int xzqdm;
+                    int xzqdm = 0;
                     // The first six characters of the check file name are read as a district code.
                     // A code ending in "00", or a file with only a four-digit numeric prefix, uses
-                    // all reference data without filtering. Substring throws if the name is
-                    // shorter than the requested length.
-                    if (int.TryParse(Path.GetFileNameWithoutExtension(dataBasePathByCheck).Substring(0, 6), out xzqdm))
+                    // all reference data without filtering, as does a name without a numeric
+                    // prefix.
+                    string checkFileName = Path.GetFileNameWithoutExtension(dataBasePathByCheck);
+                    if (checkFileName.Length >= 6 && int.TryParse(checkFileName.Substring(0, 6), out xzqdm))
                     {
                         string xzqdmTemp = $"{xzqdm}";
                         isAllDataBase = xzqdmTemp.Substring(4, 2) == "00";
                     }
-                    else if (int.TryParse(Path.GetFileNameWithoutExtension(dataBasePathByCheck).Substring(0, 4), out xzqdm))
+                    else if (checkFileName.Length >= 4 && int.TryParse(checkFileName.Substring(0, 4), out xzqdm))
+                    {
+                        isAllDataBase = true;
+                    }
+                    else
                     {
                         isAllDataBase = true;
                     }
@@ -1302,8 +1307,8 @@ namespace DRAMELIO.TS.AreaHeightSets
                 queryFilter.WhereClause = $"{featureClass.OIDFieldName} is not null";
                 releaser.ManageLifetime(queryFilter);
                 var featureCount = featureClass.FeatureCount(queryFilter);
-                // Below 10000 features, a layer query selects features crossed by CZZZA outlines.
-                // Larger layers use a spatial join with Within instead.
+                // Below 10000 features, a layer query selects features within CZZZA, as the
+                // spatial join with Within does for larger layers.
                 if (featureCount < 10000)
                 {
                     IFeatureLayer sourceLayer = new FeatureLayerClass();
@@ -1315,7 +1320,7 @@ namespace DRAMELIO.TS.AreaHeightSets
                     IQueryByLayer queryByLayer = new QueryByLayerClass();
                     queryByLayer.FromLayer = sourceLayer;
                     queryByLayer.ByLayer = simpleLayer;
-                    queryByLayer.LayerSelectionMethod = esriLayerSelectionMethod.esriLayerSelectCrossedByOutline;
+                    queryByLayer.LayerSelectionMethod = esriLayerSelectionMethod.esriLayerSelectContainedBy;
                     queryByLayer.UseSelectedFeatures = false;
                     queryByLayer.ResultType = esriSelectionResultEnum.esriSelectionResultNew;
                     releaser.ManageLifetime(queryByLayer);
@@ -1626,10 +1631,14 @@ namespace DRAMELIO.TS.AreaHeightSets
                     OutMsg(checkRule.Name);
                     try
                     {
-                        Directory.Delete(_outputGeoData, true);
-                        Directory.Delete(_outputTempCheckData, true);
-                        Directory.Delete(_outputTempBaseData, true);
-                        Directory.Delete(_outputTempBaseDataBySpatialJoin, true);
+                        if (Directory.Exists(_outputGeoData))
+                            Directory.Delete(_outputGeoData, true);
+                        if (Directory.Exists(_outputTempCheckData))
+                            Directory.Delete(_outputTempCheckData, true);
+                        if (Directory.Exists(_outputTempBaseData))
+                            Directory.Delete(_outputTempBaseData, true);
+                        if (Directory.Exists(_outputTempBaseDataBySpatialJoin))
+                            Directory.Delete(_outputTempBaseDataBySpatialJoin, true);
                     }
                     catch { }
                 }
