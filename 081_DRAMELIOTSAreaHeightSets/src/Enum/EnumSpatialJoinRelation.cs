@@ -32,10 +32,10 @@ namespace DRAMELIO.TS.AreaHeightSets.Enum
         [Display(Name = "COMPLETELY_WITHIN", Description = "完全被包含")]
         CompletelyWithin=8,
         /// <summary>
-        /// This Name differs from the other "_CLEMENTINI" spellings, and it is what gets sent to
+        /// This Name uses the same "_CLEMENTINI" spelling as the others, and it is what gets sent to
         /// the tool.
         /// </summary>
-        [Display(Name = "WITHIN_CLEMENTIN", Description = "完全被包含")]
+        [Display(Name = "WITHIN_CLEMENTINI", Description = "完全被包含")]
         WithinClementini=9,
         [Display(Name = "ARE_IDENTICAL_TO", Description = "相同")]
         Equal =10,
