@@ -58,10 +58,9 @@ namespace DRAMELIO.TS.AreaHeightSets
                 if (!string.IsNullOrEmpty(checkWhereCaluse))
                 {
                     debugMsgAction?.Invoke("检查图层[" + checkLayer + "]设置过滤条件[" + checkWhereCaluse + "]...");
-                    // The filtered copy keeps the source layer name inside outputPath, so if both
-                    // layers share a name the second Select overwrites the first (OverwriteOutput
-                    // is on).
-                    Select(checkGeoDataPath, checkLayer, checkWhereCaluse, outputPath, checkLayer ?? "", debugMsgAction);
+                    // The filtered copy keeps the source layer name inside outputPath; the related
+                    // copy below takes a distinct name when the two would share one.
+                    if (!Select(checkGeoDataPath, checkLayer, checkWhereCaluse, outputPath, checkLayer ?? "", debugMsgAction)) return false;
                     // Redirecting the path here makes the union read the filtered copy, and it
                     // also marks that copy for deletion in the finally block.
                     checkGeoDataPath = outputPath;
@@ -70,8 +69,10 @@ namespace DRAMELIO.TS.AreaHeightSets
                 if (!string.IsNullOrWhiteSpace(relatedWhereCaluse))
                 {
                     debugMsgAction?.Invoke("相关图层[" + relatedLayer + "]设置过滤条件[" + relatedWhereCaluse + "]...");
-                    Select(relatedGeoDataPath, relatedLayer, relatedWhereCaluse, outputPath, relatedLayer ?? "", debugMsgAction);
+                    string relatedSelectLayer = (relatedLayer ?? "") + (checkGeoDataPath.Equals(outputPath, StringComparison.OrdinalIgnoreCase) && string.Equals(checkLayer, relatedLayer, StringComparison.OrdinalIgnoreCase) ? "_related" : "");
+                    if (!Select(relatedGeoDataPath, relatedLayer, relatedWhereCaluse, outputPath, relatedSelectLayer, debugMsgAction)) return false;
                     relatedGeoDataPath = outputPath;
+                    relatedLayer = relatedSelectLayer;
                 }
 
                 // For a shapefile the path already names the data, so the layer name is not
@@ -114,8 +115,8 @@ namespace DRAMELIO.TS.AreaHeightSets
                 union.out_feature_class = outputPath + "\\" + outputLayer;
                 union.join_attributes = "ALL";
 
-                // Only this tool's result is checked; a failed Select above still lets the union
-                // run on whatever data sits at the redirected path.
+                // A failed Select above has already returned false, so the union runs only on
+                // filtered copies that were produced.
                 if (!GpTools.GpExecuteTools(gp, union, null, debugMsgAction))
                 {
                     return false;
@@ -318,8 +319,8 @@ namespace DRAMELIO.TS.AreaHeightSets
         }
 
         /// <summary>
-        /// As with MultipartToSinglepart, the tool's success is not reflected in the result, so
-        /// callers cannot detect an empty or missing output from it.
+        /// Unlike MultipartToSinglepart, the tool's success is reflected in the result, so
+        /// callers can detect a missing output from it.
         /// </summary>
         public static bool Select(string checkGeoDataPath, string checkLayer, string whereCaluse,
             string outputGeoPath, string outputLayer, Action<string> debugMsgAction = null)
@@ -349,7 +350,7 @@ namespace DRAMELIO.TS.AreaHeightSets
                 select.where_clause = whereCaluse;
                 select.out_feature_class = outputGeoPath + "\\" + outputLayer;
 
-                GpTools.GpExecuteTools(gp, select, null, debugMsgAction);
+                if (!GpTools.GpExecuteTools(gp, select, null, debugMsgAction)) return false;
             }
             finally
             {
