@@ -309,7 +309,7 @@ namespace DRAMELIO.TS.BCLogical {
                     List<string> checkFieldNames = GetFcFieldNames(checkFc);
                     //打开本底图层
                     IFeatureClass relFc = OpenFeatureClass(relDbPath, relLyrName, minProcess);
-                    if (relFc == null || relFc.FeatureCount(null) < 1) {
+                    if (relFc == null) {
                         return false;
                     }
                     Dictionary<int, FeatureInfo> relFeatureInfos = GetFeatureInfos(relFc);
@@ -336,8 +336,8 @@ namespace DRAMELIO.TS.BCLogical {
                     if (checkFc.ShapeType == esriGeometryType.esriGeometryPolyline) {
                         // _tolerance depends on geometry type: lines compare lengths and
                         // everything else compares areas. It is used for the split, merge,
-                        // multi-part and IsSimilar size tests. The single-match branch in
-                        // CreateChangedResult reads ShapeChangeAreaThreshold directly.
+                        // multi-part and IsSimilar size tests, and by the single-match branch in
+                        // CreateChangedResult.
                         _tolerance = ShapeChangeLengthThreshold;
                         // Ignoring little changes shrinks the tolerance almost to zero so that
                         // nearly any difference counts as a real change. With the defaults, lines
@@ -736,7 +736,7 @@ namespace DRAMELIO.TS.BCLogical {
                             changeResult.ChangeType = EnumChangeType.NotChange;
                         }
                         else {
-                            if (sizeDifference < ShapeChangeAreaThreshold) {
+                            if (sizeDifference < _tolerance) {
                                 changeResult.ChangeType = EnumChangeType.LittleChange;
                             }
                             else {
