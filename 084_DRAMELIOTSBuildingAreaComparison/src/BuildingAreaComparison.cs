@@ -507,10 +507,12 @@ namespace DRAMELIO.TS.BuildingAreaComparison
                 // folder recursively.
                 if (File.Exists(databasePath))
                 {
-                    File.Copy(databasePath, _outputTempCheckData);
+                    _outputTempCheckData = Path.ChangeExtension(_outputTempCheckData, ".mdb");
+                    File.Copy(databasePath, _outputTempCheckData, true);
                 }
                 else if (Directory.Exists(databasePath))
                 {
+                    _outputTempCheckData = Path.ChangeExtension(_outputTempCheckData, ".gdb");
                     CopyDirectory(databasePath, _outputTempCheckData);
                 }
 
@@ -701,7 +703,7 @@ namespace DRAMELIO.TS.BuildingAreaComparison
                             gbareaBzxzf = gbareaBzxzfContent.Equals(_attributeIgnoreValue) ? 0 : gbareaBzxzf;
                             // A total equal to -9999 would already have been clamped to 0 above.
                             // Only the raw string comparison with the ignore value excludes it.
-                            if (!_attributeIgnoreValue.Equals($"{gbareaTemp}")
+                            if (!_attributeIgnoreValue.Equals($"{inputFeature.get_Value(gbareaIndex)}")
                                 && gbareaTemp < (gbareaBzxzf + gbareaSpzf)
                                 && (layerNumber > 0))
                             {
@@ -1599,7 +1601,7 @@ namespace DRAMELIO.TS.BuildingAreaComparison
                                 // Estimate 300 and reference 500 give 200/300≈0.67, which is over
                                 // the default 0.4, so this layer is skipped and a later layer gets
                                 // to judge the spot.
-                                isSAreaSameAsEstimateAndNoLastData = Math.Abs(gbareaTempOld - sAreaList[j]) / (Math.Min(gbareaTempOld, sAreaList[j])) > ReferenceGBAreaPercentageThreshold;
+                                isSAreaSameAsEstimateAndNoLastData = Math.Abs(gbareaTempOld - (isN1 ? sAreaByBase : sAreaList[j])) / (Math.Min(gbareaTempOld, (isN1 ? sAreaByBase : sAreaList[j]))) > ReferenceGBAreaPercentageThreshold;
                                 if (isSAreaSameAsEstimateAndNoLastData)
                                 {
                                     break;
@@ -2034,6 +2036,8 @@ namespace DRAMELIO.TS.BuildingAreaComparison
             foreach (ICheckRule currentChkRule in ruleCollection)
             {
                 RecordCollection.Clear();
+                FareaFromBaseIds.Clear();
+                GbareaFromBaseIds.Clear();
                 CurrentCheckRule = currentChkRule;
                 Log(enumOperatorState.正常退出, enumMessageType.结论, "规则" + currentChkRule.Name + "开始执行...", 0);
                 try
@@ -2129,10 +2133,10 @@ namespace DRAMELIO.TS.BuildingAreaComparison
                                 continue;
                             }
                         }
-                        // If any base layer fails validation, the whole rule stops, and OutMsg in
-                        // the finally block still writes the records collected so far.
+                        // Base layers that fail validation are skipped, and the remaining layers
+                        // are still compared.
                         if (invalidBaseNames.Count > 0) {
-                            return;
+                            Log(enumOperatorState.正常退出, enumMessageType.结论, "本底图层[" + string.Join("、", invalidBaseNames) + "]无效，跳过。", progress);
                         }
                         // Progress from 5 to 60 is split over the valid layers plus one share for
                         // writing results. For example, 3 layers give (60-5)/4 = 13 per step.
@@ -2162,7 +2166,7 @@ namespace DRAMELIO.TS.BuildingAreaComparison
                             checkDataSource.FullPath,
                             CheckObject.DatasetNames[0],
                             dataBasePathByBase,
-                            layername, validBaseIndex == (layerNames.Count - invalidBaseNames.Count - layerNamesPuCh.Count),false,
+                            layername, validBaseIndex + 1 == (layerNames.Count - invalidBaseNames.Count),false,
                             progress,
                             progress + progressStepTemp);
                             validBaseIndex++;
@@ -2207,7 +2211,8 @@ namespace DRAMELIO.TS.BuildingAreaComparison
                         // Both temporary databases are deleted after each rule. Errors are
                         // ignored, for example when a folder was never created or is locked.
                         System.IO.Directory.Delete(_outputGeoData, true);
-                        System.IO.Directory.Delete(_outputTempCheckData, true);
+                        if (File.Exists(_outputTempCheckData)) File.Delete(_outputTempCheckData);
+                        else System.IO.Directory.Delete(_outputTempCheckData, true);
                     }
                     catch { }
 
