@@ -117,8 +117,8 @@ namespace DRAMELIO.TS.BuildingAreaComparison.Entity
         public SouceLayerConfig souceLayerConfig { get; set; }
 
         /// <summary>
-        /// ValueType 0 returns Value; ValueType 1 combines the Value properties of A and B
-        /// directly, so nested formulas are not evaluated; any other type returns 0.
+        /// ValueType 0 returns Value; ValueType 1 combines the evaluated results of A and B,
+        /// so nested formulas are evaluated; any other type returns 0.
         /// </summary>
         public double GetValue()
         {
@@ -136,12 +136,12 @@ namespace DRAMELIO.TS.BuildingAreaComparison.Entity
             {
                 switch (this.Symbol)
                 {
-                    case 0: return A.Value + B.Value;
-                    case 1: return A.Value - B.Value;
-                    case 2: return A.Value * B.Value;
-                    // When B.Value is 0 this yields Infinity or NaN, since double division does
+                    case 0: return A.GetValue() + B.GetValue();
+                    case 1: return A.GetValue() - B.GetValue();
+                    case 2: return A.GetValue() * B.GetValue();
+                    // When B evaluates to 0 this yields Infinity or NaN, since double division does
                     // not throw.
-                    case 3: return A.Value / B.Value;
+                    case 3: return A.GetValue() / B.GetValue();
                     default: return 0;
                 }
             }
