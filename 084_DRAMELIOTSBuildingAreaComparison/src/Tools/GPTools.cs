@@ -68,7 +68,7 @@ namespace DRAMELIO.TS.BuildingAreaComparison.Tools
                 if (!string.IsNullOrEmpty(checkWhereCaluse))
                 {
                     debugMsgAction?.Invoke("检查图层[" + checkLayer + "]设置过滤条件[" + checkWhereCaluse + "]...");
-                    Select(checkGeoDataPath, checkLayer, checkWhereCaluse, outputPath, checkLayer ?? "", debugMsgAction);
+                    if (!Select(checkGeoDataPath, checkLayer, checkWhereCaluse, outputPath, checkLayer ?? "", debugMsgAction)) return false;
                     checkGeoDataPath = outputPath;
                 }
                 // Unlike the check filter, a whitespace-only related clause is treated as no
@@ -76,7 +76,7 @@ namespace DRAMELIO.TS.BuildingAreaComparison.Tools
                 if (!string.IsNullOrWhiteSpace(relatedWhereCaluse))
                 {
                     debugMsgAction?.Invoke("相关图层[" + relatedLayer + "]设置过滤条件[" + relatedWhereCaluse + "]...");
-                    Select(relatedGeoDataPath, relatedLayer, relatedWhereCaluse, outputPath, relatedLayer ?? "", debugMsgAction);
+                    if (!Select(relatedGeoDataPath, relatedLayer, relatedWhereCaluse, outputPath, relatedLayer ?? "", debugMsgAction)) return false;
                     relatedGeoDataPath = outputPath;
                 }
                 // A shapefile path already names the data itself; any other workspace path needs
@@ -282,9 +282,9 @@ namespace DRAMELIO.TS.BuildingAreaComparison.Tools
                 gpTool.in_features = ifc;
                 gpTool.where_clause = whereCaluse;
                 gpTool.out_feature_class = outputGeoPath + "\\" + outputLayer;
-                // Failure is only logged, so callers such as LayerUnion go on to open the output
-                // even if no selection was written.
-                GpExecuteTools(gp, gpTool, null, debugMsgAction);
+                // A failed run returns false, so callers such as LayerUnion stop before opening
+                // an output that was not written.
+                if (!GpExecuteTools(gp, gpTool, null, debugMsgAction)) return false;
             }
             finally
             {
