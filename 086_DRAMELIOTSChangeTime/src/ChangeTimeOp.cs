@@ -457,7 +457,7 @@ namespace DRAMELIO.TS.ChangeTime
                     foreach (var keyValuePair in relatedCheckRelation.Where(v => v.Value.Count > 1))
                     {
                         string relatedFeatureOID = keyValuePair.Key;
-                        double relatedFeatureArea = relatedFeaturesArea[relatedFeatureOID]; 
+                        double relatedFeatureArea = relatedFeaturesArea.TryGetValue(relatedFeatureOID, out double relatedAreaTemp) ? relatedAreaTemp : 0; //点类型数据未计算大小，按0处理
                         double areaByCheckTemp = 0;
                         keyValuePair.Value.ForEach(v => areaByCheckTemp += checkFeaturesArea[v]);
                         double shapeSameValue = Math.Abs(areaByCheckTemp - relatedFeatureArea);
