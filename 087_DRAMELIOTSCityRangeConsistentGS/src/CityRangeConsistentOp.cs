@@ -374,6 +374,7 @@ namespace DRAMELIO.TS.CityRangeConsistentGS
                 string pathOfCzcdydDataBase = "";
                 string pathOfCityRangeDataBase = "";
                 string pathOfCityDevelopmentBoundaryDataBase = "";
+                _useCityDevelopmentBoundaryData = true;
                 try
                 {
                     Log(enumOperatorState.Running, enumMessageType.Message, "开始解析规则参数...", 1);
@@ -464,41 +465,38 @@ namespace DRAMELIO.TS.CityRangeConsistentGS
                     }
 
                     // In each of the boundary checks that follow, when boundary data cannot be
-                    // found the flag is cleared and the rule ends with continue. GenerateCityRange
-                    // is not reached for this rule.
+                    // found the flag is cleared and the remaining boundary checks are skipped.
+                    // The extent is then generated without the boundary.
                     if (!Directory.Exists(CityDevelopmentBoundaryFolder))
                     {
-                        string message = $"城市开发边界数据文件夹[{CityDevelopmentBoundaryFolder}]不存在，停止检查。";
+                        string message = $"城市开发边界数据文件夹[{CityDevelopmentBoundaryFolder}]不存在，不使用城市开发边界数据。";
                         Log(enumOperatorState.Running, enumMessageType.Tip, message, 2);
                         _useCityDevelopmentBoundaryData = false;
-                        continue;
                     }
 
-                    if (!File.Exists(CityDevelopmentBoundaryDataNameMapping))
+                    if (_useCityDevelopmentBoundaryData && !File.Exists(CityDevelopmentBoundaryDataNameMapping))
                     {
-                        string message = $"城市开发边界数据名称映射文件[{CityDevelopmentBoundaryDataNameMapping}]不存在，停止检查。";
+                        string message = $"城市开发边界数据名称映射文件[{CityDevelopmentBoundaryDataNameMapping}]不存在，不使用城市开发边界数据。";
                         // This message is logged only when the flag was already cleared before
                         // this check.
                         if (!_useCityDevelopmentBoundaryData) Log(enumOperatorState.Running, enumMessageType.Tip, message, 2);
                         _useCityDevelopmentBoundaryData = false;
-                        continue;
                     }
-                    var pathOfCityDevelopmentBoundary = OutterDataParseTool.GetOutterMappingName(CityDevelopmentBoundaryDataNameMapping, base.CurrentCheckDataSource.Name);
-                    if (pathOfCityDevelopmentBoundary == null || pathOfCityDevelopmentBoundary.Count < 1)
+                    var pathOfCityDevelopmentBoundary = _useCityDevelopmentBoundaryData ? OutterDataParseTool.GetOutterMappingName(CityDevelopmentBoundaryDataNameMapping, base.CurrentCheckDataSource.Name) : null;
+                    if (_useCityDevelopmentBoundaryData && (pathOfCityDevelopmentBoundary == null || pathOfCityDevelopmentBoundary.Count < 1))
                     {
-                        string message = $"检查数据[{Path.GetFileName(CurrentCheckDataSource.Name)}]未在城市开发边界数据名称映射文件[{CityDevelopmentBoundaryDataNameMapping}]找到对应的数据名称，停止检查。";
+                        string message = $"检查数据[{Path.GetFileName(CurrentCheckDataSource.Name)}]未在城市开发边界数据名称映射文件[{CityDevelopmentBoundaryDataNameMapping}]找到对应的数据名称，不使用城市开发边界数据。";
                         if (!_useCityDevelopmentBoundaryData) Log(enumOperatorState.Running, enumMessageType.Tip, message, 2);
                         _useCityDevelopmentBoundaryData = false;
-                        continue;
                     }
 
-                    pathOfCityDevelopmentBoundaryDataBase = CityDevelopmentBoundaryFolder + "\\" + pathOfCityDevelopmentBoundary[0] + ".shp";
-                    if (!File.Exists(pathOfCityDevelopmentBoundaryDataBase))
+                    if (_useCityDevelopmentBoundaryData)
+                        pathOfCityDevelopmentBoundaryDataBase = CityDevelopmentBoundaryFolder + "\\" + pathOfCityDevelopmentBoundary[0] + ".shp";
+                    if (_useCityDevelopmentBoundaryData && !File.Exists(pathOfCityDevelopmentBoundaryDataBase))
                     {
-                        string message = $"城市开发边界数据[{pathOfCityDevelopmentBoundaryDataBase}]不存在，停止检查。";
+                        string message = $"城市开发边界数据[{pathOfCityDevelopmentBoundaryDataBase}]不存在，不使用城市开发边界数据。";
                         if (!_useCityDevelopmentBoundaryData) Log(enumOperatorState.Running, enumMessageType.Tip, message, 2);
                         _useCityDevelopmentBoundaryData = false;
-                        continue;
                     }
 
                     // A new GP helper is created for each rule and released in finally. Both
