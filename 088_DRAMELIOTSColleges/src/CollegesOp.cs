@@ -121,7 +121,7 @@ namespace DRAMELIO.TS.Colleges
                         {
                             // The dataset's own where clause is ANDed onto the CC filter, so it
                             // can only narrow the selection.
-                            queryFilter.WhereClause = "CC = '08H211' and " + value.Wherecause;
+                            queryFilter.WhereClause = "CC = '08H211' and (" + value.Wherecause + ")";
                         }
                         else
                         {
@@ -172,9 +172,9 @@ namespace DRAMELIO.TS.Colleges
                     {
                         //查找多采，只有以下两种情况:录错名称、采集了其它范围情况下的学校
                         var allColleges = allCollegesTable.AsEnumerable().Select(t=>t["学校名称"].ToString()).ToList();
-                        // A captured name is reported only when it contains no name from the
-                        // region's rows and no name from the whole national sheet.
-                        var notFindColleges = collegeNames.Where(t => filterColleges.Find(m => t.Contains(m)) == null && allColleges.Find(m => t.Contains(m)) == null).Select(t=>t).ToList();
+                        // A captured name is reported when it contains no name from the
+                        // region's rows or no name from the whole national sheet.
+                        var notFindColleges = collegeNames.Where(t => filterColleges.Find(m => t.Contains(m)) == null || allColleges.Find(m => t.Contains(m)) == null).Select(t=>t).ToList();
                         foreach (var college in notFindColleges)//多采
                         {
                             // Each unmatched captured name gets its own error record, and
