@@ -472,8 +472,8 @@ namespace DRAMELIO.TS.DltbbhType
                     var missAll = featureIDs.FindAll(v => !featureIdsByPartMiss.Contains(v));
                     featureIdsByNotChangeOrMiss.AddRange(missAll);
                     featureIdsByChanged.RemoveAll(v => missAll.Contains(v));
-                    // These lists are appended across every collect polygon layer and never
-                    // cleared, so the polygon check in Execute sees the union over all layers.
+                    // These lists are appended across every collect polygon layer of a rule and
+                    // cleared per rule in Execute, so the polygon check sees the union over all layers.
                     _collectedBHPolygonId.AddRange(featureIDs);
                     _collectedRecudeBHPolygonId.AddRange(featureIdsByChanged);
                     _collectedNotChangeOrMissBHPolygonId.AddRange(featureIdsByNotChangeOrMiss);
@@ -916,6 +916,11 @@ namespace DRAMELIO.TS.DltbbhType
                 // Records are per rule; OutMsg in finally writes and clears them even when the
                 // rule stops early through continue.
                 RecordCollection.Clear();
+                _collectedBHPointId.Clear();
+                _collectedMissBHPointId.Clear();
+                _collectedBHPolygonId.Clear();
+                _collectedRecudeBHPolygonId.Clear();
+                _collectedNotChangeOrMissBHPolygonId.Clear();
                 CurrentCheckRule = checkRule;
                 Log(enumOperatorState.Ending, enumMessageType.Normal, $"规则{checkRule.Name}开始检查...", 0);
                 try
