@@ -30,7 +30,7 @@ namespace DRAMELIO.TS.DltbbhType.Enum
         /// Shares its Description with CompletelyWithin, so the label alone cannot tell the two
         /// apart.
         /// </summary>
-        [Display(Name = "WITHIN_CLEMENTIN", Description = "完全被包含")] WithinClementini,
+        [Display(Name = "WITHIN_CLEMENTINI", Description = "完全被包含")] WithinClementini,
 
         [Display(Name = "ARE_IDENTICAL_TO", Description = "相同")] Equal,
 
