@@ -95,7 +95,7 @@ namespace DRAMELIO.TS.DltbbhType.Tools
                         // The filtered copy keeps the source layer's name inside outputPath.
                         // OverwriteOutput is true, so if checkLayer and relatedLayer share a name,
                         // the second Select replaces the first copy.
-                        Select(checkGeoDataPath, checkLayer, checkWhereCaluse, outputPath, checkLayer ?? "", debugMsgAction);
+                        if (!Select(checkGeoDataPath, checkLayer, checkWhereCaluse, outputPath, checkLayer ?? "", debugMsgAction)) return false;
                         //如果启用了过滤条件，那么就获取过滤数据后的图层地址
                         checkGeoDataPath = outputPath;
                     }
@@ -104,7 +104,7 @@ namespace DRAMELIO.TS.DltbbhType.Tools
                     if (!string.IsNullOrWhiteSpace(relatedWhereCaluse))
                     {
                         debugMsgAction?.Invoke("相关图层[" + relatedLayer + "]设置过滤条件[" + relatedWhereCaluse + "]...");
-                        Select(relatedGeoDataPath, relatedLayer, relatedWhereCaluse, outputPath, relatedLayer ?? "", debugMsgAction);
+                        if (!Select(relatedGeoDataPath, relatedLayer, relatedWhereCaluse, outputPath, relatedLayer ?? "", debugMsgAction)) return false;
                         relatedGeoDataPath = outputPath;
                     }
 
@@ -174,14 +174,14 @@ namespace DRAMELIO.TS.DltbbhType.Tools
                 {
                     if (newCheckFeaClass != null)
                     {
-                        ((IDataset)newCheckFeaClass)?.Delete();
+                        ((IDataset)OpenFeatureClass(checkGeoDataPath, new List<string>() { checkLayer })[0])?.Delete();
                     }
                 }
                 if (!relatedGeoDataPath.Equals(originRelatedGeoDataPath))
                 {
                     if (newRelatedFeaClass != null)
                     {
-                        ((IDataset)newRelatedFeaClass)?.Delete();
+                        ((IDataset)OpenFeatureClass(relatedGeoDataPath, new List<string>() { relatedLayer })[0])?.Delete();
                     }
                 }
 
@@ -463,7 +463,7 @@ namespace DRAMELIO.TS.DltbbhType.Tools
                     if (!string.IsNullOrEmpty(targetWhereClause))
                     {
                         debugMsgAction?.Invoke("检查图层[" + targetLayer + "]设置过滤条件[" + targetWhereClause + "]...");
-                        Select(targetGeoDataPath, targetLayer, targetWhereClause, outputPath, targetLayer ?? "", debugMsgAction);
+                        if (!Select(targetGeoDataPath, targetLayer, targetWhereClause, outputPath, targetLayer ?? "", debugMsgAction)) return false;
                         //如果启用了过滤条件，那么就获取过滤数据后的图层地址
                         targetGeoDataPath = outputPath;
                     }
@@ -472,7 +472,7 @@ namespace DRAMELIO.TS.DltbbhType.Tools
                     if (!string.IsNullOrWhiteSpace(joinWhereClause))
                     {
                         debugMsgAction?.Invoke("相关图层[" + joinLayer + "]设置过滤条件[" + joinWhereClause + "]...");
-                        Select(joinGeoDataPath, joinLayer, joinWhereClause, outputPath, joinLayer ?? "", debugMsgAction);
+                        if (!Select(joinGeoDataPath, joinLayer, joinWhereClause, outputPath, joinLayer ?? "", debugMsgAction)) return false;
                         joinGeoDataPath = outputPath;
                     }
 
@@ -566,14 +566,14 @@ namespace DRAMELIO.TS.DltbbhType.Tools
                 {
                     if (targetFeaClass != null)
                     {
-                        ((IDataset)targetFeaClass)?.Delete();
+                        ((IDataset)OpenFeatureClass(targetGeoDataPath, new List<string>() { targetLayer })[0])?.Delete();
                     }
                 }
                 if (!joinGeoDataPath.Equals(originJoinGeoDataPath))
                 {
                     if (joinFeaClass != null)
                     {
-                        ((IDataset)joinFeaClass)?.Delete();
+                        ((IDataset)OpenFeatureClass(joinGeoDataPath, new List<string>() { joinLayer })[0])?.Delete();
                     }
                 }
 
@@ -889,8 +889,9 @@ namespace DRAMELIO.TS.DltbbhType.Tools
 
                     foreach (var layer in inputLayerDic)
                     {
-                        // A group whose workspace or layer cannot be opened is skipped without a
-                        // message, and the merge runs on whatever rows were added.
+                        // A group whose workspace or layer cannot be opened is skipped, its layer
+                        // names are recorded for the warning below, and the merge runs on whatever
+                        // rows were added.
                         try
                         {
                             List<IFeatureClass> featureClasses = OpenFeatureClass(layer.Key, layer.Value);
@@ -902,7 +903,7 @@ namespace DRAMELIO.TS.DltbbhType.Tools
                         }
                         catch
                         {
-
+                            nullLayerName.AddRange(layer.Value);
                         }
                     }
                     // Lists layer names collected in nullLayerName, when there are any.
