@@ -294,7 +294,16 @@ namespace DRAMELIO.TS.Evaluate
                 }
                 else
                 {
-                    string[] dirs = Directory.GetDirectories(dialog.SelectedPath, "*_CSJC2024.gdb", SearchOption.AllDirectories);
+                    string[] dirs;
+                    try
+                    {
+                        dirs = Directory.GetDirectories(dialog.SelectedPath, "*_CSJC2024.gdb", SearchOption.AllDirectories);
+                    }
+                    catch (Exception exception)
+                    {
+                        XtraMessageBoxEx.ShowError("搜索文件夹失败", exception);
+                        return;
+                    }
                     foreach (var dir in dirs)
                     {
                         if (!listData.Items.Contains(dir))
@@ -859,11 +868,21 @@ namespace DRAMELIO.TS.Evaluate
         {
             // Leaving the parameter page rebuilds every rule. Layer text is stripped of spaces and
             // split on '/', so "DLTBBHA / DLTBBHL  / DLTBBHP" becomes three layer names. A type
-            // text containing "面积" counts by area; anything else counts by number. A tolerance
-            // text that does not parse as a number throws from double.Parse under the current
-            // culture.
+            // text containing "面积" counts by area; anything else counts by number. A checked row
+            // whose tolerance text does not parse as a number under the current culture stops the
+            // step with a warning.
             if (e.Page.Text.Contains("参数"))
             {
+                foreach (var row in new[] { new { Box = cbx1, Tol = txtTolerance1 }, new { Box = cbx2, Tol = txtTolerance2 }, new { Box = cbx3, Tol = txtTolerance3 }, new { Box = cbx4, Tol = txtTolerance4 }, new { Box = cbx5, Tol = txtTolerance5 }, new { Box = cbx6, Tol = txtTolerance6 }, new { Box = cbx7, Tol = txtTolerance7 } })
+                {
+                    if (row.Box.Checked && !double.TryParse(row.Tol.Text, out _))
+                    {
+                        e.Handled = true;
+                        XtraMessageBoxEx.ShowWarning($"'{row.Box.Text}'的错漏率容差不是有效数字！");
+                        return;
+                    }
+                }
+
                 _faultStandards.Clear();
 
                 if (cbx1.Checked)
@@ -991,14 +1010,14 @@ namespace DRAMELIO.TS.Evaluate
         // 取消
         private void WizardControl1_CancelClick(object sender, CancelEventArgs e)
         {
-            // Both branches close the form; the answer only decides whether the running flag is
-            // cleared first. The worker thread is not stopped here.
+            // The form closes when idle or when the user confirms; declining during a run keeps
+            // it open. The worker thread is not stopped here.
             if (_isRunning && XtraMessageBoxEx.ShowQuestion("正在计算，确定取消吗？"))
             {
                 _isRunning = false;
                 Close();
             }
-            else
+            else if (!_isRunning)
             {
                 Close();
             }
