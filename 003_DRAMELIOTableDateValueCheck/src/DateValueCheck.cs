@@ -204,6 +204,7 @@ namespace DRAMELIO.Table.DateValueCheck
         }
         public void ReadCheckConfigSheet()
         {            
+            mAllFieldConfigTable = null;
             if (File.Exists(DefineTemplateFile))
             {
                 mAllFieldConfigTable = ExcelHelper.ImportExcel(DefineTemplateFile, "图层字段", true);
@@ -211,6 +212,7 @@ namespace DRAMELIO.Table.DateValueCheck
         }
         public void ReadDateConfigSheet()
         {
+            mDateValueConfigTable = null;
             if (File.Exists(DefineTemplateFile))
             {
                 mDateValueConfigTable = ExcelHelper.ImportExcel(DefineTemplateFile, "日期", true);
