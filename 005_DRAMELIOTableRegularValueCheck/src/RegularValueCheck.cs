@@ -197,6 +197,8 @@ namespace DRAMELIO.Table.RegularValueCheck
                 if (table.HasOID)
                     filter.AddField(table.OIDFieldName);//如果有OID
                 filter.AddField(fld.Name);//这个字段是必须的
+                if (table is IFeatureClass)
+                    filter.AddField((table as IFeatureClass).ShapeFieldName);
                 // The field name goes into the where clause unquoted, so it has to be valid SQL
                 // for the workspace it runs against.
                 filter.WhereClause = fieldName + " IS NOT NULL";
@@ -230,7 +232,7 @@ namespace DRAMELIO.Table.RegularValueCheck
                         {
                             // Only features carry geometry. Rows from plain tables are recorded
                             // with a null shape.
-                            IGeometry geo = row is IFeature ? (row as IFeature).Shape : null;
+                            IGeometry geo = row is IFeature ? (row as IFeature).ShapeCopy : null;
                             checkRecordCollection.Add(CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule,
                                                            enumRecordType.检查错误,
                                                            enumFaultType.内部异常,
