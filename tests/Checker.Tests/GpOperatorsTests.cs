@@ -229,6 +229,31 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void FloorsCapturedAsOverlappingHousesAreAddedByTheTopologyPreprocessingInHouseBuildingAndReference()
+        {
+            var gdb = Gdb("370102");
+            var reference = Path.Combine(Path.GetDirectoryName(gdb), "reference", "ref.gdb");
+            Directory.CreateDirectory(reference);
+            Layer(reference, "HOUSE", (Sq(0, 0, 10), new { LOUCSM = 3, LOUCXX = "1-3" }), (Sq(0, 0, 10), new { LOUCSM = 2, LOUCXX = "4-5" }));
+            Layer(gdb, "CQNFWJZA", (Sq(0, 0, 10), new { CS = 5, PRCTAG = "13" }));
+            Layer(gdb, "CZZZA", (Sq(-5, -5, 20), new { CC = "0711" }));
+            var workbook = new NPOI.XSSF.UserModel.XSSFWorkbook();
+            var sheet = workbook.CreateSheet("370102");
+            var rows = new[] { new[] { "检查字段", "属性来源标记", "属性来源配置", "检查方式", "数据来源描述", "图斑在CZZZA内" }, new[] { "CS", "13", "HOUSE.LOUCSM", "1", "房屋面", "0" } };
+            for (int i = 0; i < rows.Length; i++) for (int j = 0; j < rows[i].Length; j++) (sheet.GetRow(i) ?? sheet.CreateRow(i)).CreateCell(j).SetCellValue(rows[i][j]);
+            var config = Path.Combine(Path.GetDirectoryName(gdb), "config.xlsx");
+            using (var file = File.Create(config)) workbook.Write(file);
+            var faults = Run(gdb, "a1a3d2d425654a7fb721da7cfd8304c6", new
+            {
+                检查对象 = "{\"CQNFWJZA\":\"\"}", 专题资料数据文件夹 = Path.GetDirectoryName(reference), 专题资料名称映射文件 = Mapping(gdb, "370102", "ref"),
+                专题资料信息配置文件 = config, 高度容差 = 0.5, 面积容差 = 0.5, 图斑对应关系容差 = 0.3,
+                预处理专题资料数据 = true, 房屋面图层名称 = "HOUSE", 房屋面图层楼层字段名称 = "LOUCSM", 房屋面图层楼层信息字段名称 = "LOUCXX"
+            }).Faults();
+            // The two houses overlap wholly, so their floors (3 + 2) are the building's 5.
+            Assert.Empty(faults);
+        }
+
+        [Fact]
         public void CZZZAWithoutBuildingsAndBuildingsInsideWithWrongCountsAreReportedByHouseBuildingAttribute()
         {
             var gdb = NewGdb();
