@@ -266,6 +266,7 @@ namespace DRAMELIO.Check.MapEdgeMatch
             int xCurrent = 0, yCurrent = 0;//当前点坐标
             int xNext = 0, yNext = 0;//下一个像素点坐标
             int currentDir = 0;//当前方向
+            int xSecond = -1, ySecond = -1;//first step taken out of the start point
             bool firstInto = true;
             int forCount;
             for (int y = 0; y < sizeY; y++)
@@ -279,7 +280,12 @@ namespace DRAMELIO.Check.MapEdgeMatch
                     xCurrent = xStart;
                     yCurrent = yStart;
                     firstInto = true;
-                    while (xCurrent != xStart || yCurrent != yStart || firstInto)
+                    xSecond = -1;
+                    ySecond = -1;
+                    currentDir = 0;
+                    // The trace ends when it is back at the start and its next step repeats the
+                    // first step taken out of the start.
+                    while (true)
                     {
                         firstInto = false; //当上了起始像素的时候，将firstInto设为false
                         xNext = xCurrent + offest[currentDir, 0];
@@ -292,11 +298,22 @@ namespace DRAMELIO.Check.MapEdgeMatch
                                 currentDir -= 8;
                             xNext = xCurrent + offest[currentDir, 0];
                             yNext = yCurrent + offest[currentDir, 1];
-                            if (++forCount >= 8)
+                            if (++forCount > 8)
                             {
                                 xNext = xCurrent;
                                 yNext = yCurrent;
                                 break;
+                            }
+                        }
+
+                        if (xCurrent == xStart && yCurrent == yStart)
+                        {
+                            if (xNext == xSecond && yNext == ySecond)
+                                break;
+                            if (xSecond < 0)
+                            {
+                                xSecond = xNext;
+                                ySecond = yNext;
                             }
                         }
 
@@ -328,6 +345,7 @@ namespace DRAMELIO.Check.MapEdgeMatch
             int xCurrent = 0, yCurrent = 0;//当前点坐标
             int xNext = 0, yNext = 0;//下一个像素点坐标
             int currentDir = 0;//当前方向
+            int xSecond = -1, ySecond = -1;//first step taken out of the start point
             bool firstInto = true;
             int forCount;
             for (int y = 0; y < sizeY; y++)
@@ -341,7 +359,12 @@ namespace DRAMELIO.Check.MapEdgeMatch
                     xCurrent = xStart;
                     yCurrent = yStart;
                     firstInto = true;
-                    while (xCurrent != xStart || yCurrent != yStart || firstInto)
+                    xSecond = -1;
+                    ySecond = -1;
+                    currentDir = 0;
+                    // The trace ends when it is back at the start and its next step repeats the
+                    // first step taken out of the start.
+                    while (true)
                     {
                         firstInto = false; //当上了起始像素的时候，将firstInto设为false
                         xNext = xCurrent + offest[currentDir, 0];
@@ -355,11 +378,22 @@ namespace DRAMELIO.Check.MapEdgeMatch
                                 currentDir -= 4;
                             xNext = xCurrent + offest[currentDir, 0];
                             yNext = yCurrent + offest[currentDir, 1];
-                            if (++forCount >= 4)
+                            if (++forCount > 4)
                             {
                                 xNext = xCurrent;
                                 yNext = yCurrent;
                                 break;
+                            }
+                        }
+
+                        if (xCurrent == xStart && yCurrent == yStart)
+                        {
+                            if (xNext == xSecond && yNext == ySecond)
+                                break;
+                            if (xSecond < 0)
+                            {
+                                xSecond = xNext;
+                                ySecond = yNext;
                             }
                         }
 
