@@ -139,6 +139,18 @@ public class RasterEdgeMatchTests
     }
 
     [Fact]
+    public void BothBranchesMeetingAtTheFirstSheetAreOnTheEdge()
+    {
+        // A V upside down: its top sheet (column 12, row 20), where the trace starts, joins two diagonal branches.
+        var sheets = new[] { (12, 20), (11, 21), (10, 22), (13, 21), (14, 22) }
+            .Select(c => new PrimaryScaleMapInfo { MapFullName = c.Item1 + "-" + c.Item2, MapCol = c.Item1, MapRow = c.Item2 }).ToList();
+
+        MapEdgeMathUtil.DetectMapEdge(sheets);
+
+        Assert.Empty(sheets.Where(s => !s.MapEdge).Select(s => s.MapFullName));
+    }
+
+    [Fact]
     public void ARasterTakesTheProjectionBuiltForItsLongitude()
     {
         var path = Raster(NewFolder(), "R", 39500000, 3000500, 4, 4, (y, col) => 1, null);
