@@ -28,6 +28,16 @@ public class MapNameRefTests
     }
 
     [Fact]
+    public void BasicMapName_KeepsFourDigitRowAndColumn()
+    {
+        string std;
+        Assert.True(BasicMapName.MapNameValidate("J50I00010001", out std));
+        Assert.Equal("J50I00010001", std);
+        Assert.Equal("J50I00010002", BasicMapName.CalculateNeighborMapName("J50I00010001", enumMapDirection.E));
+        Assert.Equal("NJ50I00010002", BasicMapName.CalculateNeighborMapName("NJ50I00010001", enumMapDirection.E));
+    }
+
+    [Fact]
     public void BasicMapName_HandlesSouthernHemisphereEquatorAndDateLine()
     {
         Assert.Equal(enumEarthDirection.S, BasicMapName.GetEarthDirection("SA01B001001"));
