@@ -14,6 +14,8 @@ public class RS3DTests
         Assert.Equal("NE" + "1" + "04J" + "25251" + "44" + "00" + "000" + "00000000", BD2Coder.Coding(419040, 143640));
         // A 36 x 36 second extent from that corner: the levels down to the 5x5 cell are shared, finer ones are X.
         Assert.Equal("NE104J2525144XXXXXXXXXXXXX", BD2Coder.Coding(419040, 419076, 143640, 143676));
+        // An extent wider than a level-0 cell (112E-120E, 39N-41N) has only the root cell in common.
+        Assert.Equal("NE1XXXXXXXXXXXXXXXXXXXXXXX", BD2Coder.Coding(403200, 432000, 140400, 147600));
     }
 
     [Fact]
