@@ -43,6 +43,8 @@ public class SpatialRefTests
         var found = Check(Util(), "/d/J50B001002.gdb", Srs(GkPrj(117)), template);
         Assert.Contains("投影坐标系名称不一致,应为CGCS2000_3_Degree_GK_CM_120E,错为CGCS2000_3_Degree_GK_CM_117E", found);
         Assert.Contains("投影中央经线不一致,应为120,错为117", found);
+        // A data name that is no sheet name gives a warning instead of ending the check.
+        Assert.Contains("基础空间参考检查算子无法解析非标准命名数据data的中央经线,中央经线无法检查", Check(Util(), "/d/data.gdb", Srs(GkPrj(117)), template));
     }
 
     [Fact]
