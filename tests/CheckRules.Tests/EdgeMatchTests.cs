@@ -49,6 +49,63 @@ public class EdgeMatchTests
         Assert.Single(found, d => d.EndsWith("成果数据ROAD要素3位置不接边"));
         Assert.Single(found, d => d.EndsWith("接边数据ROAD要素3位置不接边"));
     }
+
+    /// <summary>Matches the two sheets along the vertical edge at edgeX with the settings of the test above.</summary>
+    static string[] Match(string left, string right, double edgeX)
+    {
+        var edge = GeometryUtil.CreatePolyline();
+        ((IPointCollection)edge).AddPoint(GeometryUtil.CreatePoint(edgeX, 3000000));
+        ((IPointCollection)edge).AddPoint(GeometryUtil.CreatePoint(edgeX, 3000100));
+        MatchCheckWorkflow._Logger = s => { };
+        MatchCheckWorkflow._SearchBufferDistance = 1;
+        MatchCheckWorkflow._Tolerance = 0.01;
+        MatchCheckWorkflow.CheckFeatureClassNameArray = new string[0];
+        MatchCheckWorkflow.IgnoreFeatureClassNameArray = new string[0];
+        MatchCheckWorkflow.CheckFieldNameArray = new string[0];
+        MatchCheckWorkflow.IgnoreFieldNameArray = new string[0];
+        return MatchCheckWorkflow.Execute(new DataSource(left), right, new Rule(), edge).Select(r => r.FaultDescription).ToArray();
+    }
+
+    [Fact]
+    public void LinesOnTheChosenSidesOfTheEdgeAreMatched()
+    {
+        const double edgeX = 500100;
+        var left = NewGdb("J50B002001");
+        Layer(left, "ROAD", (Line(500050, 3000010, edgeX, 3000010), "NAME=A"), (Line(500050, 3000080, edgeX, 3000080), "NAME=C"));
+        var right = NewGdb("J50B002002");
+        Layer(right, "ROAD", (Line(edgeX, 3000010, 500150, 3000010), "NAME=A"), (Line(edgeX, 3000085, 500150, 3000085), "NAME=C"));
+        MatchCheckWorkflow.CheckFeatureDirection = enumFeatureDirection.Left;
+        MatchCheckWorkflow.NeighborFeatureDirection = enumFeatureDirection.Right;
+        try
+        {
+            Assert.Equal(new[] { "J50B002001接边J50B002002,成果数据ROAD要素2位置不接边", "J50B002001接边J50B002002,接边数据ROAD要素2位置不接边" },
+                Match(left, right, edgeX).OrderBy(d => d));
+        }
+        finally
+        {
+            MatchCheckWorkflow.CheckFeatureDirection = MatchCheckWorkflow.NeighborFeatureDirection = enumFeatureDirection.All;
+        }
+    }
+
+    [Fact]
+    public void ContoursAtADecimalIntervalMeetTheFinerContoursOfTheNeighbour()
+    {
+        const double edgeX = 500100;
+        var left = NewGdb("J50B003001");
+        Layer(left, "CONT", new[] { 10.2, 10.4, 10.6 }.Select((h, i) => ((NetTopologySuite.Geometries.Geometry)Line(500050, 3000020 + 20 * i, edgeX, 3000020 + 20 * i), "ELEV=" + h)).ToArray());
+        var right = NewGdb("J50B003002");
+        Layer(right, "CONT", new[] { 10.1, 10.2, 10.3, 10.4, 10.5, 10.6 }.Select((h, i) => ((NetTopologySuite.Geometries.Geometry)Line(edgeX, 3000010 + 10 * i, 500150, 3000010 + 10 * i), "ELEV=" + h)).ToArray());
+        MatchCheckWorkflow.ContourFCName = "CONT";
+        MatchCheckWorkflow.ContourFieldName = "ELEV";
+        try
+        {
+            Assert.Empty(Match(left, right, edgeX));
+        }
+        finally
+        {
+            MatchCheckWorkflow.ContourFCName = null;
+        }
+    }
 }
 
 // Raster edge matching (014_DRAMELIOCheckMapEdgeMatch) and raster spatial references (019_DRAMELIOCheckRasterSpatialRef)
