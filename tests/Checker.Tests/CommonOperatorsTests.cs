@@ -122,6 +122,28 @@ namespace Checker.Tests
             Assert.Contains(faults, f => f.Describe.Contains("投影中央经线不一致，应为117，错为120"));
         }
 
+        [Fact]
+        public void ALayerIsStillCheckedWhenTheCentralMeridianCannotBeReadFromTheDataName()
+        {
+            // The template's name asks for the central meridian of the data's sheet name, which "data" is not.
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", (Line(500000, 3000000, 500010, 3000000), null));
+            var features = new[] { (IFeature)new Feature(Line(500000, 3000000, 500010, 3000000), new AttributesTable { { "ID", 1 } }) };
+            Shapefile.WriteAllFeatures(features, Path.Combine(gdb, "RIVER.shp"), projection: Prj.Replace("\"False_Northing\",0.0", "\"False_Northing\",1000.0"));
+            var template = Path.Combine(Path.GetDirectoryName(gdb), "template.prj");
+            File.WriteAllText(template, Prj.Replace("CM_117E", "CM_%CM%E"));
+            var results = Run(gdb, "1E233DD79517448780BFBA52454D7D4B", new
+            {
+                空间参考定义源 = "TemplateFile",
+                模板数据 = template,
+                坐标系统类型 = "PCRS",
+                是否检查数据集的XY分辨率和拓扑容差 = false,
+                投影方式 = "GaussKruger_3"
+            });
+            Assert.Contains(results, r => r.Describe.StartsWith("RIVER层") && r.Describe.Contains("无法解析非标准命名数据data的中央经线"));
+            Assert.Equal("RIVER层投影坐标北偏移量不一致，应为0，错为1000。", Assert.Single(results.Faults()).Describe);
+        }
+
         [Theory]
         [InlineData("DOM.tiff")] // format TIFF: opened as one raster by its file name
         [InlineData("DOM.tif")] // format TIF: the rasters listed in its folder are checked
@@ -144,6 +166,29 @@ namespace Checker.Tests
                 空间参考定义源 = "TemplateFile", 模板数据 = template, 坐标系统类型 = "PCRS", 是否检查数据集的XY分辨率和拓扑容差 = false, 投影方式 = "GaussKruger_3"
             }).Faults();
             Assert.Contains(faults, f => f.Describe.StartsWith("DOM") && f.Describe.Contains("投影中央经线不一致，应为117，错为120"));
+        }
+
+        [Fact]
+        public void ARasterIsNotCheckedForTopologyToleranceAndResolution()
+        {
+            // The one-pixel TIFF of the test above, on the template's coordinate system.
+            var dir = Path.GetDirectoryName(NewGdb());
+            var tif = Path.Combine(dir, "DOM.tiff");
+            var w = new BinaryWriter(File.Create(tif));
+            w.Write(new byte[] { 0x49, 0x49, 42, 0 }); w.Write(8u); w.Write((ushort)8);
+            foreach (var (tag, value) in new (ushort, uint)[] { (256, 1), (257, 1), (258, 8), (259, 1), (262, 1), (273, 110), (278, 1), (279, 1) })
+            { w.Write(tag); w.Write((ushort)(tag == 273 || tag == 279 ? 4 : 3)); w.Write(1u); w.Write(value); }
+            w.Write(0u); w.Write((byte)7); w.Close();
+            File.WriteAllText(Path.Combine(dir, "DOM.tfw"), "1\n0\n0\n-1\n500000.5\n3000000.5\n");
+            File.WriteAllText(Path.Combine(dir, "DOM.prj"), Prj);
+            var template = Path.Combine(dir, "template.prj");
+            File.WriteAllText(template, Prj);
+            var faults = Run(tif, "1E233DD79517448780BFBA52454D7D4B", new
+            {
+                空间参考定义源 = "TemplateFile", 模板数据 = template, 坐标系统类型 = "PCRS", 是否检查数据集的XY分辨率和拓扑容差 = true,
+                拓扑容差 = 0.5, XY分辨率 = 0.25, 投影方式 = "GaussKruger_3"
+            }).Faults();
+            Assert.Empty(faults);
         }
     }
 }
