@@ -23,7 +23,7 @@ namespace Checker.Tests
                 for (int i = 0; i < rows.Length; i++)
                 {
                     var row = sheet.CreateRow(i);
-                    for (int j = 0; j < rows[i].Length; j++) row.CreateCell(j).SetCellValue(rows[i][j]);
+                    for (int j = 0; j < rows[i].Length; j++) if (rows[i][j] != null) row.CreateCell(j).SetCellValue(rows[i][j]);
                 }
             }
             var path = Path.Combine(Path.GetTempPath(), "dramelio-tests", Guid.NewGuid().ToString("N") + ".xlsx");
@@ -59,6 +59,18 @@ namespace Checker.Tests
             var faults = Run(gdb, "a47afeebf1d24a59b05f85ddadb253f6", new { 属性值定义模板 = template }).Faults();
             Assert.Single(faults);
             Assert.Contains("CODE=B1x", faults[0].Describe);
+        }
+
+        [Fact]
+        public void ARegularExpressionSheetWithAnEmptyHeaderCellIsRead()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", F(0, new { CODE = "A01" }), F(1, new { CODE = "B1x" }));
+            // No cell between 内容 and 过滤条件 in the header row of the value sheet.
+            var template = Template(("图层字段", new[] { R("图层名称", "字段名称", "正则表达"), R("ROAD", "CODE", "编码") }),
+                ("正则表达值域", new[] { R("规则", "内容", null, "过滤条件"), R("编码", @"^[A-Z]\d{2}$", null, "") }));
+            var faults = Run(gdb, "a47afeebf1d24a59b05f85ddadb253f6", new { 属性值定义模板 = template }).Faults();
+            Assert.Contains("CODE=B1x", Assert.Single(faults).Describe);
         }
 
         [Fact]
