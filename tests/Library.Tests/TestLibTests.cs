@@ -73,4 +73,16 @@ public class TestLibTests
         Assert.Equal("DLBM='0101'", back["DLTB"].Wherecause);
         Assert.Equal("/d/a.gdb", back.DefineDataFullPath);
     }
+
+    [Fact]
+    public void GeoObjectValueConverter_WritesBackAValueWithoutDatasets()
+    {
+        var converter = new TestGeoObjectValueConverter();
+
+        var back = converter.ConvertFromString(converter.ConvertToString(converter.ConvertFromString("基础;/d/a.gdb;Polygon;False;True", null), null), null);
+
+        Assert.Equal("/d/a.gdb", back.DefineDataFullPath);
+        Assert.Equal(enumDatasetType.Polygon, back.AllowType);
+        Assert.False(back.AllowMulti);
+    }
 }
