@@ -12,10 +12,16 @@ public class MapTests
     private readonly string _root = DesktopEnv.Init();
 
     [Fact]
-    public void LoadedDataSetIsDrawn()
+    public void LoadedDataSetIsDrawn() => Drawn("data.gdb");
+
+    [Fact]
+    public void LayersInAFeatureDatasetAreDrawn() => Drawn(Path.Combine("data.gdb", "DLG"));
+
+    /// <summary>Loads data.gdb, its two parcels written into the given folder under the root, and checks they are drawn.</summary>
+    private void Drawn(string folder)
     {
         var gdb = Path.Combine(_root, "data.gdb");
-        Findings.Layer(gdb, "LCA", (Findings.Box(500000, 3000000, 100, 100), new { ID = 1 }), (Findings.Box(500300, 3000000, 100, 100), new { ID = 2 }));
+        Findings.Layer(Path.Combine(_root, folder), "LCA", (Findings.Box(500000, 3000000, 100, 100), new { ID = 1 }), (Findings.Box(500300, 3000000, 100, 100), new { ID = 2 }));
         DesktopUi.Run(() =>
         {
             var uc = new UcMapControl();
