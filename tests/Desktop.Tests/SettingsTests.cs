@@ -142,6 +142,43 @@ public class SettingsTests
     }
 
     [Fact]
+    public void Template_ReimportOfARenamedTemplate_ReplacesIt_AndPickingItsOwnFileKeepsTheFile()
+    {
+        var root = DesktopEnv.Init();
+        AppInfo.TemplateDir = Directory.CreateDirectory(Path.Combine(root, "模板")).FullName + Path.DirectorySeparatorChar;
+        var json = Path.Combine(Directory.CreateDirectory(Path.Combine(root, "来源")).FullName, "规则模板.json");
+        File.WriteAllText(json, "{\"规则\":[]}");
+        var stored = Path.Combine(AppInfo.TemplateDir, "规则模板.json");
+        DesktopUi.Run(() =>
+        {
+            var uc = New("DRAMELIO.Frame.Config.UcTemplate, DRAMELIO.Frame.Config");
+            DesktopUi.Host(uc);
+            var view = DesktopUi.Field<WinExplorerView>(uc, "winExplorerView1");
+            DesktopUi.Expect<FrmSelectData>(f => { f.FileNames = new List<string> { json }; f.DialogResult = DialogResult.OK; });
+            DesktopUi.Field<BarButtonItem>(uc, "btnImport").PerformClick();
+            var row = new DictionaryManager().GetList().Single();
+            row.Name = "地类规则";
+            Assert.True(new DictionaryManager().Update(row));
+            DesktopUi.Call(uc, "RefreshData", new object[] { null });
+
+            // The same file again is the renamed template: the user is asked, and it stays one record.
+            var texts = new List<string>();
+            DesktopUi.Expect<FrmSelectData>(f => { f.FileNames = new List<string> { json }; f.DialogResult = DialogResult.OK; });
+            DesktopUi.ExpectMessage(DialogResult.OK, texts);
+            DesktopUi.Field<BarButtonItem>(uc, "btnImport").PerformClick();
+            Assert.Equal("模板文件[地类规则]已存在,是否替换模板?", texts.Single());
+            Assert.Equal("地类规则", new DictionaryManager().GetList().Single().Name);
+
+            // Replacing the content by the template's own stored file leaves the file in place.
+            view.SelectRow(0);
+            DesktopUi.Expect<FrmSelectData>(f => { f.FileNames = new List<string> { stored }; f.DialogResult = DialogResult.OK; });
+            DesktopUi.Field<BarButtonItem>(uc, "btnModifyValue").PerformClick();
+            Assert.Equal("{\"规则\":[]}", File.ReadAllText(stored));
+            Assert.Equal("规则模板.json", new DictionaryManager().GetList().Single().Content);
+        });
+    }
+
+    [Fact]
     public void CheckLog_ShowsEachVersionLog_NewestFirst()
     {
         var root = DesktopEnv.Init(EnumProjectType.NC);
