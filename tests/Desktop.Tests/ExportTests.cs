@@ -143,6 +143,19 @@ public class ExportTests
     }
 
     [Fact]
+    public void ExportResultsDbAgainIntoTheSameFile_FailsAndLeavesTheFileWritable()
+    {
+        var file = Path.Combine(_f.Root, "意见.db");
+        ExportHelper.ExportDb(file, _f.Task.Id);
+        Assert.ThrowsAny<Exception>(() => ExportHelper.ExportDb(file, _f.Task.Id));
+
+        // The failed export's transaction is rolled back, so the file takes new rows at once.
+        var manager = new ExportCheckResultManager("Data Source=" + file + ";Version=3");
+        Assert.True(manager.Insert(new ExportCheckResult { Id = Findings.NewId(), TaskId = _f.Task.Id, Describe = "补充意见" }));
+        Assert.Equal(7, ExportHelper.GetResultData(file).Count);
+    }
+
+    [Fact]
     public void ExportScheme_WritesTheSchemeItsRulesAndTheParametersTheyUse()
     {
         var rule = new ServerRuleManager().GetById(_f.Area.Id);
