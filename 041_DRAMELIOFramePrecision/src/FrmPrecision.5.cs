@@ -481,6 +481,12 @@ namespace DRAMELIO.Frame.Precision
                         {
                             graphicPointHeight = GetFeatureLayerPointHeight(featureLayer, point,
                                 AccuracySettingManager.HeightFieldName, 0);
+                            if (graphicPointHeight == -1)
+                            {
+                                ComReleaser.ReleaseCOMObject(point);
+                                ComReleaser.ReleaseCOMObject(heightLayer);
+                                continue;
+                            }
                         }
                     }
                 }
