@@ -395,7 +395,7 @@ namespace DRAMELIO.Frame.Precision
 
             // Rows whose flag is false are drawn in light gray, so excluded points stay visible
             // but stand out from the rest.
-            e.Appearance.ForeColor = (bool)data.Rows[e.RowHandle][ImportPointColumn] ?
+            e.Appearance.ForeColor = (bool)data.Rows[this.gridViewPanel.GetDataSourceRowIndex(e.RowHandle)][ImportPointColumn] ?
                 e.Appearance.ForeColor :
                 System.Drawing.Color.LightGray;
         }
