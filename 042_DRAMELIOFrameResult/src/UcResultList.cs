@@ -723,7 +723,7 @@ namespace DRAMELIO.Frame.Result
                 AppInfo.CurRuleId = checkRule.Id;
                 // The rule is stored even when nothing is loaded, and the next page load will then
                 // apply it.
-                if (_checkResults == null || _checkResults.Count < 1) return;
+                if (_checkResults == null) return;
                 LoadResultByPage(0);
                 btnClearFilter.Visibility = BarItemVisibility.Always;
             }
