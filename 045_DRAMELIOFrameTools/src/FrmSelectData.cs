@@ -896,7 +896,7 @@ namespace DRAMELIO.Frame.Tools
                     // The first click of the double-click already ran ViewFileSelectChanged.
                     // FileName and FileNames therefore keep that selection, and this entry is used
                     // only if they are still empty.
-                    FileName = string.IsNullOrWhiteSpace(FileName) ? directoryEntry.Path : FileName;
+                    FileName = FileNames.Count < 1 ? directoryEntry.Path : FileName;
                     if (FileNames.Count < 1)
                     {
                         FileNames.Add(directoryEntry.Path);
@@ -1039,7 +1039,7 @@ namespace DRAMELIO.Frame.Tools
                     || _gridFolderNames?.FindIndex(v => Path.GetFileName(directoryEntry.Path).ToLower().Equals(v.ToLower())) > -1
                         || ".gdb".Equals(Path.GetExtension(directoryEntry.Path), StringComparison.OrdinalIgnoreCase)) //格网数据目录
                 {
-                    FileName = string.IsNullOrWhiteSpace(FileName) ? directoryEntry.Path : FileName;
+                    FileName = FileNames.Count < 1 ? directoryEntry.Path : FileName;
                     if (FileNames.Count < 1)
                     {
                         FileNames.Add(directoryEntry.Path);
