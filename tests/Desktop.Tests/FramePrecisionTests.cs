@@ -128,10 +128,31 @@ public class FramePrecisionTests
             view.SetRowCellValue(4, AccuracyDataManager.GraphicPointYCoordinateColumn, "3000500.2");
             Assert.Equal("0.25", Cell(4, AccuracyDataManager.ErrorValueColumn));
             Assert.Equal("", Cell(4, AccuracyDataManager.RemarkColumn));
-            Assert.Equal(new[] { "5", "0.33", "0", "0", "79.43" },
+            Assert.Equal(new[] { "5", "0.33", "0", "0", "80.4" },
                 new[] { "txtPointCount", "txtMeanSquareError", "txtGrossErrorCount", "txtGrossErrorRate", "txtScore" }.Select(i => Caption(form, i)));
             var data = (DataTable)DesktopUi.Field<DevExpress.XtraGrid.GridControl>(form, "gridControl1").DataSource;
             Assert.Equal(new object[] { 4, 1, 0 }, new[] { AccuracyDataManager.GrossErrorCount1Name, AccuracyDataManager.GrossErrorCount2Name, AccuracyDataManager.GrossErrorCount3Name }.Select(k => data.ExtendedProperties[k]));
+
+            // The same points handed in again with the existing data kept (as the import form does when saved
+            // unchanged) keep the map points collected so far.
+            var again = AccuracyDataManager.CreatePlaneDataTable();
+            foreach (DataRow r in data.Rows)
+            {
+                var row = again.NewRow();
+                foreach (var c in new[] { AccuracyDataManager.PointNumColumn, AccuracyDataManager.CheckPointXCoordinateColumn, AccuracyDataManager.CheckPointYCoordinateColumn }) row[c] = r[c];
+                again.Rows.Add(row);
+            }
+            DesktopUi.Call(form, "ImportCollectPoints", again, null, false);
+            Assert.Equal(new[] { "500000", "501000", "500000", "501000", "500500.15" }, Enumerable.Range(0, 5).Select(r => Cell(r, AccuracyDataManager.GraphicPointXCoordinateColumn)));
+            Assert.Equal("0.25", Cell(4, AccuracyDataManager.ErrorValueColumn));
+
+            // Sorted by error (P3, P4, P5, P1, P2), the third grid row is P5: a map position typed there is P5's.
+            view.Columns[AccuracyDataManager.ErrorValueColumn].SortOrder = DevExpress.Data.ColumnSortOrder.Ascending;
+            Assert.Equal("P5", Cell(2, AccuracyDataManager.PointNumColumn));
+            view.SetRowCellValue(2, AccuracyDataManager.GraphicPointXCoordinateColumn, "500500.3");
+            data = (DataTable)DesktopUi.Field<DevExpress.XtraGrid.GridControl>(form, "gridControl1").DataSource;
+            var p5 = data.Rows.Cast<DataRow>().Single(r => $"{r[AccuracyDataManager.PointNumColumn]}" == "P5");
+            Assert.Equal("0.361", $"{p5[AccuracyDataManager.ErrorValueColumn]}");
         });
     }
 
@@ -195,8 +216,8 @@ public class FramePrecisionTests
             // 1.0 is at the gross-error limit and still counts; 1.5 is a gross error, out of the mean and over the rate.
             Assert.Equal(new[] { "3", "0.6", "1", "0.333", "不合格" }, Statistics(plane, "0.2", "1.0", "1.5"));
             Assert.Equal(new[] { "1", "--", "1", "1", "不合格" }, Statistics(plane, "2"));
-            Assert.Equal(new[] { "20", "0.361", "0", "0", "75.94" }, Statistics(plane, many));
-            Assert.Equal(new[] { "2", "0.3", "0", "0", "82.86" }, Statistics(EnumPrecisionType.Elevation, "-0.2", "0.4"));
+            Assert.Equal(new[] { "20", "0.361", "0", "0", "76.73" }, Statistics(plane, many));
+            Assert.Equal(new[] { "2", "0.3", "0", "0", "84" }, Statistics(EnumPrecisionType.Elevation, "-0.2", "0.4"));
             Assert.Equal(new[] { "1", "0.16", "0", "0", "100" }, Statistics(plane, "0.16"));
 
             AccuracySettingManager.DetectionMethod = EnumDetectionMethod.GB18316;
