@@ -175,9 +175,13 @@ public class TaskListTests
             Findings.Focus(list, missing);
             Press(list, "btnOpenTask");
 
+            TaskOpenedEventArgs opened = null;
+            list.TaskOpenedEvent += (s, e) => opened = e;
             DesktopUi.ExpectMessage(DialogResult.Yes, texts);
             Findings.Focus(list, orphan);
             Press(list, "btnOpenTask");
+            // The task deleted at the prompt is not opened.
+            Assert.Null(opened);
 
             Assert.Equal(new[] { "数据源中有1个数据不存在，请在数据列表中修复！", "该任务的方案不存在，是否删除此任务？" }, texts);
             Assert.Equal(new[] { "缺数据" }, new TaskManager().GetList().Select(t => t.Name));
@@ -246,7 +250,7 @@ public class TaskListTests
     }
 
     [Fact]
-    public void DeleteAllTasks_EmptiesEveryProjectsTasks()
+    public void DeleteAllTasks_EmptiesThisProjectsTasks()
     {
         SaveTask("一", DateTime.Now, null, null, MakeFolder("数据"));
         SaveTask("他类", DateTime.Now, null, EnumProjectType.NC);
@@ -256,7 +260,8 @@ public class TaskListTests
             DesktopUi.Host(list);
             DesktopUi.ExpectMessage(DialogResult.OK);
             Press(list, "btnDeleteAllTask");
-            Assert.Empty(new TaskManager().GetList());
+            // The other project's task, not listed here, stays.
+            Assert.Equal(new[] { "他类" }, new TaskManager().GetList().Select(t => t.Name));
             Assert.Empty(new DataManager().GetList());
             Assert.Empty(Listed(list));
         });
