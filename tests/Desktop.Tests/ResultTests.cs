@@ -163,9 +163,14 @@ public class ResultTests
             Assert.Equal("错误5", DesktopUi.Field<BarItem>(list, "btnErrorFilter").Caption);
             Assert.Equal("警告1", DesktopUi.Field<BarItem>(list, "btnWaringFilter").Caption);
 
-            // Choosing a rule (as the rule tree does) shows only its findings until the filter is cleared.
+            // Choosing a rule (as the rule tree does) shows only its findings until the filter is cleared,
+            // also after a rule without findings emptied the list.
+            var none = new CheckRule { Id = Guid.NewGuid().ToString("N"), Name = "无意见" };
+            list.FilterByRule(none);
+            Assert.Equal(0, view.RowCount);
             list.FilterByRule(_f.Line);
             Assert.Equal(new[] { "线自相交", "线过短" }, Rows(view).Select(r => r.Describe).OrderBy(d => d, StringComparer.Ordinal));
+            list.FilterByRule(none);
             DesktopUi.Field<BarButtonItem>(list, "btnClearFilter").PerformClick();
             Assert.Equal(6, view.RowCount);
 
