@@ -60,6 +60,10 @@ public class SelectDataTests
             // The vector filter (the default) lists folders, the .gdb and the .shp, not the side files or the text file.
             Assert.Equal(new[] { "城市.gdb", "子目录", "道路.shp" }, Listed(form).OrderBy(s => s, StringComparer.Ordinal));
 
+            // A first choice, then changed: the result follows the last selection.
+            List(form).SelectRow(Handle(form, "道路.shp"));
+            Click(form, Handle(form, "道路.shp"), 1);
+            List(form).ClearSelection();
             List(form).SelectRow(Handle(form, "城市.gdb"));
             List(form).SelectRow(Handle(form, "道路.shp"));
             Click(form, Handle(form, "道路.shp"), 1);
