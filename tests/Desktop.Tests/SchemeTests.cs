@@ -166,6 +166,7 @@ public class SchemeTests
     {
         var gdb = Path.Combine(_root, "地类库.gdb");
         NcData.Layer(gdb, "PARCEL", (NcData.Box(0, 0, 0.01, 0.01), new { DLBM = "0101" }));
+        NcData.Layer(Path.Combine(gdb, "基础"), "ROAD", (NcData.Box(0, 0, 0.01, 0.01), new { DLBM = "1001" }));
         var template = new CheckDictionary { Id = Guid.NewGuid().ToString("N"), Category = "模板文件", Name = "地类库", Format = "gdb", Content = gdb };
         var operatorInfo = OperatorReader.OperatorInfos.Single(o => o.Id == MiniAreaId);
         var ruleInfo = new RuleInfo { Id = "r1", Name = "极小面", OperatorId = MiniAreaId, ParamInfos = operatorInfo.GetParamInfos(), RuleValues = new List<RuleValue>() };
@@ -187,6 +188,8 @@ public class SchemeTests
                 Assert.False(lookup.IsPopupOpen);
                 Assert.Equal(gdb, item.EditValue);
                 Assert.NotNull(DesktopUi.Field<TreeList>(selector, "treeSourceLayers").FindNodeByFieldValue("Name", "PARCEL"));
+                // A layer of a feature dataset sits under the dataset's node.
+                Assert.Equal("基础", DesktopUi.Field<TreeList>(selector, "treeSourceLayers").FindNodeByFieldValue("Name", "ROAD")?.ParentNode?.GetValue("Name"));
                 f.Close();
             });
             var ellipsis = DesktopUi.All(Editor(ui, "CheckObject")).OfType<Label>().Single(l => l.Text == "...");
