@@ -147,6 +147,46 @@ public class StatisticsTests
     }
 
     [Fact]
+    public void UcSpot_CountsEveryErrorClassOfTheGeodatabase()
+    {
+        // Two classes of error spots in one geodatabase: each gets its own table to switch to.
+        var errors = Dir("错漏.gdb");
+        foreach (var name in new[] { "TB2022", "TB2023" })
+            NcData.Write(errors, name, Findings.Prj, (Findings.Box(500000, 3000000, 50, 50), new { LayerName = "xzjs", FaultAreaType = "2" }));
+
+        DesktopUi.Run(() =>
+        {
+            var uc = new UcSpot();
+            DesktopUi.Host(uc);
+            DesktopUi.Field<BarEditItem>(uc, "btnEditErrorMissData").EditValue = errors;
+            DesktopUi.ExpectMessage(DialogResult.OK);
+            DesktopUi.Field<BarButtonItem>(uc, "btnStartStatics").PerformClick();
+            var tables = DesktopUi.Field<DevExpress.XtraEditors.Repository.RepositoryItemComboBox>(uc, "repositoryItemComboBox1").Items.Cast<string>();
+            Assert.Equal(new[] { "TB2022", "TB2023" }, tables.OrderBy(t => t, StringComparer.Ordinal));
+        });
+    }
+
+    [Fact]
+    public void UcSpot_CountsTheLargeMissedSpotsOfEachLayerOfAShapefile()
+    {
+        // A shapefile has no area field; still each layer counts only its own missed spots over 10 mu: xzjs 1, gdbh 2,
+        // a layer outside the statistics 1.
+        var spots = new[] { "xzjs", "gdbh", "gdbh", "qt" };
+        NcData.Write(Dir("错漏"), "TB2022", Findings.Prj, spots.Select((layer, i) => ((Geometry)Findings.Box(500000, 3000000 + 200 * i, 100, 100), (object)new { LayerName = layer, FaultAreaType = "2" })).ToArray());
+
+        DesktopUi.Run(() =>
+        {
+            var uc = new UcSpot();
+            DesktopUi.Host(uc);
+            DesktopUi.Field<BarEditItem>(uc, "btnEditErrorMissData").EditValue = Path.Combine(Dir("错漏"), "TB2022.shp");
+            DesktopUi.ExpectMessage(DialogResult.OK);
+            DesktopUi.Field<BarButtonItem>(uc, "btnStartStatics").PerformClick();
+            // Row 3: the largest count of large missed spots among the layers.
+            Assert.Equal(2.0, (double)Rows<DataRowView>(View(uc))[3]["ErrorMissCount"]);
+        });
+    }
+
+    [Fact]
     public void UcSpot_PathEditorsAreHighEnoughForTheirText()
     {
         DesktopUi.Run(() =>
