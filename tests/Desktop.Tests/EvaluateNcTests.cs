@@ -123,6 +123,22 @@ public class EvaluateNcTests
     }
 
     [Fact]
+    public void EvaluateLCPA_PiecesWithAnEmptyTagAreNotChanged()
+    {
+        Setup("SJ0101,330101,甲县");
+        // Issued: one patch of class 0110. Collected: both halves now 0310, but only the left one is tagged as changed.
+        NcData.Layer(Dir("下发/330101.gdb"), "LCPA", (NcData.Box(0, 0, 0.01, 0.01), new { DLBM = "0110", OCC = "0110", NCC = "", TAG = "" }));
+        NcData.Layer(Dir("成果/SJ0101.gdb"), "LCPA",
+            (NcData.Box(0, 0, 0.005, 0.01), new { DLBM = "0301", OCC = "0310", NCC = "", TAG = "BG" }),
+            (NcData.Box(0.005, 0, 0.005, 0.01), new { DLBM = "0301", OCC = "0310", NCC = "", TAG = "" }));
+        NcData.Layer(Dir("错漏/错漏.gdb"), "330101", (NcData.Box(0.05, 0, 0.004, 0.004), new { FaultAreaType = "2" }));
+
+        var record = DataEvaluater.EvaluateLCPA(Dir("成果"), Dir("错漏"), Dir("下发")).Records.Single(r => r["县级行政区编号"] == "330101");
+
+        Assert.Equal(1, Value(record, "实际采集的变化图斑面积S0") / NcData.Area(0, 0, 0.005, 0.01), 4);
+    }
+
+    [Fact]
     public void EvaluateCity_ScoresTheChangedCountAgainstFaultAndMissingCounts()
     {
         Setup("SJ0103,330103,丙县", "SJ0104,330104,丁县");
