@@ -816,7 +816,7 @@ namespace DRAMELIO.RT.Viewer
                     var zValues = tempPayload.ConvertAll(p => p.Z);
                     zValues.Sort();
                     var startPoint = tempPayload.Find(p => p.Z.Equals(zValues[zValues.Count - 1]));
-                    var endPoint = tempPayload.Find(p => p.Z.Equals(zValues[0]));
+                    var endPoint = ReferenceEquals(startPoint, tempPayload[0]) ? tempPayload[1] : tempPayload[0];
                     //高 红
                     var newEndPoint = new Vec3f((float)System.Math.Round(startPoint.X, 15), (float)System.Math.Round(startPoint.Y, 15),(float)System.Math.Round(endPoint.Z, 15));
                     Vec3Array v1 = new Vec3Array();
@@ -846,7 +846,7 @@ namespace DRAMELIO.RT.Viewer
                     var zValues = tempPayload.ConvertAll(p => p.Z);
                     zValues.Sort();
                     var startPoint = tempPayload.Find(p => p.Z.Equals(zValues[zValues.Count - 1]));
-                    var endPoint = tempPayload.Find(p => p.Z.Equals(zValues[0]));
+                    var endPoint = ReferenceEquals(startPoint, tempPayload[0]) ? tempPayload[1] : tempPayload[0];
 
                     var newStartPoint = new Vec3f((float)System.Math.Round(startPoint.X,15), (float)System.Math.Round(startPoint.Y,15), (float)System.Math.Round(endPoint.Z,15));
                     Vec3Array v1 = new Vec3Array();
@@ -898,7 +898,7 @@ namespace DRAMELIO.RT.Viewer
             var zValues = payload.ConvertAll(p => p.Z);
             zValues.Sort();
             var startPoint = payload.Find(p => p.Z.Equals(zValues[zValues.Count - 1]));
-            var endPoint = payload.Find(p => p.Z.Equals(zValues[0]));
+            var endPoint = ReferenceEquals(startPoint, payload[0]) ? payload[1] : payload[0];
             //高 红
             var v2 = new Vec3f((float)System.Math.Round(startPoint.X, 15), (float)System.Math.Round(startPoint.Y, 15), (float)System.Math.Round(endPoint.Z, 15));
 
@@ -976,7 +976,7 @@ namespace DRAMELIO.RT.Viewer
             var zValues = payload.ConvertAll(v => v.Z);
             zValues.Sort();
             var startPoint = payload.Find(v => v.Z.Equals(zValues[zValues.Count - 1]));
-            var endPoint = payload.Find(v => v.Z.Equals(zValues[0]));
+            var endPoint = ReferenceEquals(startPoint, payload[0]) ? payload[1] : payload[0];
 
             #region 垂直距离
 
