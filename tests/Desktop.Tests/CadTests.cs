@@ -7,6 +7,7 @@ using DevExpress.XtraGrid.Views.Grid;
 using DRAMELIO.RT.CAD;
 using DRAMELIO.RT.CAD.CADExtension;
 using Teigha.DatabaseServices;
+using Teigha.Geometry;
 using Xunit;
 
 /// <summary>CAD view (052): open a drawing (DXF text, read by the Teigha stand-in), click-select, read attributes, quick-select.</summary>
@@ -96,6 +97,47 @@ public class CadTests
             again.Open(copy);
             string Describe(ObjectId id) => id.ReadObjectId().GetType().Name + ":" + ((Entity)id.ReadObjectId()).Layer;
             Assert.Equal(all.Select(Describe), again.Tdatabase.ModelSpaceIds().Select(Describe));
+
+            // A region's coordinates are those of its boundary; the drawing keeps no exploded piece.
+            var region = new Region();
+            foreach (var (x, y, i) in new[] { (0, 0, 0), (4, 0, 1), (4, 3, 2), (0, 3, 3) }) region.Boundary.AddVertexAt(i, new Point2d(x, y), 0, 0, 0);
+            var regionId = ((BlockTableRecord)view.Tdatabase.CurrentSpaceId.GetObject(OpenMode.ForWrite)).AppendEntity(region);
+            Assert.Equal(4, ((System.Collections.Generic.List<Point3d>)regionId.EntityAttributes().Single(a => a.DisplayName == "坐标").Value).Count);
+            Assert.Equal(all.Count + 1, view.Tdatabase.ModelSpaceIds().Count());
+        });
+    }
+
+    [Fact]
+    public void AttributeWindowKeepsTheOtherEntitiesOfALayer()
+    {
+        var path = WriteDrawing();
+        DesktopUi.Run(() =>
+        {
+            var uc = new UcCadView();
+            DesktopUi.Host(uc);
+            var view = uc.CadView;
+            view.Open(path);
+            view.ZoomToFull();
+            DesktopUi.Call(uc, "BtnAttribute_ItemClick", null, null);
+            void Click(double x, double y)
+            {
+                var p = EntityExtension.ToScreen(x, y, view.GetView(), true);
+                var click = new MouseEventArgs(MouseButtons.Left, 1, (int)p.X, (int)p.Y, 0);
+                DesktopUi.Call(view, "View_MouseDown", view, click);
+                DesktopUi.Call(view, "View_MouseUp", view, click);
+            }
+
+            Click(25, 0);   // the line on 道路
+            var line = Assert.Single(view.Selected);
+            Click(25, 25);  // the open polyline on 道路
+            var pl = view.Selected.Last();
+            Click(25, 0);   // the line again: released, so its row goes
+            var tree = DesktopUi.Field<DevExpress.XtraTreeList.TreeList>(uc.AttributeControl, "treeList1");
+            var layer = Assert.Single(tree.Nodes);
+            Assert.Equal("道路", layer.GetDisplayText(0));
+            Assert.Equal(pl.ToString(), Assert.Single(layer.Nodes).GetDisplayText(0));
+            Click(25, 0);   // selected again, it is listed again
+            Assert.Equal(new[] { pl.ToString(), line.ToString() }, tree.Nodes.Single().Nodes.Select(n => n.GetDisplayText(0)));
         });
     }
 }
