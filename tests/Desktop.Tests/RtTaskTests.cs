@@ -114,6 +114,32 @@ public class RtTaskTests
     }
 
 
+    [Fact]
+    public void EditingATaskUnderATakenNameKeepsTheCommentsOfRemovedData()
+    {
+        var task = SaveTask("实景任务", Path.Combine(_root, "a.shp"), Path.Combine(_root, "b.shp"));
+        SaveTask("其它任务", Path.Combine(_root, "c.shp"));
+        var removed = new DataManager().GetList(d => d.TaskId == task.Id).Single(d => d.Name == "a");
+        Assert.True(new ResultManager().Insert(new CheckResult { Id = Guid.NewGuid().ToString("N"), TaskId = task.Id, ObjectId = removed.Id }));
+        DesktopUi.Run(() =>
+        {
+            var uc = new UcNewTask(task);
+            DesktopUi.Host(uc);
+            var rows = DesktopUi.Field<DevExpress.XtraGrid.Views.Grid.GridView>(uc, "gvData");
+            rows.FocusedRowHandle = Enumerable.Range(0, rows.RowCount).Single(i => ((CheckObject)rows.GetRow(i)).Id == removed.Id);
+            DesktopUi.ExpectMessage(DialogResult.OK);   // 移除检查数据将删除相应意见，是否继续？
+            DesktopUi.Call(uc, "BtnRemove_ItemClick", null, EventArgs.Empty);
+            DesktopUi.Field<TextEdit>(uc, "txtName").EditValue = "其它任务";
+            var texts = new List<string>();
+            DesktopUi.ExpectMessage(DialogResult.OK, texts);   // 保存任务将删除'a'的检查意见，是否继续？
+            DesktopUi.ExpectMessage(DialogResult.OK, texts);
+            DesktopUi.Field<SimpleButton>(uc, "btnOk").PerformClick();
+            Assert.Equal("已存在名称为'其它任务'的任务，请重新命名！", texts[1]);
+        });
+        // the save was refused, so the task keeps its data and their comments
+        Assert.Single(new ResultManager().GetList(r => r.ObjectId == removed.Id));
+    }
+
     /// <summary>A task holding the paths as its data, saved as UcNewTask saves it.</summary>
     private static CheckTask SaveTask(string name, params string[] paths)
     {
@@ -213,6 +239,9 @@ public class RtTaskTests
             Assert.Equal("16.401（m）", DesktopUi.Field<LabelControl>(tools, "txtDistance").Text);
             Assert.Equal("13（m）", DesktopUi.Field<LabelControl>(tools, "txtHorizontalDistance").Text);
             Assert.Equal("10（m）", DesktopUi.Field<LabelControl>(tools, "txtHieght").Text);
+            MouseClick(DesktopUi.Field<SimpleButton>(tools, "btnMeasureDistance"));
+            click(2, 5); click(8, 5);    // both ends on the low tile, at the same height
+            Assert.Equal("6（m）", DesktopUi.Field<LabelControl>(tools, "txtHorizontalDistance").Text);
 
             MouseClick(DesktopUi.Field<SimpleButton>(tools, "btnMeatureArea"));
             Assert.Equal(EnumMouseMode.AreaMeasure, uc.MouseMode);
