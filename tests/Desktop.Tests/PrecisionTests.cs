@@ -211,6 +211,11 @@ public class PrecisionTests
             // the unmeasured point's zero difference counts in the mean
             Assert.Equal(0.25, Convert.ToDouble(Value(again, "txtPlaneDiff")));
             Assert.Equal(0.1, Convert.ToDouble(Value(again, "txtElevationDiff")));
+            // opening them again and declining to overwrite keeps the points shown
+            PickFile(saved);
+            DesktopUi.ExpectMessage(DialogResult.Cancel);
+            Click(again, "btnOpenPoint");
+            Assert.Equal(2, view.RowCount);
         });
     }
 
