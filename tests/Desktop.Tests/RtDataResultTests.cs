@@ -98,6 +98,13 @@ public class RtDataResultTests
             Assert.Equal("A道路|1,2,1", Cells(roadNode, tree));
             Assert.Equal("B模型|2,1,2", Cells(tree.Nodes[0].Nodes[0], tree));
             Assert.Equal("D图纸|2,-1,-1", Cells(cadNode, tree));
+            // its left cell closes the drawing in the left scene, a second click shows it there again
+            var left = new DevExpress.XtraTreeList.RowCellClickEventArgs(new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0), cadNode, DesktopUi.Field<TreeListColumn>(uc, "colLeftOpen"));
+            DesktopUi.Call(uc, "TreeDataList_RowCellClick", tree, left);
+            Assert.Equal("D图纸|2,4,-1", Cells(cadNode, tree));
+            DesktopUi.Call(uc, "TreeDataList_RowCellClick", tree, left);
+            Assert.Equal("D图纸|1,3,-1", Cells(cadNode, tree));
+            Assert.Equal((cad, 1), loads.Last());
             Assert.Equal(new[] { "D图纸", "B模型", "E缺失", "A道路", "C点云" }.OrderBy(s => s), uc.GetAllObject().Select(o => o.Name).OrderBy(s => s));
         });
     }
