@@ -760,8 +760,8 @@ namespace DRAMELIO.Table.Metadata
         }
 
         /// <summary>
-        /// RecordCollection is cleared at the start of each rule, but records are written only
-        /// once, after the loop. Only the last rule's records and its result reach the writer.
+        /// The records of each earlier rule are written before they are cleared at the start of
+        /// the next rule; the last rule's records and its result are written after the loop.
         /// </summary>
         public override void Execute(ICheckDataSource checkDataSource, ICheckDataSourceCollection allCheckDataSources, ICheckRuleCollection ruleCollection)
         {
@@ -775,6 +775,7 @@ namespace DRAMELIO.Table.Metadata
                     boolResult = true;
                     base.CurrentCheckRule = iCheckRule;
                     base.CurrentCheckDataSource = checkDataSource;
+                    if (RecordCollection.RecordCount > 0) this.CheckRecordWriter.Write(this.RecordCollection);
                     RecordCollection.Clear();
                     Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Running, enumMessageType.Info, "规则" + CurrentCheckRule.Name + "开始检查...");
                     string errorMsg;
