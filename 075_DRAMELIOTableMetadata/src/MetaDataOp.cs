@@ -679,7 +679,7 @@ namespace DRAMELIO.Table.Metadata
                     {
                         Id = (index++).ToString(),
                         Name = strss[0]?.ToString(),
-                        Content = item.Substring(item.IndexOf(strss[1])).TrimEnd()
+                        Content = item.Substring(item.IndexOf(strss[1], item.IndexOf(strss[0]) + strss[0].Length)).TrimEnd()
                     };
                     contents.Add(dataInfo);
                 }
