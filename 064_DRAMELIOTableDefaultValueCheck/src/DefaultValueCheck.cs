@@ -83,9 +83,9 @@ namespace DRAMELIO.Table.DefaultValueCheck
                     {
                         Log(enumOperatorState.Processing, enumMessageType.Warning,"模板的字段信息读取为空...", 2);
                         OutputFinishMsg(rule.Name);
-                        // This return, not continue, ends the whole loop, so rules after this one
-                        // in the collection are not executed.
-                        return;
+                        // continue skips only this rule, so later rules in the collection still
+                        // run.
+                        continue;
                     }
                     Log(enumOperatorState.Processing, enumMessageType.Message, "开始读取读取模板的默认值规则信息...", 2);
                     List<DefaultInfo> defaultInfos = ReadDefaultInfos(DefineTemplateFile, DEFAULT_SHEET_NAME);
@@ -93,9 +93,8 @@ namespace DRAMELIO.Table.DefaultValueCheck
                     {
                         Log(enumOperatorState.Processing, enumMessageType.Warning, "模板的默认值规则信息读取为空...", 2);
                         OutputFinishMsg(rule.Name);
-                        // Same as above: an empty default-value sheet stops every remaining rule,
-                        // not only this one.
-                        return;
+                        // Same as above: an empty default-value sheet skips only this rule.
+                        continue;
                     }
 
                     // The factory is picked from the data-source path, so the same code can open
