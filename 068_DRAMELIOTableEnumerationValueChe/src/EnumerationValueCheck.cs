@@ -480,9 +480,9 @@ namespace DRAMELIO.Table.EnumerationValueCheck
                     {
                         this.Log(enumOperatorState.Start, enumMessageType.Warn, $"未获取到需要检查的图层字段。", 2);
                         OutputFinishMsg(rule.Name);
-                        // return, not continue: an empty template sheet ends Execute, so any later
-                        // rules in the collection are not run.
-                        return;
+                        // continue skips only this rule, so later rules in the collection still
+                        // run.
+                        continue;
                     }
 
                     this.Log(enumOperatorState.Start, enumMessageType.Info, $"开始读取枚举值规则信息...", 2);
@@ -493,7 +493,7 @@ namespace DRAMELIO.Table.EnumerationValueCheck
                     {
                         this.Log(enumOperatorState.Start, enumMessageType.Warn, $"未获取到枚举值规则信息。", 2);
                         OutputFinishMsg(rule.Name);
-                        return;
+                        continue;
                     }
 
                     // 获取数据
