@@ -97,9 +97,9 @@ namespace DRAMELIO.Table.IllegalValueCheck
                         Log(enumOperatorState.Prepare, enumMessageType.Warning, "未获取到需要检查的图层字段。", 2);
                         //检查意见输出
                         OutputFinishMsg(rule.Name);
-                        // This return leaves Execute itself, so any later rules in the collection
-                        // are not processed.
-                        return;
+                        // continue skips only this rule, so later rules in the collection still
+                        // run.
+                        continue;
                     }
 
                     //读取模板中的检查规则
@@ -110,9 +110,8 @@ namespace DRAMELIO.Table.IllegalValueCheck
                         Log(enumOperatorState.Prepare, enumMessageType.Warning, "未获取到空值规则信息。", 2);
                         //检查意见输出
                         OutputFinishMsg(rule.Name);
-                        // As with the field sheet, this return ends Execute for all remaining
-                        // rules.
-                        return;
+                        // As with the field sheet, only this rule is skipped.
+                        continue;
                     }
 
                     IWorkspaceFactory wsf = WorkspaceFactoryUtil.CreateFromPath(checkDataSource.FullPath);
