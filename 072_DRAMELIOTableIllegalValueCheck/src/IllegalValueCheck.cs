@@ -116,6 +116,7 @@ namespace DRAMELIO.Table.IllegalValueCheck
 
                     IWorkspaceFactory wsf = WorkspaceFactoryUtil.CreateFromPath(checkDataSource.FullPath);
                     IWorkspace ws = WorkspaceFactoryExt.OpenWorkspace(wsf, checkDataSource.FullPath);
+                    _isPersonalDatabase = string.Equals(Path.GetExtension(checkDataSource.FullPath), ".mdb", StringComparison.OrdinalIgnoreCase);
 
                     //检查数据非法符号
                     CheckIllegalValue(fieldInfos, illegalInfos, ws);
