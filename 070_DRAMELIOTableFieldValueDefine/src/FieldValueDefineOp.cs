@@ -70,9 +70,8 @@ namespace DRAMELIO.Table.FieldValueDefine
                     Log(enumOperatorState.Running, enumMessageType.Process,
                         "开始读取属性值域定义信息...", 15);
                     mDomainDefContainer = new FieldDomainDefContainer();
-                    // Each of the three template loads that follows ends the whole run with return
-                    // when it fails, not just the current rule. The records written up to that
-                    // point are still sent out.
+                    // Each of the three template loads that follows skips only the current rule
+                    // when it fails. Its records written up to that point are still sent out.
                     mDomainDefContainer.LoadFromExcel(DefineTemplateFile);
                 }
                 catch (Exception exp)
@@ -82,7 +81,7 @@ namespace DRAMELIO.Table.FieldValueDefine
                     RecordCollection.Add(CheckRecord.Create(checkDataSource, r, enumRecordType.Fatal, enumFaultType.Required, message + "。"));
                     CheckRecordWriter.Write(RecordCollection);
                     Log(enumOperatorState.Running, enumMessageType.Process, "规则" + r.Name + "执行完成。", 100);
-                    return;
+                    continue;
                 }
 
                 try
@@ -99,7 +98,7 @@ namespace DRAMELIO.Table.FieldValueDefine
                     RecordCollection.Add(CheckRecord.Create(checkDataSource, r, enumRecordType.Fatal, enumFaultType.Required, message + "。"));
                     CheckRecordWriter.Write(RecordCollection);
                     Log(enumOperatorState.Running, enumMessageType.Process, "规则" + r.Name + "执行完成。", 100);
-                    return;
+                    continue;
                 }
 
                 try
@@ -116,7 +115,7 @@ namespace DRAMELIO.Table.FieldValueDefine
                     RecordCollection.Add(CheckRecord.Create(checkDataSource, r, enumRecordType.Fatal, enumFaultType.Required, message + "。"));
                     CheckRecordWriter.Write(RecordCollection);
                     Log(enumOperatorState.Running, enumMessageType.Process, "规则" + r.Name + "执行完成。", 100);
-                    return;
+                    continue;
                 }
                 try
                 {
@@ -190,7 +189,7 @@ namespace DRAMELIO.Table.FieldValueDefine
                     RecordCollection.Add(CheckRecord.Create(checkDataSource, r, enumRecordType.Fatal, enumFaultType.Required, message + "。"));
                     CheckRecordWriter.Write(RecordCollection);
                     Log(enumOperatorState.Running, enumMessageType.Process, "规则" + r.Name + "执行完成。", 100);
-                    return;
+                    continue;
                 }
                 #endregion
             }
