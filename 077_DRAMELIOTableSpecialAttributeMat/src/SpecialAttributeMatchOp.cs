@@ -251,18 +251,18 @@ namespace DRAMELIO.Table.SpecialAttributeMatch
                 {
                     #region 预处理
                     Log(enumOperatorState.Runing, enumMessageType.Information, "开始解析规则参数...", 1);
-                    // A return leaves Execute entirely, so any later rules in the collection are
-                    // not run. The finally block still writes this rule's records.
+                    // A continue skips only this rule, so later rules in the collection still
+                    // run. The finally block still writes this rule's records.
                     if (!ParseRuleParameter(rule, out var errorMsg))
                     {
                         Log(enumOperatorState.End, enumMessageType.Error, $"规则参数解析失败，退出检查! 失败原因:{errorMsg}", 85);
-                        return;
+                        continue;
                     }
 
                     Log(enumOperatorState.Runing, enumMessageType.Information, "开始解析匹配字段...", 2);
                     if (!ParseMatchOrCompareField(MachedField, out var matchFields, 2, 85))
                     {
-                        return;
+                        continue;
                     }
 
                     // An empty match parameter parses without error, so its emptiness is rejected
@@ -291,7 +291,7 @@ namespace DRAMELIO.Table.SpecialAttributeMatch
                     Log(enumOperatorState.Runing, enumMessageType.Information, "开始解析对比字段...", 5);
                     if (!ParseMatchOrCompareField(CompareField, out var compareFields, 5, 85))
                     {
-                        return;
+                        continue;
                     }
 
 
@@ -302,20 +302,20 @@ namespace DRAMELIO.Table.SpecialAttributeMatch
                         Log(enumOperatorState.Runing, enumMessageType.Information, "开始读取映射关系表...", 10);
                         if (!ReadMappingReation(MappingReltionTable, checkDataSource.FullPath, out var specialTopicDataName, 10, 85))
                         {
-                            return;
+                            continue;
                         }
                         Log(enumOperatorState.Runing, enumMessageType.Information, "开始读取专题数据...", 15);
                         if (!ReadSpecialTopicData(SpecialTopicFile, SheetName, specialTopicDataName,
                             MappingField, matchFields, compareFields, checkDataSource, out specialTopicData, 15, 85))
                         {
-                            return;
+                            continue;
                         }
                     }
                     else if (SpecialDataType == EnumSpecialDataType.SpecialDataFromVector)
                     {
                         if (!ReadSpecialTopicDataFromVector(compareFields, matchFields, 15, 85, out specialTopicData))
                         {
-                            return;
+                            continue;
                         }
                     }
                     #endregion
