@@ -272,10 +272,16 @@ namespace DRAMELIO.Table.AttributeRepeat
                         //准备数据库连接工作空间
                         IWorkspaceFactory workspaceFactory = Data.ArcGIS.WorkspaceFactoryUtil.CreateFromPath(checkDataSource.FullPath);
                         IFeatureWorkspace featureWorkspace = Data.ArcGIS.WorkspaceFactoryExt.OpenWorkspace(workspaceFactory, checkDataSource.FullPath) as IFeatureWorkspace;
-                        // A workspace that cannot be opened skips the rule silently, with no
-                        // record and no log.
+                        // A workspace that cannot be opened as a feature workspace is recorded,
+                        // and the rule is skipped.
                         if (featureWorkspace == null)
+                        {
+                            var message = $"数据源'{checkDataSource.FullPath}'无法打开为要素工作空间。";
+                            this.RecordCollection.Add(CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.CheckException, 0, message, 1));
+                            this.CheckRecordWriter.Write(this.RecordCollection);
+                            this.Log(enumOperatorState.Complete, enumMessageType.Info, message, 100);
                             continue;
+                        }
                         comReleaser.ManageLifetime(workspaceFactory);
                         comReleaser.ManageLifetime(featureWorkspace);
 
