@@ -405,10 +405,14 @@ namespace DRAMELIO.Table.AttributeUnique
                     {
                         IWorkspaceFactory workspaceFactory = WorkspaceFactoryUtil.CreateFromPath(checkDataSource.FullPath);
                         IFeatureWorkspace pWorkspace = WorkspaceFactoryExt.OpenWorkspace(workspaceFactory, checkDataSource.FullPath) as IFeatureWorkspace;
-                        // If the workspace cannot be opened as a feature workspace, the rule is
-                        // skipped silently, and nothing is written for it.
+                        // If the workspace cannot be opened as a feature workspace, this is
+                        // recorded and the rule is skipped.
                         if (pWorkspace == null)
                         {
+                            string message = $"数据源'{checkDataSource.FullPath}'无法打开为要素工作空间。";
+                            RecordCollection.Add(CheckRecord.Create(base.CurrentCheckDataSource, base.CurrentCheckRule, enumRecordType.RT_Error, enumFaultType.Default, message, 1, null));
+                            CheckRecordWriter.Write(RecordCollection);
+                            Log(enumOperatorState.OS_FINISH, enumMessageType.MT_Warning, message, 100);
                             continue;
                         }
                         // The factory and the workspace are released together when this block
