@@ -181,9 +181,16 @@ namespace DRAMELIO.Table.CodeName
                     {
                         IWorkspaceFactory factory = WorkspaceFactoryUtil.CreateFromPath(checkDataSource.FullPath);
                         var workspace = WorkspaceFactoryExt.OpenWorkspace(factory, checkDataSource.FullPath) as IFeatureWorkspace;
-                        // If the workspace cannot be opened, the rule ends with no record written.
+                        // If the workspace cannot be opened, this is recorded and the rule ends.
                         if (workspace == null)
+                        {
+                            string msg = $"数据源'{checkDataSource.FullPath}'无法打开为要素工作空间。";
+                            Log(enumOperatorState.Fail, enumMessageType.Error, msg, 100);
+                            RecordCollection.Add(CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error, enumFaultType.Custom, msg));
+                            CheckRecordWriter.Write(RecordCollection);
+                            RecordCollection.Clear();
                             continue;
+                        }
 
                         // The factory and workspace are released when the using block ends,
                         // together with every feature class opened inside it.
