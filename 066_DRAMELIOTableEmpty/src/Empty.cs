@@ -106,6 +106,10 @@ namespace DRAMELIO.Table.Empty
 
                         if (targetWorkspace == null)
                         {
+                            string description = "数据源'" + checkDataSource.FullPath + "'无法打开为要素工作空间。";
+                            RecordCollection.Add(CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error, enumFaultType.None, description, 0));
+                            this.CheckRecordWriter.Write(RecordCollection);
+                            Log(enumOperatorState.Error, enumMessageType.Error, description, 100);
                             continue;
                         }
 
