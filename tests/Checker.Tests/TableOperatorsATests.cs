@@ -182,6 +182,17 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void AnExtendedValueMissingFromItsTemplateCellIsReported()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "HYD", F(0, new { CODE = "1001", NAME = "河流", DJ = "一级" }));
+            var template = Template(("Sheet1", new[] { R("图层名称", "编码", "名称", "扩展值"), R("HYD", "1001", "河流", "") }));
+            var faults = Run(gdb, "c57e07adc592845a48dde8bbb1f1c328",
+                new { 检查对象 = "{\"HYD\":\"\"}", 编码字段 = "CODE", 名称字段 = "NAME", 扩展字段 = "DJ", 扩展值索引 = "1", 编码名称模板映射表 = template }).Faults();
+            Assert.Contains("扩展字段DJ值为“一级”与“空文本”不一致", Assert.Single(faults).Describe);
+        }
+
+        [Fact]
         public void AMissingMappingTemplateIsReported()
         {
             var gdb = NewGdb();
