@@ -241,6 +241,17 @@ namespace Checker.Tests
             Assert.Contains("要素2", faults[0].Describe);
         }
 
+        [Fact]
+        public void EmptyTextOutsideTheRuleFilterIsNotReported()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", F(0, new { TYPE = 1, NAME = "" }), F(1, new { TYPE = 2, NAME = "" }));
+            var template = Template(("图层字段", new[] { R("图层名称", "字段名称", "值类型", "空值"), R("ROAD", "NAME", "文本型", "名称非空") }),
+                ("空值", new[] { R("规则", "内容", "过滤条件", "输出前缀", "输出后缀"), R("名称非空", "非NULL和空文本", "TYPE = 1", "", "") }));
+            var faults = Run(gdb, "27e6964e647b4e02bf5e101b8f77d634", new { 空值检查模板 = template }).Faults();
+            Assert.Contains("要素1字段", Assert.Single(faults).Describe);
+        }
+
         [Theory]
         [InlineData("6b77d48d00cc449bb1f031f1d8965af4")]
         [InlineData("27e6964e647b4e02bf5e101b8f77d634")]
