@@ -96,6 +96,17 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void NullsOfANumericFieldAreReportedBesideTextOnlyCategories()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", F(0, new { GD = (double?)5.0 }), F(1, new { GD = (double?)null }));
+            var template = Template(("字段结构定义", new[] { R("图层名称", "字段名称", "空格值", "非法字符", "过滤条件", "正则表达", "非法字符描述"),
+                R("ROAD", "GD", "0;3", "", "", "", "") }));
+            var faults = Run(gdb, "15b900ce43a5491eb798e16ced7c38f6", new { 非法字符模板文件 = template }).Faults();
+            Assert.Equal("图层ROAD字段GD有1条值为null。", Assert.Single(faults).Describe);
+        }
+
+        [Fact]
         public void SpacesAtTheEndsOrInTheMiddleAreReportedByTheirOwnRule()
         {
             var gdb = NewGdb();
