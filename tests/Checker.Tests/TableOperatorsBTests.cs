@@ -162,6 +162,18 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void ALaneCountWrittenWithDecimalsIsChecked()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", F(0, new { LANE = "3.0", WIDTH = 9.0 }));
+            var faults = Run(gdb, "708b0b2d4e4e9845479e1550bcdfd24f", new
+            {
+                检查对象 = "{\"ROAD\":\"\"}", 车道数字段名称 = "LANE", 路宽字段名称 = "WIDTH", 默认单车道宽度 = 3.5, 道路宽度容差 = 10.0, 道路最小宽度 = 1.8
+            }).Faults();
+            Assert.Contains("要素1车道数3可能有误", Assert.Single(faults).Describe);
+        }
+
+        [Fact]
         public void AMissingLaneFieldIsReportedAndNoFault()
         {
             var gdb = NewGdb();
