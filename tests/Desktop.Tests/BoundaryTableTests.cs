@@ -69,4 +69,28 @@ public class BoundaryTableTests
         var pairs = JArray.Parse(File.ReadAllText(json)).Select(p => (string)p["Name"] + ">" + (string)p["Value"]).OrderBy(p => p).ToList();
         Assert.Equal(new[] { "110101东城_CSJC2023>110102西城_CSJC2023", "110102西城_CSJC2023>110101东城_CSJC2023" }, pairs);
     }
+
+    [Fact]
+    public void AFileThatIsNoFeatureClassIsReportedAndLeavesTheFieldListsEmpty()
+    {
+        var dir = Path.Combine(Path.GetTempPath(), "DesktopTests", "bt" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        var txt = Path.Combine(dir, "边界.txt");
+        File.WriteAllText(txt, "x");
+        var texts = new List<string>();
+        DesktopUi.Run(() =>
+        {
+            var form = new FrmBoundaryTable();
+            form.Show();
+            Application.DoEvents();
+            // Focus has left the box, as when its LostFocus handler runs.
+            DesktopUi.Field<ButtonEdit>(form, "btnPath").Focus();
+            var btnShp = DesktopUi.Field<ButtonEdit>(form, "btnSHP");
+            btnShp.Text = txt;
+            DesktopUi.ExpectMessage(DialogResult.OK, texts);
+            DesktopUi.Call(form, "btnSHP_LostFocus", btnShp, EventArgs.Empty);
+            Assert.Empty(DesktopUi.Field<ComboBoxEdit>(form, "txtField").Properties.Items);
+        });
+        Assert.StartsWith("获取字段异常:", Assert.Single(texts));
+    }
 }
