@@ -124,6 +124,25 @@ public class FileSystemCheckTests
     }
 
     [Fact]
+    public void PartMatch_ComparesNamePartsFromAnOffsetToTheEnd()
+    {
+        var root = MakeFolder("XA110000_成果/XB110000_DLTB.shp", "XA110000_成果/XB110000_DLTB.shx", "XA110000_成果/XB110000_DLTB.dbf",
+            "XA110000_成果/XB120000_DLTB.shp", "XA110000_成果/XB120000_DLTB.shx", "XA110000_成果/XB120000_DLTB.dbf");
+        var config = Config(root,
+            new[]
+            {
+                new[] { "1", "-1", "1", "是", "", "-1", "分段结构", "", "|代码|/_成果", "" },
+                new[] { "2", "1", "1", "否", ".shp", "-1", "分段结构", "", "|代码|/_DLTB", "" },
+                new[] { "2", "1", "1", "", "", "", "部分一致性", "", "1:2-?<<1:2-?/1", "代码与目录不一致" },
+            },
+            new[] { new[] { "代码", "正则表达", @"[A-Z]{2}\d{6}" } });
+
+        var opinions = Check(Path.Combine(root, "XA110000_成果"), config);
+
+        Assert.Contains("XB120000_DLTB.shp]，文件多余或命名错误", Assert.Single(opinions));
+    }
+
+    [Fact]
     public void DefineRuleSet_ThenCheckFolder_ReportsMissingAndMisnamedOrExtraFiles()
     {
         var root = MakeFolder("110000_成果/110000_DLTB.shp", "110000_成果/110000_DLTB.shx", "110000_成果/110000_DLTB.dbf",
