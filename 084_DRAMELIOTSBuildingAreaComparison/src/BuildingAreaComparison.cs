@@ -2208,9 +2208,10 @@ namespace DRAMELIO.TS.BuildingAreaComparison
                     OutMsg(currentChkRule.Name);
                     try
                     {
-                        // Both temporary databases are deleted after each rule. Errors are
-                        // ignored, for example when a folder was never created or is locked.
-                        System.IO.Directory.Delete(_outputGeoData, true);
+                        // Both temporary databases are deleted after each rule. One that was
+                        // never created is skipped; other errors, e.g. a locked folder, are ignored.
+                        if (System.IO.Directory.Exists(_outputGeoData))
+                            System.IO.Directory.Delete(_outputGeoData, true);
                         if (File.Exists(_outputTempCheckData)) File.Delete(_outputTempCheckData);
                         else System.IO.Directory.Delete(_outputTempCheckData, true);
                     }
