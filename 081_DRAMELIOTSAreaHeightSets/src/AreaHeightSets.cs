@@ -396,10 +396,12 @@ namespace DRAMELIO.TS.AreaHeightSets
                 Log(enumOperatorState.Fail, enumMessageType.Normal, $"开始导出检查数据到临时数据库...", minProcess);
                 if (File.Exists(dataPath))
                 {
-                    File.Copy(dataPath, _outputTempCheckData);
+                    _outputTempCheckData = Path.ChangeExtension(_outputTempCheckData, ".mdb");
+                    File.Copy(dataPath, _outputTempCheckData, true);
                 }
                 else if (Directory.Exists(dataPath))
                 {
+                    _outputTempCheckData = Path.ChangeExtension(_outputTempCheckData, ".gdb");
                     CopyDirectory(dataPath, _outputTempCheckData);
                 }
                 using (var releaser = new ComReleaser())
@@ -1633,7 +1635,9 @@ namespace DRAMELIO.TS.AreaHeightSets
                     {
                         if (Directory.Exists(_outputGeoData))
                             Directory.Delete(_outputGeoData, true);
-                        if (Directory.Exists(_outputTempCheckData))
+                        if (File.Exists(_outputTempCheckData))
+                            File.Delete(_outputTempCheckData);
+                        else if (Directory.Exists(_outputTempCheckData))
                             Directory.Delete(_outputTempCheckData, true);
                         if (Directory.Exists(_outputTempBaseData))
                             Directory.Delete(_outputTempBaseData, true);
