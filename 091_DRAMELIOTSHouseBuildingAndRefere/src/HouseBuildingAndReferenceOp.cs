@@ -386,10 +386,12 @@ namespace DRAMELIO.TS.HouseBuildingAndReference
                         Log(enumOperatorState.Print, enumMessageType.Process, "开始导出检查数据到临时数据库...", minProgress);
                         if (File.Exists(CurrentCheckDataSource.FullPath))
                         {
-                            File.Copy(CurrentCheckDataSource.FullPath, _outputTempCheckData);
+                            _outputTempCheckData = Path.ChangeExtension(_outputTempCheckData, ".mdb");
+                            File.Copy(CurrentCheckDataSource.FullPath, _outputTempCheckData, true);
                         }
                         else if (Directory.Exists(CurrentCheckDataSource.FullPath))
                         {
+                            _outputTempCheckData = Path.ChangeExtension(_outputTempCheckData, ".gdb");
                             CopyDirectory(CurrentCheckDataSource.FullPath, _outputTempCheckData);
                         }
                         Log(enumOperatorState.Print, enumMessageType.Process, "开始计算图层椭球面积...", minProgress);
@@ -441,8 +443,12 @@ namespace DRAMELIO.TS.HouseBuildingAndReference
                     OutMsg(rule.Name);
                     try
                     {
-                        Directory.Delete(_outputGeoData, true);
-                        Directory.Delete(_outputTempCheckData, true);
+                        if (Directory.Exists(_outputGeoData))
+                            Directory.Delete(_outputGeoData, true);
+                        if (File.Exists(_outputTempCheckData))
+                            File.Delete(_outputTempCheckData);
+                        else if (Directory.Exists(_outputTempCheckData))
+                            Directory.Delete(_outputTempCheckData, true);
                         _systemGp?.Release();
                     }
                     catch
