@@ -87,9 +87,10 @@ namespace Checker.Tests
                 (Sq(40, 0, 10), new { CC = "08H211", NAME = "D大学" }), (Sq(60, 0, 10), new { CC = "08H200", NAME = "B学院" }));
             var list = Excel("Sheet1", new[] { "学校名称", "所在地行政区代码" }, new[] { "A大学", "320500" }, new[] { "B学院", "320500" }, new[] { "C大学", "110100" });
             var faults = Run(gdb, "82fb56cbbd3947809ede175e319e83d8", new { 检查对象 = "{\"SCHOOL\":\"\"}", 全国高等院校列表文件 = list, 是否检查多余采集 = true }).Faults();
-            Assert.Equal(2, faults.Count);
+            Assert.Equal(3, faults.Count);
             Assert.Contains(faults, f => f.Describe == "B学院未采集。");
             Assert.Contains(faults, f => f.Describe.StartsWith("该区域内未在高校名单中找到D大学"));
+            Assert.Contains(faults, f => f.Describe.StartsWith("该区域内未在高校名单中找到C大学本部"));
         }
 
         [Fact]
