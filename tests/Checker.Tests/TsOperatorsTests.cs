@@ -118,6 +118,27 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void WithoutTheOptionalDevelopmentBoundaryTheCityRangeIsStillChecked()
+        {
+            var gdb = NewGdb();
+            var root = Path.GetDirectoryName(gdb);
+            var land = Path.Combine(root, "land", "range.gdb");
+            var issued = Path.Combine(root, "issued");
+            foreach (var d in new[] { land, issued }) Directory.CreateDirectory(d);
+            Layer(land, "CZCDYD", (Rect(0, 0, 50, 100), new { CZCLX = "201" }));
+            Layer(issued, "range", (Rect(50, 0, 100, 100), new { ID = 1 }));
+            Layer(gdb, "CQJCFWA", (Rect(0, 0, 100, 100), new { ID = 1 }), (Rect(150, 0, 170, 20), new { ID = 2 }));
+            var map = Mapping(gdb, ("data", "range"));
+            var faults = Run(gdb, "7b088eb2cb0f47f298dceca5701932fc", new
+            {
+                检查对象 = "{\"CQJCFWA\":\"\"}", 国土变更数据文件夹 = Path.GetDirectoryName(land), 国土变更数据名称映射文件 = map,
+                下发城区监测范围数据文件夹 = issued, 下发城区监测范围数据名称映射文件 = map, 城市开发边界数据文件夹 = Path.Combine(root, "bound"), 城市开发边界数据名称映射文件 = map
+            }).Faults();
+            Assert.Single(faults);
+            Assert.Contains("此处多余", faults[0].Describe);
+        }
+
+        [Fact]
         public void FeaturesOnTheCountySeamWithAForeignCodeOrNotJoinedAreReported()
         {
             var gdb = NewGdb();
