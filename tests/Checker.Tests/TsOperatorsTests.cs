@@ -236,6 +236,23 @@ namespace Checker.Tests
         }
     
         [Fact]
+        public void ChangeTypesOfTwoPointsOnOneBasePointAreJudged()
+        {
+            var gdb = NewGdb();
+            var origin = Path.Combine(Path.GetDirectoryName(gdb), "origin");
+            Directory.CreateDirectory(Path.Combine(origin, "base.gdb"));
+            Point P(double x) => Geo.CreatePoint(new Coordinate(X + x, Y));
+            Layer(Path.Combine(origin, "base.gdb"), "BASE", (P(0), new { NAME = "A" }));
+            Layer(gdb, "JMDP", (P(0), new { NAME = "A", ChangeType = "-", GXSJ = "20220601" }), (P(0), new { NAME = "B", ChangeType = "-", GXSJ = "20220601" }));
+            var faults = Run(gdb, "5edc0923f7fc4d72b98874c3af2177be", new
+            {
+                检查对象 = "{\"JMDP\":\"\"}", 更新时间字段 = "GXSJ", 变化类型字段 = "ChangeType", 对比字段 = "", 忽略字段 = "FEATID",
+                本底数据目录 = origin, 本底数据名称映射文件 = Mapping(gdb, "data", ("data", "base")), 本底数据图层名称映文件 = Mapping(gdb, "layer", ("JMDP", "BASE"))
+            }).Faults();
+            Assert.Contains(faults, f => f.Describe.Contains("[ChangeType=-]填写错误，应为“0”") && f.Describe.Contains("属性[NAME]发生变化"));
+        }
+
+        [Fact]
         public void SupplementFeaturesWhoseChangeTypeOrTimeDenyTheirChangeAreWarned()
         {
             var gdb = NewGdb();
