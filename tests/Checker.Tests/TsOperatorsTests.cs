@@ -274,6 +274,23 @@ namespace Checker.Tests
         }
     
         [Fact]
+        public void SupplementFeaturesAgainstAnEmptyBaseLayerAreWarnedAsNew()
+        {
+            var gdb = NewGdb();
+            var origin = Path.Combine(Path.GetDirectoryName(gdb), "origin", "last.gdb");
+            Directory.CreateDirectory(origin);
+            EmptyLayer(origin, "HYDA");
+            Layer(gdb, "HYDA", (Sq(0, 0, 10), new { NAME = "A", ChangeType = "-", GXSJ = "20240101" }));
+            var warnings = Run(gdb, "8aeea70fa5f240c588506e19fd961d83", new
+            {
+                检查对象 = "{\"HYDA\":\"\"}", 几何面积变化容差 = 1.0, 几何长度变化容差 = 1.0, 忽略字段 = "FEATID;ChangeType;IFCON;GXSJ",
+                本底数据文件夹 = Path.GetDirectoryName(origin), 本底数据名称映射文件 = Mapping(gdb, ("data", "last"))
+            }).Where(r => r.ResultType == EnumResultType.Warning).ToList();
+            Assert.Single(warnings);
+            Assert.Contains("疑为新增：ChangeType应为2或3", warnings[0].Describe);
+        }
+
+        [Fact]
         public void BuildingsWhoseFloorAndTotalAreaDisagreeAreReported()
         {
             var gdb = NewGdb();
