@@ -420,6 +420,29 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void BuildingAreasOfDataWithoutARegionCodeInItsNameAreComparedWithAllTheirSource()
+        {
+            var gdb = NewGdb();
+            var house = Path.Combine(Path.GetDirectoryName(gdb), "house");
+            Directory.CreateDirectory(house);
+            object B(double gbarea) =>
+                new { FAREA = 100.0, HEIGHT = 9.0, GBAREA = gbarea, SETS = 2, SETS_SPZF = 2, SETS_BZXZF = 0, GBAREA_SP = 0.0, GBAREA_BZ = 0.0, PRCTAG = "13/33/43" };
+            Layer(gdb, "CQNFWJZA", (Sq(0, 0, 10), B(300)), (Sq(20, 0, 10), B(350)));
+            LongNames(gdb, "CQNFWJZA", ("GBAREA_SP", "GBAREA_SPZF"), ("GBAREA_BZ", "GBAREA_BZXZF"));
+            Layer(gdb, "CZZZA", (Sq(500, 500, 10), new { CC = "0711" }));
+            Layer(house, "FC", (Sq(0, 0, 10), new { DCMJ = 300.0, gd = 9.0, taoshu_qg = 2, XZQDM = "370102" }),
+                (Sq(20, 0, 10), new { DCMJ = 300.0, gd = 9.0, taoshu_qg = 2, XZQDM = "370102" }));
+            var faults = Run(gdb, "2b785a352e764560ae50218487be67bf", new
+            {
+                检查对象 = "{\"CQNFWJZA\":\"\"}", SpotRelationProportionThreshold = 0.3, 面积容差 = 0.5, 高度容差 = 0.5,
+                CheckBuildingAreaEqual = true, 房产数据文件夹 = house, 房产数据名称映射文件 = Mapping(gdb, ("data", "FC")), 行政区代码字段 = "XZQDM",
+                CheckDataFromValue = true, 建筑总面积字段 = "DCMJ", 建筑高度字段 = "gd", 房屋套数字段 = "taoshu_qg"
+            }).Faults();
+            // The reference is a shapefile, whose feature ids start at 0.
+            Assert.Contains(faults, f => f.Describe == "图层[CQNFWJZA]要素2建筑总面积(350)与本底房产数据要素1(300)相差50。");
+        }
+
+        [Fact]
         public void BuildingValuesDifferingFromTheCensusOrRegistryEstimateOrEachOtherAreReported()
         {
             var gdb = NewGdb();
