@@ -443,6 +443,27 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void BuildingValuesAreComparedWithTheCensusAloneWhenNoRegistryLayerIsNamed()
+        {
+            var gdb = NewGdb();
+            var house = Path.Combine(Path.GetDirectoryName(gdb), "house", "house.gdb");
+            Directory.CreateDirectory(house);
+            object B(double height, double gbarea, string tag) =>
+                new { HEIGHT = height, FAREA = 100.0, GBAREA = gbarea, SETS = 2, SETS_SPZF = 2, SETS_BZXZF = 0, GBAREA_SP = 0.0, GBAREA_BZ = 0.0, PRCTAG = tag };
+            Layer(gdb, "CQNFWJZA", (Sq(0, 0, 10), B(12, 400, "13/23/33/43")), (Sq(20, 0, 10), B(6, 150, "14/24/34/44")));
+            LongNames(gdb, "CQNFWJZA", ("GBAREA_SP", "GBAREA_SPZF"), ("GBAREA_BZ", "GBAREA_BZXZF"));
+            Layer(house, "PC", (Sq(0, 0, 10), new { GD = 9.0, DCMJ = 400.0, FWTS = 2 }));
+            var faults = Run(gdb, "bdf6e0ad118840d9b5e1a066d1d23a7d", new
+            {
+                检查对象 = "{\"CQNFWJZA\":\"\"}", 图斑对应关系容差 = 0.3, 面积容差 = 0.5, 高度容差 = 0.5, 建筑高度最高限制 = 100.0,
+                房产数据文件夹 = Path.GetDirectoryName(house), 房产数据名称映射文件 = Mapping(gdb, ("data", "house")), 普查数据图层 = "PC", 不动产数据图层 = "",
+                占地面积字段 = "ZZDMJ", 建筑高度字段 = "GD", 建筑总面积字段 = "DCMJ;SCJZMJ", 房屋套数字段 = "FWTS;ZTS", 本底数据属性无效值 = "-1;0", ReferenceGBAreaPercentageThreshold = 0.4
+            }).Faults();
+            Assert.Contains(faults, f => f.Describe == "图层[CQNFWJZA]要素1建筑高度(12)与本底数据图层(PC)要素1建筑高度(9)相差3。");
+            Assert.Contains(faults, f => f.Describe == "图层[CQNFWJZA]要素2建筑总面积(150)与估算值(200)，相差50。");
+        }
+
+        [Fact]
         public void BuildingValuesDifferingFromTheCensusOrRegistryEstimateOrEachOtherAreReported()
         {
             var gdb = NewGdb();
