@@ -60,4 +60,17 @@ public class TextureCheckTests
             b + "文件尺寸宽高比1:2不在1:3内。" }, msgs);
         Assert.Single(new TextureCheck(dir, new List<string>(), true, 0, 0, 0, 0, new List<Tuple<int, int>>()).Execute());
     }
+
+    [Fact]
+    public void Execute_ChecksOnlyTheMaximumThatIsSet()
+    {
+        var dir = NewDir();
+        var a = Path.Combine(dir, "a.png");
+        Image(a, 100, 50, ImageFormat.Png);
+
+        var msgs = new TextureCheck(dir, new List<string>(), false, 0, 0, 0, 40, new List<Tuple<int, int>>()).Execute();
+        Directory.Delete(dir, true);
+
+        Assert.Equal(new[] { a + "文件尺寸高50大于40像素。" }, msgs);
+    }
 }
