@@ -121,4 +121,26 @@ public class TsFaultTests
         Assert.Equal(new[] { $"监测数据'{gone}'不存在！", "请选择一个或多个监测成果数据！" }, texts);
         Assert.Equal("", IniHelper.GetValue(AppInfo.UserConfigFile, "错漏统计", "检查数据"));
     }
+
+    /// <summary>A checked group whose tolerance is no number stops Next on the parameter page with a warning.</summary>
+    [Fact]
+    public void ParameterPageRefusesAToleranceThatIsNoNumber()
+    {
+        DesktopEnv.Init();
+        var texts = new List<string>();
+        DesktopUi.Run(() =>
+        {
+            var form = new FrmFault();
+            form.Show();
+            var wizard = DesktopUi.Field<WizardControl>(form, "wizardControl1");
+            Next(wizard);
+            Assert.Equal("统计参数", wizard.SelectedPage.Text);
+            DesktopUi.Field<TextEdit>(form, "txtTolerance1").Text = "2%";
+            DesktopUi.ExpectMessage(DialogResult.OK, texts);
+            Next(wizard);
+            Findings.WaitFor(() => texts.Count == 1);
+            Assert.Equal("统计参数", wizard.SelectedPage.Text);
+        });
+        Assert.Equal(new[] { "'地类图斑变化层错漏率'的错漏率容差不是有效数字！" }, texts);
+    }
 }
