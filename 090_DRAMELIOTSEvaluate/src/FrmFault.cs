@@ -372,7 +372,16 @@ namespace DRAMELIO.TS.Evaluate
                 }
                 else
                 {
-                    string[] dirs = Directory.GetDirectories(dialog.SelectedPath, "M2024_*.gdb", SearchOption.AllDirectories);
+                    string[] dirs;
+                    try
+                    {
+                        dirs = Directory.GetDirectories(dialog.SelectedPath, "M2024_*.gdb", SearchOption.AllDirectories);
+                    }
+                    catch (Exception exception)
+                    {
+                        XtraMessageBoxEx.ShowError("搜索文件夹失败", exception);
+                        return;
+                    }
                     foreach (var dir in dirs)
                     {
                         if (!listMetadata.Items.Contains(dir) && !listData.Items.Contains(dir))
@@ -437,7 +446,16 @@ namespace DRAMELIO.TS.Evaluate
                 {
                     // A folder search takes every .gdb below it. Monitoring databases are kept out
                     // only when they are already in the monitoring list.
-                    string[] dirs = Directory.GetDirectories(dialog.SelectedPath, "*.gdb", SearchOption.AllDirectories);
+                    string[] dirs;
+                    try
+                    {
+                        dirs = Directory.GetDirectories(dialog.SelectedPath, "*.gdb", SearchOption.AllDirectories);
+                    }
+                    catch (Exception exception)
+                    {
+                        XtraMessageBoxEx.ShowError("搜索文件夹失败", exception);
+                        return;
+                    }
                     foreach (var dir in dirs)
                     {
                         if (!listBackground.Items.Contains(dir) && !listData.Items.Contains(dir))
@@ -502,9 +520,18 @@ namespace DRAMELIO.TS.Evaluate
                 {
                     // Fault sources can be file geodatabases (folders), personal .mdb files or
                     // shapefiles. Union drops a path that appears in more than one search.
-                    string[] dirs = Directory.GetDirectories(dialog.SelectedPath, "*.gdb", SearchOption.AllDirectories);
-                    var filesMDB = Directory.GetFiles(dialog.SelectedPath, "*.mdb", SearchOption.AllDirectories);
-                    var filesShp = Directory.GetFiles(dialog.SelectedPath, "*.shp", SearchOption.AllDirectories);
+                    string[] dirs, filesMDB, filesShp;
+                    try
+                    {
+                        dirs = Directory.GetDirectories(dialog.SelectedPath, "*.gdb", SearchOption.AllDirectories);
+                        filesMDB = Directory.GetFiles(dialog.SelectedPath, "*.mdb", SearchOption.AllDirectories);
+                        filesShp = Directory.GetFiles(dialog.SelectedPath, "*.shp", SearchOption.AllDirectories);
+                    }
+                    catch (Exception exception)
+                    {
+                        XtraMessageBoxEx.ShowError("搜索文件夹失败", exception);
+                        return;
+                    }
                     var files = dirs.Union(filesMDB).Union(filesShp).ToArray();
                     foreach (var dir in files)
                     {
