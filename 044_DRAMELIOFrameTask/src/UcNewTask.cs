@@ -165,17 +165,15 @@ namespace DRAMELIO.Frame.Task
                 {
                     CurCheckTask.Name = taskName;
                     CurCheckTask.EditTime = DateTime.Now;
-                    if (_deleteCheckObjects.Count > 0)
+                    if (_deleteCheckObjects.Count > 0 &&
+                        !XtraMessageBoxEx.ShowQuestion($"保存任务将删除'{_deleteCheckObjects[0].Name}'等{_deleteCheckObjects.Count}个数据的检查意见，是否继续？")) return;
+                    if (UpdateTask(CurCheckTask, checkObjects))
                     {
-                        if (!XtraMessageBoxEx.ShowQuestion($"保存任务将删除'{_deleteCheckObjects[0].Name}'等{_deleteCheckObjects.Count}个数据的检查意见，是否继续？")) return;
                         var resultManager = new ResultManager();
                         foreach (var deleteCheckObject in _deleteCheckObjects)
                         {
                             resultManager.Delete(s => s.ObjectId == deleteCheckObject.Id);
                         }
-                    }
-                    if (UpdateTask(CurCheckTask, checkObjects))
-                    {
                         LogHelper.Info("保存任务成功:" + CurCheckTask.Name);
                         if (ParentForm != null) ParentForm.DialogResult = DialogResult.OK;
                     }
