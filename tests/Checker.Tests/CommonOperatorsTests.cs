@@ -149,16 +149,10 @@ namespace Checker.Tests
         [InlineData("DOM.tif")] // format TIF: the rasters listed in its folder are checked
         public void SpatialReferenceOfARasterOnAnotherCentralMeridianIsReported(string file)
         {
-            // A one-pixel 8-bit TIFF placed by its world file, its coordinate system (central meridian 120) in the .prj beside it.
+            // A raster on central meridian 120.
             var dir = Path.GetDirectoryName(NewGdb());
             var tif = Path.Combine(dir, file);
-            var w = new BinaryWriter(File.Create(tif));
-            w.Write(new byte[] { 0x49, 0x49, 42, 0 }); w.Write(8u); w.Write((ushort)8);
-            foreach (var (tag, value) in new (ushort, uint)[] { (256, 1), (257, 1), (258, 8), (259, 1), (262, 1), (273, 110), (278, 1), (279, 1) })
-            { w.Write(tag); w.Write((ushort)(tag == 273 || tag == 279 ? 4 : 3)); w.Write(1u); w.Write(value); }
-            w.Write(0u); w.Write((byte)7); w.Close();
-            File.WriteAllText(Path.Combine(dir, "DOM.tfw"), "1\n0\n0\n-1\n500000.5\n3000000.5\n");
-            File.WriteAllText(Path.Combine(dir, "DOM.prj"), Prj.Replace("CM_117E", "CM_120E").Replace("\"Central_Meridian\",117.0", "\"Central_Meridian\",120.0"));
+            Raster(tif, Prj.Replace("CM_117E", "CM_120E").Replace("\"Central_Meridian\",117.0", "\"Central_Meridian\",120.0"));
             var template = Path.Combine(dir, "template.prj");
             File.WriteAllText(template, Prj);
             var faults = Run(tif, "1E233DD79517448780BFBA52454D7D4B", new
@@ -171,16 +165,10 @@ namespace Checker.Tests
         [Fact]
         public void ARasterIsNotCheckedForTopologyToleranceAndResolution()
         {
-            // The one-pixel TIFF of the test above, on the template's coordinate system.
+            // A raster on the template's coordinate system.
             var dir = Path.GetDirectoryName(NewGdb());
             var tif = Path.Combine(dir, "DOM.tiff");
-            var w = new BinaryWriter(File.Create(tif));
-            w.Write(new byte[] { 0x49, 0x49, 42, 0 }); w.Write(8u); w.Write((ushort)8);
-            foreach (var (tag, value) in new (ushort, uint)[] { (256, 1), (257, 1), (258, 8), (259, 1), (262, 1), (273, 110), (278, 1), (279, 1) })
-            { w.Write(tag); w.Write((ushort)(tag == 273 || tag == 279 ? 4 : 3)); w.Write(1u); w.Write(value); }
-            w.Write(0u); w.Write((byte)7); w.Close();
-            File.WriteAllText(Path.Combine(dir, "DOM.tfw"), "1\n0\n0\n-1\n500000.5\n3000000.5\n");
-            File.WriteAllText(Path.Combine(dir, "DOM.prj"), Prj);
+            Raster(tif, Prj);
             var template = Path.Combine(dir, "template.prj");
             File.WriteAllText(template, Prj);
             var faults = Run(tif, "1E233DD79517448780BFBA52454D7D4B", new

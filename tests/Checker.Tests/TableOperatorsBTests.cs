@@ -237,16 +237,9 @@ namespace Checker.Tests
         [Fact]
         public void MetadataOfARasterIsComparedWithTheRaster()
         {
-            // A one-pixel 8-bit TIFF placed by its world file, as in CommonOperatorsTests.
             var dir = Path.GetDirectoryName(NewGdb());
             var tif = Path.Combine(dir, "DOM.tif");
-            var w = new BinaryWriter(File.Create(tif));
-            w.Write(new byte[] { 0x49, 0x49, 42, 0 }); w.Write(8u); w.Write((ushort)8);
-            foreach (var (tag, value) in new (ushort, uint)[] { (256, 1), (257, 1), (258, 8), (259, 1), (262, 1), (273, 110), (278, 1), (279, 1) })
-            { w.Write(tag); w.Write((ushort)(tag == 273 || tag == 279 ? 4 : 3)); w.Write(1u); w.Write(value); }
-            w.Write(0u); w.Write((byte)7); w.Close();
-            File.WriteAllText(Path.Combine(dir, "DOM.tfw"), "1\n0\n0\n-1\n500000.5\n3000000.5\n");
-            File.WriteAllText(Path.Combine(dir, "DOM.prj"), Prj);
+            Raster(tif, Prj);
             var folder = Path.Combine(dir, "metadata");
             Directory.CreateDirectory(folder);
             File.Move(Template(("sheet1", new[] { R("序号", "数据项名称", "填写内容"), R("1", "波段数", "3") })), Path.Combine(folder, "DOM.xlsx"));
