@@ -30,27 +30,16 @@ public class EdgeMatchTests
             (Line(edgeX, 3000050, 500150, 3000050), "NAME=X"),
             (Line(edgeX, 3000085, 500150, 3000085), "NAME=C"));
 
-        var edge = GeometryUtil.CreatePolyline();
-        ((IPointCollection)edge).AddPoint(GeometryUtil.CreatePoint(edgeX, 3000000));
-        ((IPointCollection)edge).AddPoint(GeometryUtil.CreatePoint(edgeX, 3000100));
-        MatchCheckWorkflow._Logger = s => { };
-        MatchCheckWorkflow._SearchBufferDistance = 1;
-        MatchCheckWorkflow._Tolerance = 0.01;
-        MatchCheckWorkflow.CheckFeatureClassNameArray = new string[0];
-        MatchCheckWorkflow.IgnoreFeatureClassNameArray = new string[0];
-        MatchCheckWorkflow.CheckFieldNameArray = new string[0];
-        MatchCheckWorkflow.IgnoreFieldNameArray = new string[0];
+        var found = Match(left, right, edgeX);
 
-        var found = MatchCheckWorkflow.Execute(new DataSource(left), right, new Rule(), edge).Select(r => r.FaultDescription).ToList();
-
-        Assert.Equal(4, found.Count);
+        Assert.Equal(4, found.Length);
         Assert.Single(found, d => d.Contains("属性不接边") && d.Contains("相邻数据NAME值为X"));
         Assert.Single(found, d => d.Contains("成果数据ROAD要素4位置不接边(未到接边线)"));
         Assert.Single(found, d => d.EndsWith("成果数据ROAD要素3位置不接边"));
         Assert.Single(found, d => d.EndsWith("接边数据ROAD要素3位置不接边"));
     }
 
-    /// <summary>Matches the two sheets along the vertical edge at edgeX with the settings of the test above.</summary>
+    /// <summary>Matches the two sheets along the vertical edge at edgeX (search buffer 1, tolerance 0.01, all classes and fields).</summary>
     static string[] Match(string left, string right, double edgeX)
     {
         var edge = GeometryUtil.CreatePolyline();
