@@ -574,11 +574,11 @@ namespace DRAMELIO.TS.HouseBuildingAndReference.Entity
                         break;
                     case FieldCalculateMethodEnum.AverageByExistFirstField:
                         if (valueFromAnySpot.Count > 0)
-                            result.Add(new List<double>() { valueFromAnySpot.Values.Where(v => v > 0).Sum() / valueFromAnySpot.Values.Where(v => v > 0).Count() }, GetValueMethodEnum.FristExist);
+                            result.Add(new List<double>() { valueFromAnySpot.Values.Any(v => v > 0) ? valueFromAnySpot.Values.Where(v => v > 0).Sum() / valueFromAnySpot.Values.Where(v => v > 0).Count() : 0 }, GetValueMethodEnum.FristExist);
                         break;
                     case FieldCalculateMethodEnum.AverageFloorByExistFirstField:
                         if (valueFromAnySpot.Count > 0)
-                            result.Add(new List<double>() { Math.Floor(valueFromAnySpot.Values.Where(v => v > 0).Sum() / valueFromAnySpot.Values.Where(v => v > 0).Count()) }, GetValueMethodEnum.FristExist);
+                            result.Add(new List<double>() { valueFromAnySpot.Values.Any(v => v > 0) ? Math.Floor(valueFromAnySpot.Values.Where(v => v > 0).Sum() / valueFromAnySpot.Values.Where(v => v > 0).Count()) : 0 }, GetValueMethodEnum.FristExist);
                         break;
                     case FieldCalculateMethodEnum.ValueMaxByExistFirstField:
                         if (valueFromAnySpot.Count > 0)
@@ -699,7 +699,7 @@ namespace DRAMELIO.TS.HouseBuildingAndReference.Entity
                                 calCount++;
                             }
                             //计算图斑的合计值
-                            sumAreaProportionFloor = Math.Floor(sumAreaProportionFloor / calCount);
+                            sumAreaProportionFloor = calCount > 0 ? Math.Floor(sumAreaProportionFloor / calCount) : 0;
 
                             result.Add(new List<double>() { sumAreaProportionFloor }, GetValueMethodEnum.FristExist);
                         }
@@ -866,7 +866,8 @@ namespace DRAMELIO.TS.HouseBuildingAndReference.Entity
                                     else
                                         newKey.Add(d);
                                 }
-                                allValues.Add(newKey, temp.Value);
+                                if (newKey.Count > 0)
+                                    allValues.Add(newKey, temp.Value);
                             }
                         }
                     }
