@@ -1134,7 +1134,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                         continue;
                     }
                     //一般检查，仅检查单体占地面积和建筑总面积是否过大，不管单体是否处于城镇住宅面内
-                    if (IsCheckAllBuilding)
+                    if (IsCheckAllBuilding && FAREA_value != -9999 && GBAREA_value != -9999)
                     {
                         //占地面积大于建筑总面积，也存在占地面积和建筑总面积都为默认值
                         //GIS中面积默认双精度，会存在属性占地面积值为79228162514264340000000000000，但图形没有这么大面积，
