@@ -133,10 +133,9 @@ namespace DRAMELIO.TS.Merge
                             CheckRecordWriter.Write(RecordCollection);
                             RecordCollection.Clear();
                             Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Stop, enumMessageType.Info, "完成" + checkRule.Name + "的执行。");
-                            // A failure to build the boundary returns from Execute entirely, so
-                            // any remaining rules in ruleCollection are not run. The other
-                            // failures use continue and move on to the next rule.
-                            return;
+                            // A failure to build the boundary moves on to the next rule, like the
+                            // other failures.
+                            continue;
                         }
                         IWorkspaceFactory wsf = WorkspaceFactoryUtil.CreateFromPath(checkDataSource.FullPath);
 
@@ -406,9 +405,8 @@ namespace DRAMELIO.TS.Merge
                     (emptyGeometry as ITopologicalOperator).ConstructUnion(enumGeometry);
                     _unionGeometryTemp = (emptyGeometry as IClone)?.Clone() as IGeometry;
                     // Boundary turns a merged polygon into its outline polyline. For a polyline
-                    // layer it yields the line's endpoints instead, and the cast to IPolyline then
-                    // gives null.
-                    var polyLine = (_unionGeometryTemp as ITopologicalOperator)?.Boundary as IPolyline;
+                    // layer the merged line itself is used as the outline.
+                    var polyLine = fc.ShapeType == esriGeometryType.esriGeometryPolyline ? _unionGeometryTemp as IPolyline : (_unionGeometryTemp as ITopologicalOperator)?.Boundary as IPolyline;
                     polyLine.SpatialReference = ((_unionGeometryTemp.SpatialReference as IClone)?.Clone()) as ISpatialReference;
 
                     unionGeometryBags.SpatialReference = ((_unionGeometryTemp.SpatialReference as IClone)?.Clone()) as ISpatialReference;
