@@ -26,11 +26,12 @@ namespace DRAMELIO.TS.Tools
             // Zero is skipped by default so the template cell keeps its existing content.
             if (!write0 && value == 0) return;
 
-            if (!(row.Cells.Count > columnIndex))
+            ICell cell = row.GetCell(columnIndex);
+            if (cell == null)
             {
-                row.Cells.Add(row.CreateCell(columnIndex));
+                cell = row.CreateCell(columnIndex);
             }
-            row.Cells[columnIndex].SetCellValue(value);
+            cell.SetCellValue(value);
         }
 
         public static void AddValue(this DataRow row, int columnIndex, double value)
