@@ -194,7 +194,16 @@ namespace DRAMELIO.TS.Tools
                 double areaSum = 0;//统计面目层总面积
                 foreach (var featureClassName in featureClassNames)
                 {
-                    IFeatureClass featureClass = featureWorkspace.OpenFeatureClass(featureClassName);
+                    IFeatureClass featureClass;
+                    try
+                    {
+                        featureClass = featureWorkspace.OpenFeatureClass(featureClassName);
+                    }
+                    catch (System.Runtime.InteropServices.COMException)
+                    {
+                        // Standalone tables and rasters cannot be opened as feature classes.
+                        continue;
+                    }
                     // Only point, polyline and polygon classes are counted. Annotation, multipatch
                     // and other shape types are ignored.
                     if (featureClass.ShapeType != esriGeometryType.esriGeometryPoint && featureClass.ShapeType != esriGeometryType.esriGeometryPolygon && featureClass.ShapeType != esriGeometryType.esriGeometryPolyline)
