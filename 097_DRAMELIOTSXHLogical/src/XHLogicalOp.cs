@@ -615,7 +615,7 @@ namespace DRAMELIO.TS.XHLogical
                                                         if (gxsjIndex >= 0)
                                                         {
                                                             var gxsj = feat.GetValue("GXSJ")?.ToString() ?? "";
-                                                            if (gxsj.StartsWith("2025"))
+                                                            if (gxsj.StartsWith(GetDataYear()))
                                                             {
                                                                 var errorDesc = $"图层{checkObject.Name}要素{feat.OID}图形、属性均未发生变化，字段GXSJ[{gxsj}]填写错误。";
                                                                 CheckRecord record = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error,
@@ -682,7 +682,7 @@ namespace DRAMELIO.TS.XHLogical
                                                                     var gxsj = feat.GetValue("GXSJ")?.ToString() ?? "";
                                                                     // An adjusted feature with unchanged attributes must
                                                                     // carry the update prefix in GXSJ.
-                                                                    if (!gxsj.StartsWith("2025"))
+                                                                    if (!gxsj.StartsWith(GetDataYear()))
                                                                     {
                                                                         var errorDesc = $"图层{checkObject.Name}要素{feat.OID}发生精度调整，字段GXSJ[{gxsj}]填写错误。";
                                                                         var errorRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error,
@@ -724,7 +724,7 @@ namespace DRAMELIO.TS.XHLogical
                                                     if (gxsjIndex >= 0)
                                                     {
                                                         var gxsj = feat.GetValue("GXSJ")?.ToString() ?? "";
-                                                        if (!gxsj.StartsWith("2025"))
+                                                        if (!gxsj.StartsWith(GetDataYear()))
                                                         {
                                                             var errorDesc = $"图层{checkObject.Name}要素{feat.OID}为新增要素，字段GXSJ[{gxsj}]填写错误。";
                                                             var errorRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error,
@@ -799,7 +799,7 @@ namespace DRAMELIO.TS.XHLogical
                                                     if (!checkFind)
                                                     {
                                                         var gxsj = feat.GetValue("GXSJ")?.ToString() ?? "";
-                                                        if (!gxsj.StartsWith("2025"))
+                                                        if (!gxsj.StartsWith(GetDataYear()))
                                                         {
                                                             var errorDesc = $"图层{checkObject.Name}要素{feat.OID}属性发生变化，字段GXSJ[{gxsj}]填写错误。({thirdTypeFieldName})";
                                                             var errorRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error,
@@ -1287,7 +1287,7 @@ namespace DRAMELIO.TS.XHLogical
                     // Every changed category (ADD, SPOTCHANGE, ATTRIBUTECHANGE,
                     // SPOTANDATTRIBUTECHANGE) requires GXSJ to start with the update prefix. The
                     // final branch requires the opposite.
-                    if (!gxsj.StartsWith("2025"))
+                    if (!gxsj.StartsWith(GetDataYear()))
                     {
                         if (string.IsNullOrWhiteSpace(attrMsg))
                         {
@@ -1314,7 +1314,7 @@ namespace DRAMELIO.TS.XHLogical
                 if (gxsjIndex > -1)
                 {
                     var gxsj = inFeature.GetValue("GXSJ").ForceToString();
-                    if (!gxsj.StartsWith("2025"))
+                    if (!gxsj.StartsWith(GetDataYear()))
                     {
                         var errorMsg = $"图层{featureClass.GetName()}要素{inFeature.OID}与上一年度监测数据对比其图形发生变化，字段GXSJ[{gxsj}]填写错误。";
                         CheckRecord errorRecord = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error,
@@ -1330,7 +1330,7 @@ namespace DRAMELIO.TS.XHLogical
                 if (gxsjIndex > -1)
                 {
                     var gxsj = inFeature.GetValue("GXSJ").ForceToString();
-                    if (!gxsj.StartsWith("2025"))
+                    if (!gxsj.StartsWith(GetDataYear()))
                     {
                         var errorMsg2 = $"图层{featureClass.GetName()}要素{inFeature.OID}与上一年度监测数据对比其属性发生变化，字段GXSJ[{gxsj}]填写错误。({attrMsg})";
                         CheckRecord errorRecord2 = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error,
@@ -1346,7 +1346,7 @@ namespace DRAMELIO.TS.XHLogical
                 if (gxsjIndex > -1)
                 {
                     var gxsj = inFeature.GetValue("GXSJ").ForceToString();
-                    if (!gxsj.StartsWith("2025"))
+                    if (!gxsj.StartsWith(GetDataYear()))
                     {
                         var errorMsg3 = $"图层{featureClass.GetName()}要素{inFeature.OID}与上一年度监测数据对比其图形，属性发生变化，字段GXSJ[{gxsj}]填写错误。({attrMsg})";
                         CheckRecord errorRecord3 = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error,
@@ -1364,7 +1364,7 @@ namespace DRAMELIO.TS.XHLogical
                 if (gxsjIndex > -1)
                 {
                     var gxsj = inFeature.GetValue("GXSJ").ForceToString();
-                    if (gxsj.StartsWith("2025"))
+                    if (gxsj.StartsWith(GetDataYear()))
                     {
                         var errorMsg3 = $"图层{featureClass.GetName()}要素{inFeature.OID}与上一年度监测数据对比图形，属性均未发生变化，字段GXSJ[{gxsj}]填写错误。";
                         CheckRecord errorRecord3 = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Error,
@@ -1987,6 +1987,11 @@ namespace DRAMELIO.TS.XHLogical
             }
         }
 
+        private string GetDataYear()
+        {
+            return CurrentCheckDataSource.Name.Substring(CurrentCheckDataSource.Name.Length - 4, 4);
+        }
+
         private double getGeoArea(IGeometry geometry)
         {
             try
@@ -2054,7 +2059,8 @@ namespace DRAMELIO.TS.XHLogical
 
         public override void Execute(ICheckDataSource checkDataSource, ICheckDataSourceCollection allCheckDataSources, ICheckRuleCollection ruleCollection)
         {
-            // Records are cleared per rule and written once after the loop.
+            // Records of each earlier rule are written before the next rule starts, and the last
+            // rule's records are written after the loop.
             RecordCollection.Clear();
             this.CurrentCheckDataSource = checkDataSource;
             bool executeResult = false;
@@ -2065,6 +2071,10 @@ namespace DRAMELIO.TS.XHLogical
                     // This is set before parsing, so a rule whose parameters fail to parse still
                     // ends with a success flag unless a later rule changes it.
                     executeResult = true;
+                    if (RecordCollection.RecordCount > 0)
+                    {
+                        this.CheckRecordWriter.Write(RecordCollection);
+                    }
                     this.CurrentCheckRule = rule;
                     this.CurrentCheckDataSource = checkDataSource;
                     RecordCollection.Clear();
