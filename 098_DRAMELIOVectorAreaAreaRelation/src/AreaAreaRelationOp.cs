@@ -825,11 +825,10 @@ namespace DRAMELIO.Vector.AreaAreaRelation
             {
                 // 执行检查
                 Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Executing, enumMessageType.Info, "开始获取与相关要素集空间相关的要素", 10);
-                // Uses Overlaps, which needs interiors to meet while neither feature fully
-                // contains the other. Check features with no overlapping related feature are
-                // errors.
+                // Uses the DE-9IM pattern "T********", which needs interiors to meet, containment
+                // included. Check features whose interior meets no related feature are errors.
                 ISelectionSet negationCheckResult = relatedObjectFeatureClass.GetNegationSelectionSetByFeatureRelationAndGeometryBagForBigData(
-                    relatedObjectWhereCause, checkObjectFeatureClass, checkObjectWhereCause, esriSpatialRelEnum.esriSpatialRelOverlaps, "");
+                    relatedObjectWhereCause, checkObjectFeatureClass, checkObjectWhereCause, esriSpatialRelEnum.esriSpatialRelRelation, "T********");
                 comReleaser.ManageLifetime(negationCheckResult);
 
                 ISelectionSet filterSelectionSet = GetFilterSelectionSet(filterWorkspace, checkObjectFeatureClass, negationCheckResult);
@@ -1005,9 +1004,10 @@ namespace DRAMELIO.Vector.AreaAreaRelation
             }
             catch (Exception ex)
             {
-                // Any failure ends the clip method for this pair. Records added by earlier batches
-                // remain.
+                // Any failure is logged and passed on, so the rule ends as failed. Records added
+                // by earlier batches remain.
                 Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Exception, enumMessageType.Error, "利用裁切法检测被整体包含关系失败，原因为" + ex.Message + "；" + ex.StackTrace, 85);
+                throw;
             }
         }
 
@@ -1084,11 +1084,11 @@ namespace DRAMELIO.Vector.AreaAreaRelation
             }
             catch (Exception ex)
             {
-                // The failure is logged, and false is returned to a caller that ignores it.
-                // Records added before the error remain.
+                // The failure is logged and passed on, so the rule ends as failed. Records added
+                // before the error remain.
                 Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Executing, enumMessageType.Error, "利用裁切法检测面面相离关系失败【函数：OutputAreaAreaDisjointError】，原因为" + ex.StackTrace, 85);
+                throw;
             }
-            return false;
         }
 
         protected virtual bool FilterCheckResultByAreaWidth(IGeometry intersectResultGeometry)
