@@ -483,8 +483,8 @@ namespace DRAMELIO.Vector.BasicMapEdgeMatch
                             switch (PCS)
                             {
                                 case enumProjectedReference.GaussKruger_3_Degree:
-                                    // The 3-degree zone and UTM both pass true to
-                                    // GetCentralMeridian, while the 6-degree zone passes false.
+                                    // The 3-degree zone passes true to GetCentralMeridian,
+                                    // while the 6-degree zone and UTM pass false.
                                     // The projected results are CGCS2000 based, except UTM, which
                                     // is WGS1984 based.
                                     double centralMeridian_Zone3 = BasicMapName.GetCentralMeridian(mapName, true);
@@ -497,7 +497,7 @@ namespace DRAMELIO.Vector.BasicMapEdgeMatch
                                     return SpatialReferenceUtil.CreateCGCS2000();
 
                                 case enumProjectedReference.UTM:
-                                    double centralMeridian_Utm = BasicMapName.GetCentralMeridian(mapName, true);
+                                    double centralMeridian_Utm = BasicMapName.GetCentralMeridian(mapName, false);
                                     dataSRS = SpatialReferenceUtil.CreateWGS1984_UTM(centralMeridian_Utm, north);
                                     return SpatialReferenceUtil.CreateWGS1984();
 
