@@ -9,6 +9,7 @@ using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.Carto;
 using System.Linq;
+using System.Globalization;
 using ESRI.ArcGIS.ADF.CATIDs;
 namespace DRAMELIO.Vector.ClosedAreaAttribute
 {
@@ -85,8 +86,8 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
             using (ESRI.ArcGIS.ADF.ComReleaser comReleaser = new ESRI.ArcGIS.ADF.ComReleaser())
             {
                 // The border geometry is built once per rule run, before the layers are looped
-                // over. If CPTLGeoObject is null, mCPTL keeps whatever value it had from an
-                // earlier run.
+                // over. If CPTLGeoObject is null or yields no shapes, mCPTL stays null.
+                mCPTL = null;
                 if (CPTLGeoObject != null)
                 {
                     var features = GetTaskFeature(workspace, CPTLGeoObject);
@@ -188,11 +189,11 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
                 }
                 if (featureCursor != null) ComReleaser.ReleaseCOMObject(featureCursor);
                 // Features are grouped by their compared values joined with commas, so only
-                // features with equal values can be reported as a pair. A value that itself holds
-                // a comma gives a different number of parts when the key is split again below.
+                // features with equal values can be reported as a pair. Commas and backslashes
+                // inside a value are escaped, so different value sets never share one key.
                 // Features with a null value and with an empty string both become an empty part,
                 // so they land in the same group.
-                var groupedData = attributes.GroupBy(item => new { Key = String.Join(",", fieldNameList.Select(field => item[field])) });
+                var groupedData = attributes.GroupBy(item => new { Key = String.Join(",", fieldNameList.Select(field => Convert.ToString(item[field]).Replace("\\", "\\\\").Replace(",", "\\,"))) });
                 // The pair cache is cleared for each layer. OIDs are only unique within one
                 // feature class, so a pair from the previous layer must not hide a pair here.
                 mIdDic.Clear();
@@ -209,10 +210,10 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
                     }
                     //根据每个属性字段的值构建查询条件
                     List<string> conditionlst = new List<string>();
-                    // Each part of the key lines up with fieldNameList by index. The WHERE clause
+                    // The values of the first group member line up with fieldNameList by index. The WHERE clause
                     // built from these parts queries the layer again, so only features whose
                     // stored values match this group are returned as touching candidates.
-                    string[] values = keyVaule.Key.Key.Split(',');
+                    string[] values = fieldNameList.Select(field => Convert.ToString(current[0][field])).ToArray();
                     for (int i = 0; i < fieldNameList.Count; i++)
                     {
                         int num = featureClass.Fields.FindField(fieldNameList[i]);
@@ -240,9 +241,14 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
                                 conditionlst.Add(cond);
                                 continue;
                             }
-                            // Non-string values are written into the clause as their ToString()
-                            // text, without quotes.
-                            string item1 = fieldNameList[i] + " = " + values[i];
+                            if (featureClass.Fields.get_Field(num).Type == esriFieldType.esriFieldTypeDate)
+                            {
+                                continue;
+                            }
+                            // Non-string values are written into the clause as their invariant-culture
+                            // text, without quotes. Date values are left out, since only group members,
+                            // which already share the same date, are reported.
+                            string item1 = fieldNameList[i] + " = " + Convert.ToString(current[0][fieldNameList[i]], CultureInfo.InvariantCulture);
                             conditionlst.Add(item1);
                         }
                     }
@@ -251,7 +257,7 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
                     // the layer filter excludes are never reported.
                     if (!string.IsNullOrEmpty(strWherecause))
                     {
-                        strWhereclause = strWherecause + " And " + strWhereclause;
+                        strWhereclause = string.IsNullOrEmpty(strWhereclause) ? strWherecause : strWherecause + " And " + strWhereclause;
                     }
                     // The last member of the group never becomes the query feature. By then every
                     // pair it belongs to has already been tried from the other side, because
@@ -475,6 +481,7 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
             catch (Exception ex)
             {
                 Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Running, enumMessageType.Error, "查询失败：" + ex.Message + ",原因：" + ex.StackTrace, processs);
+                throw;
 
             }
         }
