@@ -153,18 +153,18 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
         #region 具体实现
 
         /// <summary>
-        /// mID2S and mIdDic persist across rules and datasets on this instance, so a pair reported
-        /// once is suppressed for the rest of the instance's life.
+        /// mID2S persists on this instance. mIdDic is cleared at the start of each dataset check,
+        /// so a pair is reported once per dataset.
         /// </summary>
         private ID2S mID2S = new ID2S();
         Dictionary<string, object> mIdDic = new Dictionary<string, object>();
         /// <summary>
-        /// This is the union of all frame-line shapes. It stays set after a rule that supplies one,
-        /// so later rules without a frame line still filter by it.
+        /// This is the union of all frame-line shapes. It is reset for each rule, so a rule without
+        /// a frame line is not filtered by an earlier rule's frame.
         /// </summary>
         private IGeometry mCPTL = null;//图廓线
         /// <summary>
-        /// Returns false only when the source workspace cannot be opened. A per-dataset failure is
+        /// Returns false only when the source workspace or the frame-line features cannot be read. A per-dataset failure is
         /// recorded as an exception record instead, and the method still returns true.
         /// </summary>
         protected virtual bool ClosedAreaAttributeCheckFunc()
@@ -187,11 +187,18 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
             using (ComReleaser comReleaser = new ComReleaser())
             {
                 #region 获取图廓线
-                // When no frame-line object is configured, mCPTL stays as it is and no spatial
+                // When no frame-line object is configured, mCPTL stays null and no spatial
                 // restriction is added here.
+                mCPTL = null;
                 if (CPTLGeoObject != null)
                 {
                     List<IFeature> cBdRefLineList = GetTaskFeature(checkWorkspace, CPTLGeoObject);
+                    if (cBdRefLineList == null)
+                    {
+                        ComReleaser.ReleaseCOMObject(checkWorkspace);
+                        ComReleaser.ReleaseCOMObject(checkWorkspaceFactory);
+                        return false;
+                    }
                     List<IGeometry> cBdRefLines = cBdRefLineList.Select(v => v.Shape).ToList();
                     if (cBdRefLines.Count > 0)
                     {
@@ -239,13 +246,15 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
                 {
                     // 1. 打开目标要素类
                     IFeatureClass featureClass = workspace.OpenFeatureClass(strFeatureClassName);
+                    mIdDic.Clear();
 
                     // 用于存储已处理的要素ID
-                    List<string> processedIDs = new List<string>();
+                    List<string> processedIDs = null;
 
                     // 2. 构建过滤条件和提取字段
                     if (mCPTL != null || !string.IsNullOrWhiteSpace(strWherecause))
                     {
+                        processedIDs = new List<string>();
                         ISpatialFilter filter = new SpatialFilterClass();
                         // An empty frame geometry leaves the filter geometry unset, so only the
                         // where clause applies.
@@ -254,7 +263,7 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
                             ITopologicalOperator buffered = mCPTL as ITopologicalOperator;
                             // CPTLBufferDistance is in the frame geometry's units. With a distance
                             // of 0, only features touching the line itself are kept.
-                            IGeometry bufferPolygon = buffered.Buffer(CPTLBufferDistance);
+                            IGeometry bufferPolygon = CPTLBufferDistance == 0 ? mCPTL : buffered.Buffer(CPTLBufferDistance);
                             filter.Geometry = bufferPolygon;
                         }
                         // Only OIDs are needed, which keeps the cursor narrow.
@@ -267,9 +276,8 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
                         IFeature feature = null;
                         while ((feature = cursor.NextFeature()) != null)
                         {
-                            // When processedIDs ends up empty, whether because there was no filter
-                            // or because nothing matched, the later loop treats that as "keep
-                            // all".
+                            // processedIDs stays null when there is no filter, and the later loop
+                            // then treats that as "keep all". An empty list keeps none.
                             processedIDs.Add(feature.OID.ToString());
                             ComReleaser.ReleaseCOMObject(feature);
                         }
@@ -412,7 +420,7 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
                             // A member is compared only if it passed the frame/where prefilter.
                             // Its touching partners are not required to have passed.
                             if (processedIDs != null &&
-                            processedIDs.Count > 0 && !processedIDs.Contains(item2))
+                            !processedIDs.Contains(item2))
                             {
                                 continue;
                             }
@@ -561,8 +569,8 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
             return fields;
         }
         /// <summary>
-        /// Returns the features read so far. Any exception is swallowed, so a failure partway
-        /// through yields a partial list.
+        /// Returns the features read. Any exception is logged and null is returned instead of a
+        /// partial list.
         /// </summary>
         protected virtual List<IFeature> GetTaskFeature(IWorkspace workspace, GeoObjectValue filterObjectValue)
         {
@@ -590,8 +598,10 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.LogStateException, enumMessageType.Error, "图廓线读取失败，原因:" + ex.Message, 5);
+                return null;
             }
 
             return features;
