@@ -347,8 +347,8 @@ namespace DRAMELIO.Vector.ContourRiver
         }
 
         /// <summary>
-        /// Runs each rule in turn against one data source. Records are cleared before each rule,
-        /// and only the records and success flag of the last rule survive to be written.
+        /// Runs each rule in turn against one data source. Records of an earlier rule are written
+        /// and cleared before the next rule, and the success flag of the last rule decides the closing record.
         /// </summary>
         public override void Execute(ICheckDataSource checkDataSource, ICheckDataSourceCollection allCheckDataSources, ICheckRuleCollection ruleCollection)
         {
@@ -364,8 +364,12 @@ namespace DRAMELIO.Vector.ContourRiver
                     this.CurrentCheckRule = rule;
                     this.CurrentCheckDataSource = checkDataSource;
 
-                    // Clearing here drops any records that an earlier rule in the same run
-                    // produced and did not write.
+                    // Records that an earlier rule in the same run produced are written before
+                    // clearing, so they are kept.
+                    if (RecordCollection.RecordCount > 0)
+                    {
+                        this.CheckRecordWriter.Write(RecordCollection);
+                    }
                     RecordCollection.Clear();
                     this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.运行中, enumMessageType.Note, "规则" + CurrentCheckRule.Name + "开始检查...");
 
