@@ -121,7 +121,8 @@ namespace DRAMELIO.Vector.GeometryError
 
         /// <summary>
         /// Runs the CheckGeometry tool from ArcGIS Data Management Tools. A false result means the
-        /// tool threw; the tool's messages are logged, and the caller then skips the layer.
+        /// tool threw; the tool's messages are logged and recorded as an exception, and the caller
+        /// then skips the layer.
         /// </summary>
         private bool GPCheckGeometry(string in_features, string out_table, int process)
         {
@@ -140,7 +141,10 @@ namespace DRAMELIO.Vector.GeometryError
             catch (Exception)
             {
                 object SeverityTmp = null;
-                Log(enumOperatorState.Running, enumMessageType.Error, "检查几何异常执行失败：" + gp.GetMessages(ref SeverityTmp) + "...", process);
+                string failMsg = "[" + in_features + "]检查几何异常执行失败：" + gp.GetMessages(ref SeverityTmp);
+                Log(enumOperatorState.Running, enumMessageType.Error, failMsg + "...", process);
+                CheckRecord record = CheckRecord.Create(base.CurrentCheckDataSource, base.CurrentCheckRule, enumRecordType.Exception, enumFaultType.Other, failMsg, process);
+                RecordCollection.Add(record);
                 return false;
             }
 
@@ -237,6 +241,11 @@ namespace DRAMELIO.Vector.GeometryError
                                 // When self-intersection output is off, the break leaves the
                                 // switch, so the feature is still released below.
                                 if (!isOutputSelfIntersection && failRes == "自相交")
+                                {
+                                    break;
+                                }
+
+                                if (!IsOutputShortSegment && failRes.Contains("短线段"))
                                 {
                                     break;
                                 }
