@@ -43,7 +43,7 @@ namespace DRAMELIO.Vector.GeometryRelation
                 case EnumGeometryRelation.Touch:
                     return esriLayerSelectionMethod.esriLayerSelectShareASegment;
                 case EnumGeometryRelation.Cross:
-                    return esriLayerSelectionMethod.esriLayerSelectAreIdenticalTo;
+                    return esriLayerSelectionMethod.esriLayerSelectCrossedByTheOutline;
                 case EnumGeometryRelation.Within:
                     return esriLayerSelectionMethod.esriLayerSelectHaveTheirCenterIn;
                 case EnumGeometryRelation.Contains:
