@@ -207,6 +207,7 @@ namespace DRAMELIO.Vector.GeometryRelation
                     // Only the OID and shape fields are fetched, which is all the record needs:
                     // the id in the message and the shape for the position.
                     queryFilter.SubFields = checkFeatureClass.OIDFieldName + ", " + checkFeatureClass.ShapeFieldName;
+                    if (!string.IsNullOrWhiteSpace(checkLayer.Wherecause)) queryFilter.WhereClause = checkLayer.Wherecause;
                                         
                     IFeatureCursor searchCursor = checkFeatureClass.Search(queryFilter, false);
                     temp.ManageLifetime(searchCursor);
@@ -216,8 +217,8 @@ namespace DRAMELIO.Vector.GeometryRelation
                     {
                         temp.ManageLifetime(feature);
                         // The OID selection from QueryByLayer ignores the layer's where clause.
-                        // This pass reads every feature of the class and keeps only those whose
-                        // OID was selected. The Contains test on a list is linear, so cost grows
+                        // This pass reads the features that meet the layer's filter condition and
+                        // keeps only those whose OID was selected. The Contains test on a list is linear, so cost grows
                         // with the product of features and matches.
                         if (!checkedIds.Contains($"{feature.OID}")) continue;
                         var message = $"图层{checkLayer.Name}要素{feature.OID}与相关图层空间相关（{geometryRelation.GetDisplayName()}）。";
