@@ -198,6 +198,14 @@ namespace DRAMELIO.Vector.IllogicalSegment
                         {
                             IPolyline polyline = geo as IPolyline;
                             ISegmentCollection segmentCollection = polyline as ISegmentCollection;
+                            HashSet<int> partEndIndexes = new HashSet<int>();
+                            IGeometryCollection pathCollection = polyline as IGeometryCollection;
+                            int segIndex = 0;
+                            for (int p = 0; p < pathCollection.GeometryCount; p++)
+                            {
+                                segIndex += (pathCollection.get_Geometry(p) as ISegmentCollection).SegmentCount;
+                                partEndIndexes.Add(segIndex - 1);
+                            }
                             for (int i = 0; i < segmentCollection.SegmentCount; i++)
                             {
                                 //检查参数曲线（弧、正切曲线、贝塞尔曲线）
@@ -226,8 +234,8 @@ namespace DRAMELIO.Vector.IllogicalSegment
                                 if (this.IsCheckExFoldLine)
                                 {
                                     //检查最后一条线段
-                                    if (i == segmentCollection.SegmentCount - 1)
-                                        break;
+                                    if (i == segmentCollection.SegmentCount - 1 || partEndIndexes.Contains(i))
+                                        continue;
                                     //检查参数曲线
                                     if (segmentCollection.Segment[i].GeometryType != esriGeometryType.esriGeometryLine
                                         && this.LengthTolerance > 0 && segmentCollection.Segment[i].Length < this.LengthTolerance)
@@ -471,16 +479,23 @@ namespace DRAMELIO.Vector.IllogicalSegment
                     foreach (var error in errorPoint)
                     {
                         IRelationalOperator relationalOperator = error.Point as IRelationalOperator;
+                        IProximityOperator proximityOperator = error.Point as IProximityOperator;
                         int n = 0;
                         for (int i = 0; i < boundaryGeometryCollection.GeometryCount; i++)
                         {
-                            if (relationalOperator.Touches(boundaryGeometryCollection.Geometry[i]))
+                            IGeometry boundaryGeometry = boundaryGeometryCollection.Geometry[i];
+                            if (relationalOperator.Touches(boundaryGeometry))
+                            {
+                                n++;
+                            }
+                            else if (this.BoundaryTolerance > 0 && proximityOperator.ReturnDistance(
+                                boundaryGeometry is IPolygon ? (boundaryGeometry as ITopologicalOperator).Boundary : boundaryGeometry) < this.BoundaryTolerance)
                             {
                                 n++;
                             }
                         }
-                        // A spike is dropped only when it touches exactly one boundary geometry. A
-                        // point that touches none, or touches two or more, is still reported.
+                        // A spike is dropped only when it touches, or lies within BoundaryTolerance
+                        // of, exactly one boundary geometry. Otherwise it is still reported.
                         if (n == 1)
                         { continue; }
                         else
