@@ -52,7 +52,9 @@ namespace DRAMELIO.Vector.IllogicalSegment
                     return "射线";
                 case esriGeometryType.esriGeometrySphere:
                     return "三维球";
-                // Any value not listed above, including polygon, falls back to the unknown label.
+                case esriGeometryType.esriGeometryPolygon:
+                    return "面";
+                // Any value not listed above falls back to the unknown label.
                 default:
                     return "未知几何类型";
             }
