@@ -156,10 +156,10 @@ namespace DRAMELIO.Vector.LineAreaRelation
                                     else if (SpatialRelation == enumLineAreaRelation.BeWholeContainDisjointIsError ||
                                                SpatialRelation == enumLineAreaRelation.BeWholeContainDisjointIsRight)
                                     {
-                                        // The return value is ignored. A failed clip check has
-                                        // already logged its error, and the loop goes on to the
-                                        // next pair.
-                                        LineAreaBeWholeContainsCheckByClip( checkFeatureClass, checkDatasetObject.Wherecause, relatedFeatureClass, relatedDatasetObject.Wherecause, filterWorkspace);
+                                        // A failed clip check has already logged its error, and
+                                        // the rule ends as failed.
+                                        if (!LineAreaBeWholeContainsCheckByClip( checkFeatureClass, checkDatasetObject.Wherecause, relatedFeatureClass, relatedDatasetObject.Wherecause, filterWorkspace))
+                                            return false;
                                     }
                                     else if (SpatialRelation == enumLineAreaRelation.Disjoint)
                                     {
@@ -1269,10 +1269,13 @@ namespace DRAMELIO.Vector.LineAreaRelation
             // 批量数据查询判断
             int handlerCount = featureClass.ShapeType == esriGeometryType.esriGeometryPolygon ? 2000 : (featureClass.ShapeType == esriGeometryType.esriGeometryPolyline ? 50000 : 100000);
 
+            bool isFirstSegment = startFeatureId < 1;
+            startFeatureId = SkipEmptyWindows(featureClass, filterWhereCause, startFeatureId, handlerCount);
+
             QueryFilter queryFilter = new QueryFilterClass();
             queryFilter.WhereClause = string.IsNullOrWhiteSpace(filterWhereCause) ?
                 $"{featureClass.OIDFieldName} >= {startFeatureId} AND {featureClass.OIDFieldName} < {startFeatureId + handlerCount}" :
-                $"{filterWhereCause} AND {featureClass.OIDFieldName} >= {startFeatureId} AND {featureClass.OIDFieldName} < {startFeatureId + handlerCount}";
+                $"({filterWhereCause}) AND {featureClass.OIDFieldName} >= {startFeatureId} AND {featureClass.OIDFieldName} < {startFeatureId + handlerCount}";
 
             int queryFilterCount = featureClass.FeatureCount(queryFilter);
 
@@ -1285,7 +1288,7 @@ namespace DRAMELIO.Vector.LineAreaRelation
             ESRI.ArcGIS.Geoprocessor.Geoprocessor geoprocessor = null;
             ESRI.ArcGIS.AnalysisTools.Select select = null;
             // 如果需要溯源字段
-            if (startFeatureId < 1 & isAddOIDFields && featureClass.Fields.FindField(propertyField) < 0)
+            if (isFirstSegment & isAddOIDFields && featureClass.Fields.FindField(propertyField) < 0)
             {
                 string tempName = TempDirectory + "\\" + Guid.NewGuid().ToString().Replace("-", "");
                 tempName = tempName + "\\" + Path.GetFileName(databasePath);
@@ -1302,6 +1305,7 @@ namespace DRAMELIO.Vector.LineAreaRelation
                     {
                         ComReleaser.ReleaseCOMObject(sss);
                     }
+                    Directory.CreateDirectory(Path.GetDirectoryName(tempName));
                     try
                     {
                         File.Copy(databasePath, tempName);
@@ -1353,18 +1357,18 @@ namespace DRAMELIO.Vector.LineAreaRelation
                 // count and the exported rows disagree.
                 select.where_clause = string.IsNullOrWhiteSpace(filterWhereCause) ?
                     $"{featureClass.OIDFieldName} >= {startFeatureId} AND {featureClass.OIDFieldName} < {startFeatureId + handlerCount}" :
-                    $"{filterWhereCause} AND {featureClass.OIDFieldName} >= {startFeatureId} AND {featureClass.OIDFieldName} < {startFeatureId + handlerCount}";
+                    $"({filterWhereCause}) AND {featureClass.OIDFieldName} >= {startFeatureId} AND {featureClass.OIDFieldName} < {startFeatureId + handlerCount}";
                 select.out_feature_class = tempName + @"\" + currentLayerName;
                 geoprocessor.Execute(select, null);
-                // This advances the window. The next query counts features in the following
-                // window, so completeState becomes true when the next window is empty. Gaps in
-                // OIDs larger than one batch would therefore end the export early.
-                startFeatureId = startFeatureId + handlerCount;
+                // This advances the window past any empty windows. The next query counts features
+                // in the following non-empty window, so completeState becomes true only when no
+                // matching features remain.
+                startFeatureId = SkipEmptyWindows(featureClass, filterWhereCause, startFeatureId + handlerCount, handlerCount);
 
                 queryFilter = new QueryFilterClass();
                 queryFilter.WhereClause = string.IsNullOrWhiteSpace(filterWhereCause) ?
                     $"{featureClass.OIDFieldName} >= {startFeatureId} AND {featureClass.OIDFieldName} < {startFeatureId + handlerCount}" :
-                    $"{filterWhereCause} AND {featureClass.OIDFieldName} >= {startFeatureId} AND {featureClass.OIDFieldName} < {startFeatureId + handlerCount}";
+                    $"({filterWhereCause}) AND {featureClass.OIDFieldName} >= {startFeatureId} AND {featureClass.OIDFieldName} < {startFeatureId + handlerCount}";
                 queryFilterCount = featureClass.FeatureCount(queryFilter);
                 // 完成状态，当查询要素个数小于1时，判定检查完成
                 completeState = queryFilterCount < 1;
@@ -1391,6 +1395,28 @@ namespace DRAMELIO.Vector.LineAreaRelation
             }
 
 
+        }
+        private int SkipEmptyWindows(IFeatureClass featureClass, string filterWhereCause, int startFeatureId, int handlerCount)
+        {
+            string prefix = string.IsNullOrWhiteSpace(filterWhereCause) ? "" : $"({filterWhereCause}) AND ";
+            IQueryFilter filter = new QueryFilterClass();
+            try
+            {
+                filter.WhereClause = $"{prefix}{featureClass.OIDFieldName} >= {startFeatureId} AND {featureClass.OIDFieldName} < {startFeatureId + handlerCount}";
+                while (featureClass.FeatureCount(filter) < 1)
+                {
+                    filter.WhereClause = $"{prefix}{featureClass.OIDFieldName} >= {startFeatureId + handlerCount}";
+                    if (featureClass.FeatureCount(filter) < 1)
+                        break;
+                    startFeatureId = startFeatureId + handlerCount;
+                    filter.WhereClause = $"{prefix}{featureClass.OIDFieldName} >= {startFeatureId} AND {featureClass.OIDFieldName} < {startFeatureId + handlerCount}";
+                }
+            }
+            finally
+            {
+                ComReleaser.ReleaseCOMObject(filter);
+            }
+            return startFeatureId;
         }
         /// <summary>
         /// 目录复制
