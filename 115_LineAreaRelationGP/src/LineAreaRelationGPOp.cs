@@ -296,7 +296,8 @@ namespace LineAreaRelationGP
             // The OIDs that failed the first query are excluded, leaving only features that had
             // the relation, which are then tested for touching. For example, with OIDs 3 and 8 the
             // clause is "OID not in (3,8)".
-            var whereClause = featureClass.OIDFieldName + " not in (" + string.Join(",", _outputFeatureIds) + ")";
+            var whereClause = _outputFeatureIds.Count > 0 ? featureClass.OIDFieldName + " not in (" + string.Join(",", _outputFeatureIds) + ")" :
+                featureClass.OIDFieldName + " > -1";
             // The user's where clause is wrapped in parentheses so an OR inside it cannot escape
             // the AND that adds the OID condition.
             whereClause = string.IsNullOrWhiteSpace(searchDatasetObject1.Wherecause) ? whereClause :
@@ -315,7 +316,8 @@ namespace LineAreaRelationGP
             }
             // The same dataset entry is re-added with an "in" list of the touching IDs, so the
             // external-touch test below runs only on features that touch.
-            whereClause = featureClass.OIDFieldName + " in (" + string.Join(",", touchFeatureIds) + ")";
+            whereClause = touchFeatureIds.Count > 0 ? featureClass.OIDFieldName + " in (" + string.Join(",", touchFeatureIds) + ")" :
+                featureClass.OIDFieldName + " < 0";
             whereClause = string.IsNullOrWhiteSpace(searchDatasetObject1.Wherecause) ? whereClause :
                 "(" + searchDatasetObject1.Wherecause + ") and (" + whereClause + ")";
             outputFeatureObject.AddDatasetObjValue(searchDatasetObject1.Name, enumDatasetType.FeatureClass, whereClause);
@@ -498,6 +500,7 @@ namespace LineAreaRelationGP
                 this.RecordCollection.Add(recordInit3);
                 return;
             }
+            FilterObjectFromFeatureIds(_outputFeatureIds);
             #endregion
             #region 3、获取错误要素
             minProcess += _exportProcessInterval;
@@ -703,10 +706,10 @@ namespace LineAreaRelationGP
                 int currentErrorNum = 0; //当前获取的错误数目
                 var errorList2 = errorList.FindAll(v =>
                 {
-                    // A topology error is kept only when its origin OID appears both in the
-                    // disjoint list and in the filter-layer hit list.
-                    return disjointFeatureIDList.Contains(string.Format("{0}", v.OriginOID)) &&
-                           filterFeatureIds.Contains(string.Format("{0}", v.OriginOID));
+                    // A topology error is kept only when its origin OID appears neither in the
+                    // disjoint list nor in the filter-layer hit list.
+                    return !disjointFeatureIDList.Contains(string.Format("{0}", v.OriginOID)) &&
+                           !filterFeatureIds.Contains(string.Format("{0}", v.OriginOID));
                 });
                 if (errorList2.Count < 1)
                 {
