@@ -133,6 +133,7 @@ namespace DRAMELIO.Vector.LineJion
             //判断检查范围是否存在,且获取边界剪切线要素并写入以当前操作ID命名的内存数据集gdb。
             String inboundaryDS = "boundaryDS";//检查范围数据集名
             String boundaryFC = "boundaryFC";
+            Boundaryline = null;
             if (this.IsUseBoundary)
             {
                 // Each run gets its own file geodatabase under the temp folder, named from a fresh
@@ -272,7 +273,7 @@ namespace DRAMELIO.Vector.LineJion
                     if (!string.IsNullOrWhiteSpace(GradeField) && GradeField != "False" && GradeField != "True")
                     {
                         attributeindex = attridutes.FindField(GradeField);
-                        info.Grade = feature.get_Value(attributeindex).ToString().Trim();
+                        info.Grade = attributeindex >= 0 ? feature.get_Value(attributeindex).ToString().Trim() : "";
                     }
                     else
                     {
@@ -816,10 +817,10 @@ namespace DRAMELIO.Vector.LineJion
                             IPolyline aline = GetPolyline(spoint, spointz,part.Polyline);
                             executeline = aline.Length;
                             IPolyline bline = GetPolyline(epoint, epointz,part.Polyline);
-                            if (aline.Length > bline.Length)
+                            if (aline.Length > bline.Length && !MinLengthDics.ContainsKey(bline.Length))
                             {
-                                // Dictionary.Add throws if the same length is already a key. The
-                                // path below uses ContainsKey first, but this one does not.
+                                // Dictionary.Add throws if the same length is already a key, so
+                                // ContainsKey is checked first, as in the path below.
                                 MinLengthDics.Add(bline.Length, bline);
                             }
                         }
