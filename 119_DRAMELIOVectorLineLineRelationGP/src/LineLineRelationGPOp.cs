@@ -483,9 +483,9 @@ namespace DRAMELIO.Vector.LineLineRelationGP
                     if (featureIdsByFilter.Contains($"{error.OriginOID}"))
                         continue; // 不符合过滤器条件
 
-                    // Only line-shaped error geometries are considered here. Point-shaped topology
-                    // errors are never reported by this method.
-                    if (error.Shape.Dimension != esriGeometryDimension.esriGeometry1Dimension)
+                    // Point-shaped (crossing) and line-shaped (overlap) error geometries are
+                    // considered here; only crossings can fall on vertices.
+                    if (error.Shape.Dimension != esriGeometryDimension.esriGeometry0Dimension && error.Shape.Dimension != esriGeometryDimension.esriGeometry1Dimension)
                         continue; // 非线线检查出的错误记录
 
                     var geometry = error.Shape;
@@ -1156,9 +1156,17 @@ namespace DRAMELIO.Vector.LineLineRelationGP
                     this.Log(enumOperatorState.Error, enumMessageType.Info, "开始解析规则参数...", 1);
                     if (!this.ParseRuleParameter(checkRule, out string parseErrorMsg))
                     {
-                        // On a parse failure only a log entry is made. The finally block then
-                        // writes a "没有错误" result, because no record was added.
+                        // On a parse failure a log entry and an error record are made. The finally
+                        // block then writes that record.
                         this.Log(enumOperatorState.Recommend, enumMessageType.Error, "规则参数解析失败停止检查，原因：" + parseErrorMsg, 80);
+                        this.RecordCollection.Add(CheckRecord.Create(
+                            this.CurrentCheckDataSource,
+                            this.CurrentCheckRule,
+                            enumRecordType.RuleFaultAndError,
+                            enumFaultType.UnknowFaultType,
+                            "规则参数解析失败停止检查，原因：" + parseErrorMsg,
+                            0,
+                            null));
                         
                         continue;
                     }
@@ -1186,9 +1194,9 @@ namespace DRAMELIO.Vector.LineLineRelationGP
                             0,
                             null);
                         this.RecordCollection.Add(recordException);
-                        // break stops all remaining rules for this data source. The finally block
-                        // still writes this rule's error record.
-                        break;
+                        // continue skips only this rule. The finally block still writes this
+                        // rule's error record.
+                        continue;
                     }
 
                     // A missing or empty check layer skips the rule. The reason is already logged
