@@ -281,10 +281,10 @@ namespace DRAMELIO.Vector.MiniArea
                         }
 
                         double area;
-                        // With no projected reference available, the area is taken geodetically
-                        // from the unprojected shape and compared against the threshold in square
-                        // metres; otherwise the projected copy's planar area is used.
-                        if (sr == null)
+                        // For geographic data with no projected reference available, the area is
+                        // taken geodetically from the unprojected shape and compared against the
+                        // threshold in square metres; otherwise the copy's planar area is used.
+                        if (!isProjectedCoordinateSystem && sr == null)
                         {
                             IAreaGeodetic areaGeodetic = pFeature.Shape as IAreaGeodetic;
                             if (areaGeodetic == null)
