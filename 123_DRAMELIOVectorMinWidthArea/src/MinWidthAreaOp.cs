@@ -5,6 +5,7 @@ using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.AnalysisTools;
 using ESRI.ArcGIS.DataManagementTools;
 using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.Geoprocessing;
 using ESRI.ArcGIS.Geoprocessor;
 using DRAMELIO.Check;
@@ -70,7 +71,8 @@ namespace DRAMELIO.Vector.MinWidthArea
                 }
 
                 // Check failures are logged rather than rethrown, so the writer below still runs.
-                // If nothing was recorded, a "no error" record is written.
+                // If nothing was recorded and the check did not fail, a "no error" record is written.
+                bool checkFailed = false;
                 try
                 {
                     mCurrentProgress = 50;
@@ -78,16 +80,18 @@ namespace DRAMELIO.Vector.MinWidthArea
                 }
                 catch (NullReferenceException nullEx)
                 {
+                    checkFailed = true;
                     Log(enumOperatorState.Failed, enumMessageType.Error, "执行检查失败，退出检查! 消息:" + nullEx.Message + ",异常位置:" + nullEx.StackTrace + ", Object = " + nullEx.Source, 100);
                 }
                 catch (Exception ex)
                 {
+                    checkFailed = true;
                     Log(enumOperatorState.Failed, enumMessageType.Error, "执行检查失败，退出检查! 消息:" + ex.Message + ",异常位置:" + ex.StackTrace, 100);
                 }
 
-                // An empty result is always turned into one correct-check record, so every rule
-                // leaves at least one record.
-                if (RecordCollection.RecordCount < 1)
+                // An empty result of a check that did not fail is turned into one correct-check
+                // record.
+                if (!checkFailed && RecordCollection.RecordCount < 1)
                 {
                     RecordCollection.Add(CheckRecord.Create(checkDataSource, checkRule, enumRecordType.CorrectCheck, enumFaultType.Default, "没有错误", 0, null));
                 }
@@ -178,9 +182,8 @@ namespace DRAMELIO.Vector.MinWidthArea
                     afterFilter.WhereClause = fc_temp_single.OIDFieldName + " > -1";
                     int count_erase = fc_temp_single.FeatureCount(afterFilter);
                     Log(enumOperatorState.Working, enumMessageType.Normal, string.Format("处理后数据量{0}", count_erase), mCurrentProgress);
-                    // If the single-part count equals the exported count, no ids are examined at
-                    // all. Ids are compared only when the totals differ.
-                    if (count_erase != count_sourceClass)
+                    // Ids are always compared, since matching totals can hide a vanished polygon
+                    // and a split one.
                     {
                         // Restricts the cursor to the SRC_OID field, since only that value is read
                         // from the single parts.
@@ -201,6 +204,7 @@ namespace DRAMELIO.Vector.MinWidthArea
                             dic[_fid] += 1;
                         }
                         List<int> fids = new List<int>();
+                        Dictionary<int, int> srcParts = new Dictionary<int, int>();
                         // A source id with no parts left means the whole polygon is narrower than
                         // the tolerance everywhere.
                         foreach (IFeature feature in fc_temp_erase.QueryFeature(sourceFilter, true))
@@ -208,13 +212,14 @@ namespace DRAMELIO.Vector.MinWidthArea
                             int _fid = Convert.ToInt32(feature.get_Value(field_sourceClass));
                             if (!dic.ContainsKey(_fid))
                                 fids.Add(_fid);
+                            else
+                                srcParts[_fid] = (feature.Shape as IPolygon).ExteriorRingCount;
                         }
-                        // A source id with more than one part means a narrow section split it.
-                        // Such an id can also be added when the source was already multipart
-                        // before buffering.
+                        // A source id whose part count differs from its source part count means a
+                        // narrow section split it or removed a part.
                         foreach (int fid in dic.Keys)
                         {
-                            if (dic[fid] > 1)
+                            if (dic[fid] != (srcParts.ContainsKey(fid) ? srcParts[fid] : 1))
                                 fids.Add(fid);
                         }
                         // The collected values are SRC_OID values, not ObjectIDs of the temp
