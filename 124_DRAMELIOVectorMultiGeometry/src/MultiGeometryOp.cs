@@ -144,8 +144,8 @@ namespace DRAMELIO.Vector.MultiGeometry
             float DatasetCount = FCDsCo.DataSets.Keys.Count;
             int checkedCount = CheckObject.DatasetNames.Length;
 
-            // Only layers named in the check object are checked. With none named, no layer is
-            // scanned and the run still ends as successful.
+            // Only layers named in the check object are checked. With none named, every feature
+            // class collected from the workspace is checked.
             if (CheckObject.DatasetNames.Length != 0)
             {
                 //单独检查datasets数据集中的某些要素
@@ -177,6 +177,21 @@ namespace DRAMELIO.Vector.MultiGeometry
                     else
                     {
                         CheckMultiGeometry(pFC, startProgress, qfStr);
+                    }
+                }
+            }
+            else
+            {
+                foreach (var item in FCDsCo.DataSets)
+                {
+                    startProgress += (totalProgress + 0) / DatasetCount;
+                    if (IsUseBoundary)
+                    {
+                        CheckMultiGeometry(item.Value, startProgress, pPolygon, null);
+                    }
+                    else
+                    {
+                        CheckMultiGeometry(item.Value, startProgress, (string)null);
                     }
                 }
             }
@@ -304,9 +319,9 @@ namespace DRAMELIO.Vector.MultiGeometry
 
                 filter.WhereClause = pWc;
                 filter.Geometry = boundaryPolygon;
-                // Contains is evaluated with the boundary as the query geometry, so only features
-                // inside the boundary polygon are returned.
-                filter.SpatialRel = esriSpatialRelEnum.esriSpatialRelContains;
+                // Intersects is evaluated with the boundary as the query geometry, so features
+                // inside or crossing the boundary polygon are returned.
+                filter.SpatialRel = esriSpatialRelEnum.esriSpatialRelIntersects;
                 filter.AddField(pfc.OIDFieldName);
                 filter.AddField(pfc.ShapeFieldName);
 
