@@ -176,11 +176,15 @@ namespace DRAMELIO.Vector.PointElevationException
                 else
                 {
                     #region 未定义坐标系
-                    // With no coordinate system and an extent under 360, scaleFactor stays -1, so
-                    // the envelope is shrunk by one unit on each side.
+                    // With no coordinate system and an extent under 360, the degree margin is
+                    // used.
                     if (envelope.XMin >= 360 && envelope.XMax >= 360)//如果 x,y坐标都大 说明该图层是投影坐标系
                     {
                         scaleFactor = projectCoordinateMeter;  //100;
+                    }
+                    else
+                    {
+                        scaleFactor = sphericalDegreeMeter;  // 0.01;
                     }
 
                     #endregion
