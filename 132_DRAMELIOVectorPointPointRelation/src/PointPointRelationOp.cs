@@ -74,8 +74,8 @@ namespace DRAMELIO.Vector.PointPointRelation
         #endregion
 
         /// <summary>
-        /// Returns false only when an exception escapes CheckExecution. A false return from
-        /// CheckExecution, such as a workspace that fails to open, still yields true here.
+        /// Returns false when an exception escapes CheckExecution or when CheckExecution returns
+        /// false, such as when a workspace fails to open.
         /// </summary>
         protected virtual bool PointPointRelationCheckFunc()
         {
@@ -89,7 +89,7 @@ namespace DRAMELIO.Vector.PointPointRelation
                 Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Error, enumMessageType.Error, string.Format("点点关系检查失败,原因为：{0}", e.Message), 0);
                 return false;
             }
-            return true;
+            return false;
         }
 
         protected virtual bool CheckExecution()
