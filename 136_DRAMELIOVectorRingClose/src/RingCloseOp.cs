@@ -318,7 +318,7 @@ namespace DRAMELIO.Vector.RingClose
                                 // touch.
                                 var reVal = pExRingProp.ReturnDistance(pInPolygon);
                                 //筛选内外环距离超过minvalue米的要素
-                                if (reVal >= tol)
+                                if (reVal > 0 && reVal >= tol)
                                 {
                                     ComReleaser.ReleaseCOMObject(pInPolygon);
                                     ComReleaser.ReleaseCOMObject(pInRing);
