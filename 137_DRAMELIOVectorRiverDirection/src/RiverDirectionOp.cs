@@ -63,6 +63,7 @@ namespace DRAMELIO.Vector.RiverDirection
                         // rule's layers are not opened.
                         CheckRecord record1 = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Exception, enumFaultType.None, "规则参数解析失败，原因:" + errorMsg);
                         RecordCollection.Add(record1);
+                        CheckRecordWriter.Write(RecordCollection);
                         continue;
                     }
 
@@ -76,6 +77,7 @@ namespace DRAMELIO.Vector.RiverDirection
                             Log(enumOperatorState.Error, enumMessageType.Error, msg1, 100);
                             CheckRecord record1 = CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Exception, enumFaultType.None, msg1);
                             RecordCollection.Add(record1);
+                            CheckRecordWriter.Write(RecordCollection);
                             continue;
                         }
                         // Lifetimes are registered only after the null check, so the releaser
