@@ -730,7 +730,7 @@ namespace DRAMELIO.Vector.SameName
                                 FeatureClass = pFeatureClass,
                                 Value = value,
                                 FilterValue = indexFilter >= 0 ? pFeature.GetValue(FilterField)?.ToString() ?? "" : "",
-                                Point = pFeature.Shape.GeometryType == esriGeometryType.esriGeometryPoint ? pFeature.ShapeCopy as IPoint : (pFeature.ShapeCopy as IArea)?.LabelPoint
+                                Point = pFeature.Shape.GeometryType == esriGeometryType.esriGeometryPoint ? pFeature.ShapeCopy as IPoint : (pFeature.ShapeCopy as IArea)?.LabelPoint ?? (pFeature.ShapeCopy.Envelope as IArea)?.Centroid
                             };
                             //合并图层
                             if (IsMerge)
