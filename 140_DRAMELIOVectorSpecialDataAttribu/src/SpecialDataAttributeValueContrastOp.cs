@@ -472,6 +472,7 @@ namespace DRAMELIO.Vector.SpecialDataAttributeValueContrast
                     ISpatialFilter pFilter = new SpatialFilterClass();
                     pFilter.Geometry = bfPolygon;
                     pFilter.SpatialRel = esriSpatialRelEnum.esriSpatialRelIntersects;
+                    pFilter.WhereClause = pVChkPar.StdWhereCause;
 
                     // This is a recycling cursor, so each fetched stdFeature is valid only until
                     // the next NextFeature call. Only OIDs are kept past an iteration, never the
@@ -556,7 +557,7 @@ namespace DRAMELIO.Vector.SpecialDataAttributeValueContrast
                                 // are tested, so a short tributary touching a long river is caught
                                 // whichever dataset holds it. Two or more shared points go on to
                                 // the same-location test.
-                                if (ptCol.PointCount == 1)
+                                if (ptCol.PointCount == 1 && chkFeature.Shape is IPolyline && stdFeature.Shape is IPolyline)
                                 {
                                     //忽略一个点两个缓冲区判端点是否相交
                                     IPolyline chkPolyline = chkFeature.Shape as IPolyline;
