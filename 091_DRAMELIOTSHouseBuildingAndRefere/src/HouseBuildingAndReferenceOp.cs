@@ -235,7 +235,7 @@ namespace DRAMELIO.TS.HouseBuildingAndReference
                     if (!ParseReferenceConfigFile(ReferenceConfig, out sourceConfigs, CheckObject.DatasetNames[0], 3)) continue;
 
                     if (!VerifyCheckLayer(checkDataSource.FullPath, CheckObject.DatasetNames[0], ref sourceConfigs, out featureClassByCheck, 5, 6)) continue;
-                    // The spatial reference is created once and shared through the static
+                    // The spatial reference is created for each rule and shared through the static
                     // AttributeValue.SpatialReference for area calculation.
                     if (_spatialReference4490 == null)
                     {
@@ -439,7 +439,12 @@ namespace DRAMELIO.TS.HouseBuildingAndReference
                     // rule, including early continues and exceptions.
                     ComReleaser.ReleaseCOMObject(featureClassByCheck);
                     ComReleaser.ReleaseCOMObject(_spatialReference4490);
+                    _spatialReference4490 = null;
                     _preprocessingResultByHouseArea.Clear();
+                    multipleReferenceCheckIds.Clear();
+                    _checkedIdsByWholeCollect.Clear();
+                    _checkRelationId.Clear();
+                    _checkFieldFeatureIds.Clear();
                     OutMsg(rule.Name);
                     try
                     {
@@ -1031,7 +1036,7 @@ namespace DRAMELIO.TS.HouseBuildingAndReference
                         // either polygon. For example, a check polygon of 100 and a reference
                         // polygon of 400 overlapping by 35 give 0.35 and 0.0875; with a tolerance
                         // of 0.3 the first share passes, so the pair is kept.
-                        bool isRelationSpot = referenceInfo.Value / checkLayerArea[checkInfo.Key] > SpotRelationThreshold || referenceInfo.Value / referenceLayerArea[referenceInfo.Key] > SpotRelationThreshold;
+                        bool isRelationSpot = referenceLayerArea.Count < 1 || referenceInfo.Value / checkLayerArea[checkInfo.Key] > SpotRelationThreshold || referenceInfo.Value / referenceLayerArea[referenceInfo.Key] > SpotRelationThreshold;
                         if (isRelationSpot)
                         {
                             //同一个待检查图层图斑对应的多个比对图层要素
@@ -1050,7 +1055,7 @@ namespace DRAMELIO.TS.HouseBuildingAndReference
                             removeFromCheckSpotRelation.Add(referenceInfo.Key);
                         }
                         //相交部分大于待检查图斑面积的98%，且比对图斑面积大于待检查图斑面积
-                        if (isRelationSpot)
+                        if (isRelationSpot && referenceLayerArea.Count > 0)
                         {
                             // This marks a reference polygon that almost fully covers the check
                             // polygon and is larger than it. With a check area of 100, an overlap
