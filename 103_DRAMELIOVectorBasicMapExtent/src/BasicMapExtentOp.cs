@@ -326,8 +326,8 @@ namespace DRAMELIO.Vector.BasicMapExtent
                         switch (PCS)
                         {
                             case enumProjectedReference.GaussKruger_3_Degree:
-                                // The 3-degree and UTM cases pass true to GetCentralMeridian, and
-                                // the 6-degree case passes false. Keep that pairing if zones are
+                                // The 3-degree case passes true to GetCentralMeridian, and the
+                                // 6-degree and UTM cases pass false. Keep that pairing if zones are
                                 // added.
                                 double centralMedian = BasicMapName.GetCentralMeridian(dataName, true);
                                 dataSRS = SpatialReferenceUtil.CreateCGCS2000_GK(centralMedian, enumGKProjectZoneType.Degree_3, CoordinateWithZoneNum);
@@ -341,7 +341,7 @@ namespace DRAMELIO.Vector.BasicMapExtent
                                 return SpatialReferenceUtil.CreateCGCS2000();
 
                             case enumProjectedReference.UTM:
-                                double centralMedian3 = BasicMapName.GetCentralMeridian(dataName, true);
+                                double centralMedian3 = BasicMapName.GetCentralMeridian(dataName, false);
                                 dataSRS = SpatialReferenceUtil.CreateWGS1984_UTM(centralMedian3, isEarth2Sea);
                                 return SpatialReferenceUtil.CreateWGS1984();
 
