@@ -64,6 +64,15 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void WithNoLayerNamedEveryLayerIsCheckedForFeaturesOfTwoParts()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "LAKE", (Geo.CreateMultiPolygon(new[] { Sq(0, 0, 10), Sq(20, 0, 10) }), new { ID = 1 }), (Sq(60, 0, 10), new { ID = 2 }));
+            var warnings = Run(gdb, "EA95272F49374FCEAE746CC8BA7033A1", new { 检查对象 = "{}", 是否使用边界 = false }).Of(EnumResultType.Warning);
+            Assert.Contains("LAKE", Assert.Single(warnings).Describe);
+        }
+
+        [Fact]
         public void ALineWithMoreNodesThanAllowedIsReported()
         {
             var gdb = NewGdb();
