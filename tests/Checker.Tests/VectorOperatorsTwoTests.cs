@@ -219,6 +219,16 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void AHoleTouchingTheOuterRingIsReportedAtTheDefaultLimit()
+        {
+            var gdb = NewGdb();
+            var touching = Geo.CreatePolygon(Sq(0, 0, 100).Shell, new[] { Geo.CreateLinearRing(Line(0, 50, 20, 60, 20, 40, 0, 50).Coordinates) });
+            Layer(gdb, "LAKE", (touching, new { ID = 1 }), (Sq(200, 0, 100), new { ID = 2 }));
+            var faults = Run(gdb, "f710a0bd21d6410bb51b6078044156a5", new { 检查对象 = "{\"LAKE\":\"\"}", 内外环距离限差 = 0.0 }).Faults();
+            Assert.Contains("[1]", Assert.Single(faults).Describe);
+        }
+
+        [Fact]
         public void TwoRiversFlowingIntoEachOtherAreReported()
         {
             var gdb = NewGdb();
