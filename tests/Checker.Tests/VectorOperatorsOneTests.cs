@@ -403,5 +403,19 @@ namespace Checker.Tests
             }).Faults();
             Assert.Equal("层[BUILD]中ID为2的要素未被相关要素整体包含", Assert.Single(faults).Describe);
         }
+
+        [Fact]
+        public void PolygonWhollyInsideTheRelatedPolygonMeetsItsInterior()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "BUILD", (Sq(10, 10, 10), new { ID = 1 }), (Sq(45, 10, 10), new { ID = 2 }), (Sq(100, 100, 10), new { ID = 3 }));
+            Layer(gdb, "LCA", (Sq(0, 0, 50), new { ID = 1 }));
+            var faults = Run(gdb, "ce18e74920854ecb8104feec26225893", new
+            {
+                检查对象 = "{\"BUILD\":\"\"}", 相关对象 = "{\"LCA\":\"\"}", 空间关系 = "IntersectNoBoundary", 过滤对象 = "{}", 过滤缓冲值 = -1.0,
+                面积过滤 = -1.0, 面容忍宽度 = -1.0, 结果限制条数 = 500
+            }).Faults();
+            Assert.Contains("ID为3", Assert.Single(faults).Describe);
+        }
     }
 }
