@@ -255,6 +255,19 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void NearbyLinesWhoseNameEndsWithAnotherAreReported()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", (Line(0, 0, 10, 0), new { NAME = "中山路" }), (Line(0, 20, 10, 20), new { NAME = "北中山路" }));
+            var faults = Run(gdb, "82442781b76d3edd2a2fc459dc167e40", new
+            {
+                检查对象 = "{\"ROAD\":\"\"}", 同名字段名称 = "NAME", 是否检查距离 = true, 最小距离容差 = 0.0, 最大距离容差 = 100.0, 是否合并层检查 = false,
+                忽略属性值 = "-9999", 算法类型 = "AttributeContain", 筛选字段名称 = "", 属性值过滤关键词 = "", 是否检查同图层内同名要素 = true
+            }).Faults();
+            Assert.Contains("'北中山路'", Assert.Single(faults).Describe);
+        }
+
+        [Fact]
         public void AValueDifferingFromTheSpecialDataInTheSamePlaceIsReported()
         {
             var gdb = NewGdb();
