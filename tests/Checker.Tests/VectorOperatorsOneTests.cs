@@ -100,6 +100,19 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void TheEndOfOnePartAndTheStartOfTheNextAreNoSpike()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", (Geo.CreateMultiLineString(new[] { Line(0, 0, 100, 0), Line(100, 10, 0, 15) }), new { ID = 1 }));
+            var faults = Run(gdb, "A784385DDB5C41EDACC57B7348E09CAD", new
+            {
+                检查对象 = "{\"ROAD\":\"\"}", IsCheckCurve = true, 是否检查节点距离 = true, 节点距离阈值 = 0.0,
+                是否检查急锐角 = true, 角度阈值 = 10.0, 长度阈值 = 0.0, 是否使用边界 = false, 边界过滤阈值 = 0.0
+            }).Faults();
+            Assert.Empty(faults);
+        }
+
+        [Fact]
         public void RoadWhosePartsDoNotMeetIsNotConnected()
         {
             var gdb = NewGdb();
