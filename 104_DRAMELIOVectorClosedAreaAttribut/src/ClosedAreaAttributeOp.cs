@@ -151,11 +151,11 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
                 //与图廓线相交的要素过滤
                 if (mCPTL!=null&&!mCPTL.IsEmpty)
                 {
-                    // The sheet border is buffered by CPTLBufferDistance, in the units of its
-                    // spatial reference. Any feature that intersects the buffer is kept. When no
-                    // border is set, or its union is empty, the search covers the whole layer.
+                    // The sheet border is buffered by CPTLBufferDistance (0 keeps the border itself),
+                    // in the units of its spatial reference. Any feature that intersects it is kept.
+                    // When no border is set, or its union is empty, the search covers the whole layer.
                     var topologicalOperator = mCPTL as ITopologicalOperator;
-                    var buffer = topologicalOperator.Buffer(CPTLBufferDistance);
+                    var buffer = CPTLBufferDistance == 0 ? mCPTL : topologicalOperator.Buffer(CPTLBufferDistance);
                     queryFilter.Geometry = buffer;
                 }
                 queryFilter.WhereClause = strWherecause;
