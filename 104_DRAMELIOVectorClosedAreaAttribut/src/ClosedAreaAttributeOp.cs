@@ -91,6 +91,12 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
                 if (CPTLGeoObject != null)
                 {
                     var features = GetTaskFeature(workspace, CPTLGeoObject);
+                    if (features == null)
+                    {
+                        ComReleaser.ReleaseCOMObject(workspace);
+                        ComReleaser.ReleaseCOMObject(workspaceFactory);
+                        return false;
+                    }
                     var shapes = features.Select(v => v.Shape).ToList();
                     if (shapes.Count > 0)
                     {
@@ -628,9 +634,10 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
 
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.Running, enumMessageType.Error, "图廓线读取失败，原因:" + ex.Message, 5);
+                return null;
             }
             return result;
         }
