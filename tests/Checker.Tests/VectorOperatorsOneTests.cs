@@ -178,6 +178,16 @@ namespace Checker.Tests
             Assert.Equal("图层[LCA]OID为1;2的相邻要素其属性值一致,不合理。", Assert.Single(faults).Describe);
         }
 
+        [Fact]
+        public void AdjacentPolygonsWithTheSameDateAreReported()
+        {
+            var gdb = NewGdb();
+            var day = new System.DateTime(2020, 5, 1);
+            Layer(gdb, "LCA", (Sq(0, 0, 10), new { DLBM = "0101", GXSJ = day }), (Sq(10, 0, 10), new { DLBM = "0101", GXSJ = day }));
+            var faults = Run(gdb, "2C8BC8675B134DF394A7F0A83293B06F", new { 检查对象 = "{\"LCA\":\"\"}", 待比较的属性字段名称 = "", 忽略属性字段名称 = "", 是否忽略 = -1, 图廓线缓冲距离 = 0.0 }).Faults();
+            Assert.Equal("图层[LCA]OID为1;2的相邻要素其属性值一致,不合理。", Assert.Single(faults).Describe);
+        }
+
         /// <summary>A new empty folder for data sets that the test names itself.</summary>
         static string NewFolder()
         {
