@@ -188,6 +188,15 @@ namespace Checker.Tests
             Assert.Equal("图层[LCA]OID为1;2的相邻要素其属性值一致,不合理。", Assert.Single(faults).Describe);
         }
 
+        [Fact]
+        public void AdjacentPolygonsWithTheSameAttributesAreReportedInEachLayer()
+        {
+            var gdb = NewGdb();
+            foreach (var name in new[] { "LCA", "LCB" }) Layer(gdb, name, (Sq(0, 0, 10), new { DLBM = "0101" }), (Sq(10, 0, 10), new { DLBM = "0101" }));
+            var faults = Run(gdb, "08AF84EC57CA41B682003E4D168E58D7", new { 检查对象 = "{\"LCA\":\"\",\"LCB\":\"\"}", 待比较的属性字段名称 = "DLBM", 忽略属性字段名称 = "", 图廓线缓冲距离 = 0.0 }).Faults();
+            Assert.Equal(new[] { "图层[LCA]OID为1;2的相邻要素其属性值一致,不合理。", "图层[LCB]OID为1;2的相邻要素其属性值一致,不合理。" }, faults.Select(f => f.Describe).OrderBy(d => d));
+        }
+
         /// <summary>A new empty folder for data sets that the test names itself.</summary>
         static string NewFolder()
         {
