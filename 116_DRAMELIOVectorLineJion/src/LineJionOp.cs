@@ -282,7 +282,7 @@ namespace DRAMELIO.Vector.LineJion
                     if (RepeatField != "" && !string.IsNullOrWhiteSpace(RepeatField))
                     {
                         attributeindex = attridutes.FindField(RepeatField);
-                        info.Repeat = feature.get_Value(attributeindex).ToString();
+                        info.Repeat = attributeindex >= 0 ? feature.get_Value(attributeindex).ToString() : "";
                     }
                     else
                     {
