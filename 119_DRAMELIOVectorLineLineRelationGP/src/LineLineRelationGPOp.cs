@@ -1223,7 +1223,7 @@ namespace DRAMELIO.Vector.LineLineRelationGP
                             null);
                         this.RecordCollection.Add(recordException);
 
-                        break;
+                        continue;
                     }
 
                     if (!VerifyLayer(this.CurrentCheckDataSource.FullPath, relatedDatasetObject.Name, relatedDatasetObject.Wherecause, 3))
