@@ -65,9 +65,8 @@ namespace DRAMELIO.Vector.MinWidthArea
                 if (!ParseRuleParameter(checkRule, out errorMsg))
                 {
                     Log(enumOperatorState.Failed, enumMessageType.Error, "规则参数解析失败，退出检查! 失败原因:" + errorMsg, 100);
-                    // Returning here skips every remaining rule in the collection, not just this
-                    // one.
-                    return;
+                    // Only this rule is skipped; the remaining rules still run.
+                    continue;
                 }
 
                 // Check failures are logged rather than rethrown, so the writer below still runs.
