@@ -52,6 +52,17 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void AThinAreaBesideANeckAndNoSoundPartOfAMultipartAreaAreReported()
+        {
+            var gdb = NewGdb();
+            // The neck splits one area in two while the thin strip vanishes, so the part counts add up as before.
+            Layer(gdb, "PARCEL", (Sq(0, 0, 20).Union(Box(X + 20, Y + 9, 10, 2)).Union(Sq(30, 0, 20)), new { ID = 1 }), (Box(X + 100, Y, 40, 2), new { ID = 2 }));
+            Layer(gdb, "LAKE", (Geo.CreateMultiPolygon(new[] { Sq(0, 0, 20), Sq(40, 0, 20) }), new { ID = 1 }));
+            var faults = Run(gdb, "e3bb878cd6b74da8a2ce834a947a8757", new { 检查对象 = "{\"PARCEL\":\"\",\"LAKE\":\"\"}", 允许最小的宽度 = 5.0 }).Faults();
+            Assert.Equal(new[] { "PARCEL中ID为1)的要素边与边的局部宽度小于5", "PARCEL中ID为2)的要素边与边的局部宽度小于5" }, faults.Select(f => f.Describe).OrderBy(d => d));
+        }
+
+        [Fact]
         public void AFeatureOfTwoPartsIsReportedAndOneWithAHoleIsNot()
         {
             var gdb = NewGdb();
