@@ -637,11 +637,11 @@ namespace DRAMELIO.TS.Tools
                     // name+"汇总".
                     if (j == 0)
                     {
-                        row.Cells[1].SetCellValue(exportData[i].TableName);
+                        (row.GetCell(1) ?? row.CreateCell(1)).SetCellValue(exportData[i].TableName);
                     }
                     if (j == exportData[i].Rows.Count - 1)
                     {
-                        row.Cells[1].SetCellValue(exportData[i].TableName + "汇总");
+                        (row.GetCell(1) ?? row.CreateCell(1)).SetCellValue(exportData[i].TableName + "汇总");
                     }
                     if (int.TryParse($"{exportData[i].Rows[j][4]}", out int polygonTemp))
                     {
@@ -677,18 +677,18 @@ namespace DRAMELIO.TS.Tools
             for (int i = 0; i <= sheet0.LastRowNum; i++)
             {
                 var row1Temp = sheet0.GetRow(i);
-                var isNetConn = String.IsNullOrWhiteSpace(row1Temp.GetCell(4).ToString());
-                var isFenSuo = isNetConn && String.IsNullOrWhiteSpace(row1Temp.GetCell(5).ToString());
-                var isAreSum = isFenSuo && String.IsNullOrWhiteSpace(row1Temp.GetCell(6).ToString());
+                var isNetConn = String.IsNullOrWhiteSpace($"{row1Temp.GetCell(4)}");
+                var isFenSuo = isNetConn && String.IsNullOrWhiteSpace($"{row1Temp.GetCell(5)}");
+                var isAreSum = isFenSuo && String.IsNullOrWhiteSpace($"{row1Temp.GetCell(6)}");
                 if (!isNetConn || !isFenSuo || !isAreSum) continue;
-                var cityNname = row1Temp.GetCell(1).ToString();
+                var cityNname = $"{row1Temp.GetCell(1)}";
                 // Shifting up moves the next row into index i. i-- re-checks that row, and a
                 // non-empty database name on a deleted row is moved onto it.
                 sheet0.ShiftRows(i + 1, sheet0.LastRowNum, -1);
                 if (!String.IsNullOrWhiteSpace(cityNname))
                 {
                     row1Temp = sheet0.GetRow(i);
-                    row1Temp.Cells[1].SetCellValue(cityNname);
+                    (row1Temp.GetCell(1) ?? row1Temp.CreateCell(1)).SetCellValue(cityNname);
                 }
                 i--;
             }
