@@ -72,6 +72,45 @@ public class TsScreensTests
     }
 
     /// <summary>
+    /// A .gdb that also holds a standalone table, and a template whose rows have no cells where the counts go: the
+    /// table is passed over, and the counts and the database name land in their columns.
+    /// </summary>
+    [Fact]
+    public void FeatureStatisticsSkipsTablesAndFillsMissingCells()
+    {
+        var root = DesktopEnv.Init();
+        var gdb = Path.Combine(root, "城区.gdb");
+        Findings.Layer(gdb, "SDZA",
+            (Findings.Geo.CreatePoint(new Coordinate(500000, 3001000)), new { NAME = "甲" }),
+            (Findings.Geo.CreatePoint(new Coordinate(500100, 3001000)), new { NAME = "乙" }));
+        File.Copy(Path.Combine(gdb, "SDZA.dbf"), Path.Combine(gdb, "DMXX.dbf"));
+        var template = new XSSFWorkbook();
+        var sheet = template.CreateSheet();
+        for (int r = 0; r <= 171; r++) sheet.CreateRow(r).CreateCell(2).SetCellValue(r == 0 ? "类型" : $"{r - 1}");
+        for (int c = 4; c < 7; c++) sheet.GetRow(0).CreateCell(c).SetCellValue("数");
+        using (var fs = File.Create(AppInfo.TemplateDir + @"\图斑汇总统计模板.xlsx")) template.Write(fs);
+        var output = Path.Combine(root, "统计.xlsx");
+        var texts = new List<string>();
+        DesktopUi.Run(() =>
+        {
+            var uc = new UcFeatureStatistics();
+            DesktopUi.Host(uc);
+            DesktopUi.Field<ButtonEdit>(uc, "btnEdInputData").EditValue = gdb;
+            DesktopUi.Field<ButtonEdit>(uc, "btnEdExportFolder").EditValue = output;
+            DesktopUi.ExpectMessage(DialogResult.Cancel, texts);
+            DesktopUi.Call(uc, "BtnOk_MouseClick", null, null);
+        });
+        Assert.Equal("图斑汇总统计完成，是否打开？", texts.Single());
+        XSSFWorkbook book;
+        using (var fs = File.OpenRead(output)) book = new XSSFWorkbook(fs);
+        var rows = Enumerable.Range(1, book.GetSheetAt(0).LastRowNum).Select(i => book.GetSheetAt(0).GetRow(i))
+            .ToDictionary(r => $"{r.GetCell(2)}", r => new[] { $"{r.GetCell(1)}", $"{r.GetCell(4)}" });
+        Assert.Equal(new[] { "34", "35", "169", "170" }, rows.Keys.ToArray());
+        Assert.Equal(new[] { "城区", "2" }, rows["34"]);
+        Assert.Equal(new[] { "城区汇总", "2" }, rows["169"]);
+    }
+
+    /// <summary>
     /// The report fills the template's record table: one row per result (number, location, description) in place
     /// of the record row, before the trailing row.
     /// </summary>
