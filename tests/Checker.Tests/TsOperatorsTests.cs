@@ -326,6 +326,21 @@ namespace Checker.Tests
             Assert.Contains(faults, f => f.Describe == "图层WHHDA要素2为新增要素，ChangeType[-]填写错误");
             Assert.Contains(faults, f => f.Describe == "图层WHHDA要素3为新增要素，字段GXSJ[20240301]填写错误。");
         }
+
+        [Fact]
+        public void RefinedFeaturesNewSinceLastYearAreTimedByTheDataYear()
+        {
+            var gdb = Gdb("xh2026");
+            var origin = Path.Combine(Path.GetDirectoryName(gdb), "origin", "xh2025.gdb");
+            Directory.CreateDirectory(origin);
+            EmptyLayer(origin, "WHHDA");
+            Layer(gdb, "WHHDA", (Sq(0, 0, 10), new { ChangeType = "2", GXSJ = "20260301" }), (Sq(20, 0, 10), new { ChangeType = "2", GXSJ = "20250301" }));
+            var faults = Run(gdb, "93ca5ba358e84fb291431de59d01841a", new
+            {
+                细化层数据 = "{\"WHHDA\":\"\"}", 忽略属性字段名称 = "", 上一年度成果监测数据目录 = Path.GetDirectoryName(origin)
+            }).Faults();
+            Assert.Equal("图层WHHDA要素2为新增要素，字段GXSJ[20250301]填写错误。", Assert.Single(faults).Describe);
+        }
     
         [Fact]
         public void RefinedCodesNotMatchingTheBaseLandUseAreReported()
