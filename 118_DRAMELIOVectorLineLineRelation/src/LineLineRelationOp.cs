@@ -1175,9 +1175,9 @@ namespace DRAMELIO.Vector.LineLineRelation
                 //遍历线状错误
                 foreach (CustomTopologyErrorFeature error in erros)
                 {
-                    // Only line-shaped topology errors are judged. Point errors from the rule are
-                    // passed over and never reported.
-                    if (error.Shape.Dimension == esriGeometryDimension.esriGeometry1Dimension)
+                    // Point-shaped (crossing) and line-shaped (overlap) topology errors are judged;
+                    // only crossings can fall on vertices.
+                    if (error.Shape.Dimension == esriGeometryDimension.esriGeometry0Dimension || error.Shape.Dimension == esriGeometryDimension.esriGeometry1Dimension)
                     {
                         IGeometry shape = error.Shape;
                         bool blFilter = FilterResult(filterWorkspace, shape);//二次过滤错误
