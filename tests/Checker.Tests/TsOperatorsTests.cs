@@ -155,6 +155,20 @@ namespace Checker.Tests
             Assert.Contains(faults, f => f.Describe.StartsWith("ROAD图层要素3未接边"));
         }
 
+        [Fact]
+        public void TheCountySeamIsAlsoTakenFromALineBoundaryLayer()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "XZQL", (Line(0, 0, 100, 0, 100, 100, 0, 100, 0, 0), new { XZQDM = "370102" }), (Line(100, 0, 200, 0, 200, 100, 100, 100, 100, 0), new { XZQDM = "370103" }));
+            Layer(gdb, "ROAD", (Line(50, 10, 150, 10), new { XZDM = "370102001" }), (Line(20, 70, 80, 70), new { XZDM = "440100001" }));
+            var faults = Run(gdb, "6e06a06f595a429e893c719ea1d5589d", new
+            {
+                检查对象 = "{\"ROAD\":\"\"}", 编码字段 = "XZDM", 名称代码映射模板 = Mapping(gdb, ("data", "370102")), 是否使用边界 = true,
+                边界来源类型 = "BoundaryFromCheckData", 边界对象 = "{\"XZQL\":\"\"}"
+            }).Faults();
+            Assert.StartsWith("ROAD图层要素1字段XZDM填写值“370102001”不合理", Assert.Single(faults).Describe);
+        }
+
         /// <summary>A JPEG holding only an EXIF block: capture time, GPS position (degrees) and direction.</summary>
         static void Photo(string file, DateTime time, double lon, double lat, double direction)
         {
