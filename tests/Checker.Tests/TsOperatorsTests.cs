@@ -421,6 +421,26 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void BuildingHeightsDifferingFromAPointReferenceLayerAreReported()
+        {
+            var gdb = Gdb("370102");
+            var reference = Path.Combine(Path.GetDirectoryName(gdb), "reference", "ref.gdb");
+            Directory.CreateDirectory(reference);
+            Point P(double x) => Geo.CreatePoint(new Coordinate(X + x, Y));
+            Layer(reference, "ZRZ", (P(5), new { HEIGHT = 30.0 }), (P(25), new { HEIGHT = 30.0 }));
+            Layer(gdb, "CQNFWJZA", (Sq(0, 0, 10), new { HEIGHT = 30.0, PRCTAG = "13" }), (Sq(20, 0, 10), new { HEIGHT = 45.0, PRCTAG = "13" }));
+            Layer(gdb, "CZZZA", (Sq(500, 500, 10), new { CC = "0711" }));
+            var config = Excel("370102", new[] { "检查字段", "属性来源标记", "属性来源配置", "检查方式", "数据来源描述", "图斑在CZZZA内" },
+                new[] { "HEIGHT", "13", "ZRZ.HEIGHT", "1", "自然幢", "-1" });
+            var faults = Run(gdb, "a1a3d2d425654a7fb721da7cfd8304c6", new
+            {
+                检查对象 = "{\"CQNFWJZA\":\"\"}", 专题资料数据文件夹 = Path.GetDirectoryName(reference), 专题资料名称映射文件 = Mapping(gdb, ("370102", "ref")),
+                专题资料信息配置文件 = config, 高度容差 = 0.5, 面积容差 = 0.5, 图斑对应关系容差 = 0.3
+            }).Faults();
+            Assert.Contains("要素2[HEIGHT=45]填写错误(属性来源标记为“13”)", Assert.Single(faults).Describe);
+        }
+
+        [Fact]
         public void BuildingAreasHeightsAndEstimatesDifferingFromTheirSourceAreReported()
         {
             var gdb = Gdb("370102");
