@@ -445,6 +445,7 @@ namespace DRAMELIO.TS.HouseBuildingAndReference
                     _checkedIdsByWholeCollect.Clear();
                     _checkRelationId.Clear();
                     _checkFieldFeatureIds.Clear();
+                    _wholeCollectAttributeSource.Clear();
                     OutMsg(rule.Name);
                     try
                     {
