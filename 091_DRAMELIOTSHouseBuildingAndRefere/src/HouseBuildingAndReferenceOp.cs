@@ -253,6 +253,7 @@ namespace DRAMELIO.TS.HouseBuildingAndReference
                         // uppercased reference layer name. For example, "自然幢.DSCS" maps the layer
                         // to the field DSCS, and repeated layers collect several fields in order.
                         string[] attributeSources = (AttributeSourceByWholeCollect ?? "").ToUpper().Split(new[] { ";", "；" }, StringSplitOptions.RemoveEmptyEntries);
+                        bool isSourceError = false;
                         foreach (string sources in attributeSources)
                         {
                             var infos = sources.Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
@@ -261,9 +262,9 @@ namespace DRAMELIO.TS.HouseBuildingAndReference
                                 string errorMsg = $"楼层数属性来源参数“{AttributeSourceByWholeCollect}”配置错误，格式应为：图层名称1.字段名称1;图层名称2.字段名称2";
                                 Log(enumOperatorState.Print, enumMessageType.Warning, errorMsg, 6);
                                 RecordCollection.Add(CheckRecord.Create(CurrentCheckDataSource, CurrentCheckRule, enumRecordType.Fault, enumFaultType.Normal, errorMsg, 0, null));
-                                // A malformed source ends the whole Execute call rather than just
-                                // this rule.
-                                return;
+                                // A malformed source ends this rule; the next rule still runs.
+                                isSourceError = true;
+                                break;
                             }
                             if (_wholeCollectAttributeSource.ContainsKey(infos[0]))
                             {
@@ -274,6 +275,7 @@ namespace DRAMELIO.TS.HouseBuildingAndReference
                                 _wholeCollectAttributeSource.Add(infos[0], new List<string>() { infos[1] });
                             }
                         }
+                        if (isSourceError) continue;
                         // Values above 1 are clamped to 1. Negative values are kept, and they make
                         // every case reportable.
                         PercentageThresholdByWholeCollect = PercentageThresholdByWholeCollect > 1 ? 1 : PercentageThresholdByWholeCollect;
