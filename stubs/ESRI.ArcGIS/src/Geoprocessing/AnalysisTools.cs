@@ -143,8 +143,9 @@ namespace ESRI.ArcGIS.AnalysisTools
                     foreach (var o in tree.Query(p.Item1.EnvelopeInternal))
                     {
                         NG.Geometry a = p.Item1, b = Overlay.G(o);
-                        if ((int)a.Dimension > dim + 1) a = a.Boundary;
-                        if ((int)b.Dimension > dim + 1) b = b.Boundary;
+                        // Only a LINE or POINT output meets the outlines; an INPUT output keeps points inside areas.
+                        if (type != "INPUT" && (int)a.Dimension > dim + 1) a = a.Boundary;
+                        if (type != "INPUT" && (int)b.Dimension > dim + 1) b = b.Boundary;
                         var x = Nts.Op(a, b, (u, v) => u.Intersection(v));
                         if (x.IsEmpty) continue;
                         next.Add(Tuple.Create(x, p.Item2.Concat(new[] { o }).ToList()));
