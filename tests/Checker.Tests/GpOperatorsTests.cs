@@ -138,6 +138,24 @@ namespace Checker.Tests
                 faults.Select(f => f.Describe).OrderBy(d => d));
         }
 
+        [Theory]
+        [InlineData("BeWholeContainByAreaBoundaryDisjointIsError", "被面边界整体覆盖(相离错误)", new[] { 2, 3 })]
+        [InlineData("BeWholeContainByAreaBoundaryDisjointIsRight", "被面边界整体覆盖(相离正确)", new[] { 2 })]
+        public void LinesNotWhollyOnTheAreaBoundaryAreReportedByLineAreaRelationGPAndThoseApartOnlyWhenDisjointIsError(string relation, string label, int[] reported)
+        {
+            var gdb = NewGdb();
+            // Road 1 runs along the parcel's edge, road 2 only partly, road 3 is apart.
+            Layer(gdb, "ROAD", (Line(0, 0, 10, 0), new { ID = 1 }), (Line(5, 10, 20, 10), new { ID = 2 }), (Line(50, 50, 60, 50), new { ID = 3 }));
+            Layer(gdb, "LCA", (Sq(0, 0, 10), new { ID = 1 }));
+            var faults = Run(gdb, "960a87b0d5cf4cafb5f38fbe91cdb69e", new
+            {
+                检查对象 = "{\"ROAD\":\"\"}", 相关对象 = "{\"LCA\":\"\"}", 空间关系 = relation, 检查缓冲距离 = -1.0, 过滤对象 = "{}", 过滤缓冲距离 = -1.0,
+                结果限制条数 = 500, 面积或长度过滤 = -1.0
+            }).Faults();
+            Assert.Equal(reported.Select(id => "图层[ROAD]要素" + id + "未在图层[LCA]中找到相关(" + label + ")要素。"),
+                faults.Select(f => f.Describe).OrderBy(d => d));
+        }
+
         [Fact]
         public void LinesNotIntersectingTheRelatedLinesAreReportedByLineLineRelationGP()
         {
