@@ -298,6 +298,26 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void AreasMeetingTheSpecialDataAtOneCornerStillGetChecked()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "LCA", (Sq(0, 0, 10), new { NAME = "林地" }), (Sq(100, 0, 10), new { NAME = "耕地" }));
+            var special = NewGdb();
+            // The first parcel meets a special area only at its corner (10, 10); the second lies on one of another name.
+            Layer(special, "STD", (Sq(10, 10, 10), new { MC = "草地" }), (Sq(100, 0, 10), new { MC = "园地" }));
+            new AppInfo(EnumProjectType.DLG);
+            DbTool.UpdateServerDb();
+            var name = "专题" + Guid.NewGuid().ToString("N");
+            new DictionaryManager().Insert(new CheckDictionary { Id = Guid.NewGuid().ToString("N"), Category = "专题资料", Name = name, Content = special });
+            var faults = Run(gdb, "7DB690EA07ED4DDF928AD26B395905DE", new
+            {
+                检查对象 = "{\"LCA\":\"\"}", 专题资料对象 = "{\"" + name + "\":{\"STD\":\"\"}}", 检查字段 = "NAME=MC", 交叉位置判断阈值 = 1.0,
+                平行位置判断阈值 = 1.0, 重叠比例阈值 = 1.0, 错误过滤阈值 = 0.0, 属性值匹配方式 = "Precise"
+            }).Faults();
+            Assert.Contains("耕地", Assert.Single(faults).Describe);
+        }
+
+        [Fact]
         public void AMissingNameFieldIsReportedNotChecked()
         {
             var gdb = NewGdb();
