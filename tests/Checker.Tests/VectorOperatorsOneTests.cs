@@ -393,6 +393,20 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void LineCrossedOffItsVerticesIsReportedWhereMeetingAtVerticesIsRight()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", (Line(0, 0, 100, 0), new { ID = 1 }), (Line(0, 20, 50, 20, 100, 20), new { ID = 2 }), (Line(0, 80, 30, 80), new { ID = 3 }));
+            Layer(gdb, "HYDL", (Line(50, -50, 50, 50), new { ID = 1 }));
+            var faults = Run(gdb, "49A488CEE9BB46E487707BD517E7D957", new
+            {
+                检查对象 = "{\"ROAD\":\"\"}", 相关对象 = "{\"HYDL\":\"\"}", 空间关系 = "IntersectVertexNode", 检查缓冲距离 = -1.0, 过滤对象 = "{}", 过滤缓冲距离 = -1.0, 结果限制条数 = 500, 长度过滤 = -1.0
+            }).Faults();
+            // The river crosses road 1 between its vertices and road 2 at a vertex; road 3 is apart.
+            Assert.Equal("层[ROAD]中ID为1的要素与相关要素未相交于节点", Assert.Single(faults).Describe);
+        }
+
+        [Fact]
         public void LinesOverlappingRelatedLinesAreReportedByTheGPOperator()
         {
             var gdb = NewGdb();
