@@ -426,7 +426,7 @@ namespace Checker.Tests
             var gdb = Gdb("370102");
             var reference = Path.Combine(Path.GetDirectoryName(gdb), "reference", "ref.gdb");
             Directory.CreateDirectory(reference);
-            Point P(double x) => Geo.CreatePoint(new Coordinate(X + x, Y));
+            Point P(double x) => Geo.CreatePoint(new Coordinate(X + x, Y + 5));
             Layer(reference, "ZRZ", (P(5), new { HEIGHT = 30.0 }), (P(25), new { HEIGHT = 30.0 }));
             Layer(gdb, "CQNFWJZA", (Sq(0, 0, 10), new { HEIGHT = 30.0, PRCTAG = "13" }), (Sq(20, 0, 10), new { HEIGHT = 45.0, PRCTAG = "13" }));
             Layer(gdb, "CZZZA", (Sq(500, 500, 10), new { CC = "0711" }));
