@@ -45,19 +45,7 @@ public class TsScreensTests
         }
         using (var fs = File.Create(AppInfo.TemplateDir + @"\图斑汇总统计模板.xlsx")) template.Write(fs);
         var output = Path.Combine(root, "统计.xlsx");
-        var texts = new List<string>();
-        DesktopUi.Run(() =>
-        {
-            var uc = new UcFeatureStatistics();
-            DesktopUi.Host(uc);
-            DesktopUi.Field<ButtonEdit>(uc, "btnEdInputData").EditValue = gdb;
-            DesktopUi.Field<ButtonEdit>(uc, "btnEdExportFolder").EditValue = output;
-            DesktopUi.ExpectMessage(DialogResult.Cancel, texts);
-            DesktopUi.Call(uc, "BtnOk_MouseClick", null, null);
-        });
-        Assert.Equal("图斑汇总统计完成，是否打开？", texts.Single());
-        XSSFWorkbook book;
-        using (var fs = File.OpenRead(output)) book = new XSSFWorkbook(fs);
+        var book = RunStatistics(gdb, output);
         var rows = Enumerable.Range(1, book.GetSheetAt(0).LastRowNum).Select(i => book.GetSheetAt(0).GetRow(i))
             .ToDictionary(r => r.GetCell(2).ToString(), r => new[] { r.GetCell(4).ToString(), r.GetCell(5).ToString(), r.GetCell(6).ToString() });
         // 火葬场 (1), 公墓 (2), 殡葬设施 汇总 (7), 水电站 (34), 水电站 汇总 (35), the database total (169), the grand total.
@@ -90,6 +78,17 @@ public class TsScreensTests
         for (int c = 4; c < 7; c++) sheet.GetRow(0).CreateCell(c).SetCellValue("数");
         using (var fs = File.Create(AppInfo.TemplateDir + @"\图斑汇总统计模板.xlsx")) template.Write(fs);
         var output = Path.Combine(root, "统计.xlsx");
+        var book = RunStatistics(gdb, output);
+        var rows = Enumerable.Range(1, book.GetSheetAt(0).LastRowNum).Select(i => book.GetSheetAt(0).GetRow(i))
+            .ToDictionary(r => $"{r.GetCell(2)}", r => new[] { $"{r.GetCell(1)}", $"{r.GetCell(4)}" });
+        Assert.Equal(new[] { "34", "35", "169", "170" }, rows.Keys.ToArray());
+        Assert.Equal(new[] { "城区", "2" }, rows["34"]);
+        Assert.Equal(new[] { "城区汇总", "2" }, rows["169"]);
+    }
+
+    /// <summary>Runs the feature statistics of <paramref name="gdb"/> into <paramref name="output"/> and reads the workbook back.</summary>
+    static XSSFWorkbook RunStatistics(string gdb, string output)
+    {
         var texts = new List<string>();
         DesktopUi.Run(() =>
         {
@@ -101,13 +100,7 @@ public class TsScreensTests
             DesktopUi.Call(uc, "BtnOk_MouseClick", null, null);
         });
         Assert.Equal("图斑汇总统计完成，是否打开？", texts.Single());
-        XSSFWorkbook book;
-        using (var fs = File.OpenRead(output)) book = new XSSFWorkbook(fs);
-        var rows = Enumerable.Range(1, book.GetSheetAt(0).LastRowNum).Select(i => book.GetSheetAt(0).GetRow(i))
-            .ToDictionary(r => $"{r.GetCell(2)}", r => new[] { $"{r.GetCell(1)}", $"{r.GetCell(4)}" });
-        Assert.Equal(new[] { "34", "35", "169", "170" }, rows.Keys.ToArray());
-        Assert.Equal(new[] { "城区", "2" }, rows["34"]);
-        Assert.Equal(new[] { "城区汇总", "2" }, rows["169"]);
+        using (var fs = File.OpenRead(output)) return new XSSFWorkbook(fs);
     }
 
     /// <summary>
