@@ -167,7 +167,6 @@ namespace DRAMELIO.Check.MapEdgeMatch
             int currentDir = 0;//当前方向
             int xTemp = 0;//背景方向
             int xSecond = -1, ySecond = -1;//first step taken out of the start point
-            bool firstInto = true;
             int forCount;
             for (int y = 0; y < sizeY; y++)
             {
@@ -179,7 +178,6 @@ namespace DRAMELIO.Check.MapEdgeMatch
                     yStart = y;
                     xCurrent = xStart;
                     yCurrent = yStart;
-                    firstInto = true;
                     xSecond = -1;
                     ySecond = -1;
                     currentDir = 0;
@@ -187,7 +185,6 @@ namespace DRAMELIO.Check.MapEdgeMatch
                     // first step taken out of the start.
                     while (true)
                     {
-                        firstInto = false; //当上了起始像素的时候，将firstInto设为false
                         xNext = xCurrent + offest[currentDir, 0];
                         yNext = yCurrent + offest[currentDir, 1];
                         forCount = 1;
@@ -208,16 +205,8 @@ namespace DRAMELIO.Check.MapEdgeMatch
                             }
                         }
 
-                        if (xCurrent == xStart && yCurrent == yStart)
-                        {
-                            if (xNext == xSecond && yNext == ySecond)
-                                break;
-                            if (xSecond < 0)
-                            {
-                                xSecond = xNext;
-                                ySecond = yNext;
-                            }
-                        }
+                        if (IsTraceClosed(xCurrent, yCurrent, xStart, yStart, xNext, yNext, ref xSecond, ref ySecond))
+                            break;
 
                         // Only even directions have a neighbour a quarter turn away that was just
                         // checked. A foreground cell there is recorded as edge too.
@@ -267,7 +256,6 @@ namespace DRAMELIO.Check.MapEdgeMatch
             int xNext = 0, yNext = 0;//下一个像素点坐标
             int currentDir = 0;//当前方向
             int xSecond = -1, ySecond = -1;//first step taken out of the start point
-            bool firstInto = true;
             int forCount;
             for (int y = 0; y < sizeY; y++)
             {
@@ -279,7 +267,6 @@ namespace DRAMELIO.Check.MapEdgeMatch
                     yStart = y;
                     xCurrent = xStart;
                     yCurrent = yStart;
-                    firstInto = true;
                     xSecond = -1;
                     ySecond = -1;
                     currentDir = 0;
@@ -287,7 +274,6 @@ namespace DRAMELIO.Check.MapEdgeMatch
                     // first step taken out of the start.
                     while (true)
                     {
-                        firstInto = false; //当上了起始像素的时候，将firstInto设为false
                         xNext = xCurrent + offest[currentDir, 0];
                         yNext = yCurrent + offest[currentDir, 1];
                         forCount = 1;
@@ -306,16 +292,8 @@ namespace DRAMELIO.Check.MapEdgeMatch
                             }
                         }
 
-                        if (xCurrent == xStart && yCurrent == yStart)
-                        {
-                            if (xNext == xSecond && yNext == ySecond)
-                                break;
-                            if (xSecond < 0)
-                            {
-                                xSecond = xNext;
-                                ySecond = yNext;
-                            }
-                        }
+                        if (IsTraceClosed(xCurrent, yCurrent, xStart, yStart, xNext, yNext, ref xSecond, ref ySecond))
+                            break;
 
                         //将下一个点设为当前点
                         xCurrent = xNext;
@@ -346,7 +324,6 @@ namespace DRAMELIO.Check.MapEdgeMatch
             int xNext = 0, yNext = 0;//下一个像素点坐标
             int currentDir = 0;//当前方向
             int xSecond = -1, ySecond = -1;//first step taken out of the start point
-            bool firstInto = true;
             int forCount;
             for (int y = 0; y < sizeY; y++)
             {
@@ -358,7 +335,6 @@ namespace DRAMELIO.Check.MapEdgeMatch
                     yStart = y;
                     xCurrent = xStart;
                     yCurrent = yStart;
-                    firstInto = true;
                     xSecond = -1;
                     ySecond = -1;
                     currentDir = 0;
@@ -366,7 +342,6 @@ namespace DRAMELIO.Check.MapEdgeMatch
                     // first step taken out of the start.
                     while (true)
                     {
-                        firstInto = false; //当上了起始像素的时候，将firstInto设为false
                         xNext = xCurrent + offest[currentDir, 0];
                         yNext = yCurrent + offest[currentDir, 1];
                         forCount = 1;
@@ -386,16 +361,8 @@ namespace DRAMELIO.Check.MapEdgeMatch
                             }
                         }
 
-                        if (xCurrent == xStart && yCurrent == yStart)
-                        {
-                            if (xNext == xSecond && yNext == ySecond)
-                                break;
-                            if (xSecond < 0)
-                            {
-                                xSecond = xNext;
-                                ySecond = yNext;
-                            }
-                        }
+                        if (IsTraceClosed(xCurrent, yCurrent, xStart, yStart, xNext, yNext, ref xSecond, ref ySecond))
+                            break;
 
                         //将下一个点设为当前点
                         xCurrent = xNext;
@@ -411,6 +378,24 @@ namespace DRAMELIO.Check.MapEdgeMatch
                     ClearConnectedRegion(binary, sizeX, sizeY, xCurrent, yCurrent, 8);
                 }
             }
+        }
+
+        /// <summary>
+        /// At the start point, notes the first step taken out of it. Returns true when the trace is
+        /// back at the start and its next step repeats that first step, so the boundary is closed.
+        /// </summary>
+        private static bool IsTraceClosed(int xCurrent, int yCurrent, int xStart, int yStart, int xNext, int yNext, ref int xSecond, ref int ySecond)
+        {
+            if (xCurrent != xStart || yCurrent != yStart)
+                return false;
+            if (xNext == xSecond && yNext == ySecond)
+                return true;
+            if (xSecond < 0)
+            {
+                xSecond = xNext;
+                ySecond = yNext;
+            }
+            return false;
         }
 
         /// <summary>
