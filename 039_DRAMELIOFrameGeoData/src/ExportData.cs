@@ -326,23 +326,17 @@ namespace DRAMELIO.Frame.GeoData
                 }
             }
 
+            workspaceEdit.StopEditOperation();
+            workspaceEdit.StopEditing(true);
             }
             catch
             {
                 workspaceEdit.AbortEditOperation();
                 workspaceEdit.StopEditing(false);
-                ComReleaser.ReleaseCOMObject(featureClassPoint);
-                ComReleaser.ReleaseCOMObject(featureClassPolygon);
-                ComReleaser.ReleaseCOMObject(featureClassPolyline);
-                ComReleaser.ReleaseCOMObject(errorTable);
-                ComReleaser.ReleaseCOMObject(workspaceEdit);
-                ComReleaser.ReleaseCOMObject(workspace);
                 throw;
             }
-
-            workspaceEdit.StopEditOperation();
-            workspaceEdit.StopEditing(true);
-
+            finally
+            {
             // The passed-in classes, table and workspace are released here, so callers must not
             // use them after this call.
             ComReleaser.ReleaseCOMObject(featureClassPoint);
@@ -351,6 +345,7 @@ namespace DRAMELIO.Frame.GeoData
             ComReleaser.ReleaseCOMObject(errorTable);
             ComReleaser.ReleaseCOMObject(workspaceEdit);
             ComReleaser.ReleaseCOMObject(workspace);
+            }
 
             if (processConrol != null)
                 processConrol(curProcess + exportData.Rows.Count);
