@@ -294,16 +294,9 @@ namespace DRAMELIO.TS.Evaluate
                 }
                 else
                 {
-                    string[] dirs;
-                    try
-                    {
-                        dirs = Directory.GetDirectories(dialog.SelectedPath, "*_CSJC2024.gdb", SearchOption.AllDirectories);
-                    }
-                    catch (Exception exception)
-                    {
-                        XtraMessageBoxEx.ShowError("搜索文件夹失败", exception);
+                    string[] dirs = SearchFolder(() => Directory.GetDirectories(dialog.SelectedPath, "*_CSJC2024.gdb", SearchOption.AllDirectories));
+                    if (dirs == null)
                         return;
-                    }
                     foreach (var dir in dirs)
                     {
                         if (!listData.Items.Contains(dir))
@@ -324,6 +317,23 @@ namespace DRAMELIO.TS.Evaluate
                     }
                     IniHelper.WriteString(AppInfo.UserConfigFile, "错漏统计", "检查数据", info.Trim(';'));
                 }
+            }
+        }
+
+        /// <summary>
+        /// Runs a search below a chosen folder. A folder that cannot be searched is shown to the user
+        /// and gives null.
+        /// </summary>
+        private static string[] SearchFolder(Func<string[]> search)
+        {
+            try
+            {
+                return search();
+            }
+            catch (Exception exception)
+            {
+                XtraMessageBoxEx.ShowError("搜索文件夹失败", exception);
+                return null;
             }
         }
 
@@ -372,16 +382,9 @@ namespace DRAMELIO.TS.Evaluate
                 }
                 else
                 {
-                    string[] dirs;
-                    try
-                    {
-                        dirs = Directory.GetDirectories(dialog.SelectedPath, "M2024_*.gdb", SearchOption.AllDirectories);
-                    }
-                    catch (Exception exception)
-                    {
-                        XtraMessageBoxEx.ShowError("搜索文件夹失败", exception);
+                    string[] dirs = SearchFolder(() => Directory.GetDirectories(dialog.SelectedPath, "M2024_*.gdb", SearchOption.AllDirectories));
+                    if (dirs == null)
                         return;
-                    }
                     foreach (var dir in dirs)
                     {
                         if (!listMetadata.Items.Contains(dir) && !listData.Items.Contains(dir))
@@ -446,16 +449,9 @@ namespace DRAMELIO.TS.Evaluate
                 {
                     // A folder search takes every .gdb below it. Monitoring databases are kept out
                     // only when they are already in the monitoring list.
-                    string[] dirs;
-                    try
-                    {
-                        dirs = Directory.GetDirectories(dialog.SelectedPath, "*.gdb", SearchOption.AllDirectories);
-                    }
-                    catch (Exception exception)
-                    {
-                        XtraMessageBoxEx.ShowError("搜索文件夹失败", exception);
+                    string[] dirs = SearchFolder(() => Directory.GetDirectories(dialog.SelectedPath, "*.gdb", SearchOption.AllDirectories));
+                    if (dirs == null)
                         return;
-                    }
                     foreach (var dir in dirs)
                     {
                         if (!listBackground.Items.Contains(dir) && !listData.Items.Contains(dir))
@@ -520,19 +516,11 @@ namespace DRAMELIO.TS.Evaluate
                 {
                     // Fault sources can be file geodatabases (folders), personal .mdb files or
                     // shapefiles. Union drops a path that appears in more than one search.
-                    string[] dirs, filesMDB, filesShp;
-                    try
-                    {
-                        dirs = Directory.GetDirectories(dialog.SelectedPath, "*.gdb", SearchOption.AllDirectories);
-                        filesMDB = Directory.GetFiles(dialog.SelectedPath, "*.mdb", SearchOption.AllDirectories);
-                        filesShp = Directory.GetFiles(dialog.SelectedPath, "*.shp", SearchOption.AllDirectories);
-                    }
-                    catch (Exception exception)
-                    {
-                        XtraMessageBoxEx.ShowError("搜索文件夹失败", exception);
+                    var files = SearchFolder(() => Directory.GetDirectories(dialog.SelectedPath, "*.gdb", SearchOption.AllDirectories)
+                        .Union(Directory.GetFiles(dialog.SelectedPath, "*.mdb", SearchOption.AllDirectories))
+                        .Union(Directory.GetFiles(dialog.SelectedPath, "*.shp", SearchOption.AllDirectories)).ToArray());
+                    if (files == null)
                         return;
-                    }
-                    var files = dirs.Union(filesMDB).Union(filesShp).ToArray();
                     foreach (var dir in files)
                     {
                         if (!listFault.Items.Contains(dir) && !listData.Items.Contains(dir))
