@@ -216,9 +216,9 @@ namespace DRAMELIO.Frame.Task
                 XtraMessageBoxEx.ShowError($"已存在名称为'{curCheckTask.Name}'的任务，请重新命名！", true);
                 return false;
             }
-            var taskT = new TaskManager().Insert(curCheckTask);
-            var taskD = new DataManager().Insert(checkObjects);
-            return taskT & taskD;
+            var taskSaved = new TaskManager().Insert(curCheckTask);
+            var dataSaved = new DataManager().Insert(checkObjects);
+            return taskSaved & dataSaved;
         }
 
         /// <summary>

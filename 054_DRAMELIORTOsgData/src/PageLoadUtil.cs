@@ -20,15 +20,15 @@ namespace DRAMELIO.RT.OsgData
         private static List<string> GetTileFiles(string path)
         {
             var dataDir = Path.Combine(path, "Data");
-            var lst = new List<string>();
-            if (!Directory.Exists(dataDir)) return lst;
+            var tileFiles = new List<string>();
+            if (!Directory.Exists(dataDir)) return tileFiles;
             foreach (var dir in Directory.GetDirectories(dataDir).OrderBy(d => d, StringComparer.Ordinal))
             {
                 var name = Path.GetFileName(dir);
                 var file = new[] { ".osgb", ".obj" }.Select(e => Path.Combine(dir, name + e)).FirstOrDefault(File.Exists);
-                if (file != null) lst.Add(file);
+                if (file != null) tileFiles.Add(file);
             }
-            return lst;
+            return tileFiles;
         }
 
         /// <summary>

@@ -158,7 +158,7 @@ namespace DRAMELIO.Frame.Data
         /// </summary>
         public bool DeleteByIds(dynamic[] ids)
         {
-            return Context.Deleteable<T>((object[])ids).ExecuteCommand() > 0;
+            return Context.Deleteable<T>(ids).ExecuteCommand() > 0;
         }
 
         #endregion

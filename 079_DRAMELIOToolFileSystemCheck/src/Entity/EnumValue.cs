@@ -64,7 +64,7 @@ namespace DRAMELIO.Tool.FileSystemCheck.Entity
             }
 
             // 先按有值的单元格确定各枚举值的列，再逐行写入
-            foreach (var pass in new[] { false, true })
+            foreach (var writeRows in new[] { false, true })
             {
                 foreach (var row in rows.Values)
                 {
@@ -75,10 +75,10 @@ namespace DRAMELIO.Tool.FileSystemCheck.Entity
                     foreach (var cell in row)
                     {
                         if (cell.Key == NameColumnName || string.IsNullOrWhiteSpace(cell.Value)) continue;
-                        if (!pass && !content.Columns.Contains(cell.Key)) content.Columns.Add(cell.Key);
-                        if (pass) dataRow[cell.Key] = cell.Value;
+                        if (!writeRows && !content.Columns.Contains(cell.Key)) content.Columns.Add(cell.Key);
+                        if (writeRows) dataRow[cell.Key] = cell.Value;
                     }
-                    if (pass) content.Rows.Add(dataRow);
+                    if (writeRows) content.Rows.Add(dataRow);
                 }
             }
             return enumValues;
