@@ -527,11 +527,11 @@ namespace DRAMELIO.TS.BCLogical {
                     // change classification. Contains uses object equality, so a value only
                     // matches when the field returns a string.
                     List<string> outLine = new List<string>() { "1", "2", "3", "4", "5", "6", };
-                    if (checkIndex111 != -1 && ((IEnumerable<object>)outLine).Contains(feature.Value[checkIndex111])) {
+                    if (checkIndex111 != -1 && outLine.Contains(feature.Value[checkIndex111])) {
                         feature = featureCursor.NextFeature();
                         continue;
                     }
-                    if (relIndex111 != -1 && ((IEnumerable<object>)outLine).Contains(feature.Value[relIndex111])) {
+                    if (relIndex111 != -1 && outLine.Contains(feature.Value[relIndex111])) {
                         feature = featureCursor.NextFeature();
                         continue;
                     }
