@@ -1249,10 +1249,10 @@ namespace DRAMELIO.TS.ChangeLogic
             CheckRecordCollection recordCollection = new CheckRecordCollection();
             // Validity is decided only by the prior check of CheckObject. Its records join this
             // run's collection.
-            bool flag = PriorCheckUtil.CheckGeoObjectValueWithRecords(CurrentCheckDataSource.FullPath, CheckObject, CurrentCheckDataSource, CurrentCheckRule, ref recordCollection, out _);
+            bool isValid = PriorCheckUtil.CheckGeoObjectValueWithRecords(CurrentCheckDataSource.FullPath, CheckObject, CurrentCheckDataSource, CurrentCheckRule, ref recordCollection, out _);
             RecordCollection.Add(recordCollection);
             errorMsg = null;
-            return flag;
+            return isValid;
         }
         public override void Execute(ICheckDataSource checkDataSource, ICheckDataSourceCollection allCheckDataSources, ICheckRuleCollection ruleCollection)
         {
