@@ -1685,7 +1685,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                         // record. Logging is turned off.
                         this.OutPutErrorInfo("没有错误。",0,null,enumRecordType.Pass,false);
                     }
-                    this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Info, string.Format("开始输出{0}条检查意见...", (object)this.RecordCollection.RecordCount), progress: 90);
+                    this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Start, enumMessageType.Info, string.Format("开始输出{0}条检查意见...", this.RecordCollection.RecordCount), progress: 90);
                     this.CheckRecordWriter.Write(this.RecordCollection);
                     this.RecordCollection.Clear();
                     this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Stop, enumMessageType.Info, "完成" + rule.Name + "的检查。", progress: 100);
