@@ -1415,7 +1415,7 @@ namespace DRAMELIO.TS.XHLogical
                 if (geometry.GeometryType == esriGeometryType.esriGeometryPoint)
                 {
                     var outerRingGeometry = geometry;
-                    CheckbBHChangeTypeForGeo((outerRingGeometry as IGeometry), inFeature, xhFeatureClassName, bhFeatureClass, changeType);
+                    CheckbBHChangeTypeForGeo(outerRingGeometry, inFeature, xhFeatureClassName, bhFeatureClass, changeType);
                 }
                 //面要素按外环拆分成多个面
                 else
@@ -1439,7 +1439,7 @@ namespace DRAMELIO.TS.XHLogical
                             IPolygon newPolygon = new PolygonClass();
                             newPolygon.SpatialReference = geometry.SpatialReference;
                             IGeometryCollection outerGeometryCollection = newPolygon as IGeometryCollection;
-                            outerGeometryCollection.AddGeometry(exteriorRing as IGeometry, Type.Missing, Type.Missing);
+                            outerGeometryCollection.AddGeometry(exteriorRing, Type.Missing, Type.Missing);
                             // Simplify fixes ring orientation, so that the rebuilt polygon's area
                             // is positive and the reference point is valid.
                             newPolygon.SimplifyPreserveFromTo();
@@ -1451,7 +1451,7 @@ namespace DRAMELIO.TS.XHLogical
                                 ComReleaser.ReleaseCOMObject(exteriorRing);
                                 continue;
                             }
-                            CheckbBHChangeTypeForGeo((newPolygon as IGeometry), inFeature, xhFeatureClassName, bhFeatureClass, changeType);
+                            CheckbBHChangeTypeForGeo(newPolygon, inFeature, xhFeatureClassName, bhFeatureClass, changeType);
                         }
                         else
                         {
@@ -1459,7 +1459,7 @@ namespace DRAMELIO.TS.XHLogical
                             IPolygon newPolygon = new PolygonClass();
                             newPolygon.SpatialReference = geometry.SpatialReference;
                             IGeometryCollection outerGeometryCollection = newPolygon as IGeometryCollection;
-                            outerGeometryCollection.AddGeometry(exteriorRing as IGeometry, Type.Missing, Type.Missing);
+                            outerGeometryCollection.AddGeometry(exteriorRing, Type.Missing, Type.Missing);
                             for (int k = 0; k < innerRings.GeometryCount; k++)
                             {
                                 IGeometryCollection innerGeometryCollection = newPolygon as IGeometryCollection;
@@ -1473,7 +1473,7 @@ namespace DRAMELIO.TS.XHLogical
                                 ComReleaser.ReleaseCOMObject(exteriorRing);
                                 continue;
                             }
-                            CheckbBHChangeTypeForGeo((newPolygon as IGeometry), inFeature, xhFeatureClassName, bhFeatureClass, changeType, true);
+                            CheckbBHChangeTypeForGeo(newPolygon, inFeature, xhFeatureClassName, bhFeatureClass, changeType, true);
                         }
 
                         ComReleaser.ReleaseCOMObject(exteriorRing);
