@@ -387,22 +387,19 @@ namespace DRAMELIO.Vector.ClosedAreaAttribute
                 // least 360, since X cannot then be degrees. Otherwise the offset of -1 shrinks
                 // the extent by 1 on every side.
                 double offSet = -1.0;
-                bool flag = extent.SpatialReference is IGeographicCoordinateSystem;
-                if (flag)
+                if (extent.SpatialReference is IGeographicCoordinateSystem)
                 {
                     offSet = 0.01;
                 }
                 else
                 {
-                    bool flag2 = extent.SpatialReference is IProjectedCoordinateSystem;
-                    if (flag2)
+                    if (extent.SpatialReference is IProjectedCoordinateSystem)
                     {
                         offSet = 100.0;
                     }
                     else
                     {
-                        bool flag3 = extent.XMin >= 360.0 && extent.XMax >= 360.0;
-                        if (flag3)
+                        if (extent.XMin >= 360.0 && extent.XMax >= 360.0)
                         {
                             offSet = 100.0;
                         }
