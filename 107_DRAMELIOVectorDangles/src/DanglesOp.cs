@@ -771,7 +771,7 @@ namespace DRAMELIO.Vector.Dangles
                 // Only point-shaped errors can become records; any other shape is skipped without
                 // a record.
                 if (!(pGeo is IPoint point)) continue;
-                IPoint pPoint = (IPoint)point;
+                IPoint pPoint = point;
 
                 if (IsUseBoundary && this.BoundaryLine != null)
                 {
