@@ -130,8 +130,8 @@ namespace DRAMELIO.Vector.GeometryError
             gp.OverwriteOutput = true;
 
             CheckGeometry cgtp = new CheckGeometry();
-            cgtp.in_features = (object)in_features;
-            cgtp.out_table = (object)out_table;
+            cgtp.in_features = in_features;
+            cgtp.out_table = out_table;
             try
             {
                 gp.Execute(cgtp, null);
