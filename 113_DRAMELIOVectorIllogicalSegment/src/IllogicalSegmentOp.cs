@@ -550,7 +550,7 @@ namespace DRAMELIO.Vector.IllogicalSegment
 
                 boundaryFeatWorkspace = (workspaceFactory != null ? WorkspaceFactoryExt.OpenWorkspace(workspaceFactory, workspaceFullPath) : null) as IFeatureWorkspace;
 
-                boundaryFeatureClass = boundaryFeatWorkspace?.OpenFeatureClass(featureClassName) as IFeatureClass;
+                boundaryFeatureClass = boundaryFeatWorkspace?.OpenFeatureClass(featureClassName);
 
                 // This rejects a missing class and any shape type other than polygon or polyline.
                 if ((boundaryFeatureClass == null || boundaryFeatureClass.ShapeType != esriGeometryType.esriGeometryPolygon) && (boundaryFeatureClass == null || boundaryFeatureClass.ShapeType != esriGeometryType.esriGeometryPolyline))
