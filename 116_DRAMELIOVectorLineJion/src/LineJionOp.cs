@@ -145,7 +145,7 @@ namespace DRAMELIO.Vector.LineJion
                     // every candidate gap line against it. When the boundary is off, it stays null
                     // and Filter skips the boundary test.
                     Boundaryline = GetUnionBoundaryLine();
-                    List<IGeometry> geometryList = new List<IGeometry>() { Boundaryline as IGeometry };
+                    List<IGeometry> geometryList = new List<IGeometry>() { Boundaryline };
 
                     // If either the boundary fetch or this export throws, the check stops and
                     // returns false before any feature class is opened.
@@ -762,7 +762,7 @@ namespace DRAMELIO.Vector.LineJion
             ppline.SpatialReference = line.SpatialReference;
             ppline.PutCoords(point1, point2);
             ISegmentCollection pPath = new PathClass();
-            pPath.AddSegment(ppline as ISegment, ref Missing, ref Missing);
+            pPath.AddSegment(ppline, ref Missing, ref Missing);
             IGeometryCollection polylineCollection = new PolylineClass();
             (polylineCollection as IPolyline).SpatialReference = line.SpatialReference;
             polylineCollection.AddGeometry(pPath as IGeometry, ref Missing, ref Missing);
