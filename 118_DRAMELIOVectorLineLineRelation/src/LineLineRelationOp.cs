@@ -1110,7 +1110,7 @@ namespace DRAMELIO.Vector.LineLineRelation
                     // In the "disjoint is right" mode, check features that touch no related
                     // feature are dropped here. Such a line is accepted even though the topology
                     // rule flags it as not covered.
-                    if (disjointFIDList.Contains((int)error.OriginOID))
+                    if (disjointFIDList.Contains(error.OriginOID))
                     {
                         continue;
                     }
@@ -1197,7 +1197,7 @@ namespace DRAMELIO.Vector.LineLineRelation
                             comReleaser.ManageLifetime(checkObjectFeatureClass);
                             // An error that lies within the vertex set of its own check feature
                             // counts as meeting at a node. It is not reported.
-                            bool blIntersectVertex = GetVertexFromSelectionSet(checkObjectFeatureClass, (int)error.OriginOID, shape);
+                            bool blIntersectVertex = GetVertexFromSelectionSet(checkObjectFeatureClass, error.OriginOID, shape);
                             if (blIntersectVertex)
                             {
                                 continue;
