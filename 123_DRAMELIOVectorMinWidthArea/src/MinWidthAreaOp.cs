@@ -278,7 +278,7 @@ namespace DRAMELIO.Vector.MinWidthArea
 
                 // SRC_OID is added as a long integer field to hold the ObjectID that
                 // CalculateSrcFID copies in.
-                IFieldEdit field = new FieldClass() as IFieldEdit;
+                IFieldEdit field = new FieldClass();
                 field.Name_2 = SRC_FID_FIELDNAME;
                 field.Type_2 = esriFieldType.esriFieldTypeInteger;
                 copyClass.AddField((IField)field);
