@@ -191,7 +191,7 @@ namespace DRAMELIO.Vector.MultiGeometry
                     }
                     else
                     {
-                        CheckMultiGeometry(item.Value, startProgress, (string)null);
+                        CheckMultiGeometry(item.Value, startProgress, null);
                     }
                 }
             }
