@@ -136,11 +136,11 @@ namespace DRAMELIO.Vector.PointAreaRelation
                                     // comparison, and once it is set the comparison is skipped.
                                     if (CheckBuffer==-1)
                                     {
-                                        ISpatialReferenceTolerance checkSpatialReferenceTolerance = ((IGeoDataset)checkObjectFeatureClass as IGeoDataset).SpatialReference as ISpatialReferenceTolerance;
-                                        ISpatialReferenceTolerance relatedSpatialReferenceTolerance = ((IGeoDataset)relatedObjectFeatureClass as IGeoDataset).SpatialReference as ISpatialReferenceTolerance;
+                                        ISpatialReferenceTolerance checkSpatialReferenceTolerance = ((IGeoDataset)checkObjectFeatureClass).SpatialReference as ISpatialReferenceTolerance;
+                                        ISpatialReferenceTolerance relatedSpatialReferenceTolerance = ((IGeoDataset)relatedObjectFeatureClass).SpatialReference as ISpatialReferenceTolerance;
 
-                                        ISpatialReferenceResolution checkSpatialReferenceResolution = ((IGeoDataset)checkObjectFeatureClass as IGeoDataset).SpatialReference as ISpatialReferenceResolution;
-                                        ISpatialReferenceResolution relatedSpatialReferenceResolution = ((IGeoDataset)relatedObjectFeatureClass as IGeoDataset).SpatialReference as ISpatialReferenceResolution;
+                                        ISpatialReferenceResolution checkSpatialReferenceResolution = ((IGeoDataset)checkObjectFeatureClass).SpatialReference as ISpatialReferenceResolution;
+                                        ISpatialReferenceResolution relatedSpatialReferenceResolution = ((IGeoDataset)relatedObjectFeatureClass).SpatialReference as ISpatialReferenceResolution;
 
                                         // When the two classes differ in XY tolerance or
                                         // resolution, the search distance becomes twice the check
