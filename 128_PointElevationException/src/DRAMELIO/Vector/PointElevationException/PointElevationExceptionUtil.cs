@@ -993,8 +993,8 @@ namespace DRAMELIO.Vector.PointElevationException
 
             vertLine = new LineClass();
             vertLine.PutCoords(D_point, U_point);
-            horiLines.AddSegment(horiLine as ISegment);
-            vertLines.AddSegment(vertLine as ISegment);
+            horiLines.AddSegment(horiLine);
+            vertLines.AddSegment(vertLine);
 
             ITopologicalOperator para1 = cpoint as ITopologicalOperator;
             IPolygon buffer = para1.Buffer(r) as IPolygon;
