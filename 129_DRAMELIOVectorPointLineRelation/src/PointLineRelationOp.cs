@@ -518,7 +518,7 @@ namespace DRAMELIO.Vector.PointLineRelation
             {
                 // The node comparison needs the lines in the related position. If the check class
                 // is the polyline class, the two classes swap roles.
-                if ((checkObjectFeatureClass as IFeatureClass).ShapeType != esriGeometryType.esriGeometryPolyline)
+                if (checkObjectFeatureClass.ShapeType != esriGeometryType.esriGeometryPolyline)
                 {
                     PointLineOverlapCheckForVertexCorrespondence(checkObjectFeatureClass, checkObjectWhereCause, relatedObjectFeatureClass, relatedObjectWhereCause, this.PointLineCorrespondenceType, filterWorkspace);
                 }
