@@ -35,10 +35,10 @@ namespace DRAMELIO.Vector.RiverDirection
             CheckRecordCollection checkRecordCollection1 = new CheckRecordCollection();
             // The validity check's records are appended to RecordCollection, and errorMsg is
             // always null; the bool alone reports the outcome.
-            bool flag1 = PriorCheckUtil.CheckGeoObjectValueWithRecords(CurrentCheckDataSource.FullPath, CheckObject, CurrentCheckDataSource, CurrentCheckRule, ref checkRecordCollection1, out GeoObjectValue _, false);
+            bool isValid = PriorCheckUtil.CheckGeoObjectValueWithRecords(CurrentCheckDataSource.FullPath, CheckObject, CurrentCheckDataSource, CurrentCheckRule, ref checkRecordCollection1, out GeoObjectValue _, false);
             RecordCollection.Add(checkRecordCollection1);
             errorMsg = null;
-            return flag1;
+            return isValid;
         }
 
         public override void Execute(DRAMELIO.Check.ICheckDataSource checkDataSource, ICheckDataSourceCollection allCheckDataSources, ICheckRuleCollection ruleCollection)
