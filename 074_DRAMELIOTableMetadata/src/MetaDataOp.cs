@@ -781,15 +781,13 @@ namespace DRAMELIO.Table.Metadata
             {
                 if (this.RecordCollection.RecordCount == 0)
                 {
-                    string str2 = "没有错误";
-                    ICheckRecord nrecord = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.Pass, enumFaultType.Unknown, str2, 0);
+                    ICheckRecord nrecord = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.Pass, enumFaultType.Unknown, "没有错误", 0);
                     this.RecordCollection.Add(nrecord);
                 }
             }
             else if (this.RecordCollection.RecordCount == 0)
             {
-                string str3 = "检查异常结束，请参考日志获取异常信息";
-                ICheckRecord nrecord = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.Error, enumFaultType.Unknown, str3, 1);
+                ICheckRecord nrecord = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.Error, enumFaultType.Unknown, "检查异常结束，请参考日志获取异常信息", 1);
                 this.RecordCollection.Add(nrecord);
             }
             this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Completed, enumMessageType.Information, "规则" + this.CurrentCheckRule.Name + "检查结束", 100);

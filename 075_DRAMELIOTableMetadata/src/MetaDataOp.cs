@@ -807,8 +807,7 @@ namespace DRAMELIO.Table.Metadata
             {
                 if (RecordCollection.RecordCount == 0)
                 {
-                    string doing = "没有错误";
-                    CheckRecord record = Check.CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.NoError, enumFaultType.Stander, doing, 0);
+                    CheckRecord record = Check.CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.NoError, enumFaultType.Stander, "没有错误", 0);
                     RecordCollection.Add(record);
                 }
             }
@@ -816,8 +815,7 @@ namespace DRAMELIO.Table.Metadata
             {
                 if (RecordCollection.RecordCount == 0)
                 {
-                    string doing = "检查异常结束，请参考日志获取异常信息";
-                    CheckRecord record = Check.CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.Fault, enumFaultType.Stander, doing, 1, null);
+                    CheckRecord record = Check.CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.Fault, enumFaultType.Stander, "检查异常结束，请参考日志获取异常信息", 1, null);
                     RecordCollection.Add(record);
                 }
             }
