@@ -67,8 +67,8 @@ namespace DevExpress.XtraGrid.Editors
             var btClear = new Button { Name = "btClear", Text = "清除", Location = new Point(276, 5), Width = 60 };
             var btAddNew = new Button { Name = "btAddNew", Text = "新建", Location = new Point(340, 5), Width = 60, Visible = p.ShowAddNewButton };
             Layout.Controls.AddRange(new Control[] { FindText, btFind, btClear, btAddNew });
-            FindText.TextChanged += (s, e) => ((Views.Base.ColumnView)view).FindFilterText = FindText.Text;
-            btFind.Click += (s, e) => ((Views.Base.ColumnView)view).FindFilterText = FindText.Text;
+            FindText.TextChanged += (s, e) => view.FindFilterText = FindText.Text;
+            btFind.Click += (s, e) => view.FindFilterText = FindText.Text;
             btClear.Click += (s, e) => { FindText.Text = ""; edit.EditValue = null; edit.ClosePopup(); };
             btAddNew.Click += (s, e) => { edit.ClosePopup(); p.RaiseAddNewValue(edit, new AddNewValueEventArgs()); };
             Controls.Add(Grid);

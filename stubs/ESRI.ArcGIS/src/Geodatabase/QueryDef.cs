@@ -131,7 +131,7 @@ namespace ESRI.ArcGIS.Geodatabase
             for (int i = 0; i < combos.Count; i++)
             {
                 var row = dt.NewRow();
-                foreach (var c in columns) row[c.Item1 + "." + c.Item2] = value(combos[i], c.Item1 + "." + c.Item2) ?? (object)DBNull.Value;
+                foreach (var c in columns) row[c.Item1 + "." + c.Item2] = value(combos[i], c.Item1 + "." + c.Item2) ?? DBNull.Value;
                 dt.Rows.Add(row);
             }
             dt.Columns.Add("\u0001i", typeof(int));

@@ -135,7 +135,7 @@ namespace ESRI.ArcGIS.Geodatabase
             if (r.T != _t) throw new COMException("the buffer belongs to another table");
             return _t.AddRow(r.V);
         }
-        public object InsertFeature(IFeatureBuffer buffer) { return InsertRow((IRowBuffer)buffer); }
+        public object InsertFeature(IFeatureBuffer buffer) { return InsertRow(buffer); }
 
         public void UpdateRow(IRow row)
         {

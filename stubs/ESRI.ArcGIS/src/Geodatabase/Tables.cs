@@ -118,7 +118,7 @@ namespace ESRI.ArcGIS.Geodatabase
         public void AddField(IField field)
         {
             if (FieldsImpl.FindField(field.Name) >= 0) throw new System.Runtime.InteropServices.COMException("field " + field.Name + " already exists in " + DsName);
-            var f = field as FieldClass ?? (FieldClass)new FieldClass { Name = field.Name, Type = field.Type, Length = field.Length, Precision = field.Precision, Scale = field.Scale, IsNullable = field.IsNullable, Editable = field.Editable, Required = field.Required, AliasName = field.AliasName };
+            var f = field as FieldClass ?? new FieldClass { Name = field.Name, Type = field.Type, Length = field.Length, Precision = field.Precision, Scale = field.Scale, IsNullable = field.IsNullable, Editable = field.Editable, Required = field.Required, AliasName = field.AliasName };
             // Computed geometry fields stay last, as in a geodatabase.
             int at = FieldsImpl.List.FindIndex(x => ((FieldClass)x).Computed != ComputedField.None);
             if (at < 0) at = FieldsImpl.FieldCount;

@@ -191,7 +191,7 @@ namespace ESRI.ArcGIS.Geometry
         /// <summary>The vertices as lines (rings are walked along their boundary).</summary>
         internal NG.Geometry LinealNts()
         {
-            var lines = Parts.Where(p => p.Count > 1).Select(p => (NG.LineString)Nts.Factory.CreateLineString(p.Select(v => v.ToCoordinate()).ToArray())).ToArray();
+            var lines = Parts.Where(p => p.Count > 1).Select(p => Nts.Factory.CreateLineString(p.Select(v => v.ToCoordinate()).ToArray())).ToArray();
             return lines.Length == 1 ? (NG.Geometry)lines[0] : Nts.Factory.CreateMultiLineString(lines);
         }
         #endregion

@@ -213,7 +213,7 @@ namespace ESRI.ArcGIS.Geoprocessing
             var fw = (IFeatureWorkspace)workspace;
             if (dataset != null)
             {
-                var ds = ((IWorkspace2)workspace).get_NameExists(esriDatasetType.esriDTFeatureDataset, dataset) ? fw.OpenFeatureDataset(dataset) : fw.CreateFeatureDataset(dataset, ((IGeometryDef)Shape(fields).GeometryDef).SpatialReference);
+                var ds = ((IWorkspace2)workspace).get_NameExists(esriDatasetType.esriDTFeatureDataset, dataset) ? fw.OpenFeatureDataset(dataset) : fw.CreateFeatureDataset(dataset, Shape(fields).GeometryDef.SpatialReference);
                 return ds.CreateFeatureClass(name, fields, null, null, esriFeatureType.esriFTSimple, Shape(fields).Name, "");
             }
             return fw.CreateFeatureClass(name, fields, null, null, esriFeatureType.esriFTSimple, Shape(fields).Name, "");
