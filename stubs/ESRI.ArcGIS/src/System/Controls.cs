@@ -296,7 +296,6 @@ namespace ESRI.ArcGIS.Controls
             base.OnPaint(e);
             if (_map == null || _map.Extent.IsEmpty) return;
             var env = _map.Extent;
-            var clip = Nts.Factory.ToGeometry(new NG.Envelope(env.XMin, env.XMax, env.YMin, env.YMax));
             foreach (var layer in _map.AllLayers().Reverse())
             {
                 var fl = layer as FeatureLayer;
