@@ -131,9 +131,8 @@ namespace DevExpress.XtraBars.Docking
             _buttons.Controls.Clear();
             foreach (var b in CustomHeaderButtons.Where(b => b.Visible))
             {
-                var button = b;
                 var c = new Label { Text = b.Caption, AutoSize = true, Enabled = b.Enabled, BorderStyle = BorderStyle.FixedSingle, Margin = new Padding(2) };
-                c.Click += (s, e) => { if (button.Enabled) PerformClick(button); };
+                c.Click += (s, e) => { if (b.Enabled) PerformClick(b); };
                 _buttons.Controls.Add(c);
             }
         }

@@ -263,10 +263,9 @@ namespace DevExpress.XtraEditors
             foreach (var b in Properties.Buttons.Count > 0 ? Properties.Buttons : DefaultButtons)
             {
                 if (!b.Visible) continue;
-                var eb = b;
-                var btn = new Label { Text = eb.DisplayText, Image = eb.ImageOptions.GetImage(), Enabled = eb.Enabled, Margin = Padding.Empty, BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle,
-                    Width = eb.Width > 0 ? eb.Width : 24, Height = Math.Max(18, Height), TextAlign = ContentAlignment.MiddleCenter, BackColor = SystemColors.Control };
-                btn.Click += (s, e) => PerformClick(eb);
+                var btn = new Label { Text = b.DisplayText, Image = b.ImageOptions.GetImage(), Enabled = b.Enabled, Margin = Padding.Empty, BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle,
+                    Width = b.Width > 0 ? b.Width : 24, Height = Math.Max(18, Height), TextAlign = ContentAlignment.MiddleCenter, BackColor = SystemColors.Control };
+                btn.Click += (s, e) => PerformClick(b);
                 _buttons.Controls.Add(btn);
             }
         }

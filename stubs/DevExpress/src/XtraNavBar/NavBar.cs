@@ -197,19 +197,18 @@ namespace DevExpress.XtraNavBar
                 if (!g.Expanded) continue;
                 foreach (var link in g.ItemLinks.Where(l => l.Visible))
                 {
-                    var l = link;
                     var button = new RadioButton
                     {
-                        Appearance = System.Windows.Forms.Appearance.Button, Text = l.Caption, Tag = l, AutoSize = false, Width = width, Height = 28,
-                        TextAlign = ContentAlignment.MiddleLeft, FlatStyle = FlatStyle.Flat, Enabled = l.Item.Enabled, AutoCheck = false,
-                        Image = l.Item.ImageOptions.GetImage(), ImageAlign = ContentAlignment.MiddleLeft, TextImageRelation = TextImageRelation.ImageBeforeText
+                        Appearance = System.Windows.Forms.Appearance.Button, Text = link.Caption, Tag = link, AutoSize = false, Width = width, Height = 28,
+                        TextAlign = ContentAlignment.MiddleLeft, FlatStyle = FlatStyle.Flat, Enabled = link.Item.Enabled, AutoCheck = false,
+                        Image = link.Item.ImageOptions.GetImage(), ImageAlign = ContentAlignment.MiddleLeft, TextImageRelation = TextImageRelation.ImageBeforeText
                     };
                     button.FlatAppearance.BorderSize = 0;
                     button.Click += (s, e) =>
                     {
-                        l.Item.RaiseLinkClicked(l);
-                        LinkClicked?.Invoke(this, new NavBarLinkEventArgs(l));
-                        if (LinkSelectionMode != LinkSelectionModeType.None) SelectedLink = l;
+                        link.Item.RaiseLinkClicked(link);
+                        LinkClicked?.Invoke(this, new NavBarLinkEventArgs(link));
+                        if (LinkSelectionMode != LinkSelectionModeType.None) SelectedLink = link;
                     };
                     _panel.Controls.Add(button);
                 }

@@ -77,9 +77,8 @@ namespace DevExpress.XtraTab
         internal void ShowHeader()
         {
             _header.Controls.Clear();
-            foreach (var p in TabPages)
+            foreach (var page in TabPages)
             {
-                var page = p;
                 var b = new Button { Text = page.Text, AutoSize = true, FlatStyle = FlatStyle.Flat };
                 b.Click += (s, e) => SelectedTabPage = page;
                 _header.Controls.Add(b);
