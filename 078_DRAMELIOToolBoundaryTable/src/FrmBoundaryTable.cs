@@ -28,7 +28,7 @@ namespace DRAMELIO.Tool.BoundaryTable
     private DevExpress.XtraEditors.ComboBoxEdit nameField;
     private DevExpress.XtraLayout.LayoutControlItem layoutControlItem7;
 
-    private System.ComponentModel.IContainer components = (System.ComponentModel.IContainer) null;
+    private System.ComponentModel.IContainer components = null;
 
     public FrmBoundaryTable()
     {
@@ -56,7 +56,7 @@ namespace DRAMELIO.Tool.BoundaryTable
       set
       {
         this._IsOperationInProgress = value;
-        ((System.Windows.Forms.Control) this.btnYes).Enabled = !value;
+        this.btnYes.Enabled = !value;
       }
     }
 
@@ -67,23 +67,23 @@ namespace DRAMELIO.Tool.BoundaryTable
       openFileDialog.RestoreDirectory = true;
       if (openFileDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
         return;
-      ((System.Windows.Forms.Control) this.btnSHP).Text = openFileDialog.FileName;
+      this.btnSHP.Text = openFileDialog.FileName;
     }
 
     private void btnSHP_LostFocus(object sender, System.EventArgs e)
     {
-      ((System.Collections.CollectionBase) this.txtField.Properties.Items).Clear();
-      ((System.Collections.CollectionBase) this.nameField.Properties.Items).Clear();
+      this.txtField.Properties.Items.Clear();
+      this.nameField.Properties.Items.Clear();
       // Both lists are cleared first, so a path that is not an existing file leaves them empty.
-      if (!System.IO.File.Exists(((System.Windows.Forms.Control) this.btnSHP).Text))
+      if (!System.IO.File.Exists(this.btnSHP.Text))
         return;
       try
       {
         System.Collections.Generic.List<string> stringList = new System.Collections.Generic.List<string>();
         using (ESRI.ArcGIS.ADF.ComReleaser comReleaser = new ESRI.ArcGIS.ADF.ComReleaser())
         {
-          ESRI.ArcGIS.Geodatabase.IFeatureClass featureClass = DRAMELIO.Frame.GeoData.OpenData.OpenFeatureClass(((System.Windows.Forms.Control) this.btnSHP).Text);
-          comReleaser.ManageLifetime((object) featureClass);
+          ESRI.ArcGIS.Geodatabase.IFeatureClass featureClass = DRAMELIO.Frame.GeoData.OpenData.OpenFeatureClass(this.btnSHP.Text);
+          comReleaser.ManageLifetime(featureClass);
           for (int index = 0; index < featureClass.Fields.FieldCount; ++index)
           {
             // Required fields are left out of both lists.
@@ -93,8 +93,8 @@ namespace DRAMELIO.Tool.BoundaryTable
         }
         foreach (string str in stringList)
         {
-          this.txtField.Properties.Items.Add((object) str);
-          this.nameField.Properties.Items.Add((object) str);
+          this.txtField.Properties.Items.Add(str);
+          this.nameField.Properties.Items.Add(str);
         }
       }
       catch (System.Exception ex)
@@ -119,7 +119,7 @@ namespace DRAMELIO.Tool.BoundaryTable
       try
       {
         this.IsOperationInProgress = true;
-        featureClass = DRAMELIO.Frame.GeoData.OpenData.OpenFeatureClass(((System.Windows.Forms.Control) this.btnSHP).Text);
+        featureClass = DRAMELIO.Frame.GeoData.OpenData.OpenFeatureClass(this.btnSHP.Text);
       }
       catch (System.Exception ex)
       {
@@ -129,14 +129,14 @@ namespace DRAMELIO.Tool.BoundaryTable
       }
       // One progress step is taken per feature in the outer loop, so the bar's Maximum is the
       // total feature count.
-      int maximum = featureClass.FeatureCount((ESRI.ArcGIS.Geodatabase.IQueryFilter) null);
+      int maximum = featureClass.FeatureCount(null);
       this.progressBarControl1.Properties.Step = 1;
       this.progressBarControl1.Properties.PercentView = true;
       this.progressBarControl1.Properties.Maximum = maximum;
       this.progressBarControl1.Properties.Minimum = 0;
       this.progressBarControl1.Position = 0;
-      ((System.Windows.Forms.Control) this.progressBarControl1).Update();
-      this.backgroundWorker1.RunWorkerAsync((object) featureClass);
+      this.progressBarControl1.Update();
+      this.backgroundWorker1.RunWorkerAsync(featureClass);
     }
 
     private void btnNo_Click(object sender, System.EventArgs e) => this.Close();
@@ -147,10 +147,10 @@ namespace DRAMELIO.Tool.BoundaryTable
       saveFileDialog.Filter = "Json文件|*.json";
       // The suggested output name is the shapefile's base name plus a suffix. If btnSHP is empty,
       // the name is just the suffix.
-      saveFileDialog.FileName = System.IO.Path.GetFileNameWithoutExtension(((System.Windows.Forms.Control) this.btnSHP).Text) + "-接边数据.json";
+      saveFileDialog.FileName = System.IO.Path.GetFileNameWithoutExtension(this.btnSHP.Text) + "-接边数据.json";
       if (saveFileDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
         return;
-      ((System.Windows.Forms.Control) this.btnPath).Text = saveFileDialog.FileName;
+      this.btnPath.Text = saveFileDialog.FileName;
     }
 
     /// <summary>
@@ -178,32 +178,32 @@ namespace DRAMELIO.Tool.BoundaryTable
             }
             else
             {
-              ESRI.ArcGIS.Geodatabase.IFeatureCursor featureCursor = argument.Search((ESRI.ArcGIS.Geodatabase.IQueryFilter) null, false);
+              ESRI.ArcGIS.Geodatabase.IFeatureCursor featureCursor = argument.Search(null, false);
               // The releaser takes over the feature class opened in btnYes_Click, so it is
               // released when this using block ends.
-              comReleaser.ManageLifetime((object) argument);
-              comReleaser.ManageLifetime((object) featureCursor);
+              comReleaser.ManageLifetime(argument);
+              comReleaser.ManageLifetime(featureCursor);
               System.Collections.Generic.List<BoundaryTable> list = new System.Collections.Generic.List<BoundaryTable>();
               // Selection is done through a layer because IFeatureSelection belongs to the layer,
               // not to the feature class.
-              ESRI.ArcGIS.Carto.IFeatureLayer pFLayer = (ESRI.ArcGIS.Carto.IFeatureLayer) new ESRI.ArcGIS.Carto.FeatureLayerClass();
+              ESRI.ArcGIS.Carto.IFeatureLayer pFLayer = new ESRI.ArcGIS.Carto.FeatureLayerClass();
               pFLayer.FeatureClass = argument;
               pFLayer.Name = argument.AliasName;
               ESRI.ArcGIS.Carto.IFeatureSelection featureSelection = (ESRI.ArcGIS.Carto.IFeatureSelection) pFLayer;
-              comReleaser.ManageLifetime((object) pFLayer);
-              comReleaser.ManageLifetime((object) featureSelection);
+              comReleaser.ManageLifetime(pFLayer);
+              comReleaser.ManageLifetime(featureSelection);
               for (ESRI.ArcGIS.Geodatabase.IFeature feature = featureCursor?.NextFeature(); feature != null; feature = featureCursor?.NextFeature())
               {
-                ESRI.ArcGIS.Geodatabase.ISpatialFilter spatialFilter = (ESRI.ArcGIS.Geodatabase.ISpatialFilter) new ESRI.ArcGIS.Geodatabase.SpatialFilterClass();
+                ESRI.ArcGIS.Geodatabase.ISpatialFilter spatialFilter = new ESRI.ArcGIS.Geodatabase.SpatialFilterClass();
                 spatialFilter.Geometry = feature.Shape;
                 // Intersects also matches polygons that only share an edge or a corner, so
                 // touching neighbours count as well as overlapping ones.
                 spatialFilter.SpatialRel = ESRI.ArcGIS.Geodatabase.esriSpatialRelEnum.esriSpatialRelIntersects;
                 // esriSelectionResultNew replaces the previous selection, so each pass holds only
                 // the neighbours of the current feature.
-                featureSelection.SelectFeatures((ESRI.ArcGIS.Geodatabase.IQueryFilter) spatialFilter, ESRI.ArcGIS.Carto.esriSelectionResultEnum.esriSelectionResultNew, false);
+                featureSelection.SelectFeatures(spatialFilter, ESRI.ArcGIS.Carto.esriSelectionResultEnum.esriSelectionResultNew, false);
                 ESRI.ArcGIS.Geodatabase.ICursor ppCursor;
-                featureSelection.SelectionSet.Search((ESRI.ArcGIS.Geodatabase.IQueryFilter) null, false, out ppCursor);
+                featureSelection.SelectionSet.Search(null, false, out ppCursor);
                 ESRI.ArcGIS.Geodatabase.IFeatureCursor featureCursor1 = ppCursor as ESRI.ArcGIS.Geodatabase.IFeatureCursor;
                 for (ESRI.ArcGIS.Geodatabase.IFeature pTempFeature = featureCursor1?.NextFeature(); pTempFeature != null; pTempFeature = featureCursor1?.NextFeature())
                 {
@@ -218,16 +218,16 @@ namespace DRAMELIO.Tool.BoundaryTable
                     });
                   // Each feature is released as soon as it is used, so COM objects are not held
                   // for the whole run.
-                  ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject((object) pTempFeature);
+                  ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(pTempFeature);
                 }
                 // The reported value is a running count of features, not a percentage. The bar's
                 // Maximum was set to the feature count in btnYes_Click, so the count ends up
                 // matching the last step.
                 this.backgroundWorker1.ReportProgress(this.progressBarControl1.Position + 1);
                 if (featureCursor1 != null)
-                  ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject((object) featureCursor1);
-                ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject((object) spatialFilter);
-                ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject((object) feature);
+                  ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(featureCursor1);
+                ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(spatialFilter);
+                ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(feature);
               }
               string filepathinfo = this.btnPath.Text;
               this.WriteJson(list, filepathinfo);
@@ -253,7 +253,7 @@ namespace DRAMELIO.Tool.BoundaryTable
       object sender,
       System.ComponentModel.ProgressChangedEventArgs e)
     {
-      ((DevExpress.XtraEditors.BaseEdit) this.progressBarControl1).EditValue = (object) e.ProgressPercentage;
+      this.progressBarControl1.EditValue = e.ProgressPercentage;
     }
 
     private void backgroundWorker_Completed(
@@ -268,7 +268,7 @@ namespace DRAMELIO.Tool.BoundaryTable
     /// </summary>
     private void WriteJson(System.Collections.Generic.List<BoundaryTable> list, string path)
     {
-      string str = Newtonsoft.Json.JsonConvert.SerializeObject((object) list, Newtonsoft.Json.Formatting.Indented);
+      string str = Newtonsoft.Json.JsonConvert.SerializeObject(list, Newtonsoft.Json.Formatting.Indented);
       // OpenOrCreate keeps any existing file, so SetLength(0) is needed to drop old content that
       // would otherwise trail after a shorter new file.
       using (System.IO.FileStream fileStream = new System.IO.FileStream(path, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite))
@@ -276,7 +276,7 @@ namespace DRAMELIO.Tool.BoundaryTable
         fileStream.Seek(0L, System.IO.SeekOrigin.Begin);
         fileStream.SetLength(0L);
         // Encoding.UTF8 writes a byte-order mark at the start of the file.
-        using (System.IO.StreamWriter streamWriter = new System.IO.StreamWriter((System.IO.Stream) fileStream, System.Text.Encoding.UTF8))
+        using (System.IO.StreamWriter streamWriter = new System.IO.StreamWriter(fileStream, System.Text.Encoding.UTF8))
           streamWriter.WriteLine(str);
       }
     }
@@ -290,7 +290,7 @@ namespace DRAMELIO.Tool.BoundaryTable
 
     private void InitializeComponent()
     {
-      this.components = (System.ComponentModel.IContainer) new System.ComponentModel.Container();
+      this.components = new System.ComponentModel.Container();
       DevExpress.XtraEditors.DXErrorProvider.ConditionValidationRule validationRule1 = new DevExpress.XtraEditors.DXErrorProvider.ConditionValidationRule();
       DevExpress.XtraEditors.DXErrorProvider.ConditionValidationRule validationRule2 = new DevExpress.XtraEditors.DXErrorProvider.ConditionValidationRule();
       System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof (FrmBoundaryTable));
@@ -331,13 +331,13 @@ namespace DRAMELIO.Tool.BoundaryTable
       this.nameField.Properties.BeginInit();
       this.layoutControlItem7.BeginInit();
       this.SuspendLayout();
-      this.layoutControl1.Controls.Add((System.Windows.Forms.Control) this.progressBarControl1);
-      this.layoutControl1.Controls.Add((System.Windows.Forms.Control) this.btnSHP);
-      this.layoutControl1.Controls.Add((System.Windows.Forms.Control) this.btnNo);
-      this.layoutControl1.Controls.Add((System.Windows.Forms.Control) this.btnYes);
-      this.layoutControl1.Controls.Add((System.Windows.Forms.Control) this.btnPath);
-      this.layoutControl1.Controls.Add((System.Windows.Forms.Control) this.txtField);
-      this.layoutControl1.Controls.Add((System.Windows.Forms.Control) this.nameField);
+      this.layoutControl1.Controls.Add(this.progressBarControl1);
+      this.layoutControl1.Controls.Add(this.btnSHP);
+      this.layoutControl1.Controls.Add(this.btnNo);
+      this.layoutControl1.Controls.Add(this.btnYes);
+      this.layoutControl1.Controls.Add(this.btnPath);
+      this.layoutControl1.Controls.Add(this.txtField);
+      this.layoutControl1.Controls.Add(this.nameField);
       this.layoutControl1.Dock = System.Windows.Forms.DockStyle.Fill;
       this.layoutControl1.Location = new System.Drawing.Point(0, 0);
       this.layoutControl1.Name = "layoutControl1";
@@ -349,7 +349,7 @@ namespace DRAMELIO.Tool.BoundaryTable
       this.progressBarControl1.Name = "progressBarControl1";
       this.progressBarControl1.Properties.ShowTitle = true;
       this.progressBarControl1.Size = new System.Drawing.Size(433, 18);
-      this.progressBarControl1.StyleController = (DevExpress.XtraEditors.IStyleController) this.layoutControl1;
+      this.progressBarControl1.StyleController = this.layoutControl1;
       this.progressBarControl1.TabIndex = 9;
       this.btnSHP.Location = new System.Drawing.Point(87, 12);
       this.btnSHP.Name = "btnSHP";
@@ -358,21 +358,21 @@ namespace DRAMELIO.Tool.BoundaryTable
         new DevExpress.XtraEditors.Controls.EditorButton()
       });
       this.btnSHP.Size = new System.Drawing.Size(358, 20);
-      this.btnSHP.StyleController = (DevExpress.XtraEditors.IStyleController) this.layoutControl1;
+      this.btnSHP.StyleController = this.layoutControl1;
       this.btnSHP.TabIndex = 4;
       validationRule1.ConditionOperator = DevExpress.XtraEditors.DXErrorProvider.ConditionOperator.IsNotBlank;
       validationRule1.ErrorText = "输入不能为空！";
-      this.dxValidationProvider1.SetValidationRule((System.Windows.Forms.Control) this.btnSHP, (DevExpress.XtraEditors.DXErrorProvider.ValidationRuleBase) validationRule1);
+      this.dxValidationProvider1.SetValidationRule(this.btnSHP, validationRule1);
       this.btnNo.Location = new System.Drawing.Point(283, 130);
       this.btnNo.Name = "btnNo";
       this.btnNo.Size = new System.Drawing.Size(162, 22);
-      this.btnNo.StyleController = (DevExpress.XtraEditors.IStyleController) this.layoutControl1;
+      this.btnNo.StyleController = this.layoutControl1;
       this.btnNo.TabIndex = 6;
       this.btnNo.Text = "取消";
       this.btnYes.Location = new System.Drawing.Point(12, 130);
       this.btnYes.Name = "btnYes";
       this.btnYes.Size = new System.Drawing.Size(166, 22);
-      this.btnYes.StyleController = (DevExpress.XtraEditors.IStyleController) this.layoutControl1;
+      this.btnYes.StyleController = this.layoutControl1;
       this.btnYes.TabIndex = 7;
       this.btnYes.Text = "生成";
       this.btnPath.Location = new System.Drawing.Point(87, 84);
@@ -382,11 +382,11 @@ namespace DRAMELIO.Tool.BoundaryTable
         new DevExpress.XtraEditors.Controls.EditorButton()
       });
       this.btnPath.Size = new System.Drawing.Size(358, 20);
-      this.btnPath.StyleController = (DevExpress.XtraEditors.IStyleController) this.layoutControl1;
+      this.btnPath.StyleController = this.layoutControl1;
       this.btnPath.TabIndex = 8;
       validationRule2.ConditionOperator = DevExpress.XtraEditors.DXErrorProvider.ConditionOperator.IsNotBlank;
       validationRule2.ErrorText = "输入不能为空！";
-      this.dxValidationProvider1.SetValidationRule((System.Windows.Forms.Control) this.btnPath, (DevExpress.XtraEditors.DXErrorProvider.ValidationRuleBase) validationRule2);
+      this.dxValidationProvider1.SetValidationRule(this.btnPath, validationRule2);
       this.txtField.Location = new System.Drawing.Point(87, 36);
       this.txtField.Name = "txtField";
       this.txtField.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[1]
@@ -395,31 +395,31 @@ namespace DRAMELIO.Tool.BoundaryTable
       });
       this.txtField.Properties.ImmediatePopup = true;
       this.txtField.Size = new System.Drawing.Size(358, 20);
-      this.txtField.StyleController = (DevExpress.XtraEditors.IStyleController) this.layoutControl1;
+      this.txtField.StyleController = this.layoutControl1;
       this.txtField.TabIndex = 5;
       this.layoutControlGroup1.EnableIndentsWithoutBorders = DevExpress.Utils.DefaultBoolean.True;
       this.layoutControlGroup1.GroupBordersVisible = false;
       this.layoutControlGroup1.Items.AddRange(new DevExpress.XtraLayout.BaseLayoutItem[8]
       {
-        (DevExpress.XtraLayout.BaseLayoutItem) this.layoutControlItem1,
-        (DevExpress.XtraLayout.BaseLayoutItem) this.layoutControlItem2,
-        (DevExpress.XtraLayout.BaseLayoutItem) this.emptySpaceItem2,
-        (DevExpress.XtraLayout.BaseLayoutItem) this.layoutControlItem5,
-        (DevExpress.XtraLayout.BaseLayoutItem) this.layoutControlItem3,
-        (DevExpress.XtraLayout.BaseLayoutItem) this.layoutControlItem4,
-        (DevExpress.XtraLayout.BaseLayoutItem) this.layoutControlItem6,
-        (DevExpress.XtraLayout.BaseLayoutItem) this.layoutControlItem7
+        this.layoutControlItem1,
+        this.layoutControlItem2,
+        this.emptySpaceItem2,
+        this.layoutControlItem5,
+        this.layoutControlItem3,
+        this.layoutControlItem4,
+        this.layoutControlItem6,
+        this.layoutControlItem7
       });
       this.layoutControlGroup1.Name = "Root";
       this.layoutControlGroup1.Size = new System.Drawing.Size(457, 164);
       this.layoutControlGroup1.TextVisible = false;
-      this.layoutControlItem1.Control = (System.Windows.Forms.Control) this.btnSHP;
+      this.layoutControlItem1.Control = this.btnSHP;
       this.layoutControlItem1.Location = new System.Drawing.Point(0, 0);
       this.layoutControlItem1.Name = "layoutControlItem1";
       this.layoutControlItem1.Size = new System.Drawing.Size(437, 24);
       this.layoutControlItem1.Text = "输入面数据：";
       this.layoutControlItem1.TextSize = new System.Drawing.Size(72, 14);
-      this.layoutControlItem2.Control = (System.Windows.Forms.Control) this.txtField;
+      this.layoutControlItem2.Control = this.txtField;
       this.layoutControlItem2.CustomizationFormText = "代码字段：";
       this.layoutControlItem2.Location = new System.Drawing.Point(0, 24);
       this.layoutControlItem2.Name = "layoutControlItem2";
@@ -431,26 +431,26 @@ namespace DRAMELIO.Tool.BoundaryTable
       this.emptySpaceItem2.Name = "emptySpaceItem2";
       this.emptySpaceItem2.Size = new System.Drawing.Size(101, 26);
       this.emptySpaceItem2.TextSize = new System.Drawing.Size(0, 0);
-      this.layoutControlItem5.Control = (System.Windows.Forms.Control) this.btnPath;
+      this.layoutControlItem5.Control = this.btnPath;
       this.layoutControlItem5.CustomizationFormText = "SHP数据：";
       this.layoutControlItem5.Location = new System.Drawing.Point(0, 72);
       this.layoutControlItem5.Name = "layoutControlItem5";
       this.layoutControlItem5.Size = new System.Drawing.Size(437, 24);
       this.layoutControlItem5.Text = "输出路径：";
       this.layoutControlItem5.TextSize = new System.Drawing.Size(72, 14);
-      this.layoutControlItem3.Control = (System.Windows.Forms.Control) this.btnNo;
+      this.layoutControlItem3.Control = this.btnNo;
       this.layoutControlItem3.Location = new System.Drawing.Point(271, 118);
       this.layoutControlItem3.Name = "layoutControlItem3";
       this.layoutControlItem3.Size = new System.Drawing.Size(166, 26);
       this.layoutControlItem3.TextSize = new System.Drawing.Size(0, 0);
       this.layoutControlItem3.TextVisible = false;
-      this.layoutControlItem4.Control = (System.Windows.Forms.Control) this.btnYes;
+      this.layoutControlItem4.Control = this.btnYes;
       this.layoutControlItem4.Location = new System.Drawing.Point(0, 118);
       this.layoutControlItem4.Name = "layoutControlItem4";
       this.layoutControlItem4.Size = new System.Drawing.Size(170, 26);
       this.layoutControlItem4.TextSize = new System.Drawing.Size(0, 0);
       this.layoutControlItem4.TextVisible = false;
-      this.layoutControlItem6.Control = (System.Windows.Forms.Control) this.progressBarControl1;
+      this.layoutControlItem6.Control = this.progressBarControl1;
       this.layoutControlItem6.Location = new System.Drawing.Point(0, 96);
       this.layoutControlItem6.Name = "layoutControlItem6";
       this.layoutControlItem6.Size = new System.Drawing.Size(437, 22);
@@ -464,9 +464,9 @@ namespace DRAMELIO.Tool.BoundaryTable
         new DevExpress.XtraEditors.Controls.EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Combo)
       });
       this.nameField.Size = new System.Drawing.Size(358, 20);
-      this.nameField.StyleController = (DevExpress.XtraEditors.IStyleController) this.layoutControl1;
+      this.nameField.StyleController = this.layoutControl1;
       this.nameField.TabIndex = 10;
-      this.layoutControlItem7.Control = (System.Windows.Forms.Control) this.nameField;
+      this.layoutControlItem7.Control = this.nameField;
       this.layoutControlItem7.Location = new System.Drawing.Point(0, 48);
       this.layoutControlItem7.Name = "layoutControlItem7";
       this.layoutControlItem7.Size = new System.Drawing.Size(437, 24);
@@ -475,7 +475,7 @@ namespace DRAMELIO.Tool.BoundaryTable
       this.AutoScaleDimensions = new System.Drawing.SizeF(6f, 12f);
       this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
       this.ClientSize = new System.Drawing.Size(457, 164);
-      this.Controls.Add((System.Windows.Forms.Control) this.layoutControl1);
+      this.Controls.Add(this.layoutControl1);
       this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
       this.Icon = (System.Drawing.Icon) resources.GetObject("$this.Icon");
       this.MaximizeBox = false;
