@@ -15,7 +15,7 @@ namespace Check.Tool.FileSystem
         /// <param name="combineGroupId">文件所在的合并组Id</param>
         /// <param name="combineNum">从多少合并组中选取一合以上</param>
         /// <param name="fileGroupId">文件所在的文件组Id</param>
-        public static FileNode Xml2FileNode(FileSystemChecker fileSystemChecker, XElement fileElement, FileSystemTypeEnum fileSystemType = FileSystemTypeEnum.必有文件, int combineGroupId = (int)ConstValues.DefaultValues.IntDefaultValue, int combineNum = (int)ConstValues.DefaultValues.IntDefaultValue, int fileGroupId = (int)ConstValues.DefaultValues.IntDefaultValue)
+        public static FileNode Xml2FileNode(FileSystemChecker fileSystemChecker, XElement fileElement, FileSystemTypeEnum fileSystemType = FileSystemTypeEnum.必有文件, int combineGroupId = ConstValues.DefaultValues.IntDefaultValue, int combineNum = ConstValues.DefaultValues.IntDefaultValue, int fileGroupId = ConstValues.DefaultValues.IntDefaultValue)
         {
             // Attributes and rules are read first. The type and group values below then overwrite
             // anything reflection set from attributes of the same name.
@@ -33,8 +33,8 @@ namespace Check.Tool.FileSystem
                 {
                     //获取当前子节点的类型
                     var childFileSystemType = (FileSystemTypeEnum)Enum.Parse(typeof(FileSystemTypeEnum), childType.Attribute(ConstValues.XmlElement.TYPE).Value);
-                    int childCombineNum = (int)ConstValues.DefaultValues.IntDefaultValue;
-                    int childCombineGroupId = (int)ConstValues.DefaultValues.IntDefaultValue;
+                    int childCombineNum = ConstValues.DefaultValues.IntDefaultValue;
+                    int childCombineGroupId = ConstValues.DefaultValues.IntDefaultValue;
                     // Only the "combine required" type carries a Parameter count and a fresh
                     // combine group id. Every other type keeps -1 for both.
                     if (childFileSystemType == FileSystemTypeEnum.合并必有文件)
