@@ -81,9 +81,7 @@ namespace DRAMELIO.Check.AttributeCompare
         /// <returns>集合迭代器</returns>
         public IEnumerator<FieldValue> GetEnumerator()
         {
-            // The cast relies on the dictionary's value enumerator implementing
-            // IEnumerator<FieldValue>.
-            return (IEnumerator<FieldValue>)mFieldValueDictionary.Values.GetEnumerator();
+            return mFieldValueDictionary.Values.GetEnumerator();
         }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
