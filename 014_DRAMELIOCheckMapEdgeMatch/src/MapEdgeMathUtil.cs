@@ -93,15 +93,15 @@ namespace DRAMELIO.Check.MapEdgeMatch
             Int32 rangeMaxY = basicMapInfos.Max(t => t.MapRow);
             Int32 rangeMinY = basicMapInfos.Min(t => t.MapRow);
 
-            double minRangeX = (double)rangeMinX;
-            double minRangeY = (double)rangeMinY;
+            double minRangeX = rangeMinX;
+            double minRangeY = rangeMinY;
 
             //将框值矩阵图像扩大一圈
             //确定二值图像的大小
-            int sizeX = (int)(rangeMaxX - rangeMinX + 1);
+            int sizeX = rangeMaxX - rangeMinX + 1;
             // Example: columns 3..7 give sizeX 5, and the one-cell border on both sides makes it
             // 7.
-            int sizeY = (int)(rangeMaxY - rangeMinY + 1);
+            int sizeY = rangeMaxY - rangeMinY + 1;
             //创建二值图像
             int IMG_EDGEWIDTH = 1;//四个方向上的边缘宽度
             int IMG_EDGEWIDTHRIGHT = 1;//四个方向上的边缘宽度
