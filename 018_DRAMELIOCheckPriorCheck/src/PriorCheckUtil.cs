@@ -43,7 +43,7 @@ namespace DRAMELIO.Check.PriorCheck
                 {
                     // A null result means no dataset of that name and mapped type is in the
                     // workspace.
-                    IDataset dataset = cache.QueryDataset(objValue.Name, objValue.Type.ToEsriDatasetType()) as IDataset;
+                    IDataset dataset = cache.QueryDataset(objValue.Name, objValue.Type.ToEsriDatasetType());
                     if (dataset == null)
                     {
                         lacked.Add(objValue.Name);
