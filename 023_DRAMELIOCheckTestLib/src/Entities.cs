@@ -654,7 +654,7 @@ namespace DRAMELIO.Check.TestLib
         /// <returns>检查规则的迭代器</returns>
         public IEnumerator<ICheckRule> GetEnumerator()
         {
-            return this.mRuleCollection.GetEnumerator() as IEnumerator<ICheckRule>;
+            return this.mRuleCollection.GetEnumerator();
         }
 
         /// <summary>
