@@ -102,7 +102,7 @@ namespace DRAMELIO.Check.VectorEdgeMatch
         /// <returns>要素的接边方向</returns>
         public enumFeatureDirection JudgeFeatureDirection(IPolyline edge, IPoint location)
         {
-            ICurve curve = edge as ICurve;
+            ICurve curve = edge;
             double distanceAlongCurve = 0;
             double distanceFromCurve = 0;
             bool bRightSideIn111 = false;

@@ -34,8 +34,7 @@ namespace DRAMELIO.Check.VectorEdgeMatch
         /// <param name="value"></param>
         public void Add<T>(T value) where T : MatchCheckFeature
         {
-            // T is constrained to MatchCheckFeature, so this cast always succeeds.
-            mMatchCheckFeatures.Add((MatchCheckFeature)value);
+            mMatchCheckFeatures.Add(value);
         }
 
         /// <summary>
@@ -58,14 +57,14 @@ namespace DRAMELIO.Check.VectorEdgeMatch
         {
             // Removes only the first occurrence, compared by reference unless Equals is
             // overridden.
-            mMatchCheckFeatures.Remove((MatchCheckFeature)value);
+            mMatchCheckFeatures.Remove(value);
         }
 
         public IEnumerator<MatchCheckFeature> GetEnumerator()
         {
             // Returns a live enumerator over the list; adding or removing while enumerating makes
             // it throw.
-            return (IEnumerator<MatchCheckFeature>)this.mMatchCheckFeatures.GetEnumerator();
+            return this.mMatchCheckFeatures.GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()
