@@ -179,7 +179,7 @@ namespace DRAMELIO.Data.ArcGIS
                 IDatasetName datasetName = (IDatasetName)targetFeatureClassNameObj;
 
                 datasetName.Name = targetFeatureClassName;
-                IWorkspaceName workspaceName = (IWorkspaceName)new WorkspaceNameClass();
+                IWorkspaceName workspaceName = new WorkspaceNameClass();
                 comReleaser.ManageLifetime(workspaceName);
 
                 workspaceName.PathName = targetWorkspace.PathName;
@@ -231,8 +231,8 @@ namespace DRAMELIO.Data.ArcGIS
             {
                 esriGeometryType shapeType = featureClass.ShapeType;
                 ISpatialReference sourceSR = ((IGeoDataset)featureClass).SpatialReference;
-                bool hasZ = ((IField)featureClass.Fields.Field[featureClass.FindField(featureClass.ShapeFieldName)]).GeometryDef.HasZ;
-                bool hasM = ((IField)featureClass.Fields.Field[featureClass.FindField(featureClass.ShapeFieldName)]).GeometryDef.HasM;
+                bool hasZ = featureClass.Fields.Field[featureClass.FindField(featureClass.ShapeFieldName)].GeometryDef.HasZ;
+                bool hasM = featureClass.Fields.Field[featureClass.FindField(featureClass.ShapeFieldName)].GeometryDef.HasM;
                 // With keepZDefault or keepMDefault set to false, the target is created without Z
                 // or M even when the source has them. True values inherit the source settings.
                 if (!keepZDefault)
@@ -340,8 +340,8 @@ namespace DRAMELIO.Data.ArcGIS
             {
                 esriGeometryType shapeType = featureClass.ShapeType;
                 ISpatialReference sourceSR = ((IGeoDataset)featureClass).SpatialReference;
-                bool hasZ = ((IField)featureClass.Fields.Field[featureClass.FindField(featureClass.ShapeFieldName)]).GeometryDef.HasZ;
-                bool hasM = ((IField)featureClass.Fields.Field[featureClass.FindField(featureClass.ShapeFieldName)]).GeometryDef.HasM;
+                bool hasZ = featureClass.Fields.Field[featureClass.FindField(featureClass.ShapeFieldName)].GeometryDef.HasZ;
+                bool hasM = featureClass.Fields.Field[featureClass.FindField(featureClass.ShapeFieldName)].GeometryDef.HasM;
                 using (ComReleaser releaser = new ComReleaser())
                 {
                     IWorkspaceFactory targetWSFactory = WorkspaceFactoryUtil.Create(targetWorkspaceType);
@@ -976,7 +976,7 @@ namespace DRAMELIO.Data.ArcGIS
             bool hasZ = false;
             // The memory class takes Z from the source shape field. Only shapes are copied, so
             // attributes are not kept.
-            if (((IField)featureClass.Fields.Field[featureClass.FindField(featureClass.ShapeFieldName)]).GeometryDef.HasZ)
+            if (featureClass.Fields.Field[featureClass.FindField(featureClass.ShapeFieldName)].GeometryDef.HasZ)
             {
                 hasZ = true;
             }
@@ -1022,7 +1022,7 @@ namespace DRAMELIO.Data.ArcGIS
             // data is complete.
             completeState = true; //包含所有要素
             bool hasZ = false;
-            if (((IField)featureClass.Fields.Field[featureClass.FindField(featureClass.ShapeFieldName)]).GeometryDef.HasZ)
+            if (featureClass.Fields.Field[featureClass.FindField(featureClass.ShapeFieldName)].GeometryDef.HasZ)
             {
                 hasZ = true;
             }

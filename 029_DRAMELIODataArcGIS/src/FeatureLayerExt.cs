@@ -51,7 +51,7 @@ namespace DRAMELIO.Data.ArcGIS
         /// <returns></returns>
         public static IGeometryCollection GetGeometyByFilter(this IFeatureLayer pFeaturelayer, IQueryFilter pQueryFilter)
         {
-            IGeometryCollection pGeometryColl = new GeometryBagClass() as IGeometryCollection;
+            IGeometryCollection pGeometryColl = new GeometryBagClass();
             try
             {
                 // A non-recycling cursor is used because each feature's shape is copied into the

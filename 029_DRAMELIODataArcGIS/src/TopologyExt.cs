@@ -396,7 +396,7 @@ namespace DRAMELIO.Data.ArcGIS
             {
                 // The class joins with weight 5 and both XY and Z rank 1, with no event
                 // notification.
-                topology.AddClass(ifClass as ESRI.ArcGIS.Geodatabase.IClass, 5, 1, 1, false);
+                topology.AddClass(ifClass, 5, 1, 1, false);
             }
             catch (Exception ex)
             {

@@ -26,7 +26,7 @@ namespace DRAMELIO.Data.ArcGIS.Extension
                     ISegment poSegment = poPolyline.get_Segment(i);
                     // Each segment is rebuilt as a straight line from its end points, so arcs or
                     // curves become chords.
-                    ISegment poNewSegment = new LineClass() as ISegment;
+                    ISegment poNewSegment = new LineClass();
                     poNewSegment.FromPoint = poSegment.FromPoint;
                     poNewSegment.ToPoint = poSegment.ToPoint;
                     poSegmentCollection.AddSegment(poNewSegment);
