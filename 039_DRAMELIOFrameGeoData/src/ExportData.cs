@@ -760,17 +760,17 @@ namespace DRAMELIO.Frame.GeoData
             IWorkspaceFactory pOutWorkspaceFactory = new ShapefileWorkspaceFactoryClass();
             // The directory must already exist. Errors before the conversion itself propagate
             // instead of returning false.
-            IWorkspace pOutWorkspace = (IWorkspace)pOutWorkspaceFactory.OpenFromFile(System.IO.Path.GetDirectoryName(filePath), 0);
+            IWorkspace pOutWorkspace = pOutWorkspaceFactory.OpenFromFile(System.IO.Path.GetDirectoryName(filePath), 0);
             IDataset pOutDataset = pOutWorkspace as IDataset;
             IWorkspaceName pOutWSName = pOutDataset.FullName as IWorkspaceName;
-            IFeatureClassName pOutFCName = new FeatureClassNameClass() as IFeatureClassName;
+            IFeatureClassName pOutFCName = new FeatureClassNameClass();
             IDatasetName pOutDSName = pOutFCName as IDatasetName;
             pOutDSName.WorkspaceName = pOutWSName;
             pOutDSName.Name = System.IO.Path.GetFileName(filePath);
             IFieldChecker pFieldChecker = new FieldCheckerClass();
             pFieldChecker.InputWorkspace = pInputWorkspace;
-            pFieldChecker.ValidateWorkspace = (IWorkspace)pOutWorkspace;
-            IFields pFields = pSourceFeatureClass.Fields as IFields;
+            pFieldChecker.ValidateWorkspace = pOutWorkspace;
+            IFields pFields = pSourceFeatureClass.Fields;
             IFields pOutFields = null;
             IEnumFieldError pEnumFieldError = null;
             // The field checker adjusts the source fields, including names and types, to what the

@@ -54,7 +54,7 @@ namespace DRAMELIO.Frame.GeoData
             // on an exception.
             using (ComReleaser releaser = new ComReleaser())
             {
-                IGeometryBag gb = new GeometryBagClass() as IGeometryBag;
+                IGeometryBag gb = new GeometryBagClass();
                 releaser.ManageLifetime(gb);
                 //合并后的几何集合
                 IGeometryCollection ogc = gb as IGeometryCollection;
@@ -123,18 +123,18 @@ namespace DRAMELIO.Frame.GeoData
             ITopologicalOperator to = null;
             if (geometryType == esriGeometryType.esriGeometryPoint || geometryType == esriGeometryType.esriGeometryMultipoint)
             {
-                to = new MultipointClass() as ITopologicalOperator;
+                to = new MultipointClass();
                 // The bag is passed as IEnumGeometry, which the geometry bag also implements.
                 to?.ConstructUnion(geometryCollection as IEnumGeometry);
             }
             else if (geometryType == esriGeometryType.esriGeometryPolyline)
             {
-                to = new PolylineClass() as ITopologicalOperator;
+                to = new PolylineClass();
                 to?.ConstructUnion(geometryCollection as IEnumGeometry);
             }
             else
             {
-                to = new PolygonClass() as ITopologicalOperator;
+                to = new PolygonClass();
                 to?.ConstructUnion(geometryCollection as IEnumGeometry);
             }
             return to as IGeometry;

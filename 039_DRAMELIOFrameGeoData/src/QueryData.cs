@@ -355,7 +355,7 @@ namespace DRAMELIO.Frame.GeoData
                     // matches, the result is an empty list.
                     if (datasetName.Name == fsetName)
                     {
-                        IEnumDatasetName subsetNames = (IEnumDatasetName)datasetName.SubsetNames;
+                        IEnumDatasetName subsetNames = datasetName.SubsetNames;
                         while ((datasetName = subsetNames.Next()) != null)
                         {
                             dataNames.Add(datasetName.Name);
@@ -424,9 +424,9 @@ namespace DRAMELIO.Frame.GeoData
                     {
                         // Feature datasets are expanded one level, so their child feature classes,
                         // rasters and tables appear in the same flat list as top-level names.
-                        IEnumDatasetName featureDatasetSubNames = (IEnumDatasetName)datasetName.SubsetNames;
+                        IEnumDatasetName featureDatasetSubNames = datasetName.SubsetNames;
                         IDatasetName featureDatasetSubName = null;
-                        while ((featureDatasetSubName = (IDatasetName)featureDatasetSubNames.Next()) != null)
+                        while ((featureDatasetSubName = featureDatasetSubNames.Next()) != null)
                         {
                             if (featureDatasetSubName.Type == esriDatasetType.esriDTFeatureClass)
                             {
@@ -487,9 +487,9 @@ namespace DRAMELIO.Frame.GeoData
                     {
                         // Children of a feature dataset are filtered by the same three types and
                         // yielded inline, one level deep.
-                        IEnumDatasetName featureDatasetSubNames = (IEnumDatasetName)datasetName.SubsetNames;
+                        IEnumDatasetName featureDatasetSubNames = datasetName.SubsetNames;
                         IDatasetName featureDatasetSubName = null;
-                        while ((featureDatasetSubName = (IDatasetName)featureDatasetSubNames.Next()) != null)
+                        while ((featureDatasetSubName = featureDatasetSubNames.Next()) != null)
                         {
                             if (featureDatasetSubName.Type == esriDatasetType.esriDTFeatureClass)
                             {

@@ -131,7 +131,7 @@ namespace DRAMELIO.Frame.GeoData
             // The geometry's current spatial reference is the source of the transformation, so it
             // must be set before calling.
             ISpatialReference fromSpatialReference = geometry.SpatialReference;
-            IGeoTransformation geoTransformation = new CoordinateFrameTransformationClass() as IGeoTransformation;
+            IGeoTransformation geoTransformation = new CoordinateFrameTransformationClass();
             ICoordinateFrameTransformation geoTransformationClass = geoTransformation as ICoordinateFrameTransformation;
             if (geoTransformationClass != null)
             {
