@@ -246,8 +246,8 @@ namespace DRAMELIO.Frame.Precision
 
             // Builds one list of known raster and vector extensions. Folder scans use it so that
             // only loadable files are picked up.
-            List<string> extensions = ((IEnumerable<List<string>>)frmFileSelectDialog.ParseFilter(frmFileSelectDialog.RasterDataFilter).Values).SelectMany(v => v).ToList();
-            extensions.AddRange(((IEnumerable<List<string>>)frmFileSelectDialog.ParseFilter(frmFileSelectDialog.VectordataFilter).Values).SelectMany(v => v).ToList());
+            List<string> extensions = frmFileSelectDialog.ParseFilter(frmFileSelectDialog.RasterDataFilter).Values.SelectMany(v => v).ToList();
+            extensions.AddRange(frmFileSelectDialog.ParseFilter(frmFileSelectDialog.VectordataFilter).Values.SelectMany(v => v).ToList());
 
             List<string> list = new List<string>();
             List<string> gridFiles = new List<string>();
