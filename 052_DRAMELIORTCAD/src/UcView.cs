@@ -426,8 +426,7 @@ namespace DRAMELIO.RT.CAD
                 // Collection is closed only when the previous mode was one of the three precision
                 // modes. The test on the new value is true for any value, because no value equals
                 // all three modes.
-                bool i = (PrGetCollectionStationEvent?.Invoke() != -1);
-                if (i && (!value.Equals(MouseOperations.PrecisionCoordinate) || !value.Equals(MouseOperations.PrecisionGraphicDistance) || !value.Equals(MouseOperations.PrecisionGraphicHeight)) &&
+                if (PrGetCollectionStationEvent?.Invoke() != -1 && (!value.Equals(MouseOperations.PrecisionCoordinate) || !value.Equals(MouseOperations.PrecisionGraphicDistance) || !value.Equals(MouseOperations.PrecisionGraphicHeight)) &&
                     (mouseMode.Equals(MouseOperations.PrecisionCoordinate) || mouseMode.Equals(MouseOperations.PrecisionGraphicDistance) || mouseMode.Equals(MouseOperations.PrecisionGraphicHeight)))
                     CloseCollectEvent?.Invoke();
                 mouseMode = value;
