@@ -283,7 +283,7 @@ namespace DRAMELIO.RT.OsgData
             }
             // Removal happens after the scan so indices do not shift while the loop runs.
             waitRmNode.ForEach(v => groupData.RemoveChild(v));
-            _view.SceneData = (Node)groupData;
+            _view.SceneData = groupData;
         }
 
         /// <summary>
