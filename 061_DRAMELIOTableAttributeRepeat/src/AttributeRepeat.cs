@@ -70,7 +70,7 @@ namespace DRAMELIO.Table.AttributeRepeat
                 return null;
             }
             this.Log(enumOperatorState.Running, enumMessageType.Important,
-                string.Format("层{0}包含{1}个要素。", (((IDataset)table) as IDataset)?.Name, rowCount), (int)minProgress);
+                string.Format("层{0}包含{1}个要素。", ((IDataset)table)?.Name, rowCount), (int)minProgress);
 
             // FindField returns -1 when the field is absent; the check runs on the first name
             // only, not on a comma-separated list.
