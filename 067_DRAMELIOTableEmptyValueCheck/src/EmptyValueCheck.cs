@@ -77,9 +77,8 @@ namespace DRAMELIO.Table.EmptyValueCheck
         {
             // Always valid here; template problems are found at run time by ReadFieldInfos and
             // ReadEmptyInfos.
-            bool flag = true;
             errorMsg = null;
-            return flag;
+            return true;
         }
 
         /// <summary>
