@@ -56,9 +56,8 @@ namespace DRAMELIO.Table.IllegalValueCheck
         {
             // Parameters are always accepted here, and problems with the template are reported
             // later, during Execute.
-            bool flag = true;
             errorMsg = null;
-            return flag;
+            return true;
         }
 
         /// <summary>
