@@ -287,7 +287,7 @@ namespace DRAMELIO.Table.Lane
                             var record = CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule, enumRecordType.正常, enumFaultType.图形错误, "没有错误。");
                             this.RecordCollection.Add(record);
                         }
-                        this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.执行中, enumMessageType.提示, string.Format("开始输出{0}条检查意见。", (object)this.RecordCollection.RecordCount), 96);
+                        this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.执行中, enumMessageType.提示, string.Format("开始输出{0}条检查意见。", this.RecordCollection.RecordCount), 96);
                         // Records are written and cleared per rule, so nothing carries over into
                         // the next rule in the collection.
                         this.CheckRecordWriter.Write(this.RecordCollection);
