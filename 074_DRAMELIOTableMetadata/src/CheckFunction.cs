@@ -515,8 +515,7 @@ namespace DRAMELIO.Table.Metadata
                     IWorkspace ipWorkspace = newWSFactory.OpenWorkspace(rasterfullName);
                     // For file formats, the last path segment is the dataset name within the
                     // workspace opened from the same full path.
-                    string str = Path.GetFileName(rasterfullName);
-                    retrasterDataset = (ipWorkspace as IRasterWorkspace).OpenRasterDataset(str);
+                    retrasterDataset = (ipWorkspace as IRasterWorkspace).OpenRasterDataset(Path.GetFileName(rasterfullName));
                 }
                 GC.Collect();
 
