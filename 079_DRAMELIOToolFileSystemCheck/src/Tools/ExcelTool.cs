@@ -81,7 +81,7 @@ namespace DRAMELIO.Tool.FileSystemCheck.Tools
             }
             else
             {
-                workbook = ".xls".Equals(Path.GetExtension(filePath), StringComparison.OrdinalIgnoreCase) ? (IWorkbook)new HSSFWorkbook() : new XSSFWorkbook();
+                workbook = ".xls".Equals(Path.GetExtension(filePath), StringComparison.OrdinalIgnoreCase) ? new HSSFWorkbook() : new XSSFWorkbook();
             }
 
             var sheet = workbook.GetSheet(tableName) ?? workbook.CreateSheet(tableName);
