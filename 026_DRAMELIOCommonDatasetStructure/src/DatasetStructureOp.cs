@@ -409,8 +409,9 @@ namespace DRAMELIO.Common.DatasetStructure
             CurrentCheckDataSource = checkDataSource;
             foreach (ICheckRule cRule in ruleCollection)
             {
-                // The shared collection is cleared at the start of each rule before any records
-                // for it are added.
+                // The previous rule's records are written before the shared collection is cleared
+                // for this rule; the last rule's records are written after the loop.
+                if (RecordCollection.RecordCount > 0) CheckRecordWriter.Write(RecordCollection);
                 RecordCollection.Clear();
                 CurrentCheckRule = cRule;
                 string errorMsg;
@@ -505,6 +506,8 @@ namespace DRAMELIO.Common.DatasetStructure
             }
             Log(enumOperatorState.DOING, enumMessageType.Information, string.Format("正在输出{0}检查意见...", RecordCollection.RecordCount), 90);
             CheckRecordWriter.Write(RecordCollection);
+            // Cleared after writing, so the next data source does not write these records again.
+            RecordCollection.Clear();
             Log(enumOperatorState.DOING, enumMessageType.Information, "规则" + CurrentCheckRule.Name + "执行完成。", 100);
         }
     }

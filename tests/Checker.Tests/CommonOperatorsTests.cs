@@ -1,5 +1,14 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using DRAMELIO.Frame.Access.Manager;
+using DRAMELIO.Frame.Base.Entity;
+using DRAMELIO.Frame.Base.Object;
+using DRAMELIO.Frame.Check.Converter;
+using DRAMELIO.Frame.Check.Tool;
+using DRAMELIO.Frame.Run;
 using NetTopologySuite.Features;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.IO.Esri;
@@ -16,6 +25,36 @@ namespace Checker.Tests
     {
         static LineString Line(double x0, double y0, double x1, double y1) =>
             Geo.CreateLineString(new[] { new Coordinate(x0, y0), new Coordinate(x1, y1) });
+
+        /// <summary>
+        /// Runs several rules of one operator in a single Execute (CheckOperator.Execute takes any rule collection),
+        /// set up as the checker sets up each operator and behind Checker.Run's gate, and returns each rule's results.
+        /// </summary>
+        internal static List<List<CheckResult>> RunRules(string path, string operatorId, params object[] parameters)
+        {
+            lock (typeof(Checker).GetField("Gate", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
+            {
+                typeof(Checker).GetMethod("Setup", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+                var rules = parameters.Select((p, i) => new CheckRule
+                {
+                    Id = Guid.NewGuid().ToString("N"),
+                    Name = "rule" + (i + 1) + "-" + operatorId,
+                    OperatorId = operatorId,
+                    Parameter = Newtonsoft.Json.JsonConvert.SerializeObject(p.GetType().GetProperties().Select(q => new RuleValue { Name = q.Name, Value = q.GetValue(p) }))
+                }).ToList();
+                var check = Program.LoadDll(OperatorReader.OperatorInfos.Find(o => o.Id.Equals(operatorId, StringComparison.OrdinalIgnoreCase)).FilePath, null);
+                check.SetCheckRecordWriter(new CheckRecordWriter());
+                check.SetConfigValueParseTool(new ConfigValueConverter());
+                check.SetFaultDescriptionBuildTool(new FaultDescriptionConverter());
+                check.SetSpacialDataParseTool(new SpacialDataConverter());
+                check.SetTemplateDataParseTool(new TemplateDataConverter());
+                check.SetOutterDataParseTool(new OutDataConverter());
+                check.SetProjectParameterParseTool(new ProjectParametersConverter());
+                var data = new CheckObject { Id = Guid.NewGuid().ToString("N"), Name = Path.GetFileName(path), Path = path };
+                check.Execute(Program.CreateDataSources(new List<CheckObject> { data }), Program.CreateCheckRuleCollection(rules));
+                return rules.Select(r => new ResultManager().GetList(x => x.RuleId == r.Id)).ToList();
+            }
+        }
 
         [Fact]
         public void AttributeCompareReportsSurplusMissingAndDifferingRecords()
@@ -66,6 +105,21 @@ namespace Checker.Tests
             Assert.Contains(faults, f => f.Describe.Contains("多余") && f.Describe.Contains("EXTRA"));
             Assert.Contains(faults, f => f.Describe.Contains("缺失") && f.Describe.Contains("TOWN"));
             Assert.Contains(faults, f => f.Describe.StartsWith("ROAD的几何类型应为线"));
+        }
+
+        [Fact]
+        public void DatasetStructureRunAsTwoRulesTogetherReportsTheFirstRulesFindings()
+        {
+            var template = NewGdb();
+            Layer(template, "ROAD", (Line(500000, 3000000, 500010, 3000000), null));
+            Layer(template, "TOWN", (Geo.CreatePoint(new Coordinate(500000, 3000000)), null));
+            var same = NewGdb();
+            Layer(same, "ROAD", (Line(500000, 3000000, 500010, 3000000), null));
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", (Line(500000, 3000000, 500010, 3000000), null));
+            var results = RunRules(gdb, "96000222d2c14b2eaf32023bcea9dbaf", new { 模板数据 = template }, new { 模板数据 = same });
+            Assert.Contains(results[0].Faults(), f => f.Describe.Contains("缺失") && f.Describe.Contains("TOWN"));
+            Assert.Empty(results[1].Faults());
         }
 
         [Fact]
