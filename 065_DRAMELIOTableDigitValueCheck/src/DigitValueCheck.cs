@@ -316,8 +316,8 @@ namespace DRAMELIO.Table.DigitValueCheck
 
         public override void Execute(ICheckDataSource checkDataSource, ICheckDataSourceCollection allCheckDataSources, ICheckRuleCollection ruleCollection)
         {
-            // The records are cleared again for each rule below. Because the collection is written
-            // only once, after the loop, only the last rule's records reach the report.
+            // The records of each earlier rule are written before they are cleared at the start of
+            // the next rule below; the last rule's records and its result are written after the loop.
             this.RecordCollection.Clear();
             this.CurrentCheckDataSource = checkDataSource;
             bool checkSuccessfully = false;
@@ -332,6 +332,7 @@ namespace DRAMELIO.Table.DigitValueCheck
                     this.CurrentCheckRule = rule;
                     this.CurrentCheckDataSource = checkDataSource;
 
+                    if (this.RecordCollection.RecordCount > 0) this.CheckRecordWriter.Write(this.RecordCollection);
                     this.RecordCollection.Clear();
                     this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Running, enumMessageType.Info,
                         "规则" + this.CurrentCheckRule.Name + "开始检查...", 1);
@@ -394,8 +395,8 @@ namespace DRAMELIO.Table.DigitValueCheck
             this.Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Closed, enumMessageType.Info,
                 "规则" + this.CurrentCheckRule.Name + "检查结束", 100);
 
-            // The records are written once per Execute call and then cleared, so nothing is
-            // carried into the next data source.
+            // The last rule's records are written and then cleared, so nothing is carried into the
+            // next data source.
             this.CheckRecordWriter.Write(this.RecordCollection);
             this.RecordCollection.Clear();
         }

@@ -229,6 +229,20 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void DecimalsRunAsTwoRulesTogetherReportTheFirstRulesFindings()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "PARCEL", F(0, new { MJ = 12.25 }), F(1, new { MJ = 3.125 }));
+            var two = Template(("图层字段", new[] { R("图层名称", "字段名称", "小数位数"), R("PARCEL", "MJ", "两位") }),
+                ("小数位", new[] { R("规则", "内容", "过滤条件", "忽略检查值"), R("两位", "2", "", "") }));
+            var three = Template(("图层字段", new[] { R("图层名称", "字段名称", "小数位数"), R("PARCEL", "MJ", "三位") }),
+                ("小数位", new[] { R("规则", "内容", "过滤条件", "忽略检查值"), R("三位", "3", "", "") }));
+            var results = CommonOperatorsTests.RunRules(gdb, "689502182a884ffdab4682a2fbc01552", new { 属性值定义模板 = two }, new { 属性值定义模板 = three });
+            Assert.Contains("MJ=3.125", Assert.Single(results[0].Faults()).Describe);
+            Assert.Empty(results[1].Faults());
+        }
+
+        [Fact]
         public void EmptyValuesAreReported()
         {
             var gdb = NewGdb();
