@@ -135,9 +135,9 @@ namespace DRAMELIO.Table.EnumerationValueCheck
                     string condition = $" {fi.FieldName} NOT IN {enumValues} ";
                     IQueryFilter queryFilter = new QueryFilterClass();
                     // The template filter is ANDed in front of NOT IN, so only records inside the
-                    // filter are checked. The filter text goes into the where clause as written
-                    // and must be valid syntax for the workspace.
-                    queryFilter.WhereClause = string.IsNullOrWhiteSpace(enumInfo.Filter) ? condition : $"{enumInfo.Filter} and {condition}";
+                    // filter are checked. The filter text goes into the where clause in parentheses,
+                    // so an OR in it stays inside the filter, and must be valid syntax for the workspace.
+                    queryFilter.WhereClause = string.IsNullOrWhiteSpace(enumInfo.Filter) ? condition : $"({enumInfo.Filter}) and {condition}";
                     // Only the OID, the checked field and, for feature classes, the shape are
                     // fetched. Shape is needed for the error location, and fieldIndex still
                     // addresses the full field list.

@@ -52,6 +52,19 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void AnEnumerationFilterWithAnOrChecksOnlyTheValuesInsideIt()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", F(0, new { TYPE = 1, DJ = "A" }), F(1, new { TYPE = 2, DJ = "C" }), F(2, new { TYPE = 3, DJ = "C" }));
+            var template = Template(
+                ("图层字段", new[] { R("图层名称", "字段名称", "值类型", "枚举值"), R("ROAD", "DJ", "文本型", "等级") }),
+                ("枚举值", new[] { R("规则", "内容", "分隔符", "过滤条件", "输出前缀", "输出后缀"),
+                    R("等级", "A", "", "TYPE = 1 OR TYPE = 2", "", ""), R("等级", "B", "", "", "", "") }));
+            var faults = Run(gdb, "06debd7b05f947fca51099294d33f0dd", new { 枚举值检查模板 = template }).Faults();
+            Assert.Contains("要素2字段[DJ=C]", Assert.Single(faults).Describe);
+        }
+
+        [Fact]
         public void ValuesBreakingTheirDomainOrDecimalsAreReported()
         {
             var gdb = NewGdb();
