@@ -424,9 +424,9 @@ namespace DRAMELIO.Table.DefaultValueCheck
                     whereClause = " (" + whereClause + ")";
                 }
                 IQueryFilter queryFilter = new QueryFilterClass();
-                // The template filter is ANDed before the value list, so it can narrow the records
-                // checked but cannot widen them.
-                queryFilter.WhereClause = string.IsNullOrWhiteSpace(defaultInfo.Filter) ? whereClause : defaultInfo.Filter + " and " + whereClause;
+                // The template filter is ANDed, in parentheses, before the value list, so it can narrow
+                // the records checked but cannot widen them, even when it holds an OR.
+                queryFilter.WhereClause = string.IsNullOrWhiteSpace(defaultInfo.Filter) ? whereClause : "(" + defaultInfo.Filter + ") and " + whereClause;
                 // Only the OID, shape and checked field are fetched. The shape is needed for the
                 // error location; a table has none.
                 queryFilter.SubFields = ifc != null ? ifc.OIDFieldName + ", " + ifc.ShapeFieldName + ", " + fieldInfo.FieldName : tbl.OIDFieldName + ", " + fieldInfo.FieldName;

@@ -531,7 +531,7 @@ namespace DRAMELIO.Table.EmptyValueCheck
                     //构造检查过滤器
                     IQueryFilter pQueryFilter = new QueryFilterClass
                     {
-                        WhereClause = string.IsNullOrWhiteSpace(info.Filter) ? whereClause : info.Filter + " and " + whereClause,
+                        WhereClause = string.IsNullOrWhiteSpace(info.Filter) ? whereClause : "(" + info.Filter + ") and " + whereClause,
                         SubFields = pFeatureClass != null ? (pFeatureClass.OIDFieldName + ", " + pFeatureClass.ShapeFieldName + ", " + fieldInfo.FieldName) : (table.OIDFieldName + ", " + fieldInfo.FieldName)
                     };
 

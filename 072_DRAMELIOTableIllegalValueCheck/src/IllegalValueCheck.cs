@@ -477,10 +477,9 @@ namespace DRAMELIO.Table.IllegalValueCheck
 
                     IQueryFilter filter = new QueryFilterClass();
 
-                    // The template filter is placed before the LIKE clause exactly as written,
-                    // without parentheses, so its own operator precedence applies inside the
-                    // combined clause.
-                    filter.WhereClause = string.IsNullOrWhiteSpace(rule.Filter) ? whereClause : rule.Filter + " and " + whereClause;
+                    // The template filter is placed before the LIKE clause in parentheses, so an OR
+                    // in it stays inside the filter.
+                    filter.WhereClause = string.IsNullOrWhiteSpace(rule.Filter) ? whereClause : "(" + rule.Filter + ") and " + whereClause;
                     // Only the OID, the checked field and, for feature classes, the shape are
                     // fetched. The shape is needed for the error location and the field value for
                     // the message text.

@@ -217,6 +217,17 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void ADefaultValueFilterWithAnOrChecksOnlyTheValuesInsideIt()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", F(0, new { TYPE = 1, NAME = "人民路" }), F(1, new { TYPE = 2, NAME = "无" }), F(2, new { TYPE = 3, NAME = "无" }));
+            var template = Template(("图层字段", new[] { R("图层名称", "字段名称", "值类型", "默认值"), R("ROAD", "NAME", "文本型", "名称") }),
+                ("默认值", new[] { R("规则", "正确默认值", "非法默认值", "过滤条件", "输出前缀", "输出后缀"), R("名称", "", "无", "TYPE = 1 OR TYPE = 2", "", "") }));
+            var faults = Run(gdb, "6b77d48d00cc449bb1f031f1d8965af4", new { 默认值检查模板 = template }).Faults();
+            Assert.Contains("要素2", Assert.Single(faults).Describe);
+        }
+
+        [Fact]
         public void ValuesWithTooManyDecimalsAreReported()
         {
             var gdb = NewGdb();
@@ -264,6 +275,17 @@ namespace Checker.Tests
                 ("空值", new[] { R("规则", "内容", "过滤条件", "输出前缀", "输出后缀"), R("名称非空", "非NULL和空文本", "TYPE = 1", "", "") }));
             var faults = Run(gdb, "27e6964e647b4e02bf5e101b8f77d634", new { 空值检查模板 = template }).Faults();
             Assert.Contains("要素1字段", Assert.Single(faults).Describe);
+        }
+
+        [Fact]
+        public void AnEmptyValueFilterWithAnOrChecksOnlyTheValuesInsideIt()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", F(0, new { TYPE = 1, NAME = "人民路" }), F(1, new { TYPE = 2, NAME = "" }), F(2, new { TYPE = 3, NAME = "" }));
+            var template = Template(("图层字段", new[] { R("图层名称", "字段名称", "值类型", "空值"), R("ROAD", "NAME", "文本型", "名称非空") }),
+                ("空值", new[] { R("规则", "内容", "过滤条件", "输出前缀", "输出后缀"), R("名称非空", "非NULL和空文本", "TYPE = 1 OR TYPE = 2", "", "") }));
+            var faults = Run(gdb, "27e6964e647b4e02bf5e101b8f77d634", new { 空值检查模板 = template }).Faults();
+            Assert.Contains("要素2字段", Assert.Single(faults).Describe);
         }
 
         [Theory]

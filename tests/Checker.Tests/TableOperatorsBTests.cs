@@ -146,6 +146,18 @@ namespace Checker.Tests
             Assert.Contains("[MC=人民;路]存在非法字符;", faults[0].Describe);
         }
 
+        [Fact]
+        public void AnIllegalSymbolFilterWithAnOrChecksOnlyTheValuesInsideIt()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", F(0, new { TYPE = 1, MC = "人民路" }), F(1, new { TYPE = 2, MC = "人民;路" }), F(2, new { TYPE = 3, MC = "北;路" }));
+            var template = Template(
+                ("图层字段", new[] { R("图层名称", "字段名称", "值类型", "非法字符"), R("ROAD", "MC", "文本型", "分号") }),
+                ("非法符号", new[] { R("规则", "非法符号", "过滤条件", "输出前缀", "输出后缀"), R("分号", ";", "TYPE = 1 OR TYPE = 2", "", "") }));
+            var faults = Run(gdb, "42bdf81b3d5f48ddb404588e1d0cafee", new { 非法符号检查模板 = template }).Faults();
+            Assert.Contains("[MC=人民;路]", Assert.Single(faults).Describe);
+        }
+
         [Theory]
         [InlineData("06debd7b05f947fca51099294d33f0dd")]
         [InlineData("42bdf81b3d5f48ddb404588e1d0cafee")]
