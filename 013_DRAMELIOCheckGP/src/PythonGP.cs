@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.Carto;
@@ -715,10 +716,11 @@ namespace DRAMELIO.Check.GP
                 string argS = "";
                 foreach (var p in parameters)
                 {
-                    // Each argument is only wrapped in double quotes. A value containing a quote
-                    // or ending in a backslash would break the command line, which is one reason
-                    // the jobs pass a file path instead of raw values.
-                    argS = string.IsNullOrWhiteSpace(argS) ? "\"" + p + "\"" : argS + " \"" + p + "\"";
+                    // Each argument is wrapped in double quotes, and a quote in it, with the
+                    // backslashes before it and those at its end, is escaped, so every value
+                    // reaches the script as one argument as it is.
+                    var q = "\"" + Regex.Replace(Regex.Replace(p, @"(\\*)""", @"$1$1\"""), @"(\\+)$", "$1$1") + "\"";
+                    argS = string.IsNullOrWhiteSpace(argS) ? q : argS + " " + q;
                 }
                 ProcessStartInfo start = new ProcessStartInfo();
                 start.FileName = PythonExePath;
