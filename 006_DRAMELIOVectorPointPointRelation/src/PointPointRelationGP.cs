@@ -255,16 +255,12 @@ namespace DRAMELIO.Vector.PointPointRelationGP
 
             if (string.IsNullOrWhiteSpace(checkLayerWhere))
             {
-                // "None" stands for "no filter", so the script always gets the same number of
-                // positional arguments. An empty string here would drop an argument and shift
-                // every later one.
+                // "None" stands for "no filter" in the script.
                 checkLayerWhere = "None";
             }
             else
             {
-                // Spaces become "!?" because the whole argument line is joined with single spaces,
-                // so a filter clause with a space would split across several script arguments. The
-                // script side has to turn "!?" back into spaces.
+                // Spaces are sent as "!?", and the script turns "!?" back into spaces.
                 checkLayerWhere = checkLayerWhere.Replace(" ", "!?");
             }
             if (string.IsNullOrWhiteSpace(relatedLayerWhere))
@@ -317,10 +313,11 @@ namespace DRAMELIO.Vector.PointPointRelationGP
 
             // The script reads its arguments by position in this order: database, check layer,
             // check filter, related layer, related filter, relation, condition, check buffer,
-            // filter layers, filter buffer, result limit. Reordering these values or adding one
-            // here needs the same change in the script.
-            string argsCmd = dbPath + " " + checkLayerName + " " + checkLayerWhere + " " + relatedLayerName + " " + relatedLayerWhere + " "
-                            + string.Format("{0} {1} {2} {3} {4} {5}", relationName, conditionName, checkBuffer, filterLayer, filterBuffer, MaxAllowResultNum);
+            // filter layers, filter buffer, result limit. Each value is one argument, so a path
+            // with a space stays whole. Reordering these values or adding one here needs the
+            // same change in the script.
+            string[] argsCmd = { dbPath, checkLayerName, checkLayerWhere, relatedLayerName, relatedLayerWhere,
+                                 relationName, conditionName, checkBuffer.ToString(), filterLayer, filterBuffer.ToString(), MaxAllowResultNum.ToString() };
             
             var scriptPath = pyGp.GetPythonFile("PointPointRelation");
             pyGp.ExcutePython(scriptPath, argsCmd);

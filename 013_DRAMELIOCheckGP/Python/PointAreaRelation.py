@@ -1,6 +1,6 @@
 # -*- coding: utf-8 -*-
 # 点面关系检查
-# One argument line, separated by spaces: database, check layer, check where clause, related layer, related where
+# One argument each: database, check layer, check where clause, related layer, related where
 # clause, relation (相交(不含边界) / 相交(含边界) / 相接 / 相离 / 不相交(相接或相离)), check buffer, filter layers
 # ("name:where;name:where"), filter buffer, result limit. In a where clause "!?" stands for a space, "None" for no clause.
 # Printed: "检查图层意见OID" and the ids of the check features that break the relation, "相关图层意见OID",
@@ -19,9 +19,9 @@ RELATIONS = {
 }
 
 
-def main(line):
+def main(args):
     (db, check_name, check_where, related_name, related_where, relation, check_buffer, filters, filter_buffer,
-     limit) = line.split(" ")[:10]
+     limit) = args[:10]
     overlap, buffered, invert = RELATIONS[relation]
     check_layer = arcpy.MakeFeatureLayer_management(db + "\\" + check_name, "check_layer", where(check_where))
     related_layer = arcpy.MakeFeatureLayer_management(db + "\\" + related_name, "related_layer", where(related_where))
@@ -34,7 +34,7 @@ def main(line):
 
 if __name__ == "__main__":
     try:
-        main(" ".join(sys.argv[1:]))
+        main(sys.argv[1:])
     except Exception as e:
         print("错误意见")
         print("点面关系检查失败：%s" % e)

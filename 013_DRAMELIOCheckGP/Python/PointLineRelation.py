@@ -1,6 +1,6 @@
 # -*- coding: utf-8 -*-
 # 点线关系检查
-# One argument line, separated by spaces: database, check layer, check where clause, related layer, related where
+# One argument each: database, check layer, check where clause, related layer, related where
 # clause, relation (重叠 / 相离), node range (全部节点 / 内部节点 / 端点, "None": points need not match line nodes),
 # node correspondence (一一对应 / 被包含对应 / 包含对应, "None"), check buffer, filter layers ("name:where;name:where"),
 # filter buffer, result limit. In a where clause "!?" stands for a space, "None" for no clause.
@@ -33,9 +33,9 @@ def write_nodes(db, line_layer, node_range, name):
     return arcpy.MakeFeatureLayer_management(db + "\\" + name, name + "_layer")
 
 
-def main(line):
+def main(args):
     (db, check_name, check_where, related_name, related_where, relation, node_range, condition, check_buffer, filters,
-     filter_buffer, limit) = line.split(" ")[:12]
+     filter_buffer, limit) = args[:12]
     arcpy.env.overwriteOutput = True
     buffer = float(check_buffer)
 
@@ -81,7 +81,7 @@ def main(line):
 
 if __name__ == "__main__":
     try:
-        main(" ".join(sys.argv[1:]))
+        main(sys.argv[1:])
     except Exception as e:
         print("错误意见")
         print("点线关系检查失败：%s" % e)

@@ -1,6 +1,6 @@
 # -*- coding: utf-8 -*-
 # 点点关系检查
-# One argument line, separated by spaces: database, check layer, check where clause, related layer, related where
+# One argument each: database, check layer, check where clause, related layer, related where
 # clause, relation (重叠 / 相离), correspondence (一一对应 / 包含对应 / 被包含对应), check buffer, filter layers
 # ("name:where;name:where"), filter buffer, result limit. In a where clause "!?" stands for a space, "None" for no clause.
 # Printed: "检查图层意见OID" and the ids of the faulty check points, "相关图层意见OID" and those of the related points,
@@ -10,9 +10,9 @@ import arcpy
 from gptools import where, drop_filtered, print_opinions
 
 
-def main(line):
+def main(args):
     (db, check_name, check_where, related_name, related_where, relation, condition, check_buffer, filters,
-     filter_buffer, limit) = line.split(" ")[:11]
+     filter_buffer, limit) = args[:11]
     check_layer = arcpy.MakeFeatureLayer_management(db + "\\" + check_name, "check_layer", where(check_where))
     related_layer = arcpy.MakeFeatureLayer_management(db + "\\" + related_name, "related_layer", where(related_where))
     check_ids, related_ids = [], []
@@ -37,7 +37,7 @@ def main(line):
 
 if __name__ == "__main__":
     try:
-        main(" ".join(sys.argv[1:]))
+        main(sys.argv[1:])
     except Exception as e:
         print("错误意见")
         print("点点关系检查失败：%s" % e)

@@ -4,7 +4,7 @@ import arcpy
 
 
 def where(token):
-    """A where clause of an argument line: "!?" stands for a space, "None" for no clause."""
+    """A where clause argument: "!?" stands for a space, "None" for no clause."""
     return None if token == "None" else token.replace("!?", " ")
 
 

@@ -47,20 +47,17 @@ namespace DRAMELIO.Vector.PointAreaRelationGP
             IFeatureClass checkFeatureClass, IFeatureClass relatedFeatureClass)
         {
             // The relation goes to the script as its Display name text, not as the numeric flag
-            // value. None of the Display names contain spaces, so each stays one argument.
+            // value.
             var relation_str = GetDisplay(relation);
             PythonGP gp = new PythonGP("", true);
             if (string.IsNullOrWhiteSpace(checkLayerWhere))
             {
-                // The literal "None" holds the argument slot when no filter is given, so the
-                // positions of the following arguments stay fixed.
+                // The literal "None" stands for "no filter" in the script.
                 checkLayerWhere = "None";
             }
             else
             {
-                // Spaces are swapped for "!?" because the script arguments are joined with single
-                // spaces. An unescaped where clause such as "A = 1" would split into three
-                // arguments and shift every later position.
+                // Spaces are sent as "!?", and the script turns "!?" back into spaces.
                 checkLayerWhere = checkLayerWhere.Replace(" ", "!?");
             }
             if (string.IsNullOrWhiteSpace(relatedLayerWhere))
@@ -107,11 +104,11 @@ namespace DRAMELIO.Vector.PointAreaRelationGP
             if (string.IsNullOrWhiteSpace(filter_pairs)) filter_pairs = "None";
             // Argument order is path, check layer, check where, related layer, related where,
             // relation display name, check buffer, filter pairs, filter buffer, result limit.
-            // Every value must be a single space-free token. For example, "db L1 None L2 a!?=!?1
-            // 相接 0 F1:None 0 500".
-            var arg = dbPath + " " + checkLayerName + " " + checkLayerWhere + " " + relatedLayerName + " " + relatedLayerWhere + " " + string.Format("{0} {1} {2} {3} {4}", relation_str, checkBuffer, filter_pairs, filterBuffer, MaxAllowResultNum);
+            // Each value is one argument, so a path with a space stays whole. For example, "db"
+            // "L1" "None" "L2" "a!?=!?1" "相接" "0" "F1:None" "0" "500".
+            var arg = new[] { dbPath, checkLayerName, checkLayerWhere, relatedLayerName, relatedLayerWhere, relation_str, checkBuffer.ToString(), filter_pairs, filterBuffer.ToString(), MaxAllowResultNum.ToString() };
             var pfile = gp.GetPythonFile(fileName: "PointAreaRelation");
-            gp.ExcutePython(pythonFile: pfile, parameters: new[] { arg });
+            gp.ExcutePython(pythonFile: pfile, parameters: arg);
             WritePythonResult(gp.LogMsg, checkFeatureClass, relatedFeatureClass);
         }
         /// <summary>

@@ -116,9 +116,8 @@ namespace DRAMELIO.Vector.PointLineRelationGP
             }
             else
             {
-                // Spaces inside a where clause would split it across several arguments in the
-                // space-separated line built below. Encoding them as "!?" keeps each clause one
-                // token. Blank clauses become the literal "None" for the same reason.
+                // Spaces are sent as "!?", and the script turns "!?" back into spaces. Blank
+                // clauses become the literal "None", which the script reads as no clause.
                 checkLayerWhere = checkLayerWhere.Replace(" ", "!?");
             }
             if (string.IsNullOrWhiteSpace(relatedLayerWhere))
@@ -167,15 +166,16 @@ namespace DRAMELIO.Vector.PointLineRelationGP
                     filterStr += ";";
                 }
             }
-            // No filter datasets leaves the string empty. That would drop a slot from the argument
-            // line, so it falls back to "None".
+            // No filter datasets leaves the string empty, so it falls back to "None", which the
+            // script reads as no filter.
             if (string.IsNullOrWhiteSpace(filterStr))
                 filterStr = "None";
-            // The script gets one space-separated argument line, and the order of the values here
-            // is its contract. With no filters, no node check and default buffers, a call could
-            // look like "D:\a.gdb CheckFc None RelFc CODE=!?1 重叠 None None 0 None 0 500". Every
-            // slot always holds a token, either a real value or "None", so positions never shift.
-            string param =  dbPath + " " +  checkLayerName + " " + checkLayerWhere + " " + relatedLayerName + " " + relatedLayerWhere + " " + string.Format("{0} {1} {2} {3} {4} {5} {6}", relationString, nodeTypeString, conditionString, checkBuffer, filterStr, filterBuffer, MaxAllowResultNum);
+            // The script gets each value as one argument, and the order of the values here is its
+            // contract. With no filters, no node check and default buffers, a call could look like
+            // "D:\a.gdb" "CheckFc" "None" "RelFc" "CODE=!?1" "重叠" "None" "None" "0" "None" "0" "500".
+            // Every slot always holds a value, either a real one or "None", and a path with a
+            // space stays one argument, so positions never shift.
+            string[] param = { dbPath, checkLayerName, checkLayerWhere, relatedLayerName, relatedLayerWhere, relationString, nodeTypeString, conditionString, checkBuffer.ToString(), filterStr, filterBuffer.ToString(), MaxAllowResultNum.ToString() };
                
             string strFileName = python.GetPythonFile("PointLineRelation");
             python.ExcutePython(strFileName, param);

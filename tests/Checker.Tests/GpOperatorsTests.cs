@@ -204,6 +204,26 @@ namespace Checker.Tests
             Assert.False(File.Exists(Path.Combine(gdb, "checkPointFC.shp")));
         }
 
+        [Theory]
+        [InlineData("e70915b1223649a7841ac12395ca6d5c", "GAUGE", "Overlap")]
+        [InlineData("ab24611cdd5f49d0bd101135cf73383a", "LAKE", "IntersectInner")]
+        [InlineData("00ebc2f1057543abaddcce0884efc6f9", "RIVER", "Overlap")]
+        public void ADataPathWithASpaceReachesTheScriptOfThePointRelationsGP(string operatorId, string related, string relation)
+        {
+            var gdb = Path.Combine(Path.GetDirectoryName(NewGdb()), "my data", "data.gdb");
+            Directory.CreateDirectory(gdb);
+            Layer(gdb, "BUOY", (Pt(0, 0), new { ID = 1 }), (Pt(30, 0), new { ID = 2 }));
+            Layer(gdb, "GAUGE", (Pt(0, 0), new { ID = 1 }));
+            Layer(gdb, "LAKE", (Sq(-10, -10, 20), new { ID = 1 }));
+            Layer(gdb, "RIVER", (Line(-10, 0, 10, 0), new { ID = 1 }));
+            var faults = Run(gdb, operatorId, new
+            {
+                检查对象 = "{\"BUOY\":\"ID = 1 OR ID = 2\"}", 相关对象 = "{\"" + related + "\":\"\"}", 空间关系 = relation, 点点对应关系 = "FullyCorrespondence",
+                点与线节点是否对应 = false, 检查缓冲值 = -1.0, 过滤对象 = "{}", 过滤缓冲值 = -1.0, 结果限制条数 = 500, 面积过滤 = -1.0, 长度过滤 = -1.0
+            }).Faults();
+            Assert.Equal("检查对象BUOY中ID为2的要素未在相关对象" + related + "中找到相关要素", Assert.Single(faults).Describe);
+        }
+
         [Fact]
         public void ABaseLayerOverFiftyThousandFeaturesIsNarrowedByTheScriptInChangeLogic()
         {
