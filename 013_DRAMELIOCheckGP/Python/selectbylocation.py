@@ -1,10 +1,10 @@
 # -*- coding: utf-8 -*-
 # 按位置选择要素并输出
-# One argument line, separated by spaces: input workspace, input class, input where clause, related class
-# (<workspace>\<class>), related where clause, search distance, output workspace, selection type (NEW_SELECTION: the
-# input features with the relation; REMOVE_FROM_SELECTION: those without it), output class, relation. A space inside a
-# value is written "empty", and a lone "empty" is an empty value. The selected features are written to
-# <output workspace>\<output class> with the field checkFeaId holding the id of each input feature.
+# One argument each, or all of them in one argument line separated by spaces: input workspace, input class, input
+# where clause, related class (<workspace>\<class>), related where clause, search distance, output workspace, selection
+# type (NEW_SELECTION: the input features with the relation; REMOVE_FROM_SELECTION: those without it), output class,
+# relation. A space inside a value is written "empty", and a lone "empty" is an empty value. The selected features are
+# written to <output workspace>\<output class> with the field checkFeaId holding the id of each input feature.
 import sys
 import arcpy
 from gptools import add_trace_field
@@ -14,9 +14,11 @@ def value(token):
     return "" if token == "empty" else token.replace("empty", " ")
 
 
-def main(line):
+def main(args):
+    if len(args) == 1:
+        args = args[0].split(" ")
     (in_workspace, in_class, in_where, related_class, related_where, distance,
-     out_workspace, selection_type, out_class, relation) = [value(t) for t in line.split(" ")[:10]]
+     out_workspace, selection_type, out_class, relation) = [value(t) for t in args[:10]]
     arcpy.env.overwriteOutput = True
     in_layer = arcpy.MakeFeatureLayer_management(in_workspace + "\\" + in_class, "in_layer", in_where or None)
     related_layer = arcpy.MakeFeatureLayer_management(related_class, "related_layer", related_where or None)
@@ -34,6 +36,6 @@ def main(line):
 
 if __name__ == "__main__":
     try:
-        main(" ".join(sys.argv[1:]))
+        main(sys.argv[1:])
     except Exception as e:
         print("ERROR 按位置选择失败：%s" % e)

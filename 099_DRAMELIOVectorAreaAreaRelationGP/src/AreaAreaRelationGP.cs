@@ -376,7 +376,7 @@ namespace DRAMELIO.Vector.AreaAreaRelationGP
             string gdbPath = this.CurrentCheckDataSource.FullPath;
             string checkObjectName = checkObject.Name;
             string relatedObjectName = relatedObject.Name;
-            string triggerString = string.Empty;
+            string[] triggerArgs = null;
             // "1" means the script removes matching features from the selection, so what remains
             // are check features that lack the relation. "2" means a new selection keeps the
             // features that have the relation. In both cases every feature left over is reported
@@ -392,10 +392,9 @@ namespace DRAMELIO.Vector.AreaAreaRelationGP
             {
                 checkObjectQueryDefinition = "empty";
             }
-            // The script arguments are joined by spaces, so a space inside the where clause would
-            // split it into several tokens. Each space is replaced by the token "empty", so "DLBM
-            // = '01'" becomes "DLBMempty=empty'01'". A missing clause is sent as "empty" on its
-            // own. Whatever reads the arguments has to turn "empty" back into spaces.
+            // Each space inside the where clause is sent as the token "empty", so "DLBM = '01'"
+            // becomes "DLBMempty=empty'01'". A missing clause is sent as "empty" on its own. The
+            // script turns "empty" back into spaces.
             checkObjectQueryDefinition = checkObjectQueryDefinition.Replace(" ", "empty");
 
             //相关数据使用的过滤条件
@@ -404,13 +403,12 @@ namespace DRAMELIO.Vector.AreaAreaRelationGP
             {
                 relateObjectQueryDefinition = "empty";
             }
-            // This uses the same encoding as the check clause, so both clauses reach the script as
-            // single tokens.
+            // This uses the same encoding as the check clause.
             relateObjectQueryDefinition = relateObjectQueryDefinition.Replace(" ", "empty");
 
             // The switch reads the property, not the parameter. A combined flag value, or any
-            // member without a case here, leaves triggerString empty, and the empty check below
-            // then stops this pair.
+            // member without a case here, leaves triggerArgs null, and the check below then
+            // stops this pair.
             switch (this.SpatialRelation)
             {
                 case enumAreaAreaRelation.Intersect:
@@ -418,101 +416,87 @@ namespace DRAMELIO.Vector.AreaAreaRelationGP
                     // related path as gdb\class, related clause, search distance, output gdb,
                     // selection mode, output class name, relation keyword. Every case must keep
                     // this order.
-                    triggerString = string.Format("{0} {1} {2} {3}\\{4} {5} {6} {7} REMOVE_FROM_SELECTION selectFeaClass INTERSECT",
-                        gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath, relatedObject.Name,
-                        relateObjectQueryDefinition, 0, tempGdbPath);
+                    triggerArgs = new[] { gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath + "\\" + relatedObject.Name,
+                        relateObjectQueryDefinition, "0", tempGdbPath, "REMOVE_FROM_SELECTION", "selectFeaClass", "INTERSECT" };
                     selectResultNot = "1";
                     break;
                 case enumAreaAreaRelation.IntersectNoBoundary:
                     // WITHIN_A_DISTANCE uses a distance of -0.1 rather than 0. This is the only
                     // difference between this case and the Intersect case above.
-                    triggerString = string.Format("{0} {1} {2} {3}\\{4} {5} {6} {7} REMOVE_FROM_SELECTION selectFeaClass WITHIN_A_DISTANCE",
-                        gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath, relatedObject.Name,
-                        relateObjectQueryDefinition, -0.1, tempGdbPath);
+                    triggerArgs = new[] { gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath + "\\" + relatedObject.Name,
+                        relateObjectQueryDefinition, "-0.1", tempGdbPath, "REMOVE_FROM_SELECTION", "selectFeaClass", "WITHIN_A_DISTANCE" };
                     selectResultNot = "1";
                     break;
                 case enumAreaAreaRelation.NoIntersect:
                     // NEW_SELECTION keeps the check features that do intersect, and for this
                     // relation those are the errors.
-                    triggerString = string.Format("{0} {1} {2} {3}\\{4} {5} {6} {7} NEW_SELECTION selectFeaClass INTERSECT",
-                        gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath, relatedObject.Name,
-                        relateObjectQueryDefinition, 0, tempGdbPath);
+                    triggerArgs = new[] { gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath + "\\" + relatedObject.Name,
+                        relateObjectQueryDefinition, "0", tempGdbPath, "NEW_SELECTION", "selectFeaClass", "INTERSECT" };
                     selectResultNot = "2";
                     break;
                 case enumAreaAreaRelation.NoIntersectNoBoundary:
-                    triggerString = string.Format("{0} {1} {2} {3}\\{4} {5} {6} {7} NEW_SELECTION selectFeaClass WITHIN_A_DISTANCE",
-                        gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath, relatedObject.Name,
-                        relateObjectQueryDefinition, -0.1, tempGdbPath);
+                    triggerArgs = new[] { gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath + "\\" + relatedObject.Name,
+                        relateObjectQueryDefinition, "-0.1", tempGdbPath, "NEW_SELECTION", "selectFeaClass", "WITHIN_A_DISTANCE" };
                     selectResultNot = "2";
                     break;
                 case enumAreaAreaRelation.Contains:
-                    triggerString = string.Format("{0} {1} {2} {3}\\{4} {5} {6} {7} REMOVE_FROM_SELECTION selectFeaClass CONTAINS",
-                        gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath, relatedObject.Name,
-                        relateObjectQueryDefinition, 0, tempGdbPath);
+                    triggerArgs = new[] { gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath + "\\" + relatedObject.Name,
+                        relateObjectQueryDefinition, "0", tempGdbPath, "REMOVE_FROM_SELECTION", "selectFeaClass", "CONTAINS" };
                     selectResultNot = "1";
                     break;
                 case enumAreaAreaRelation.BeContains:
-                    triggerString = string.Format("{0} {1} {2} {3}\\{4} {5} {6} {7} REMOVE_FROM_SELECTION selectFeaClass WITHIN",
-                        gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath, relatedObject.Name,
-                        relateObjectQueryDefinition, 0, tempGdbPath);
+                    triggerArgs = new[] { gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath + "\\" + relatedObject.Name,
+                        relateObjectQueryDefinition, "0", tempGdbPath, "REMOVE_FROM_SELECTION", "selectFeaClass", "WITHIN" };
                     selectResultNot = "1";
                     break;
                 case enumAreaAreaRelation.NoContain:
-                    triggerString = string.Format("{0} {1} {2} {3}\\{4} {5} {6} {7} NEW_SELECTION selectFeaClass CONTAINS",
-                        gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath, relatedObject.Name,
-                        relateObjectQueryDefinition, 0, tempGdbPath);
+                    triggerArgs = new[] { gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath + "\\" + relatedObject.Name,
+                        relateObjectQueryDefinition, "0", tempGdbPath, "NEW_SELECTION", "selectFeaClass", "CONTAINS" };
                     selectResultNot = "2";
                     break;
                 case enumAreaAreaRelation.NoBeContain:
-                    triggerString = string.Format("{0} {1} {2} {3}\\{4} {5} {6} {7} NEW_SELECTION selectFeaClass WITHIN",
-                        gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath, relatedObject.Name,
-                        relateObjectQueryDefinition, 0, tempGdbPath);
+                    triggerArgs = new[] { gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath + "\\" + relatedObject.Name,
+                        relateObjectQueryDefinition, "0", tempGdbPath, "NEW_SELECTION", "selectFeaClass", "WITHIN" };
                     selectResultNot = "2";
                     break;
                 // Both whole-containment members build the same arguments and use the same flag.
                 // Here they differ only in the name shown in messages.
                 case enumAreaAreaRelation.BeWholeContainsDisjointIsError:
-                    triggerString = string.Format("{0} {1} {2} {3}\\{4} {5} {6} {7} REMOVE_FROM_SELECTION selectFeaClass WITHIN_CLEMENTINI",
-                        gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath, relatedObject.Name,
-                        relateObjectQueryDefinition, 0, tempGdbPath);
+                    triggerArgs = new[] { gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath + "\\" + relatedObject.Name,
+                        relateObjectQueryDefinition, "0", tempGdbPath, "REMOVE_FROM_SELECTION", "selectFeaClass", "WITHIN_CLEMENTINI" };
                     selectResultNot = "1";
                     break;
                 case enumAreaAreaRelation.BeWholeContainsDisjointIsRight:
-                    triggerString = string.Format("{0} {1} {2} {3}\\{4} {5} {6} {7} REMOVE_FROM_SELECTION selectFeaClass WITHIN_CLEMENTINI",
-                        gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath, relatedObject.Name,
-                        relateObjectQueryDefinition, 0, tempGdbPath);
+                    triggerArgs = new[] { gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath + "\\" + relatedObject.Name,
+                        relateObjectQueryDefinition, "0", tempGdbPath, "REMOVE_FROM_SELECTION", "selectFeaClass", "WITHIN_CLEMENTINI" };
                     selectResultNot = "1";
                     break;
                 case enumAreaAreaRelation.Disjoint:
-                    triggerString = string.Format("{0} {1} {2} {3}\\{4} {5} {6} {7} NEW_SELECTION selectFeaClass INTERSECT",
-                       gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath, relatedObject.Name,
-                       relateObjectQueryDefinition, 0, tempGdbPath);
+                    triggerArgs = new[] { gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath + "\\" + relatedObject.Name,
+                       relateObjectQueryDefinition, "0", tempGdbPath, "NEW_SELECTION", "selectFeaClass", "INTERSECT" };
                     selectResultNot = "2";
                     break;
                 case enumAreaAreaRelation.TouchesDisjointIsError:
-                    triggerString = string.Format("{0} {1} {2} {3}\\{4} {5} {6} {7} REMOVE_FROM_SELECTION selectFeaClass BOUNDARY_TOUCHES",
-                       gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath, relatedObject.Name,
-                       relateObjectQueryDefinition, 0, tempGdbPath);
+                    triggerArgs = new[] { gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath + "\\" + relatedObject.Name,
+                       relateObjectQueryDefinition, "0", tempGdbPath, "REMOVE_FROM_SELECTION", "selectFeaClass", "BOUNDARY_TOUCHES" };
                     selectResultNot = "1";
                     break;
                 case enumAreaAreaRelation.TouchesDisjointIsRight:
                     // This case uses NEW_SELECTION with the -0.1 distance, but it still reports
                     // with flag "1" wording.
-                    triggerString = string.Format("{0} {1} {2} {3}\\{4} {5} {6} {7} NEW_SELECTION selectFeaClass WITHIN_A_DISTANCE",
-                        gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath, relatedObject.Name,
-                        relateObjectQueryDefinition, -0.1, tempGdbPath);
+                    triggerArgs = new[] { gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath + "\\" + relatedObject.Name,
+                        relateObjectQueryDefinition, "-0.1", tempGdbPath, "NEW_SELECTION", "selectFeaClass", "WITHIN_A_DISTANCE" };
                     selectResultNot = "1";
                     break;
                 case enumAreaAreaRelation.Equal:
-                    triggerString = string.Format("{0} {1} {2} {3}\\{4} {5} {6} {7} REMOVE_FROM_SELECTION selectFeaClass ARE_IDENTICAL_TO",
-                       gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath, relatedObject.Name,
-                       relateObjectQueryDefinition, 0, tempGdbPath);
+                    triggerArgs = new[] { gdbPath, checkObjectName, checkObjectQueryDefinition, gdbPath + "\\" + relatedObject.Name,
+                       relateObjectQueryDefinition, "0", tempGdbPath, "REMOVE_FROM_SELECTION", "selectFeaClass", "ARE_IDENTICAL_TO" };
                     selectResultNot = "1";
                     break;
             }
 
             //开始调用PYTHON处理
-            if (string.IsNullOrWhiteSpace(triggerString))
+            if (triggerArgs == null)
             {
                 Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Exception, enumMessageType.Error,
                "构建参数失败，请检查面面关系类型参数是否符合要求", 95);
@@ -520,7 +504,7 @@ namespace DRAMELIO.Vector.AreaAreaRelationGP
             }
             string sbByeLocationPathName = pythonGp.GetPythonFile("selectbylocation");
             // The output class "selectFeaClass" in tempGdbPath is what the steps below read.
-            pythonGp.ExcutePython(sbByeLocationPathName, new[] { triggerString });
+            pythonGp.ExcutePython(sbByeLocationPathName, triggerArgs);
 
             //图层过滤
             using (ComReleaser comReleaser = new ComReleaser())
@@ -639,11 +623,10 @@ namespace DRAMELIO.Vector.AreaAreaRelationGP
                 // keeps all of its features. REMOVE_FROM_SELECTION with INTERSECT drops result
                 // features that lie within FilterBuffer of a filter feature. The default -1 is
                 // passed through unchanged.
-                string triggerStr = string.Format("{0} {1} empty {2}\\{3} {4} {5} {6} REMOVE_FROM_SELECTION {7} INTERSECT",
-                    gdbPath1, selectFeaClassName1, this.CurrentCheckDataSource.FullPath, filLayerName, queryDefinition1,
-                    FilterBuffer, gdbPath, resultFeaClassName);
+                string[] triggerArgs = { gdbPath1, selectFeaClassName1, "empty", this.CurrentCheckDataSource.FullPath + "\\" + filLayerName, queryDefinition1,
+                    FilterBuffer.ToString(), gdbPath, "REMOVE_FROM_SELECTION", resultFeaClassName, "INTERSECT" };
                 string sbByeLocationPathName = pythonGp.GetPythonFile("selectbylocation");
-                pythonGp.ExcutePython(sbByeLocationPathName, new[] { triggerStr });
+                pythonGp.ExcutePython(sbByeLocationPathName, triggerArgs);
                 return true;
             }
             catch (Exception)

@@ -108,6 +108,20 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void ADataPathWithASpaceReachesTheScriptOfAreaAreaRelationGP()
+        {
+            var gdb = Path.Combine(Path.GetDirectoryName(NewGdb()), "my data", "data.gdb");
+            Directory.CreateDirectory(gdb);
+            Layer(gdb, "BUILD", (Sq(0, 0, 10), new { ID = 1 }), (Sq(100, 0, 10), new { ID = 2 }));
+            Layer(gdb, "LCA", (Sq(5, 5, 10), new { ID = 1 }));
+            var faults = Run(gdb, "C590C60238AC4BB586172F3F60813236", new
+            {
+                检查对象 = "{\"BUILD\":\"\"}", 相关对象 = "{\"LCA\":\"\"}", 空间关系 = "Intersect", 过滤对象 = "{\"LCA\":\"\"}", 过滤缓冲值 = 1.0, 面容忍宽度 = -1.0, 结果限制条数 = 500
+            }).Faults();
+            Assert.Equal("图层BUILD中ID为2的要素未在图层LCA中找到相关要素,相关关系为：相交(含边界)", Assert.Single(faults).Describe);
+        }
+
+        [Fact]
         public void LinesNotIntersectingTheAreasAreReportedByLineAreaRelationGP()
         {
             var gdb = NewGdb();
