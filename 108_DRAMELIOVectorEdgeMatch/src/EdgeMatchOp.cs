@@ -417,12 +417,12 @@ namespace DRAMELIO.Vector.EdgeMatch
         /// <returns></returns>
         public List<string> ParseNeighborDatas(ICheckDataSource checkDataSource, IPolyline boundaryLine, int progress, out Dictionary<string, IPolyline> matchLineDict)
         {
-            // The candidate files are restricted to the checked data's own format.
-            List<string> allNeighborDatas = SearchNeighborDatas("*." + CurrentCheckDataSource.Format);
             List<string> outNeighborDatas = new List<string>();
             matchLineDict = new Dictionary<string, IPolyline>();
             try
             {
+                // The candidate files are restricted to the checked data's own format.
+                List<string> allNeighborDatas = SearchNeighborDatas("*." + CurrentCheckDataSource.Format);
 
                 ITopologicalOperator topo = boundaryLine as ITopologicalOperator;
                 // The buffer width is SearchBufferDistance on each side of the boundary line.

@@ -33,6 +33,21 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void EdgeMatchWithAMissingNeighbourFolderWarnsAndFinishesTheRule()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "BOUND", (Box(500000, 3000000, 100, 100), null));
+            var lines = new List<string>();
+            var results = Run(gdb, "0f869bccf9be47a998e5547c05ee7e34", new
+            {
+                边界来源类型 = "BoundaryFromDataFeatureClass", 边界对象 = "{\"BOUND\":\"\"}", 相邻数据源目录 = gdb + "-none", 相邻数据映射模板文件 = "",
+                接边容差 = 0.01, 边界要素查找缓冲距离 = 1.0
+            }, lines);
+            Assert.Contains(lines, l => l.Contains("相邻数据目录不存在"));
+            Assert.Equal("没有错误", Assert.Single(results).Describe);
+        }
+
+        [Fact]
         public void TheOperatorTemplateIsNotOffered()
         {
             var lines = new List<string>();
