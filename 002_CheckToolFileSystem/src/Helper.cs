@@ -140,8 +140,8 @@ namespace Check.Tool.FileSystem
             var sonStrings = sonPath.Split(new char[] { '/', '\\' }, StringSplitOptions.RemoveEmptyEntries);
             if (sonStrings.Length <= fatherStrings.Length)
                 return false;
-            //当子路径包含父路径中的所有节点
-            if (fatherStrings.All(s => sonStrings.Contains(s)))
+            //当子路径以父路径中的所有节点开头
+            if (fatherStrings.SequenceEqual(sonStrings.Take(fatherStrings.Length)))
                 return true;
             return false;
         }

@@ -88,4 +88,17 @@ public class FileSystemTests
         Assert.Contains(Path.Combine("A2", "A1.txt"), unrelated);
         Assert.DoesNotContain(Path.Combine("A1", "A1.txt"), unrelated);
     }
+
+    [Fact]
+    public void ConsistencyRuleDoesNotTakeAFolderOfAnotherBranchAsAncestor()
+    {
+        var rules = Root("<FileSystemType Type=\"可选文件\"><File Id=\"2\" Name=\"图幅\" DirOrFile=\"Dir\"><FileSystem><FileSystemType Type=\"可选文件\">"
+            + "<File Id=\"3\" Name=\"分幅\" DirOrFile=\"Dir\"><FileSystem><FileSystemType Type=\"可选文件\">"
+            + "<File Id=\"4\" Name=\"同名\" Extension=\".txt\"><Rule Type=\"一致性规则\" Parameter=\"2\"/></File></FileSystemType></FileSystem></File>"
+            + "</FileSystemType></FileSystem></File></FileSystemType>");
+
+        // A2/A1/A1.txt lies under A2, not A1: its name matches no folder it is in.
+        var unrelated = Assert.Single(Run(rules, "", "A1/B/A1.txt", "A2/A1/A1.txt"));
+        Assert.Contains(Path.Combine("A2", "A1", "A1.txt"), unrelated);
+    }
 }
