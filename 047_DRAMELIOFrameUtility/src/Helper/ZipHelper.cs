@@ -200,8 +200,8 @@ namespace DRAMELIO.Frame.Utility.Helper
         public static string GetRelativePath(string pathA, string pathB)
         {
             // Only the backslash splits the paths, so forward slashes or a trailing separator
-            // change the parts. A trailing backslash on pathA adds an empty part, so its parts
-            // match pathB one step shorter.
+            // change the parts. A trailing backslash on pathA adds an empty part, which adds no
+            // "../".
             string[] partsA = pathA.Split('\\');
             string[] partsB = pathB.Split('\\');
             int count = partsA.Length >= partsB.Length ? partsB.Length : partsA.Length;
@@ -220,10 +220,10 @@ namespace DRAMELIO.Frame.Utility.Helper
             string betweenString = "";
             for (int i = 0; i < partsA.Length; i++)//获取"../"  
             {
-                // Each part of pathA past the first differing one adds one "../". For example, A =
-                // "C:\a\b\c" and B = "C:\a\x\y.txt" give sameMark 1 and one "../", so the result
-                // is "../x/y.txt".
-                if (i > (sameMark + 1))
+                // Each part of pathA from the first differing one on adds one "../". For example,
+                // A = "C:\a\b\c" and B = "C:\a\x\y.txt" give sameMark 1 and two "../", so the
+                // result is "../../x/y.txt".
+                if (i > sameMark && partsA[i] != string.Empty)
                 {
                     betweenString += "../";
                 }
