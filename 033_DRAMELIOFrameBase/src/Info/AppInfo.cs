@@ -211,9 +211,16 @@ namespace DRAMELIO.Frame.Base.Info
         public static string LocalConnectionStr => "Data Source=" + LocalDb + ";Version=3;Pooling = true;";
 
         /// <summary>
-        /// 质检服务数据库连接字符串
+        /// 质检服务数据库连接字符串(用户设置[保存]节的"质检服务数据库连接字符串"，未设置时为本机默认库)
         /// </summary>
-        public static string ServiceConnectionStr => "Server=127.0.0.1;Database=dramelio;Uid=root;Pwd=;";
+        public static string ServiceConnectionStr
+        {
+            get
+            {
+                var value = IniHelper.GetValue(UserInfo.AppSettingFilePath, "保存", "质检服务数据库连接字符串");
+                return string.IsNullOrEmpty(value) ? "Server=127.0.0.1;Database=dramelio;Uid=root;Pwd=;" : value;
+            }
+        }
 
         /// <summary>
         /// 账户数据库连接字符串
