@@ -225,7 +225,9 @@ namespace DRAMELIO.TS.Colleges
                     isCheckRight = true;
                     this.CurrentCheckRule = checkRule;
                     this.CurrentCheckDataSource = checkDataSource;
-                    // Records are cleared at the start of each rule.
+                    // The previous rule's records are written before they are cleared at the start
+                    // of each rule.
+                    if (this.RecordCollection.RecordCount > 0) this.CheckRecordWriter.Write(this.RecordCollection);
                     this.RecordCollection.Clear();
 
                     Log(this.CurrentCheckDataSource, this.CurrentCheckRule, enumOperatorState.Unknown, enumMessageType.Info, "规则" + this.CurrentCheckRule.Name + "开始检查...", 0);
