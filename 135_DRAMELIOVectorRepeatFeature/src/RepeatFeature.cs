@@ -437,8 +437,7 @@ namespace DRAMELIO.Vector.RepeatFeature
         /// <param name="ruleCollection">规则</param>
         public override void Execute(ICheckDataSource checkDataSource, ICheckDataSourceCollection allCheckDataSources, ICheckRuleCollection ruleCollection)
         {
-            // Records are cleared again for each rule, so errors from an earlier rule in the
-            // collection are dropped before being written.
+            // Records are also cleared for each rule, after the earlier rule's records are written.
             RecordCollection.Clear();
             CurrentCheckDataSource = checkDataSource;
             bool isCheckEnd = false;
@@ -452,6 +451,7 @@ namespace DRAMELIO.Vector.RepeatFeature
                     isCheckEnd = true;
                     CurrentCheckRule = item;
                     CurrentCheckDataSource = checkDataSource;
+                    if (RecordCollection.RecordCount > 0) CheckRecordWriter.Write(RecordCollection);
                     RecordCollection.Clear();
                     //日志输出
                     Log(CurrentCheckDataSource, CurrentCheckRule, enumOperatorState.开始, enumMessageType.普通, "规则" + CurrentCheckRule.Name + "开始检查...", 0);
