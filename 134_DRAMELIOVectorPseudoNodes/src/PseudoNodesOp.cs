@@ -468,6 +468,13 @@ namespace DRAMELIO.Vector.PseudoNodes
                     #region 获取匹配的点
 
                     var matchPoint = curDutObjSEndPoint.GetMatchedPointColl().ElementAt(0);
+                    // Endpoints from related layers, or outside the check filter, take part in
+                    // matching but are never reported themselves; they are skipped before the pair
+                    // is marked, so the check feature's own visit still reports the node. The key
+                    // is the layer name joined to the OID, the same format built in
+                    // GetCheckNamesAndIDs.
+                    if (!pointToCheckFeatureClassesNameAndIDs.Contains(
+                        curDutObjSEndPoint.FeatureClassName + curDutObjSEndPoint.FeatureId)) continue;
                     // A matched pair is visited once from each side. Marking the pair on the first
                     // visit keeps the same node from being reported twice, once per feature.
                     if (allEndPoints.IsPairChecked(curDutObjSEndPoint, matchPoint))
@@ -476,11 +483,6 @@ namespace DRAMELIO.Vector.PseudoNodes
                     { allEndPoints.MarkCheckedPair(curDutObjSEndPoint, matchPoint); }
                     //只检查数据集中的点
                     if (curDutObjSEndPoint.FeatureClassName != matchPoint.FeatureClassName) continue; //两点不在数据集中
-                    // Endpoints from related layers take part in matching but are never reported
-                    // themselves. The key is the layer name joined to the OID, the same format
-                    // built in GetCheckNamesAndIDs.
-                    if (!pointToCheckFeatureClassesNameAndIDs.Contains(
-                        curDutObjSEndPoint.FeatureClassName + curDutObjSEndPoint.FeatureId)) continue;
                     var featureOfCurPoint = featureClass.GetFeature(curDutObjSEndPoint.FeatureId);
                     var featureOfMatchPoint = featureClass.GetFeature(matchPoint.FeatureId);
                     var curESRIPoint = curDutObjSEndPoint.ToEsriPoint();

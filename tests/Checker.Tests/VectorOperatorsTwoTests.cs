@@ -208,6 +208,18 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void APseudoNodeWithALineOutsideTheCheckFilterIsReportedWhicheverLineComesFirst()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", (Line(0, 0, 10, 0), new { KIND = 2, NAME = "A" }), (Line(10, 0, 20, 0), new { KIND = 1, NAME = "A" }));
+            var faults = Run(gdb, "53b3ac5b6d104abf8bd489759d68cc91", new
+            {
+                检查对象 = "{\"ROAD\":\"KIND = 1\"}", 节点距离阈值 = 0.01, 是否判断方向 = false, 检查字段 = "NAME", 忽略字段 = "", 相关对象 = "{}", 是否边界过滤 = false
+            }).Faults();
+            Assert.Contains("伪节点", Assert.Single(faults).Describe);
+        }
+
+        [Fact]
         public void TwoLikeFeaturesInTheSamePlaceAreRepeats()
         {
             var gdb = NewGdb();
