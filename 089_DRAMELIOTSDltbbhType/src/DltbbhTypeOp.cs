@@ -36,7 +36,7 @@ namespace DRAMELIO.TS.DltbbhType
         /// 面积变化阈值
         /// </summary>
         [Parameter("面积变化阈值", typeof(double), "常规设置", "当两个图斑面积差值小于阈值时，认为两图斑几何无变化(默认1m²)", enumParameterType.Double, CategoryDisplayOrder = 1, DisplayOrder = 2)]
-        [ParameterDefaultValue(8.983153E-08)]
+        [ParameterDefaultValue(8.069703782E-11)]
         public double AreaChangedThreshold { get; set; }
         #endregion
 
@@ -421,7 +421,7 @@ namespace DRAMELIO.TS.DltbbhType
                         if (!dicCollectTypeByOriginDataIds.ContainsKey(outputPkValueByCollectOrigin)
                             || !dicCollectTypeByOriginDataIds[outputPkValueByCollectOrigin].Contains($"{feature.OID}")) continue;
                         // Reduced means baseline area minus current area exceeds the threshold, or
-                        // there is no current feature at all. Example: with a threshold of 8.98e-8
+                        // there is no current feature at all. Example: with a threshold of 8.07e-11
                         // (about 1 m² in degrees), baseline 5e-6 and current 4e-6 count as
                         // reduced.
                         var shapeReduce = CollectDataAttribute.ContainsKey(inputPkValue) ? CollectOriginDataAttribute[outputPkValueByCollectOrigin] - CollectDataAttribute[inputPkValue] > AreaChangedThreshold : true;

@@ -449,6 +449,28 @@ namespace Checker.Tests
         }
     
         [Fact]
+        public void AFewHundredSquareMetresLostInGeographicDataAreFoundInTheChangeLayerAtTheDefaultThreshold()
+        {
+            var gdb = NewGdb();
+            var basePath = Path.Combine(Path.GetDirectoryName(gdb), "origin", "base.GDB");
+            const double M = 8.983153E-06; // one metre in degrees
+            Polygon Deg(double y0, double y1) => Box(117, 30 + y0 * M, 100 * M, (y1 - y0) * M);
+            VectorOperatorsOneTests.GcsLayer(basePath, "XXA", (Deg(0, 100), new { DLBM = "08H211" }));
+            VectorOperatorsOneTests.GcsLayer(gdb, "XXA", (Deg(5, 100), new { DLBM = "08H211" }));
+            VectorOperatorsOneTests.GcsLayer(gdb, "DLTBBHA", (Deg(0, 5), new { DLBM = "08H211", ChangeType = "3" }));
+            VectorOperatorsOneTests.GcsLayer(gdb, "DLTBBHP", (Geo.CreatePoint(new Coordinate(118, 31)), new { DLBM = "08H211", ChangeType = "0" }));
+            var defaults = new OperatorInfo { FilePath = Path.Combine(Bin, "AutoBase", "DRAMELIO.TS.DltbbhType.dll") }.GetParamInfos();
+            var results = Run(gdb, "930b98cb717a4530bad710df04a03c68", new
+            {
+                细化采集图层 = "{\"XXA\":\"\"}", 面积变化阈值 = defaults.Find(p => p.Alias == "面积变化阈值").DefaultValue,
+                本底数据目录 = Path.GetDirectoryName(basePath), 本底数据名称映射文件 = Mapping(gdb, ("data", "base")), 本底数据类型 = "GDB",
+                本底细化采集图层编码映射关系表 = Excel("Sheet1", new[] { "图层名称", "编码" }, new[] { "XXA", "08H211" })
+            });
+            // The 500 m² strip the baseline lost is the change polygon tagged lost (3).
+            Assert.Equal("没有错误。", Assert.Single(results).Describe);
+        }
+
+        [Fact]
         public void BuildingHeightsDifferingFromTheReferenceTheyCiteAreReported()
         {
             var gdb = Gdb("370102");

@@ -16,7 +16,7 @@ namespace Checker.Tests
         static Polygon Sq(double x, double y, double s) => Box(500000 + x, 3000000 + y, s, s);
 
         /// <summary>Writes a feature class in geographic CGCS2000 (longitude/latitude).</summary>
-        static void GcsLayer(string gdb, string name, params (Geometry shape, object attrs)[] features)
+        internal static void GcsLayer(string gdb, string name, params (Geometry shape, object attrs)[] features)
         {
             System.IO.Directory.CreateDirectory(gdb);
             NetTopologySuite.IO.Esri.Shapefile.WriteAllFeatures(features.Select(f =>
