@@ -93,9 +93,9 @@ namespace DRAMELIO.Vector.PointLineRelation
         }
 
         /// <summary>
-        /// Fully checks both directions. Contain reports points with no node, and BeIncluded
-        /// reports nodes with no point. The two are swapped when the check class is the polyline
-        /// side.
+        /// Fully checks both directions. BeIncluded reports check features with no counterpart
+        /// (points with no node, or nodes of check lines with no point), and Contain reports the
+        /// related ones. The two are swapped when the check class is the polyline side.
         /// </summary>
         [Parameter("点与节点对应关系", typeof(enumPointLineCorrespondenceType), "点与线节点对应参数", "点与节点对应关系", enumParameterType.Value, CategoryDisplayOrder = 2, DisplayOrder = 3)]
         [ParameterDefaultValue(enumPointLineCorrespondenceType.BeIncludedCorrespondence)]
@@ -526,7 +526,7 @@ namespace DRAMELIO.Vector.PointLineRelation
                 {
                     // Swapping roles turns "points contain nodes" into "nodes contain points".
                     // Contain and BeIncluded are therefore exchanged so each keeps its meaning
-                    // relative to the point side. Fully is symmetric and stays as it is.
+                    // relative to the check side. Fully is symmetric and stays as it is.
                     enumPointLineCorrespondenceType currentCorrespondenceType = this.PointLineCorrespondenceType;
                     if (this.PointLineCorrespondenceType == enumPointLineCorrespondenceType.BeIncludedCorrespondence)
                     {
@@ -607,8 +607,8 @@ namespace DRAMELIO.Vector.PointLineRelation
                 if (pointCollectionDictionary != null)
                     pointCollectionDictionary.Clear();
 
-                // Contain and Fully: check features with no node within CheckBuffer are errors.
-                if (currentPointLineCorrespondenceType == enumPointLineCorrespondenceType.FullyCorrespondence || currentPointLineCorrespondenceType == enumPointLineCorrespondenceType.ContainCorrespondence)
+                // BeIncluded and Fully: check features with no node within CheckBuffer are errors.
+                if (currentPointLineCorrespondenceType == enumPointLineCorrespondenceType.FullyCorrespondence || currentPointLineCorrespondenceType == enumPointLineCorrespondenceType.BeIncludedCorrespondence)
                 {
                     ISelectionSet errorSelectionSet = fc.GetNegationSelectionSetByFeatureRelation(string.Empty, checkObjectFeatureClass, checkObjectWhereCause, esriLayerSelectionMethod.esriLayerSelectionMethodNewSet, CheckBuffer);
                     comReleaser.ManageLifetime(errorSelectionSet);
@@ -623,9 +623,9 @@ namespace DRAMELIO.Vector.PointLineRelation
                     RecordCollection.Add(result1);
                 }
 
-                // BeIncluded and Fully: nodes with no check feature within CheckBuffer are errors.
+                // Contain and Fully: nodes with no check feature within CheckBuffer are errors.
                 // The selection and filter here work on fc, not on the check class.
-                if (currentPointLineCorrespondenceType == enumPointLineCorrespondenceType.FullyCorrespondence || currentPointLineCorrespondenceType == enumPointLineCorrespondenceType.BeIncludedCorrespondence)
+                if (currentPointLineCorrespondenceType == enumPointLineCorrespondenceType.FullyCorrespondence || currentPointLineCorrespondenceType == enumPointLineCorrespondenceType.ContainCorrespondence)
                 {
                     ISelectionSet errorSelectionSet = checkObjectFeatureClass.GetNegationSelectionSetByFeatureRelation(checkObjectWhereCause, fc, string.Empty, esriLayerSelectionMethod.esriLayerSelectionMethodNewSet, CheckBuffer);
                     comReleaser.ManageLifetime(errorSelectionSet);

@@ -165,6 +165,21 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void APointOffTheLineNodesIsReportedInTheDefaultBeIncludedMode()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "RIVER", (Line(0, 0, 50, 0, 100, 0), new { ID = 1 }));
+            Layer(gdb, "GAUGE", (Pt(50, 0), new { ID = 1 }), (Pt(20, 0), new { ID = 2 }));
+            var faults = Run(gdb, "7f0b25a4327f462ebc6e8375b8e6effd", new
+            {
+                检查对象 = "{\"GAUGE\":\"\"}", 相关对象 = "{\"RIVER\":\"\"}", 空间关系 = "Overlap", 检查缓冲值 = 0.5, 点与线节点是否对应 = true,
+                节点范围 = "AllNodes", 点与节点对应关系 = "BeIncludedCorrespondence", 过滤对象 = "{}", 过滤缓冲值 = -1.0, 结果限制条数 = 500, 长度过滤 = -1.0
+            }).Faults();
+            // Each check point must lie on a node, as with the related layer empty, where every point is reported.
+            Assert.Equal("图层GAUGE中ID为2的要素未在图层RIVER中找到相关要素节点", Assert.Single(faults).Describe);
+        }
+
+        [Fact]
         public void OverlappingPointsWithTheSameCodeAreReported()
         {
             var gdb = NewGdb();
