@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using DRAMELIO.Frame.Access.Manager;
@@ -24,13 +25,14 @@ public class ExportTests
 
     /// <summary>
     /// Exports the task's findings through UcExportResult's export button into the folder, picking it in the folder
-    /// dialog, and waits for the export to report that it is done.
+    /// dialog, and waits for the export to report that it is done; shown, when given, sees the panel once it shows.
     /// </summary>
-    public static void Export(CheckTask task, string folder, bool filterByWhiteRoster = false)
+    public static void Export(CheckTask task, string folder, bool filterByWhiteRoster = false, Action<UcExportResult> shown = null)
     {
         Directory.CreateDirectory(folder);
         var uc = new UcExportResult(task);
         var host = DesktopUi.Host(uc);
+        shown?.Invoke(uc);
         DesktopUi.Field<BarCheckItem>(uc, "cbFilterByWhiteRoster").Checked = filterByWhiteRoster;
         DesktopUi.Expect<Form>(f => PickFolder(f, folder));
         var done = false;
@@ -102,6 +104,19 @@ public class ExportTests
         Assert.Contains("检查时间", DbfNames(Path.Combine(gdb, "检查记录信息.dbf")));
         // A finding without a location goes to the layer of unlocated findings.
         Assert.Equal("图层PARCEL为空", Attr(Read(gdb, "错误意见_无定位点").Single(), "ResultDes"));
+    }
+
+    [Fact]
+    public void ExportFindings_RefreshesTheProgressGridOnTheUiThread()
+    {
+        var offUi = 0;
+        DesktopUi.Run(() => Export(_f.Task, Path.Combine(_f.Root, "导出"), shown: uc =>
+        {
+            var ui = Thread.CurrentThread;
+            var rows = DesktopUi.Field<DevExpress.XtraGrid.GridControl>(uc, "gridControl1").Controls.OfType<DataGridView>().Single();
+            rows.Invalidated += (s, e) => { if (Thread.CurrentThread != ui) Interlocked.Increment(ref offUi); };
+        }));
+        Assert.Equal(0, offUi);
     }
 
     [Fact]

@@ -46,7 +46,7 @@ namespace DRAMELIO.Frame.Exporter.Result
         public UcExportResult(CheckTask checkTask)
         {
             InitializeComponent();
-            _syncContext = new SynchronizationContext();
+            _syncContext = SynchronizationContext.Current;
             _checkTask = checkTask;
             Load += UcExportResult_Load;
             btnExport.ItemClick += BtnExport_ItemClick;
@@ -267,7 +267,7 @@ namespace DRAMELIO.Frame.Exporter.Result
                             XtraMessageBoxEx.Show("导出完成！");
                             Process.Start(exportPath);
                         }
-                    });
+                    }, TaskScheduler.FromCurrentSynchronizationContext());
                 }
             }
             catch (Exception exception)
