@@ -62,7 +62,6 @@ namespace DRAMELIO.Frame.Precision
             //如果是平面，隐藏高度
             this.btnEditHeight.Visibility = enumPrecisionType == EnumPrecisionType.Plane ? DevExpress.XtraBars.BarItemVisibility.Never : DevExpress.XtraBars.BarItemVisibility.Always;
             this.ImportDataEvent = importDataEvent;
-            this.InitEvent();
             //加载最后一次选择的数据
             if (lastData != null)
             {
@@ -71,18 +70,22 @@ namespace DRAMELIO.Frame.Precision
                 {
                     columns.Add(lastData.Columns[i].ColumnName);
                 }
+                //最后一次选择的字段，更新到控件
+                this.UpdateSelectColumnNames(columns);
                 // Column names saved by BtnSave in ExtendedProperties are put back into the
-                // editors before the table is rebound.
+                // editors after the column lists are filled, so they replace the guessed names,
+                // and before the table is rebound.
                 this.btnEditPointNum.EditValue = lastData.ExtendedProperties[AccuracyDataManager.PointNumColumn];
                 this.btnEditX.EditValue = lastData.ExtendedProperties[AccuracyDataManager.CheckPointXCoordinateColumn];
                 this.btnEditY.EditValue = lastData.ExtendedProperties[AccuracyDataManager.CheckPointYCoordinateColumn];
                 this.btnEditHeight.EditValue = lastData.ExtendedProperties[AccuracyDataManager.CheckPointHCoordinateColumn];
 
-                //最后一次选择的字段，更新到控件
-                this.UpdateSelectColumnNames(columns);
                 //表格重新赋值
                 this.UpdataDataSource(lastData);
             }
+            // Wired after the last data is put back, so filling the editors here does not run the
+            // column handlers (UpdateCollectRange) on a form that has no owner yet.
+            this.InitEvent();
         }
 
         private void InitEvent()

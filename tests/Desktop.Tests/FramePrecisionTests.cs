@@ -157,6 +157,29 @@ public class FramePrecisionTests
     }
 
     /// <summary>
+    /// The import form reopened on the last points (as the window does) and saved unchanged takes the columns the
+    /// user picked last time (东, 北), not the ones it would guess from the names (X, Y).
+    /// </summary>
+    [Fact]
+    public void ImportPointsReopened_KeepsTheColumnsPickedLastTime()
+    {
+        var last = new DataTable();
+        foreach (var c in new[] { "点号", "X", "Y", "东", "北" }) last.Columns.Add(c);
+        last.Rows.Add("P1", "1", "2", "500000.3", "3000000.4");
+        last.ExtendedProperties[AccuracyDataManager.PointNumColumn] = "点号";
+        last.ExtendedProperties[AccuracyDataManager.CheckPointXCoordinateColumn] = "东";
+        last.ExtendedProperties[AccuracyDataManager.CheckPointYCoordinateColumn] = "北";
+        last.ExtendedProperties[AccuracyDataManager.CheckPointHCoordinateColumn] = "";
+        DataTable saved = null;
+        DesktopUi.Run(() =>
+        {
+            var form = new FrmImportPoint(EnumPrecisionType.Plane, (data, source, importNew) => saved = data, last);
+            DesktopUi.Field<BarItem>(form, "btnSave").PerformClick();
+        });
+        Assert.Equal(("500000.3", "3000000.4"), ($"{saved.Rows[0][AccuracyDataManager.CheckPointXCoordinateColumn]}", $"{saved.Rows[0][AccuracyDataManager.CheckPointYCoordinateColumn]}"));
+    }
+
+    /// <summary>
     /// 平面精度统计 opened from the main window shows its 地图工具 bar along the top, and pressing 放大 on it makes
     /// zooming in the map's tool.
     /// </summary>
