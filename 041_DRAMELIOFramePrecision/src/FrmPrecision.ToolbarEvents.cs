@@ -442,8 +442,8 @@ namespace DRAMELIO.Frame.Precision
 
         private void EditScaleRatio_EditValueChanged(object sender, EventArgs e)
         {
-            // double.Parse throws on non-numeric input, and this handler has no try/catch.
-            var scale = double.Parse(string.Format("{0}", this.editScaleRatio.EditValue));
+            // An empty or non-numeric value leaves the map's extent as it is.
+            if (!double.TryParse(string.Format("{0}", this.editScaleRatio.EditValue), out var scale)) return;
             if (this.axMapControl1.SpatialReference is IGeographicCoordinateSystem)
             {
                 // In a geographic coordinate system the scale is multiplied by a fixed factor. For

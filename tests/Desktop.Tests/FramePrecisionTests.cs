@@ -199,6 +199,29 @@ public class FramePrecisionTests
         });
     }
 
+    /// <summary>The scale box sets the map's extent; emptied or holding letters, it leaves the map where it was.</summary>
+    [Fact]
+    public void ScaleBoxEmptiedOrNotANumber_KeepsTheMapExtent()
+    {
+        DesktopUi.Run(() =>
+        {
+            var form = new FrmPrecision(EnumPrecisionType.Plane);
+            form.Show();
+            Application.DoEvents();
+            var map = DesktopUi.Field<ESRI.ArcGIS.Controls.AxMapControl>(form, "axMapControl1");
+            var scale = DesktopUi.Field<BarEditItem>(form, "editScaleRatio");
+            var extent = new ESRI.ArcGIS.Geometry.EnvelopeClass();
+            extent.PutCoords(500000, 3000000, 502000, 3002000);
+            map.Extent = extent;
+            scale.EditValue = "1000";
+            var shown = (map.Extent.XMin, map.Extent.YMin, map.Extent.XMax, map.Extent.YMax);
+            Assert.Equal((500500, 501500), (shown.XMin, shown.XMax));
+            scale.EditValue = "";
+            scale.EditValue = "abc";
+            Assert.Equal(shown, (map.Extent.XMin, map.Extent.YMin, map.Extent.XMax, map.Extent.YMax));
+        });
+    }
+
     /// <summary>Runs the statistics over the given errors (plane point errors or signed height differences).</summary>
     private static string[] Statistics(EnumPrecisionType type, params string[] errors)
     {
