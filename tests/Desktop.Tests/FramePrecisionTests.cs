@@ -157,6 +157,29 @@ public class FramePrecisionTests
     }
 
     /// <summary>
+    /// The import form reopened on the last points (as the window does) and saved unchanged takes the columns the
+    /// user picked last time (东, 北), not the ones it would guess from the names (X, Y).
+    /// </summary>
+    [Fact]
+    public void ImportPointsReopened_KeepsTheColumnsPickedLastTime()
+    {
+        var last = new DataTable();
+        foreach (var c in new[] { "点号", "X", "Y", "东", "北" }) last.Columns.Add(c);
+        last.Rows.Add("P1", "1", "2", "500000.3", "3000000.4");
+        last.ExtendedProperties[AccuracyDataManager.PointNumColumn] = "点号";
+        last.ExtendedProperties[AccuracyDataManager.CheckPointXCoordinateColumn] = "东";
+        last.ExtendedProperties[AccuracyDataManager.CheckPointYCoordinateColumn] = "北";
+        last.ExtendedProperties[AccuracyDataManager.CheckPointHCoordinateColumn] = "";
+        DataTable saved = null;
+        DesktopUi.Run(() =>
+        {
+            var form = new FrmImportPoint(EnumPrecisionType.Plane, (data, source, importNew) => saved = data, last);
+            DesktopUi.Field<BarItem>(form, "btnSave").PerformClick();
+        });
+        Assert.Equal(("500000.3", "3000000.4"), ($"{saved.Rows[0][AccuracyDataManager.CheckPointXCoordinateColumn]}", $"{saved.Rows[0][AccuracyDataManager.CheckPointYCoordinateColumn]}"));
+    }
+
+    /// <summary>
     /// 平面精度统计 opened from the main window shows its 地图工具 bar along the top, and pressing 放大 on it makes
     /// zooming in the map's tool.
     /// </summary>
@@ -173,6 +196,29 @@ public class FramePrecisionTests
             Assert.Equal(new[] { "打开地图文档", "添加数据", "平移", "放大", "缩小", "全图", "识别", "测量", "自动添加检查点", "导出" }, shown.Select(i => i.Text));
             shown.Single(i => i.Text == "放大").PerformClick();
             Assert.IsType<ESRI.ArcGIS.Controls.ControlsMapZoomInToolClass>(DesktopUi.Field<ESRI.ArcGIS.Controls.AxMapControl>(form, "axMapControl1").CurrentTool);
+        });
+    }
+
+    /// <summary>The scale box sets the map's extent; emptied or holding letters, it leaves the map where it was.</summary>
+    [Fact]
+    public void ScaleBoxEmptiedOrNotANumber_KeepsTheMapExtent()
+    {
+        DesktopUi.Run(() =>
+        {
+            var form = new FrmPrecision(EnumPrecisionType.Plane);
+            form.Show();
+            Application.DoEvents();
+            var map = DesktopUi.Field<ESRI.ArcGIS.Controls.AxMapControl>(form, "axMapControl1");
+            var scale = DesktopUi.Field<BarEditItem>(form, "editScaleRatio");
+            var extent = new ESRI.ArcGIS.Geometry.EnvelopeClass();
+            extent.PutCoords(500000, 3000000, 502000, 3002000);
+            map.Extent = extent;
+            scale.EditValue = "1000";
+            var shown = (map.Extent.XMin, map.Extent.YMin, map.Extent.XMax, map.Extent.YMax);
+            Assert.Equal((500500, 501500), (shown.XMin, shown.XMax));
+            scale.EditValue = "";
+            scale.EditValue = "abc";
+            Assert.Equal(shown, (map.Extent.XMin, map.Extent.YMin, map.Extent.XMax, map.Extent.YMax));
         });
     }
 
