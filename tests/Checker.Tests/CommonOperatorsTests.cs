@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using DRAMELIO.Frame.Access.Manager;
 using DRAMELIO.Frame.Base.Entity;
+using DRAMELIO.Frame.Base.Info;
 using DRAMELIO.Frame.Base.Object;
 using DRAMELIO.Frame.Check.Converter;
 using DRAMELIO.Frame.Check.Tool;
@@ -35,6 +36,10 @@ namespace Checker.Tests
             lock (typeof(Checker).GetField("Gate", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
             {
                 typeof(Checker).GetMethod("Setup", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+                DRAMELIO.Check.ExecuteEnvironment.SetTempDirectory(AppInfo.TempDataDir);
+                DRAMELIO.Check.ExecuteEnvironment.SetLocationGeometryConverter(new GeometryEntityConverter());
+                DRAMELIO.Check.ExecuteEnvironment.SetGeoObjectValueConverter(new GeoObjectValueConverter());
+                DRAMELIO.Check.ExecuteEnvironment.SetFieldCollectionConverter(new FieldCollectionConverter());
                 var rules = parameters.Select((p, i) => new CheckRule
                 {
                     Id = Guid.NewGuid().ToString("N"),

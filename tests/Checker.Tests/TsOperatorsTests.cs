@@ -1,18 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
-using DRAMELIO.Frame.Access.Manager;
-using DRAMELIO.Frame.Base.Entity;
 using DRAMELIO.Frame.Base.Enum;
-using DRAMELIO.Frame.Base.Info;
-using DRAMELIO.Frame.Base.Object;
-using DRAMELIO.Frame.Check.Converter;
-using DRAMELIO.Frame.Check.Tool;
-using DRAMELIO.Frame.Run;
-using Newtonsoft.Json;
 using NetTopologySuite.Geometries;
 using NPOI.XSSF.UserModel;
 using Xunit;
@@ -69,33 +59,6 @@ namespace Checker.Tests
             return file;
         }
 
-        /// <summary>
-        /// Hands all the rules to one Execute of the operator (its public Execute takes a rule collection, where the
-        /// checker hands one rule at a time), set up as the checker sets it up; returns the results stored for each rule.
-        /// </summary>
-        internal static List<CheckResult>[] RunTogether(string path, string operatorId, params object[] parameters)
-        {
-            var flags = BindingFlags.NonPublic | BindingFlags.Static;
-            lock (typeof(Checker).GetField("Gate", flags).GetValue(null))
-            {
-                typeof(Checker).GetMethod("Setup", flags).Invoke(null, null);
-                DRAMELIO.Check.ExecuteEnvironment.SetTempDirectory(AppInfo.TempDataDir);
-                DRAMELIO.Check.ExecuteEnvironment.SetLocationGeometryConverter(new GeometryEntityConverter());
-                DRAMELIO.Check.ExecuteEnvironment.SetGeoObjectValueConverter(new GeoObjectValueConverter());
-                DRAMELIO.Check.ExecuteEnvironment.SetFieldCollectionConverter(new FieldCollectionConverter());
-                var rules = parameters.Select(p => new CheckRule
-                {
-                    Id = Guid.NewGuid().ToString("N"), Name = "rule-" + operatorId, OperatorId = operatorId,
-                    Parameter = JsonConvert.SerializeObject(p.GetType().GetProperties().Select(q => new RuleValue { Name = q.Name, Value = q.GetValue(p) }))
-                }).ToList();
-                var check = Program.LoadDll(OperatorReader.OperatorInfos.Find(o => o.Id.Equals(operatorId, StringComparison.OrdinalIgnoreCase)).FilePath, null);
-                check.SetCheckRecordWriter(new CheckRecordWriter());
-                check.Execute(Program.CreateDataSources(new List<CheckObject> { new CheckObject { Id = Guid.NewGuid().ToString("N"), Path = path } }),
-                    Program.CreateCheckRuleCollection(rules));
-                return rules.Select(r => new ResultManager().GetList(x => x.RuleId == r.Id)).ToArray();
-            }
-        }
-
         [Fact]
         public void MonitoringIdsWrongInFormOrRepeatedAreReported()
         {
@@ -136,7 +99,7 @@ namespace Checker.Tests
             var gdb = Gdb("320500");
             Layer(gdb, "SCHOOL", (Sq(0, 0, 10), new { CC = "08H211", NAME = "A大学" }));
             var list = Excel("Sheet1", new[] { "学校名称", "所在地行政区代码" }, new[] { "A大学", "320500" }, new[] { "B学院", "320500" });
-            var results = RunTogether(gdb, "82fb56cbbd3947809ede175e319e83d8", new { 检查对象 = "{\"SCHOOL\":\"\"}", 全国高等院校列表文件 = list, 是否检查多余采集 = false },
+            var results = CommonOperatorsTests.RunRules(gdb, "82fb56cbbd3947809ede175e319e83d8", new { 检查对象 = "{\"SCHOOL\":\"\"}", 全国高等院校列表文件 = list, 是否检查多余采集 = false },
                 new { 检查对象 = "{\"SCHOOL\":\"\"}", 全国高等院校列表文件 = list, 是否检查多余采集 = true });
             Assert.All(results, r => Assert.Equal("B学院未采集。", Assert.Single(r.Faults()).Describe));
         }

@@ -250,7 +250,7 @@ namespace Checker.Tests
             var gdb = NewGdb();
             Layer(gdb, "PARCEL", (Sq(0, 0, 10), new { NAME = "a" }), (Sq(0, 0, 10), new { NAME = "a" }));
             var rule = new { 检查对象 = "{\"PARCEL\":\"\"}", 待比较的属性字段名称 = "", 忽略属性字段名称 = "" };
-            var results = TsOperatorsTests.RunTogether(gdb, "ed3157fbdf2a4875aeec07f527473b99", rule, rule);
+            var results = CommonOperatorsTests.RunRules(gdb, "ed3157fbdf2a4875aeec07f527473b99", rule, rule);
             Assert.All(results, r => Assert.Contains("重复要素", Assert.Single(r.Faults()).Describe));
         }
 
