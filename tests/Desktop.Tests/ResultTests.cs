@@ -259,6 +259,34 @@ public class ResultTests
     }
 
     [Fact]
+    public void WhiteRosterAWholeExportPage_TheFindingsOnLaterPagesAreStillExported()
+    {
+        // The data set's findings are a full page (2000) of one white-rostered finding, then one finding that is not.
+        Assert.True(new ResultManager().Delete(r => r.TaskId == _f.Task.Id));
+        var rostered = Enumerable.Range(0, 2000).Select(i => new CheckResult
+        {
+            Id = Findings.NewId(), TaskId = _f.Task.Id, ObjectId = _f.Data.Id, RuleId = _f.Line.Id, Describe = "线自相交", ResultType = EnumResultType.Fault
+        }).ToList();
+        Assert.True(new ResultManager().Insert(rostered));
+        var later = new CheckResult
+        {
+            Id = Findings.NewId(), TaskId = _f.Task.Id, ObjectId = _f.Data.Id, RuleId = _f.Node.Id, Describe = "悬挂点(500010,3000010)", ResultType = EnumResultType.Fault,
+            Entity = new WKBWriter().Write(Findings.Geo.CreatePoint(new Coordinate(500010, 3000010)))
+        };
+        Assert.True(new ResultManager().Insert(later));
+        Assert.True(new WhiteRosterManager().Insert(new WhiteRoster
+        {
+            Id = Findings.NewId(), TaskId = _f.Task.Id, TaskName = _f.Task.Name, ObjectName = _f.Data.Name, RuleId = _f.Line.Id, RuleName = "线自相交", ResultDes = "线自相交"
+        }));
+
+        var folder = Path.Combine(_f.Root, "导出");
+        DesktopUi.Run(() => ExportTests.Export(_f.Task, folder, filterByWhiteRoster: true));
+        var gdb = Path.Combine(folder, "城区检查_意见.gdb");
+        Assert.Equal("悬挂点(500010,3000010)", ExportTests.Read(gdb, "错误意见_点").Single().Attributes["ResultDes"]);
+        Assert.Empty(ExportTests.Read(gdb, "错误意见_无定位点"));
+    }
+
+    [Fact]
     public void WhiteRosterImport_TakesOnlyRowsTypedWhiteRosterWithANote()
     {
         var table = new DataTable();

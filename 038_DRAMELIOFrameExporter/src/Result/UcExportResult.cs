@@ -308,6 +308,13 @@ namespace DRAMELIO.Frame.Exporter.Result
                         PageIndex = pageIndex,
                         PageSize = pageSize
                     });
+                    // The test runs before whitelist filtering, so a page left empty by the filter
+                    // does not end the loop while the database still holds further pages.
+                    if (tmpCheckResults.Count < 1)
+                    {
+                        break;
+                    }
+
                     //检查要不要白名单过滤
                     if (exportInfo.FilterByWhiteRoster)
                     {
@@ -322,14 +329,6 @@ namespace DRAMELIO.Frame.Exporter.Result
                                                                        ruleDictionary[v.RuleId ?? ""])
                                                                    && (r.ResultDes ?? "").Equals(v.Describe)) < 0
                         ).ToList();
-                    }
-
-                    // The test runs after whitelist filtering, so the loop ends at the first page
-                    // with nothing left once filtered, even if the database still holds further
-                    // pages.
-                    if (tmpCheckResults.Count < 1)
-                    {
-                        break;
                     }
 
                     LogHelper.Info(string.Format("获取任务[{0}]数据[{1}]第{2}页({3}条)意见。",
