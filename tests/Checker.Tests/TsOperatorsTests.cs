@@ -1,8 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using DRAMELIO.Frame.Access.Manager;
+using DRAMELIO.Frame.Base.Entity;
 using DRAMELIO.Frame.Base.Enum;
+using DRAMELIO.Frame.Base.Info;
+using DRAMELIO.Frame.Base.Object;
+using DRAMELIO.Frame.Check.Converter;
+using DRAMELIO.Frame.Check.Tool;
+using DRAMELIO.Frame.Run;
+using Newtonsoft.Json;
 using NetTopologySuite.Geometries;
 using NPOI.XSSF.UserModel;
 using Xunit;
