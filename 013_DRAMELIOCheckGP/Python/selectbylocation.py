@@ -1,10 +1,10 @@
 # -*- coding: utf-8 -*-
 # 按位置选择要素并输出
-# One argument each, or all of them in one argument line separated by spaces: input workspace, input class, input
-# where clause, related class (<workspace>\<class>), related where clause, search distance, output workspace, selection
-# type (NEW_SELECTION: the input features with the relation; REMOVE_FROM_SELECTION: those without it), output class,
-# relation. A space inside a value is written "empty", and a lone "empty" is an empty value. The selected features are
-# written to <output workspace>\<output class> with the field checkFeaId holding the id of each input feature.
+# One argument each: input workspace, input class, input where clause, related class (<workspace>\<class>), related
+# where clause, search distance, output workspace, selection type (NEW_SELECTION: the input features with the
+# relation; REMOVE_FROM_SELECTION: those without it), output class, relation. A space inside a value is written
+# "empty", and a lone "empty" is an empty value. The selected features are written to <output workspace>\<output class>
+# with the field checkFeaId holding the id of each input feature.
 import sys
 import arcpy
 from gptools import add_trace_field
@@ -15,8 +15,6 @@ def value(token):
 
 
 def main(args):
-    if len(args) == 1:
-        args = args[0].split(" ")
     (in_workspace, in_class, in_where, related_class, related_where, distance,
      out_workspace, selection_type, out_class, relation) = [value(t) for t in args[:10]]
     arcpy.env.overwriteOutput = True

@@ -396,16 +396,16 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                 string gdbPath = PythonGP.CreateTempGDB();
                 string workspace = CurrentCheckDataSource.FullPath;
                 string checkObjectName = checkObject.Name;
-                string expression = string.Empty;
+                string[] expression = null;
                 PythonGP pyGP = new PythonGP("", true);
                 string checkObjectWhere = checkObject.Wherecause;
                 if (string.IsNullOrWhiteSpace(checkObjectWhere))
                 {
                     checkObjectWhere = "empty";
                 }
-                // The whole expression is handed to the script as one space-separated string.
-                // Spaces inside a where clause or path are therefore written as "empty", and a
-                // missing clause is written as "empty", so that the token positions stay fixed.
+                // Each value is handed to the script as one argument. Spaces inside a where clause
+                // or path are written as "empty", and a missing clause is written as "empty"; the
+                // script turns "empty" back into spaces.
                 checkObjectWhere = checkObjectWhere.Replace(" ", "empty");
                 string relateObjectWhere = relateObject.Wherecause;
                 if (string.IsNullOrWhiteSpace(relateObjectWhere))
@@ -415,13 +415,13 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                 relateObjectWhere = relateObjectWhere.Replace(" ", "empty");
                 workspace = workspace.Replace(" ", "empty");
 
-                // The {0} interpolates the literal 0. The caller passes the parcel layer as
+                // The search distance is 0. The caller passes the parcel layer as
                 // checkObject and the building layer as relateObject, so the features left in
                 // selectFeaClass are parcels reported as containing no building.
-                expression = $"{workspace} {checkObjectName} {checkObjectWhere} {workspace}\\{relateObject.Name} {relateObjectWhere} {0} {gdbPath}" +
-                    " REMOVE_FROM_SELECTION selectFeaClass INTERSECT";
+                expression = new[] { workspace, checkObjectName, checkObjectWhere, workspace + "\\" + relateObject.Name, relateObjectWhere, "0", gdbPath,
+                    "REMOVE_FROM_SELECTION", "selectFeaClass", "INTERSECT" };
                 string pyFile = pyGP.GetPythonFile("selectbylocation");
-                pyGP.ExcutePython(pyFile, new string[] { expression });
+                pyGP.ExcutePython(pyFile, expression);
                 using (ESRI.ArcGIS.ADF.ComReleaser comReleaser = new ESRI.ArcGIS.ADF.ComReleaser())
                 {
                     string LayerName = "selectFeaClass";
@@ -488,7 +488,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                 string gdbPath = PythonGP.CreateTempGDB();
                 string workspace = CurrentCheckDataSource.FullPath;
                 string checkObjectName = checkObject.Name;
-                string expression = string.Empty;
+                string[] expression = null;
                 PythonGP pyGP = new PythonGP("", true);
                 string checkObjectWhere = checkObject.Wherecause;
                 if (string.IsNullOrWhiteSpace(checkObjectWhere))
@@ -506,12 +506,12 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                 // NEW_SELECTION keeps the buildings that intersect the parcels. These are then
                 // intersected and identity-overlaid to measure how much of each building lies
                 // inside.
-                expression = $"{workspace} {checkObjectName} {checkObjectWhere} {workspace}\\{relateObject.Name} {relateObjectWhere} {0} {gdbPath}" +
-                                   " NEW_SELECTION selectFeaClass INTERSECT";
+                expression = new[] { workspace, checkObjectName, checkObjectWhere, workspace + "\\" + relateObject.Name, relateObjectWhere, "0", gdbPath,
+                                   "NEW_SELECTION", "selectFeaClass", "INTERSECT" };
                 this.Log(enumOperatorState.Start, enumMessageType.Info, "执行gp工具...", progress: minProcess);
                 string pyFile = pyGP.GetPythonFile("selectbylocation");
 
-                pyGP.ExcutePython(pyFile, new string[] { expression });
+                pyGP.ExcutePython(pyFile, expression);
                 using (ESRI.ArcGIS.ADF.ComReleaser comReleaser = new ESRI.ArcGIS.ADF.ComReleaser())
                 {
                     string LayerName = "selectFeaClass";
@@ -822,7 +822,7 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                 string gdbPath = PythonGP.CreateTempGDB();
                 string workspace = CurrentCheckDataSource.FullPath;
                 string checkObjectName = checkObject.Name;
-                string expression = string.Empty;
+                string[] expression = null;
                 PythonGP pyGP = new PythonGP("", true);
                 string checkObjectWhere = checkObject.Wherecause;
                 if (string.IsNullOrWhiteSpace(checkObjectWhere))
@@ -839,11 +839,11 @@ enumParameterType.Normal, CategoryDisplayOrder = 1, DisplayOrder = 16)]
                 workspace = workspace.Replace(" ", "empty");
                 // Here the building layer is first, so the remaining selection is buildings
                 // reported as lying outside the parcel layer.
-                expression = $"{workspace} {checkObjectName} {checkObjectWhere} {workspace}\\{relateObject.Name} {relateObjectWhere} {0} {gdbPath}" +
-                    " REMOVE_FROM_SELECTION selectFeaClass INTERSECT";
+                expression = new[] { workspace, checkObjectName, checkObjectWhere, workspace + "\\" + relateObject.Name, relateObjectWhere, "0", gdbPath,
+                    "REMOVE_FROM_SELECTION", "selectFeaClass", "INTERSECT" };
                 string pyFile = pyGP.GetPythonFile("selectbylocation");
 
-                pyGP.ExcutePython(pyFile, new string[] { expression });
+                pyGP.ExcutePython(pyFile, expression);
                 using (ESRI.ArcGIS.ADF.ComReleaser comReleaser = new ESRI.ArcGIS.ADF.ComReleaser())
                 {
                     string LayerName = "selectFeaClass";

@@ -941,18 +941,18 @@ namespace DRAMELIO.TS.XHLogical
             try
             {
                 string target_features = relateWorkspacePath;
-                string link_features = string.Empty;
+                string[] link_features = null;
                 PythonGP pythonGP = new PythonGP("", true);
                 string searchDistance = "empty";
                 string targetWhereClause = "empty";
-                // The script receives one space-separated string. Its order is: target workspace,
+                // The script receives each value as one argument. Its order is: target workspace,
                 // target class, where-clause, the current layer path, search distance, a 0 flag,
                 // output gdb, the REMOVE_FROM_SELECTION mode, output name, and INTERSECT. The
                 // output name must match layerName below.
-                link_features = string.Format("{0} {1} {2} {3}\\{4} {5} {6} {7} REMOVE_FROM_SELECTION slelect_{8} INTERSECT",
-                    target_features, relatedFeaClassName, targetWhereClause, checkWorkspacePath, checkFeaClassName, searchDistance, 0, gdbPath, relatedFeaClassName);
+                link_features = new[] { target_features, relatedFeaClassName, targetWhereClause, checkWorkspacePath + "\\" + checkFeaClassName, searchDistance, "0", gdbPath,
+                    "REMOVE_FROM_SELECTION", "slelect_" + relatedFeaClassName, "INTERSECT" };
                 string pythonFile = pythonGP.GetPythonFile("selectbylocation");
-                pythonGP.ExcutePython(pythonFile, new string[] { link_features });
+                pythonGP.ExcutePython(pythonFile, link_features);
                 using (ComReleaser comReleaser = new ComReleaser())
                 {
                     // The name must equal the "slelect_" output name written by the script,

@@ -322,11 +322,13 @@ namespace Checker.Tests
                 faults.Select(f => f.Describe).OrderBy(d => d, StringComparer.Ordinal));
         }
 
-        [Fact]
-        public void PointsLostSinceLastYearWithoutAChangeRecordAreReportedByXHLogical()
+        [Theory]
+        [InlineData("origin")]
+        [InlineData("last year")]
+        public void PointsLostSinceLastYearWithoutAChangeRecordAreReportedByXHLogical(string originFolder)
         {
             var gdb = Gdb("xh2025");
-            var origin = Path.Combine(Path.GetDirectoryName(gdb), "origin", "xh2024.gdb");
+            var origin = Path.Combine(Path.GetDirectoryName(gdb), originFolder, "xh2024.gdb");
             Directory.CreateDirectory(origin);
             object P(string name) => new { NAME = name, ChangeType = "-", GXSJ = "20240301" };
             Layer(origin, "TESTP", (Pt(0, 0), P("a")), (Pt(100, 0), P("b")), (Pt(200, 0), P("c")));
