@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using DRAMELIO.Frame.Access.Manager;
 using DRAMELIO.Frame.Base.Entity;
 using DRAMELIO.Frame.Base.Info;
@@ -33,9 +32,9 @@ namespace Checker.Tests
         /// </summary>
         internal static List<List<CheckResult>> RunRules(string path, string operatorId, params object[] parameters)
         {
-            lock (typeof(Checker).GetField("Gate", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
+            lock (Gate)
             {
-                typeof(Checker).GetMethod("Setup", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+                Setup();
                 DRAMELIO.Check.ExecuteEnvironment.SetTempDirectory(AppInfo.TempDataDir);
                 DRAMELIO.Check.ExecuteEnvironment.SetLocationGeometryConverter(new GeometryEntityConverter());
                 DRAMELIO.Check.ExecuteEnvironment.SetGeoObjectValueConverter(new GeoObjectValueConverter());
