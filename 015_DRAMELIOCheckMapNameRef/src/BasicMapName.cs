@@ -408,9 +408,9 @@ namespace DRAMELIO.Check.MapNameRef
             if (enumEarthDirection.N == mapNameParam.Direction)
             {
                 // The search tries the 3x3 block of candidate 1:1,000,000 sheets around the
-                // original and returns the first whose sub-sheet matches row and col. xA above 15
-                // is not handled, and the result is then an empty param object.
-                if (xA > 1 && xA <= 15)
+                // original and returns the first whose sub-sheet matches row and col. Rows run
+                // from A to V (1 to 22), as MapNameValidate accepts.
+                if (xA > 1 && xA <= 22)
                 {
                     newmapNameParam = CalNorthMapNameRowCol(xA + 1, XMinusY, scaleNumber, xScale, row, col);
                     if (newmapNameParam != null)
@@ -491,7 +491,7 @@ namespace DRAMELIO.Check.MapNameRef
             //查找南半球图幅号
             if (enumEarthDirection.S == mapNameParam.Direction)
             {
-                if (xA > 1 && xA <= 15)
+                if (xA > 1 && xA <= 22)
                 {
                     newmapNameParam = CalSouthMapNameRowCol(xA + 1, XMinusY, scaleNumber, xScale, row, col);
                     if (newmapNameParam != null)

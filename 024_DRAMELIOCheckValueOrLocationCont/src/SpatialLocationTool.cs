@@ -823,9 +823,9 @@ namespace DRAMELIO.Check.ValueOrLocationContrast
             pEnm.Reset();
 
             IRing pRing = pEnm.Next() as IRing;
-            // The running minimum only decreases, and the loop returns false at the first outer
-            // ring whose net area is above the tolerance. So in effect every outer ring's area
-            // minus its holes must be at most the tolerance for the result to be true.
+            // The loop returns false at the first outer ring whose area minus its holes is above
+            // the tolerance, so every outer ring's net area must be at most the tolerance for the
+            // result to be true.
             double P2MinA = double.MaxValue;
             while (pRing != null)
             {
@@ -853,7 +853,7 @@ namespace DRAMELIO.Check.ValueOrLocationContrast
                     P2MinA = val1 - sunVal;
 
                 //所有部件最小面积比差值小,则返回
-                if (P2MinA > pAreaTolerance)
+                if (val1 - sunVal > pAreaTolerance)
                     return false;
 
                 pRing = pEnm.Next() as IRing;

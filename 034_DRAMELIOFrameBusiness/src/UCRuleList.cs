@@ -600,10 +600,11 @@ namespace DRAMELIO.Frame.Business
                             continue;
                         var contentExt = Path.GetExtension(checkDictionar.Content);
                         checkDictionar.FileState = EnumFileState.Exist;
-                        if (canNotFinds.FindIndex(v => value.Value.Equals(v.Name)) > 1||templateLost.FindIndex(v=>value.Value.Equals(v.Name))>-1)
+                        if (canNotFinds.FindIndex(v => value.Value.Equals(v.Name)) > -1||templateLost.FindIndex(v=>value.Value.Equals(v.Name))>-1)
                         {
                             //重复的
                             checkDictionar.FileState = EnumFileState.NoExist;
+                            checkRulesNew.Remove(item);
                             continue;
                         }
                         switch (checkDictionar.Category)

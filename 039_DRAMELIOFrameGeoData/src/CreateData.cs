@@ -203,13 +203,13 @@ namespace DRAMELIO.Frame.GeoData
                     IGeometryDef geometryDef = field.GeometryDef;
                     IGeometryDefEdit geometryDefEdit = (IGeometryDefEdit)geometryDef;
                     geometryDefEdit.GeometryType = geometryType;
-                    // Every class made here is M-aware and uses a fixed Beijing 1954 geographic
-                    // system; the spatialReference argument is not used.
+                    // Every class made here is M-aware. It takes the given spatial reference, or
+                    // the Beijing 1954 geographic system when none is given.
                     geometryDefEdit.HasM = true;
                     geometryDefEdit.GridCount = 1;
                     geometryDefEdit.set_GridSize(0, 0.0);
                     ISpatialReferenceFactory3 spatialReferenceFactory3 = new SpatialReferenceEnvironmentClass();
-                    geometryDefEdit.SpatialReference = spatialReferenceFactory3.CreateGeographicCoordinateSystem((int)esriSRGeoCSType.esriSRGeoCS_Beijing1954);
+                    geometryDefEdit.SpatialReference = spatialReference ?? spatialReferenceFactory3.CreateGeographicCoordinateSystem((int)esriSRGeoCSType.esriSRGeoCS_Beijing1954);
 
                     break;
                 }
@@ -256,15 +256,15 @@ namespace DRAMELIO.Frame.GeoData
                     geometryDefEdit.GeometryType = geometryType;
 
                     ISpatialReference spatialReference1 = new UnknownCoordinateSystemClass();
-                    // The domain runs from -99,999,999 to 99,999,999 for XY, Z and M, in an
-                    // unknown coordinate system; the spatialReference argument is not used.
+                    // Without a given spatial reference, an unknown coordinate system is used, its
+                    // domain running from -99,999,999 to 99,999,999 for XY, Z and M.
                     double maxNumber = Math.Pow(10, 8) - 1;
                     spatialReference1.SetDomain(-1 * maxNumber, maxNumber, -1 * maxNumber, maxNumber);
                     spatialReference1.SetZDomain(-1 * maxNumber, maxNumber);
                     spatialReference1.SetMDomain(-1 * maxNumber, maxNumber);
 
                     ISpatialReferenceFactory3 spatialReferenceFactory3 = new SpatialReferenceEnvironmentClass();
-                    geometryDefEdit.SpatialReference = spatialReference1;
+                    geometryDefEdit.SpatialReference = spatialReference ?? spatialReference1;
                     break;
                 }
             }

@@ -407,7 +407,7 @@ namespace DRAMELIO.Frame.Precision
         {
             // Only the first dropped file is used, and files with other extensions are refused
             // with a message.
-            string[] files = (string[])e.Data.GetData(typeof(string[]));
+            string[] files = (string[])e.Data.GetData(DataFormats.FileDrop);
             if (files.Length < 1)
             {
                 return;

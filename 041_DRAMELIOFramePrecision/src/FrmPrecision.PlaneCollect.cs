@@ -47,8 +47,11 @@ namespace DRAMELIO.Frame.Precision
                 elements.ForEach(v => RemoveElemet(v));
                 elements.Clear();
 
-                elements.Add(DrawPoint(axMapControl1, point.X, point.Y, color, size));
-                elements.Add(DrawText(axMapControl1, point.X, point.Y, num, color, size));
+                // Map points are drawn on the second map while both maps are shown, as when they
+                // were collected.
+                var map = !isCheckPoint && splitContainerControl2.PanelVisibility == SplitPanelVisibility.Both ? axMapControl2 : axMapControl1;
+                elements.Add(DrawPoint(map, point.X, point.Y, color, size));
+                elements.Add(DrawText(map, point.X, point.Y, num, color, size));
 
                 if (isCheckPoint)
                 {
@@ -105,8 +108,10 @@ namespace DRAMELIO.Frame.Precision
             // A zero X or Y means the position was never collected. The row keeps an empty element
             // list and nothing is drawn.
             if (x == 0 || y == 0) return;
-            elements.Add(DrawPoint(axMapControl1, x, y, color, size));
-            elements.Add(DrawText(axMapControl1, x, y, pointNum, color, size));
+            // As in ModifyPointStyle, a map point goes on the second map while both maps are shown.
+            var map = !modifyCheckPoint && splitContainerControl2.PanelVisibility == SplitPanelVisibility.Both ? axMapControl2 : axMapControl1;
+            elements.Add(DrawPoint(map, x, y, color, size));
+            elements.Add(DrawText(map, x, y, pointNum, color, size));
         }
         private void CollectPlanePoint(AxMapControl axMapControl, int rowIndex, double x, double y)
         {

@@ -154,10 +154,10 @@ namespace DRAMELIO.RT.Result
         /// <param name="checkObject"></param>
         public void UpdateCheckObject(CheckTask checkTask, CheckObject checkObject)
         {
-            // Updates only when both objects are non-null and their Ids differ, ignoring case. A
-            // null argument, or no active object yet, leaves the task and the active object
+            // Updates when the object is non-null and no active object is set yet or its Id
+            // differs, ignoring case. A null argument leaves the task and the active object
             // unchanged.
-            if (!(checkObject == null || _activeCheckObject == null || checkObject.Id.Equals(_activeCheckObject.Id, StringComparison.CurrentCultureIgnoreCase)))
+            if (!(checkObject == null || _activeCheckObject != null && checkObject.Id.Equals(_activeCheckObject.Id, StringComparison.CurrentCultureIgnoreCase)))
             {
                 // 设定当前选中的检查任务
                 AppInfo.CurCheckTask = checkTask;

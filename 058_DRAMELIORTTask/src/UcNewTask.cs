@@ -642,8 +642,8 @@ namespace DRAMELIO.RT.Task
         {
             try
             {
-                // The data is read as a string array, which is the form a file drop supplies.
-                string[] pathInput =(string[]) e.Data.GetData(typeof(string[]));
+                // The data is read in the file-drop format, a string array of the dropped paths.
+                string[] pathInput =(string[]) e.Data.GetData(DataFormats.FileDrop);
                 var ext = AppInfo.FileFormat.GetDisplayName();
                 ext = ext.Replace("*", "");
                 var extArr = ext.Split(';').ToList();

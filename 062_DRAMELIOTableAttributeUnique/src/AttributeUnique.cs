@@ -71,6 +71,11 @@ namespace DRAMELIO.Table.AttributeUnique
         public string AttributeValues { get; set; }
         #endregion
 
+        /// <summary>
+        /// Separates the values in a group key, so a value that holds a comma stays one value.
+        /// </summary>
+        private const string KeySeparator = "\u001F";
+
 
         #region 方法定义
         /// <summary>
@@ -147,7 +152,7 @@ namespace DRAMELIO.Table.AttributeUnique
                     {
                         foreach (var kv in groupByStatisticsField)
                         {
-                            string[] fields = ParseFieldNames(kv.Key);
+                            string[] fields = kv.Key.Split(new[] { KeySeparator }, StringSplitOptions.RemoveEmptyEntries);
                             string message = string.Format("{0}层共{1}条记录，", (table as IDataset)?.Name, rowCount);
 
                             for (int i = 0; i < fields.Length; i++)
@@ -187,7 +192,7 @@ namespace DRAMELIO.Table.AttributeUnique
                 {
                     foreach (var kv in groupByStatisticsField)
                     {
-                        string[] fields = ParseFieldNames(kv.Key);
+                        string[] fields = kv.Key.Split(new[] { KeySeparator }, StringSplitOptions.RemoveEmptyEntries);
                         string message = string.Format("{0}层共{1}条记录，", (table as IDataset)?.Name, rowCount);
 
                         for (int i = 0; i < fields.Length; i++)
@@ -306,18 +311,18 @@ namespace DRAMELIO.Table.AttributeUnique
                 //NULL
                 if (row.Value[i] == DBNull.Value)
                 {
-                    tmp = tmp + "NULL" + ",";
+                    tmp = tmp + "NULL" + KeySeparator;
                 }
                 else
                 {
                     //空文本
                     if ((row.Value[i]?.ToString() ?? "").Trim() == string.Empty)
                     {
-                        tmp += "Empty,";
+                        tmp += "Empty" + KeySeparator;
                     }
                     else
                     {
-                        tmp = tmp + row.Value[i]?.ToString()+ ",";
+                        tmp = tmp + row.Value[i]?.ToString()+ KeySeparator;
                     }
                 }
             }

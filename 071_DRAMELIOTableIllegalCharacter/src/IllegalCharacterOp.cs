@@ -726,7 +726,7 @@ namespace DRAMELIO.Table.IllegalCharacter
                             var fieldValueStr = $"{fieldValue}".Replace("\r\n", "\\r\\n");
                             fieldValueStr = fieldValueStr.Replace("\t", "\\t");
                             {
-                                if (!Regex.IsMatch(fieldValueStr, checkItem.RegexPattern))
+                                if (Regex.IsMatch(fieldValueStr, checkItem.RegexPattern))
                                     return;
                                 var describe = string.IsNullOrWhiteSpace(checkItem.Describe) ? $"图层{fieldDefineInfo.LayerName}要素{row.OID}字段[{fieldDefineInfo.FieldName}={fieldValueStr}]属性值非法。"
                                                 : $"图层{fieldDefineInfo.LayerName}要素{row.OID}字段[{fieldDefineInfo.FieldName}={fieldValueStr}]属性值非法({checkItem.Describe})。";
@@ -765,7 +765,7 @@ namespace DRAMELIO.Table.IllegalCharacter
 
                         foreach (var checkItem in regexCheckItemsByEmptyWhereClause)
                         {
-                            if (Regex.IsMatch(fieldValueStr, checkItem.RegexPattern))
+                            if (!Regex.IsMatch(fieldValueStr, checkItem.RegexPattern))
                             {
                                 var describe = string.IsNullOrWhiteSpace(checkItem.Describe) ? $"图层{fieldDefineInfo.LayerName}要素{row.OID}字段[{fieldDefineInfo.FieldName}={fieldValueStr}]属性值非法。"
                                                     : $"图层{fieldDefineInfo.LayerName}要素{row.OID}字段[{fieldDefineInfo.FieldName}={fieldValueStr}]属性值非法({checkItem.Describe})。";
@@ -779,8 +779,8 @@ namespace DRAMELIO.Table.IllegalCharacter
 
                                 this.RecordCollection.Add(CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule,
                                     enumRecordType.Error, enumFaultType.Self, describe, geometry: geometry));
-                                // For each row, only the first matching unfiltered pattern is
-                                // recorded.
+                                // For each row, only the first unfiltered pattern that the value
+                                // does not satisfy is recorded.
                                 return;
                             }
                         }
@@ -824,9 +824,9 @@ namespace DRAMELIO.Table.IllegalCharacter
 
                     foreach (var checkItem in regexCheckItems)
                     {
-                        // A pattern that matches marks the value as illegal, so patterns describe
-                        // forbidden content.
-                        if (!Regex.IsMatch(fieldValueStr, checkItem.RegexPattern))
+                        // A value that the pattern does not match is illegal, so patterns describe
+                        // the required format.
+                        if (Regex.IsMatch(fieldValueStr, checkItem.RegexPattern))
                             continue;
                         var describe = string.IsNullOrWhiteSpace(checkItem.Describe) ? $"图层{fieldDefineInfo.LayerName}要素{row.OID}字段[{fieldDefineInfo.FieldName}={fieldValueStr}]属性值非法。"
                                         : $"图层{fieldDefineInfo.LayerName}要素{row.OID}字段[{fieldDefineInfo.FieldName}={fieldValueStr}]属性值非法({checkItem.Describe})。";
@@ -840,8 +840,8 @@ namespace DRAMELIO.Table.IllegalCharacter
 
                         this.RecordCollection.Add(CheckRecord.Create(this.CurrentCheckDataSource, this.CurrentCheckRule,
                             enumRecordType.Error, enumFaultType.Self, describe, geometry: geometry));
-                        // Only the first matching pattern per field is recorded, which gives at
-                        // most one record per field per row.
+                        // Only the first pattern the value fails is recorded, which gives at most
+                        // one record per field per row.
                         break;
                     }
                 }

@@ -275,8 +275,8 @@ namespace DRAMELIO.TS.AreaHeightSets
         }
 
         /// <summary>
-        /// This returns true even when the tool fails; only a failure to create the output
-        /// geodatabase or to open the layer returns false.
+        /// Returns false when the output geodatabase cannot be created, the layer cannot be opened
+        /// or the tool fails.
         /// </summary>
         public static bool MultipartToSinglepart(string checkGeoDataPath, string checkLayer,
             string outputGeoPath, string outputLayer, Action<string> debugMsgAction = null)
@@ -304,7 +304,10 @@ namespace DRAMELIO.TS.AreaHeightSets
                 singlepart.in_features = targetFeatureClass;
                 singlepart.out_feature_class = outputGeoPath + "\\" + outputLayer;
 
-                GpTools.GpExecuteTools(gp, singlepart, null, debugMsgAction);
+                if (!GpTools.GpExecuteTools(gp, singlepart, null, debugMsgAction))
+                {
+                    return false;
+                }
             }
             finally
             {
@@ -319,7 +322,7 @@ namespace DRAMELIO.TS.AreaHeightSets
         }
 
         /// <summary>
-        /// Unlike MultipartToSinglepart, the tool's success is reflected in the result, so
+        /// As with MultipartToSinglepart, the tool's success is reflected in the result, so
         /// callers can detect a missing output from it.
         /// </summary>
         public static bool Select(string checkGeoDataPath, string checkLayer, string whereCaluse,

@@ -47,7 +47,7 @@ namespace DRAMELIO.Vector.GeometryRelation
                 case EnumGeometryRelation.Within:
                     return esriLayerSelectionMethod.esriLayerSelectHaveTheirCenterIn;
                 case EnumGeometryRelation.Contains:
-                    return esriLayerSelectionMethod.esriLayerSelectCrossedByTheOutline;
+                    return esriLayerSelectionMethod.esriLayerSelectContains;
                 default:
                     // Unlisted values fall back to plain intersection, so callers always get a
                     // usable selection method.

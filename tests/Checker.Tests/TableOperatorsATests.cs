@@ -161,11 +161,13 @@ namespace Checker.Tests
         {
             var gdb = NewGdb();
             Layer(gdb, "ROAD", F(0, new { DCSJ = "2023" }), F(1, new { DCSJ = "2023" }));
-            Layer(gdb, "RAIL", F(0, new { DCSJ = "2023" }), F(1, new { DCSJ = "2022" }));
+            // A value that holds a comma is one value.
+            Layer(gdb, "RAIL", F(0, new { DCSJ = "2023" }), F(1, new { DCSJ = "2022,05" }));
             var found = Run(gdb, "a94b73a41ae34f44b56447b4d1ecd533", new { 检查对象 = "{\"ROAD\":\"\",\"RAIL\":\"\"}", 检查字段 = "DCSJ" })
                 .Where(r => r.ResultType != EnumResultType.Success).ToList();
             Assert.Equal(2, found.Count);
             Assert.All(found, r => Assert.StartsWith("RAIL层共2条记录", r.Describe));
+            Assert.Contains(found, r => r.Describe.Contains("DCSJ字段属性值为'2022,05' 有1条"));
         }
 
         [Fact]

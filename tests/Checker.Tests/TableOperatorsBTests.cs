@@ -85,12 +85,12 @@ namespace Checker.Tests
         }
 
         [Fact]
-        public void IllegalCharactersAndForbiddenPatternsAreReported()
+        public void IllegalCharactersAndValuesNotInTheRequiredFormatAreReported()
         {
             var gdb = NewGdb();
             Layer(gdb, "ROAD", F(0, new { MC = "人民路" }), F(1, new { MC = "人民#路" }), F(2, new { MC = "123" }));
             var template = Template(("字段结构定义", new[] { R("图层名称", "字段名称", "空格值", "非法字符", "过滤条件", "正则表达", "非法字符描述"),
-                R("ROAD", "MC", "-1", "#", "", @"^\d+$", "") }));
+                R("ROAD", "MC", "-1", "#", "", @"^\D+$", "") }));
             var faults = Run(gdb, "15b900ce43a5491eb798e16ced7c38f6", new { 非法字符模板文件 = template }).Faults();
             Assert.Equal(2, faults.Count);
             Assert.Contains(faults, f => f.Describe.Contains("要素2字段[MC=人民#路]"));
@@ -98,12 +98,12 @@ namespace Checker.Tests
         }
 
         [Fact]
-        public void AForbiddenPatternIsSoughtOnlyWhereItsFilterHolds()
+        public void ARequiredFormatIsCheckedOnlyWhereItsFilterHolds()
         {
             var gdb = NewGdb();
-            Layer(gdb, "ROAD", F(0, new { TYPE = 1, MC = "123" }), F(1, new { TYPE = 2, MC = "456" }));
+            Layer(gdb, "ROAD", F(0, new { TYPE = 1, MC = "123" }), F(1, new { TYPE = 2, MC = "456" }), F(2, new { TYPE = 1, MC = "K12" }));
             var template = Template(("字段结构定义", new[] { R("图层名称", "字段名称", "空格值", "非法字符", "过滤条件", "正则表达", "非法字符描述"),
-                R("ROAD", "MC", "-1", "", "TYPE = 1", @"^\d+$", "") }));
+                R("ROAD", "MC", "-1", "", "TYPE = 1", @"^[A-Z]\d+$", "") }));
             var faults = Run(gdb, "15b900ce43a5491eb798e16ced7c38f6", new { 非法字符模板文件 = template }).Faults();
             Assert.Contains("要素1字段[MC=123]属性值非法", Assert.Single(faults).Describe);
         }

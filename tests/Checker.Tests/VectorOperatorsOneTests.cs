@@ -87,6 +87,20 @@ namespace Checker.Tests
         }
 
         [Fact]
+        public void FeaturesContainingTheRelatedLayerAreReportedAndThoseItsOutlineCrossesAreNot()
+        {
+            var gdb = NewGdb();
+            Layer(gdb, "LCA", (Sq(0, 0, 100), new { ID = 1 }), (Sq(15, 15, 10), new { ID = 2 }));
+            Layer(gdb, "LAKE", (Sq(10, 10, 10), new { ID = 1 }));
+            var faults = Run(gdb, "5f36fb57e1404e359c67b75ab927e031", new
+            {
+                检查对象 = "{\"LCA\":\"\"}", 空间关系 = "Contains", 其它关系 = "", 关系描述 = "", 相关对象不存在不进行检查 = true,
+                边界来源类型 = "BoundaryFromCheckData", 边界对象 = "{\"LAKE\":\"\"}"
+            }).Faults();
+            Assert.Equal("图层LCA要素1与相关图层空间相关（包含）。", Assert.Single(faults).Describe);
+        }
+
+        [Fact]
         public void SharpSpikeInALineIsAnIllogicalSegment()
         {
             var gdb = NewGdb();

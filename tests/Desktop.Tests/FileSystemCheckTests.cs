@@ -103,6 +103,24 @@ public class FileSystemCheckTests
     }
 
     [Fact]
+    public void BracketsInAMatchedSection_AreMatchedAsThemselves()
+    {
+        var root = MakeFolder("数据/图(1_报告.txt", "数据/图[2]_报告.txt", "数据/图3-报告.txt");
+        var config = Config(root,
+            new[]
+            {
+                new[] { "1", "-1", "1", "是", "", "-1", "分段结构", "", "数据", "" },
+                new[] { "1", "-1", "", "", "", "", "包含指定文件", "", "=?,2", "" },
+                new[] { "2", "1", "1", "否", ".txt", "-1", "分段结构", "", "|名称|/_报告", "" },
+            },
+            new[] { new[] { "名称", "正则表达", "[^_]+" } });
+
+        var opinions = Check(Path.Combine(root, "数据"), config);
+
+        Assert.Contains("图3-报告.txt", Assert.Single(opinions));
+    }
+
+    [Fact]
     public void PartMatch_FileCodeMustEqualItsFolderCode()
     {
         var root = MakeFolder("110000_成果/110000_DLTB.shp", "110000_成果/110000_DLTB.shx", "110000_成果/110000_DLTB.dbf",

@@ -199,6 +199,33 @@ public class FramePrecisionTests
         });
     }
 
+    /// <summary>
+    /// With both maps shown (same-frame collection), a map point typed into the grid is drawn on the second map, where
+    /// map points are collected, and the check point stays alone on the first.
+    /// </summary>
+    [Fact]
+    public void MapPointTypedWithBothMapsShown_IsDrawnOnTheSecondMap()
+    {
+        DesktopUi.Run(() =>
+        {
+            var form = new FrmPrecision(EnumPrecisionType.Plane);
+            form.Show();
+            Application.DoEvents();
+            var points = AccuracyDataManager.CreatePlaneDataTable();
+            points.Rows.Add(points.NewRow());
+            points.Rows[0][AccuracyDataManager.PointNumColumn] = "P1";
+            points.Rows[0][AccuracyDataManager.CheckPointXCoordinateColumn] = "500000";
+            points.Rows[0][AccuracyDataManager.CheckPointYCoordinateColumn] = "3000000";
+            DesktopUi.Call(form, "ImportCollectPoints", points, null, true);
+            DesktopUi.Call(form, "EnabledSameCollect", true);
+            var view = DesktopUi.Field<GridView>(form, "gridView");
+            view.SetRowCellValue(0, AccuracyDataManager.GraphicPointXCoordinateColumn, "500000.3");
+            view.SetRowCellValue(0, AccuracyDataManager.GraphicPointYCoordinateColumn, "3000000.4");
+            int Drawn(string map) => DesktopUi.Field<List<ESRI.ArcGIS.Carto.IElement>>(DesktopUi.Field<ESRI.ArcGIS.Controls.AxMapControl>(form, map).Map, "Elements").Count;
+            Assert.Equal((2, 2), (Drawn("axMapControl1"), Drawn("axMapControl2")));
+        });
+    }
+
     /// <summary>The scale box sets the map's extent; emptied or holding letters, it leaves the map where it was.</summary>
     [Fact]
     public void ScaleBoxEmptiedOrNotANumber_KeepsTheMapExtent()

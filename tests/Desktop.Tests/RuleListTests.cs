@@ -108,6 +108,29 @@ public class RuleListTests : IDisposable
         });
     }
 
+    /// <summary>
+    /// Before a check, each rule naming a global parameter that is not set is left out, also when an earlier rule
+    /// named the same parameter; continuing (继续, then 确定) checks the rest.
+    /// </summary>
+    [Fact]
+    public void StartCheck_LeavesOutEveryRuleWhoseGlobalParameterIsNotSet()
+    {
+        foreach (var (name, content) in new[] { ("参数A", ""), ("参数B", ""), ("参数C", ""), ("参数D", "5") })
+            Assert.True(new DictionaryManager().Insert(new CheckDictionary { Id = Guid.NewGuid().ToString("N"), Category = "参数值", Name = name, Content = content }));
+        var rules = new[] { "参数A", "参数B", "参数C", "参数C", "参数D" }
+            .Select(p => new CheckRule { Id = Guid.NewGuid().ToString("N"), Parameter = CheckRule.GetEncryptParameter("[{\"Name\":\"MinValue\",\"Value\":\"" + p + "\"}]") }).ToList();
+        List<CheckRule> kept = null;
+        DesktopUi.Run(() =>
+        {
+            var texts = new List<string>();
+            DesktopUi.ExpectMessage(DialogResult.Ignore, texts);
+            DesktopUi.ExpectMessage(DialogResult.OK, texts);
+            Assert.True(new UcRuleList().CheckParameter(rules, out kept));
+            Assert.Contains("参数A、<br>参数B、<br>参数C", texts[0]);
+        });
+        Assert.Equal(new[] { rules[4] }, kept);
+    }
+
     [Fact]
     public void Check_BehindTheLicence_ListFollowsTheCheckersLinesAndMarksTheRuleChecked()
     {

@@ -25,6 +25,8 @@ public class MapNameRefTests
         Assert.Equal("J50B001002", BasicMapName.CalculateNeighborMapName("J50B001001", enumMapDirection.E));
         Assert.Equal("K50B002001", BasicMapName.CalculateNeighborMapName("J50B001001", enumMapDirection.N));
         Assert.Equal("J50B002001", BasicMapName.CalculateNeighborMapName("J50B001001", enumMapDirection.S));
+        // Rows above O (60°N) are found as well.
+        Assert.Equal("Q50B002001", BasicMapName.CalculateNeighborMapName("P50B001001", enumMapDirection.N));
     }
 
     [Fact]

@@ -68,7 +68,9 @@ namespace DRAMELIO.Tool.FileSystemCheck.CheckRule
                     }
 
                     exceptionInfo.AddRange(infos);
-                    matchedText += s;
+                    // The matched text is added escaped, so a bracket or other regex character in
+                    // a file name is matched as itself; a pattern of unknown length is added as is.
+                    matchedText += section.Contains("|") && ruleParams.Find(v => section.Replace("|", "").Equals(v.RuleName))?.CheckType == EnumMatchRuleParameter.RegularUnknownLength ? s : Regex.Escape(s);
                     // Stored with the "|" removed and a 1-based section index, e.g. "|Code|" at
                     // the second section gives ("Code", "2", matched text).
                     entryPathNames.Add(new PathNameStructure(p, section.Replace("|", ""), $"{i}", s));
@@ -175,8 +177,8 @@ namespace DRAMELIO.Tool.FileSystemCheck.CheckRule
             matchText = "";
             exceptionInfo = new List<string>();
             var options = checkCase ? RegexOptions.IgnoreCase : RegexOptions.None;
-            // The matched prefix and the section are both used as regex, so regex characters in
-            // file names or literal sections change the match.
+            // The matched prefix (escaped where it came from the file name) and the section are
+            // both used as regex, so regex characters in a literal section change the match.
             if (!Regex.IsMatch(pathName, $"^({matchedText + staticText})", options))
                 return false;
             // The named group "current" isolates what this section consumed after the earlier

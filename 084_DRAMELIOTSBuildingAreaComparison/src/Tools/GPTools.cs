@@ -201,8 +201,8 @@ namespace DRAMELIO.TS.BuildingAreaComparison.Tools
             return true;
         }
         /// <summary>
-        /// Splits multipart features into one feature per part; the result of the tool run is
-        /// ignored, so true means only that the input opened.
+        /// Splits multipart features into one feature per part; false means the output
+        /// geodatabase, the input or the tool run failed.
         /// </summary>
         public static bool MultipartToSinglepart(string checkGeoDataPath, string checkLayer, string outputGeoPath, string outputLayer, Action<string> debugMsgAction = null)
         {
@@ -231,8 +231,7 @@ namespace DRAMELIO.TS.BuildingAreaComparison.Tools
                 if (ifc == null) return false;
                 gpTool.in_features = ifc;
                 gpTool.out_feature_class = outputGeoPath + "\\" + outputLayer;
-                // Failure is logged through debugMsgAction but not returned.
-                GpExecuteTools(gp, gpTool, null, debugMsgAction);
+                if (!GpExecuteTools(gp, gpTool, null, debugMsgAction)) return false;
             }
             finally
             {
