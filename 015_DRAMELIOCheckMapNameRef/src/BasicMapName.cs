@@ -680,7 +680,8 @@ namespace DRAMELIO.Check.MapNameRef
                     else
                         col = mapNameParam.col + 1;
                     break;
-                // Rows do not wrap. Beyond the pole or band limit, the search finds no match.
+                // Rows do not wrap, so north of row V the neighbour is named with row W, past the
+                // last row.
                 case enumMapDirection.N:
                     row = mapNameParam.row + 1;
                     col = mapNameParam.col;
