@@ -826,7 +826,6 @@ namespace DRAMELIO.Check.ValueOrLocationContrast
             // The loop returns false at the first outer ring whose area minus its holes is above
             // the tolerance, so every outer ring's net area must be at most the tolerance for the
             // result to be true.
-            double P2MinA = double.MaxValue;
             while (pRing != null)
             {
                 //外环面积
@@ -847,10 +846,6 @@ namespace DRAMELIO.Check.ValueOrLocationContrast
                     pRing2.ReverseOrientation();
                     pRing2 = pEnm2.Next() as IRing;
                 }
-
-                //最小面积
-                if (P2MinA > val1 - sunVal)
-                    P2MinA = val1 - sunVal;
 
                 //所有部件最小面积比差值小,则返回
                 if (val1 - sunVal > pAreaTolerance)

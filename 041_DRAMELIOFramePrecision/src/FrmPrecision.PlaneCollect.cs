@@ -20,6 +20,13 @@ namespace DRAMELIO.Frame.Precision
 {
     public partial class FrmPrecision : FluentDesignForm
     {
+        /// <summary>
+        /// The map a point's markers go on: map points go on the second map while both maps are
+        /// shown, as when they are collected; check points and single-map points on the first.
+        /// </summary>
+        private AxMapControl PointMap(bool isCheckPoint) =>
+            !isCheckPoint && splitContainerControl2.PanelVisibility == SplitPanelVisibility.Both ? axMapControl2 : axMapControl1;
+
         private void ModifyPointStyle(Color color, double size, bool isCheckPoint)
         {
             DataTable dtData = (DataTable)gridControl1.DataSource;
@@ -47,9 +54,7 @@ namespace DRAMELIO.Frame.Precision
                 elements.ForEach(v => RemoveElemet(v));
                 elements.Clear();
 
-                // Map points are drawn on the second map while both maps are shown, as when they
-                // were collected.
-                var map = !isCheckPoint && splitContainerControl2.PanelVisibility == SplitPanelVisibility.Both ? axMapControl2 : axMapControl1;
+                var map = PointMap(isCheckPoint);
                 elements.Add(DrawPoint(map, point.X, point.Y, color, size));
                 elements.Add(DrawText(map, point.X, point.Y, num, color, size));
 
@@ -108,8 +113,7 @@ namespace DRAMELIO.Frame.Precision
             // A zero X or Y means the position was never collected. The row keeps an empty element
             // list and nothing is drawn.
             if (x == 0 || y == 0) return;
-            // As in ModifyPointStyle, a map point goes on the second map while both maps are shown.
-            var map = !modifyCheckPoint && splitContainerControl2.PanelVisibility == SplitPanelVisibility.Both ? axMapControl2 : axMapControl1;
+            var map = PointMap(modifyCheckPoint);
             elements.Add(DrawPoint(map, x, y, color, size));
             elements.Add(DrawText(map, x, y, pointNum, color, size));
         }
