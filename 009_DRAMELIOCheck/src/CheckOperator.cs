@@ -271,7 +271,6 @@ namespace DRAMELIO.Check
                         //配置文件、配置项、配置目录、配置文件
                         if (this.ConfigValueParseTool != null && paramterAtt.ParameterType > enumParameterType.NormalValue && paramterAtt.ParameterType < enumParameterType.IntVariable)
                         {
-                            parameterValue = this.ConfigValueParseTool.ParseValue(parameterValue);
                             if (this.ConfigValueParseTool != null)
                             {
                                 this.ConfigValueParseTool.UpdateCurrentCheckDataSource(this.CurrentCheckDataSource);
@@ -280,6 +279,7 @@ namespace DRAMELIO.Check
                             {
                                 this.OutterDataParseTool.UpdateCurrentCheckDataSource(this.CurrentCheckDataSource);
                             }
+                            parameterValue = this.ConfigValueParseTool.ParseValue(parameterValue);
                             // An empty or missing config folder falls back to the directory
                             // holding the data being checked.
                             if (paramterAtt.ParameterType == enumParameterType.ConfigFolder && (String.IsNullOrWhiteSpace(parameterValue) || !Directory.Exists(parameterValue)))

@@ -1309,7 +1309,8 @@ namespace DRAMELIO.Frame.Business
         private void StartProcessProtectThread()
         {
             // The timer's first tick fires immediately and then every 5000 ms on a thread-pool
-            // thread. Any earlier timer reference in the field is replaced.
+            // thread. A timer left from an earlier row of the queue is stopped first.
+            StopProcessProtectThread();
             _processProtectTimer = new System.Threading.Timer(delegate(object sender) { ProcessMonitor(); }, null, 0, 5000);
         }
         /// <summary>

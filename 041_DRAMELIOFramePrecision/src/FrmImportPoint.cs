@@ -113,6 +113,7 @@ namespace DRAMELIO.Frame.Precision
 
         private void BtnImportExcel_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
+            WaitDialogForm wait = null;
             try
             {
                 OpenFileDialog openFileDialog = new OpenFileDialog { Filter = "excel|*.xls;*.xlsx" };
@@ -121,7 +122,7 @@ namespace DRAMELIO.Frame.Precision
 
                 _importNewData = true;
 
-                WaitDialogForm wait = new WaitDialogForm("请稍后...", "正在导入数据", new System.Drawing.Size(160, 40));
+                wait = new WaitDialogForm("请稍后...", "正在导入数据", new System.Drawing.Size(160, 40));
                 Workbook workbook = new Workbook(openFileDialog.FileName);
                 Worksheet sheet = workbook?.Worksheets[0];
                 // The first row is read as headers, and every cell is exported as a string.
@@ -159,6 +160,7 @@ namespace DRAMELIO.Frame.Precision
             }
             catch (Exception ex)
             {
+                wait?.Close();
                 // The exception is recognised by its message text, so this branch depends on the
                 // wording of that message.
                 if (ex.Message.Contains("列已属于"))
@@ -172,6 +174,7 @@ namespace DRAMELIO.Frame.Precision
 
         private void BtnImportShp_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
+            WaitDialogForm wait = null;
             try
             {
                 OpenFileDialog openFileDialog = new OpenFileDialog { Filter = "shp|*.shp" };
@@ -180,7 +183,7 @@ namespace DRAMELIO.Frame.Precision
 
                 _importNewData = true;
 
-                WaitDialogForm wait = new WaitDialogForm("请稍后...", "正在导入数据", new System.Drawing.Size(160, 40));
+                wait = new WaitDialogForm("请稍后...", "正在导入数据", new System.Drawing.Size(160, 40));
                 IFeatureClass featureClass = OpenData.OpenFeatureClass(openFileDialog.FileName);
                 DataTable dataTable = QueryData.GetDataTable(featureClass, (string)null, true);
                 List<string> allColumns = new List<string>();
@@ -207,6 +210,7 @@ namespace DRAMELIO.Frame.Precision
             }
             catch (Exception ex)
             {
+                wait?.Close();
                 XtraMessageBoxEx.ShowFatal("shp导入异常 ", ex);
             }
         }
@@ -358,7 +362,9 @@ namespace DRAMELIO.Frame.Precision
                 return;
             }
             //给每个行赋值
-            if (!currentData.Columns.Contains(ImportPointColumn)) currentData.Columns.Add(ImportPointColumn, typeof(bool));
+            // A new flag column starts true on every row, as the button imports do, so rows whose
+            // coordinates do not parse keep a flag the sort below can compare.
+            if (!currentData.Columns.Contains(ImportPointColumn)) currentData.Columns.Add(new DataColumn(ImportPointColumn, typeof(bool)) { DefaultValue = true });
             for (int i = 0; i < currentData.Rows.Count; i++)
             {
                 //赋值

@@ -297,12 +297,10 @@ namespace DRAMELIO.Frame.Precision
             var associatedDataTable = gridView.Tag as DataTable;
             if (associatedDataTable == null) return;
             // Rows in the associated table are matched by sheet, point number and check point X
-            // and Y compared as strings; a change to any of these four columns stops later edits
-            // from finding the row again.
-            var foucsedRows = associatedDataTable.Select($"{AccuracyDataManager.SheetNumColumn} = '{EscapeFilterValue(dataTable.Rows[dataRowIndex][AccuracyDataManager.SheetNumColumn])}' and " +
-                                                         $"{AccuracyDataManager.PointNumColumn} = '{EscapeFilterValue(dataTable.Rows[dataRowIndex][AccuracyDataManager.PointNumColumn])}' and " +
-                                                         $"{AccuracyDataManager.CheckPointXCoordinateColumn} = '{EscapeFilterValue(dataTable.Rows[dataRowIndex][AccuracyDataManager.CheckPointXCoordinateColumn])}' and " +
-                                                         $"{AccuracyDataManager.CheckPointYCoordinateColumn} = '{EscapeFilterValue(dataTable.Rows[dataRowIndex][AccuracyDataManager.CheckPointYCoordinateColumn])}' ");
+            // and Y compared as strings. The edited column already holds its new value here, so
+            // it is left out of the match and the row is found by the other three.
+            var keyColumns = new[] { AccuracyDataManager.SheetNumColumn, AccuracyDataManager.PointNumColumn, AccuracyDataManager.CheckPointXCoordinateColumn, AccuracyDataManager.CheckPointYCoordinateColumn };
+            var foucsedRows = associatedDataTable.Select(string.Join(" and ", keyColumns.Where(c => c != columnName).Select(c => $"{c} = '{EscapeFilterValue(dataTable.Rows[dataRowIndex][c])}'")));
             foreach (DataRow row in foucsedRows)
             {
                 var rowIndex = associatedDataTable.Rows.IndexOf(row);

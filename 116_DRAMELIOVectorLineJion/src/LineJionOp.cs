@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using DRAMELIO.Check;
 using DRAMELIO.Data.ArcGIS;
 using DRAMELIO.Check.BoundaryApplyCheckOperator;
@@ -353,7 +354,9 @@ namespace DRAMELIO.Vector.LineJion
                     // If several such lines exist, the last one read wins.
                     if (RepeatField != "")
                     {
-                        if (connect == geom.Connect || geom.Repeat.Contains(connect))
+                        // A code in the repeat field counts only as a whole code, not as part of
+                        // a longer one.
+                        if (connect == geom.Connect || Regex.IsMatch(geom.Repeat, $@"(?<!\w){Regex.Escape(connect)}(?!\w)"))
                         {
                             lines.Add(geom.Polyline);
                             if (connect == geom.Connect)

@@ -139,6 +139,20 @@ namespace Checker.Tests
             Assert.Equal("检查数据集ROAD中G101未连通", Assert.Single(faults).Describe);
         }
 
+        [Fact]
+        public void ARepeatCodeJoinsItsRoadOnlyAsAWholeCode()
+        {
+            // G1's two lines meet. The lower-grade line of G2 lies apart; its repeat field names G15, which holds G1 only as text.
+            var gdb = NewGdb();
+            Layer(gdb, "ROAD", (Line(0, 0, 50, 0), new { RN = "G1", DJ = "1", CF = "" }), (Line(50, 0, 100, 0), new { RN = "G1", DJ = "1", CF = "" }),
+                (Line(0, 50, 50, 50), new { RN = "G2", DJ = "3", CF = "G15" }));
+            var faults = Run(gdb, "ECE9A5B0E888429CBF2CF273EE09F43B", new
+            {
+                检查对象 = "{\"ROAD\":\"\"}", 连通性容忍精度 = 0.001, 属性连通字段 = "RN", 等级字段 = "DJ", 重复字段 = "CF", 错误过滤阈值 = 0.0, 是否使用边界 = false
+            }).Faults();
+            Assert.Empty(faults);
+        }
+
         static string ContourAndRivers()
         {
             var gdb = NewGdb();

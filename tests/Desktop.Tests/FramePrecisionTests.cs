@@ -180,6 +180,65 @@ public class FramePrecisionTests
     }
 
     /// <summary>
+    /// A workbook dropped on the import form and a collect range drawn: the point inside is saved, the one outside is
+    /// not, and a point without Y does not stop the range from being applied.
+    /// </summary>
+    [Fact]
+    public void DroppedPointsInACollectRange_AreTheOnesSaved()
+    {
+        var book = CheckPointBook(new object[] { "P1", 500000.3, 3000000.4 }, new object[] { "P2", 501000.6, 3000000.0 }, new object[] { "P6", 500600.0, null });
+        DataTable saved = null;
+        DesktopUi.Run(() =>
+        {
+            var form = new FrmImportPoint(EnumPrecisionType.Plane, (data, source, importNew) => saved = data) { Owner = new Form() };
+            var drop = new DataObject(DataFormats.FileDrop, new[] { book });
+            DesktopUi.Call(form, "FrmImportPoint_DragEnter", form, new DragEventArgs(drop, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+            form.UpdateCollectRange(Geo.CreatePolygon(new[] { new Coordinate(499900, 2999900), new Coordinate(500700, 2999900), new Coordinate(500700, 3000700), new Coordinate(499900, 3000700), new Coordinate(499900, 2999900) }));
+            DesktopUi.Field<BarItem>(form, "btnSave").PerformClick();
+        });
+        Assert.Equal(new[] { "P1" }, saved.Rows.Cast<DataRow>().Select(r => $"{r[AccuracyDataManager.PointNumColumn]}"));
+    }
+
+    /// <summary>
+    /// Sheets by layer: a check point's X corrected in the grid stays when a sheet is picked, which rebuilds the grid
+    /// from the whole point table.
+    /// </summary>
+    [Fact]
+    public void CheckPointCorrectedInTheGrid_StaysWhenASheetIsPicked()
+    {
+        var tif = Path.Combine(_root, "H50G001001.tif");
+        File.WriteAllBytes(tif, new byte[0]);
+        var method = AccuracyDataManager.SheetMethod;
+        try
+        {
+            DesktopUi.Run(() =>
+            {
+                var form = new FrmPrecision(EnumPrecisionType.Plane);
+                form.Show();
+                Application.DoEvents();
+                DesktopUi.Expect<FrmSelectData>(f => { f.FileName = tif; f.FileNames = new List<string> { tif }; f.DialogResult = DialogResult.OK; });
+                Click(form, "btnAddData");
+                AccuracyDataManager.SheetMethod = EnumSheetMethod.ByLayer;
+                var points = AccuracyDataManager.CreatePlaneDataTable();
+                points.Rows.Add(points.NewRow());
+                points.Rows[0][AccuracyDataManager.PointNumColumn] = "P1";
+                points.Rows[0][AccuracyDataManager.CheckPointXCoordinateColumn] = "500000";
+                points.Rows[0][AccuracyDataManager.CheckPointYCoordinateColumn] = "3000000";
+                DesktopUi.Call(form, "ImportCollectPoints", points, points.Copy(), true);
+                var view = DesktopUi.Field<GridView>(form, "gridView");
+                view.SetRowCellValue(0, AccuracyDataManager.CheckPointXCoordinateColumn, "500000.5");
+                // The point lies on no sheet's raster, so it is listed under 未分幅.
+                DesktopUi.Field<BarEditItem>(form, "comboxCurrentSheetNum").EditValue = "未分幅";
+                Assert.Equal("500000.5", $"{view.GetRowCellValue(0, AccuracyDataManager.CheckPointXCoordinateColumn)}");
+            });
+        }
+        finally
+        {
+            AccuracyDataManager.SheetMethod = method;
+        }
+    }
+
+    /// <summary>
     /// 平面精度统计 opened from the main window shows its 地图工具 bar along the top, and pressing 放大 on it makes
     /// zooming in the map's tool.
     /// </summary>
