@@ -57,6 +57,17 @@ public class FramePrecisionTests
         return file;
     }
 
+    /// <summary>The plane points as the import form hands them to the window: check point P1 at (500000, 3000000).</summary>
+    private static DataTable CheckPointP1()
+    {
+        var points = AccuracyDataManager.CreatePlaneDataTable();
+        points.Rows.Add(points.NewRow());
+        points.Rows[0][AccuracyDataManager.PointNumColumn] = "P1";
+        points.Rows[0][AccuracyDataManager.CheckPointXCoordinateColumn] = "500000";
+        points.Rows[0][AccuracyDataManager.CheckPointYCoordinateColumn] = "3000000";
+        return points;
+    }
+
     /// <summary>
     /// The job: the map layer (surveyed corners) added, check points imported from Excel (a row without Y is left
     /// out), map points collected automatically (each check point takes the nearest map point; one with none nearby
@@ -219,11 +230,7 @@ public class FramePrecisionTests
                 DesktopUi.Expect<FrmSelectData>(f => { f.FileName = tif; f.FileNames = new List<string> { tif }; f.DialogResult = DialogResult.OK; });
                 Click(form, "btnAddData");
                 AccuracyDataManager.SheetMethod = EnumSheetMethod.ByLayer;
-                var points = AccuracyDataManager.CreatePlaneDataTable();
-                points.Rows.Add(points.NewRow());
-                points.Rows[0][AccuracyDataManager.PointNumColumn] = "P1";
-                points.Rows[0][AccuracyDataManager.CheckPointXCoordinateColumn] = "500000";
-                points.Rows[0][AccuracyDataManager.CheckPointYCoordinateColumn] = "3000000";
+                var points = CheckPointP1();
                 DesktopUi.Call(form, "ImportCollectPoints", points, points.Copy(), true);
                 var view = DesktopUi.Field<GridView>(form, "gridView");
                 view.SetRowCellValue(0, AccuracyDataManager.CheckPointXCoordinateColumn, "500000.5");
@@ -270,12 +277,7 @@ public class FramePrecisionTests
             var form = new FrmPrecision(EnumPrecisionType.Plane);
             form.Show();
             Application.DoEvents();
-            var points = AccuracyDataManager.CreatePlaneDataTable();
-            points.Rows.Add(points.NewRow());
-            points.Rows[0][AccuracyDataManager.PointNumColumn] = "P1";
-            points.Rows[0][AccuracyDataManager.CheckPointXCoordinateColumn] = "500000";
-            points.Rows[0][AccuracyDataManager.CheckPointYCoordinateColumn] = "3000000";
-            DesktopUi.Call(form, "ImportCollectPoints", points, null, true);
+            DesktopUi.Call(form, "ImportCollectPoints", CheckPointP1(), null, true);
             DesktopUi.Call(form, "EnabledSameCollect", true);
             var view = DesktopUi.Field<GridView>(form, "gridView");
             view.SetRowCellValue(0, AccuracyDataManager.GraphicPointXCoordinateColumn, "500000.3");
